@@ -1,0 +1,26 @@
+using System.Windows;
+using System.Windows.Media;
+
+namespace ObveVan.DALROTO.Framework.Wpf
+{
+    public static class VisualHelpers
+    {
+        /// <summary>
+        /// Depth-first search of the visual tree that returns the first descendant of type T, or
+        /// null when none is found or depObj is null.
+        /// </summary>
+        public static T GetChildOfType<T>(this DependencyObject depObj) where T : DependencyObject
+        {
+            if (depObj == null) return null;
+
+            for (var i = 0; i < VisualTreeHelper.GetChildrenCount(depObj); i++)
+            {
+                var child = VisualTreeHelper.GetChild(depObj, i);
+
+                var result = (child as T) ?? GetChildOfType<T>(child);
+                if (result != null) return result;
+            }
+            return null;
+        }
+    }
+}
