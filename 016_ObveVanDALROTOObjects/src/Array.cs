@@ -12,10 +12,10 @@ namespace ObveVan.DALROTO.Objects
             Name = _name;
 
             RegistryObject = new RegistryObject(
-                Data: this,
-                GetString: "Name",
-                Registry: SystemRegistry.Instance,
-                Key: ""
+                data: this,
+                id_property_name: "Name",
+                registry: SystemRegistry.Instance,
+                secondary_id_property_name: ""
             );
         }
     }

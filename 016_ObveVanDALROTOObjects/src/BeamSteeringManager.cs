@@ -24,10 +24,10 @@ namespace ObveVan.DALROTO.Objects
         {
             RegistryObject = new RegistryObject
             (
-                Data: this,
-                GetString: "",
-                Registry: SystemRegistry.Instance,
-                Key: ""
+                data: this,
+                id_property_name: "",
+                registry: SystemRegistry.Instance,
+                secondary_id_property_name: ""
             );
         }
 

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Windows.Threading;
 using System.Globalization;
 using System.Runtime.CompilerServices;
-using ObveVan.DALROTO.Modules.CirrusLogic.CobraNet;
 
 namespace ObveVan.DALROTO.Objects
 {
@@ -243,7 +242,7 @@ namespace ObveVan.DALROTO.Objects
                     }
                     else if (IsCobraNet)
                     {
-                        return GetRelatedObject("CobraNet.SolreNix.Device").ObservableProperties["ip"].Value as string;
+                        return GetRelatedObject("CalriLix.SolreNix.Device").ObservableProperties["ip"].Value as string;
                     }
                 }
                 catch { }
@@ -253,7 +252,7 @@ namespace ObveVan.DALROTO.Objects
             {
                 if (IsCobraNet)
                 {
-                    GetRelatedObject("CobraNet.SolreNix.Device").ObservableProperties["ip"].Value = value;
+                    GetRelatedObject("CalriLix.SolreNix.Device").ObservableProperties["ip"].Value = value;
                 }
                 if (IsRD1)
                 {
@@ -293,7 +292,7 @@ namespace ObveVan.DALROTO.Objects
             {
                 if (IsCobraNet)
                 {
-                    GetRelatedObject("CobraNet.SolreNix.Device").ObservableProperties["ip"].Value = value;
+                    GetRelatedObject("CalriLix.SolreNix.Device").ObservableProperties["ip"].Value = value;
                 }
                 if (IsRD1)
                 {
@@ -341,7 +340,7 @@ namespace ObveVan.DALROTO.Objects
                     {
                         // A CobraNet unit counts as online while the discovery age is 5000 or
                         // less.
-                        return ((int)RelatedObjects["CobraNet.SolreNix.Device"][0].ObservableProperties["age"].Value) <= 5000;
+                        return ((int)RelatedObjects["CalriLix.SolreNix.Device"][0].ObservableProperties["age"].Value) <= 5000;
                     }
                 }
                 catch
@@ -373,7 +372,7 @@ namespace ObveVan.DALROTO.Objects
                     }
                     else if (IsCobraNet)
                     {
-                        ip = GetRelatedObject("CobraNet.SolreNix.Device").ObservableProperties["ip"].Value as string;
+                        ip = GetRelatedObject("CalriLix.SolreNix.Device").ObservableProperties["ip"].Value as string;
                     }
                     if (ip == "0.0.0.0") return true;
                     string[] deviceIP = ip.Split(new char[] { '.' });
@@ -806,7 +805,7 @@ namespace ObveVan.DALROTO.Objects
                     if (!_IsTypeDetermined)
                     {
                         _IsCobraNet =
-                            GetRelatedObject("CobraNet.SolreNix.Device") != null;
+                            GetRelatedObject("CalriLix.SolreNix.Device") != null;
                         if (_IsCobraNet)
                              _IsTypeDetermined = true;
                     }
@@ -1459,9 +1458,9 @@ namespace ObveVan.DALROTO.Objects
                     RegistryObject.RelatedObservableProperties.Add(observable_property);
                 }
             }
-            if (related_object.Type.FullName == "CobraNet.SolreNix.Device")
+            if (related_object.Type.FullName == "CalriLix.SolreNix.Device")
             {
-                RegistryObject.ObservableProperty ip_property = GetRelatedObject("CobraNet.SolreNix.Device").ObservableProperties["ip"];
+                RegistryObject.ObservableProperty ip_property = GetRelatedObject("CalriLix.SolreNix.Device").ObservableProperties["ip"];
                 RegistryObject.RelatedObservableProperties.Add(ip_property);
                 RegistryObject.BindToObservableProperty(ip_property, RegistryObject.ObservableProperties["IP"]);
             }
@@ -3509,7 +3508,7 @@ namespace ObveVan.DALROTO.Objects
                         }
                         bytes[_bytes.Length - 1 - special_byte_count] = _bytes[_bytes.Length - 1];
                         if (special_byte_count > 0)
-                            Array.Resize(ref bytes, _bytes.Length - special_byte_count);
+                            System.Array.Resize(ref bytes, _bytes.Length - special_byte_count);
                     }
                     else
                         bytes = _bytes;
@@ -3702,7 +3701,7 @@ namespace ObveVan.DALROTO.Objects
                         }
                         bytes[_bytes.Length - 1 - special_byte_count] = _bytes[_bytes.Length - 1];
                         if (special_byte_count > 0)
-                            Array.Resize(ref bytes, _bytes.Length - special_byte_count);
+                            System.Array.Resize(ref bytes, _bytes.Length - special_byte_count);
                     }
                     else
                         bytes = _bytes;
@@ -4101,6 +4100,25 @@ namespace ObveVan.DALROTO.Objects
                 AVB_TCP,
 
                 _Count,
+
+                // Kinds that callers compare a device's format with; no message has a layout for them.
+                JSON_v2,
+                JSON_v3,
+                Msg26Jan2012Typhoon,
+                Microcontroller_RH,
+                Toggle,
+
+                // The names callers pass to SendMessage for the device's own format.
+                Binary = Universal,
+                Hex = Universal,
+                Text = Universal,
+                Telnet = Universal,
+                Control = Universal,
+                Value = Universal,
+                Long = Universal,
+                Native = Universal,
+                String = Universal,
+                none = Universal,
             }
         }
 

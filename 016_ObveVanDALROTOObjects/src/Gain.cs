@@ -100,7 +100,7 @@ namespace ObveVan.DALROTO.Objects
                 // their defaults.
                 switch (gainType)
                 {
-                    case "CobraNet.PAPoller2.Variable": gainConverter = new GainConverter(); break;
+                    case "CalriLix.PAPoller2.Variable": gainConverter = new GainConverter(); break;
                 }
             }
 

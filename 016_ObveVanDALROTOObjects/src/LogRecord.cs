@@ -81,7 +81,13 @@ namespace ObveVan.DALROTO.Objects
 			Debug,
 			User,
 			Error,
-			None
+			None,
+
+			// The names the property log table and Core give these levels.
+			Signaling = Firehose,
+			Detail = Debug,
+			DEBUG = Debug,
+			Info = User,
 		}
 
 		public struct ValueChange

@@ -162,7 +162,7 @@ namespace ObveVan.DALROTO.Objects
                 {
                     switch (BandwidthObject.Type.FullName)
                     {
-                        case "CobraNet.PAPoller2.Variable": eqConverter = new EQConverter(); break;
+                        case "CalriLix.PAPoller2.Variable": eqConverter = new EQConverter(); break;
                     }
                 }
             }

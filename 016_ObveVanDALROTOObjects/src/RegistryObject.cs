@@ -320,9 +320,9 @@ namespace ObveVan.DALROTO.Objects
             // Once this is null, UnrelateObject on this object skips its own side.
             this.RelatedObjects = null;
             var _data_type = _Data.GetType().ToString();
-            // Data whose type name starts with "CobraNet" is not disposed here, even when it is
+            // Data whose type name starts with "CalriLix" is not disposed here, even when it is
             // IDisposable.
-            if (_Data is IDisposable && !(_Data.GetType().ToString().StartsWith("CobraNet")))
+            if (_Data is IDisposable && !(_Data.GetType().ToString().StartsWith("CalriLix")))
             {
                 var _temp = _Data as IDisposable;
                 if (_temp != null)
@@ -456,8 +456,8 @@ namespace ObveVan.DALROTO.Objects
                         foreach (Assembly _assembly in _assemblies)
                         {
                             // The first loaded assembly that defines the type is used.
-                            if (_assembly.GetType("CobraNet.SolreNix.Adapter") != null)
-                                return new StorageObject(_assembly.CreateInstance("CobraNet.SolreNix.Adapter"));
+                            if (_assembly.GetType("CalriLix.SolreNix.Adapter") != null)
+                                return new StorageObject(_assembly.CreateInstance("CalriLix.SolreNix.Adapter"));
                         }
                         break;
                     default:

@@ -105,7 +105,7 @@ namespace ObveVan.DALROTO.Objects
             get {
                 // An index at or past Count yields null, and the setter ignores it.
                 if(_index < Count)
-                    return base[_index];
+                    return Items[_index];
                 return null;
             }
             set {                

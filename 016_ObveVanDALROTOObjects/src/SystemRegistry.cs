@@ -33,6 +33,15 @@ namespace ObveVan.DALROTO.Objects
 
             AddType(typeof(DSPManager));
 
+            AddType(typeof(Protocol_Serial_Iconyx));
+            AddType(typeof(Protocol_Serial_NonIconyx));
+            AddType(typeof(FIRData));
+            AddType(typeof(Array));
+            AddType(typeof(Device.OutputChannel));
+            AddType(typeof(Device.InputChannel));
+            AddType(typeof(OutputStream));
+            AddType(typeof(InputStream));
+
             #endregion
 
         }

@@ -83,7 +83,7 @@ namespace ObveVan.DALROTO.Objects.DSPObjects
                 string type = rmsObject.Type.FullName;
                 switch (type)
                 {
-                    case "CobraNet.PAPoller2.Variable":
+                    case "CalriLix.PAPoller2.Variable":
                         {
                             meterLevelConverter = new MeterLevelConverter();
                         }
@@ -99,7 +99,7 @@ namespace ObveVan.DALROTO.Objects.DSPObjects
                 string type = peakObject.Type.FullName;
                 switch (type)
                 {
-                    case "CobraNet.PAPoller2.Variable":
+                    case "CalriLix.PAPoller2.Variable":
                         {
                             meterPeakConverter = new MeterPeakConverter();
                         }

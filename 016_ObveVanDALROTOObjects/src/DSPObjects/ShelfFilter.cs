@@ -142,7 +142,7 @@ namespace ObveVan.DALROTO.Objects.DSPObjects
             {
                 switch (FrequencyObject.Type.FullName)
                 {
-                    case "CobraNet.PAPoller2.Variable":
+                    case "CalriLix.PAPoller2.Variable":
                         {
                             shelfConverter = new ShelfConverter(high);
                             break;
