@@ -38,6 +38,7 @@ namespace ObveVan.DALROTO
             // Show only opens the bar, toggle flips it, and the view handlers close it.
             ShowTopNavBarCommand = new DelegateCommand(p => IsTopNavBarActive = true);
             ToggleTopNavBarCommand = new DelegateCommand(p => IsTopNavBarActive = !IsTopNavBarActive);
+            MessengerHub.Subscribe<ToggleTopNavBarMessage>(onToggleTopNavBar);
             Title = "DALROTO v2.0";
             
             _settingsViewController = Container.Resolve<SettingsViewController>();

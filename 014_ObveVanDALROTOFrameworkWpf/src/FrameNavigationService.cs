@@ -15,6 +15,7 @@ namespace ObveVan.DALROTO.Framework.Wpf
     {
         private Frame _frame;
         private List<object> views;
+        private IViewController _active;
 
         public FrameNavigationService(Frame frame)
         {
@@ -23,6 +24,9 @@ namespace ObveVan.DALROTO.Framework.Wpf
             // navigation drops its back entry.
             _frame.NavigationService.Navigated += new NavigatedEventHandler(OnFrameNavigated);
             views = new List<object>();
+            // The controller of the window that holds the frame is loaded with the frame.
+            hookLoaded(_frame);
+            _frame.Navigated += OnShown;
         }
 
         public bool CanGoBack { get { return _frame.NavigationService.CanGoBack; } }
@@ -55,6 +59,7 @@ namespace ObveVan.DALROTO.Framework.Wpf
             var fe = view1 as FrameworkElement;
 
             fe.DataContext = viewModel;
+            hookLoaded(fe);
 
             // Subscribing before navigating makes OnFrameNavigated run once this navigation
             // completes and remove the back entry it leaves.
@@ -83,6 +88,27 @@ namespace ObveVan.DALROTO.Framework.Wpf
             // back entries.
             _frame.NavigationService.Navigated -= new NavigatedEventHandler(OnFrameNavigated);
             _frame.NavigationService.RemoveBackEntry();
+        }
+
+        /// <summary>
+        /// The controller that is the element's DataContext is loaded and unloaded with it, so a
+        /// view shown again loads its controller again.
+        /// </summary>
+        private static void hookLoaded(FrameworkElement element)
+        {
+            element.Loaded += (sender, e) => (element.DataContext as IViewController)?.OnLoaded();
+            element.Unloaded += (sender, e) => (element.DataContext as IViewController)?.OnUnloaded();
+        }
+
+        /// <summary>
+        /// Every navigation, back and forward too, deactivates the controller shown before and
+        /// activates the one shown now.
+        /// </summary>
+        private void OnShown(object sender, NavigationEventArgs e)
+        {
+            _active?.OnDeactivated();
+            _active = (e.Content as FrameworkElement)?.DataContext as IViewController;
+            _active?.OnActivated();
         }
 
         public void NavigateTo<TViewModel>()
