@@ -33,7 +33,7 @@ namespace AVDECC_UDP
         {
             this.entities = new List<Entity>();
             this.lockObject = new object();
-            comm.processor = new ProcessCallback(this.ProcessResponse);
+            comm.processor = new UDP_Communicator.ProcessCallback(this.ProcessResponse);
         }
         #endregion
 
