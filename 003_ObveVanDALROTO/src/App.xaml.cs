@@ -2,14 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Threading;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
+using CommonServiceLocator;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
 using ObveVan.DALROTO.Framework;
 using ObveVan.DALROTO.Framework.Wpf;
 using ObveVan.DALROTO.Messages;
 using ObveVan.DALROTO.Objects;
 using ObveVan.DALROTO.Services;
-using ObveVan.DALROTO.Utils;
 using ObveVan.DALROTO.Views.AppShutdown;
 using ObveVan.DALROTO.Views.ControlCenter;
 using ObveVan.DALROTO.Views.Dashboard;
@@ -28,7 +29,6 @@ using ObveVan.DALROTO.ObjectsViewModel.Controls;
 using ObveVan.DALROTO.ObjectModel;
 using ObveVan.DALROTO.ObjectModel.Settings;
 using ObveVan.DALROTO.Views.ControlCenter.Views;
-using ObveVan.DALROTO.CobraNet;
 
 namespace ObveVan.DALROTO
 {
@@ -370,34 +370,31 @@ namespace ObveVan.DALROTO
 
             this.RootContainer.RegisterInstance<INavigationService>(_navigationService);
 
-            this.RootContainer.RegisterType<IProjectService, ProjectService>().Configure<InjectedMembers>()
-                              .ConfigureInjectionFor<ProjectService>(
-                                    "applicationService"
+            this.RootContainer.RegisterType<IProjectService, ProjectService>(
+                                    new InjectionConstructor()
                                     );
 
-            this.RootContainer.RegisterType<ISettingsService, SettingsService>().Configure<InjectedMembers>()
-                              .ConfigureInjectionFor<SettingsService>(
-                                    "applicationService"
+            this.RootContainer.RegisterType<ISettingsService, SettingsService>(
+                                    new InjectionConstructor()
                                     );
 
-            this.RootContainer.RegisterType<IDashboardViewController, DashboardViewController>().Configure<InjectedMembers>()
-                              .ConfigureInjectionFor<DashboardViewController>(
-                                    "container"
+            this.RootContainer.RegisterType<IDashboardViewController, DashboardViewController>(
+                                    new InjectionConstructor(typeof(IUnityContainer))
                                     );
 
-            this.RootContainer.RegisterType<IControlCenterViewController, ControlCenterViewController>().Configure<InjectedMembers>()
-                              .ConfigureInjectionFor<ControlCenterViewController>(
-                                    "container"
+            // One control center for the whole program: the shell, the projects page and the
+            // settings pages reach the same instance.
+            this.RootContainer.RegisterType<ControlCenterViewController>(new ContainerControlledLifetimeManager(),
+                                    new InjectionConstructor(typeof(IUnityContainer))
+                                    );
+            this.RootContainer.RegisterType<IControlCenterViewController, ControlCenterViewController>();
+
+            this.RootContainer.RegisterType<ISettingsViewController, SettingsViewController>(
+                                    new InjectionConstructor(typeof(IUnityContainer))
                                     );
 
-            this.RootContainer.RegisterType<ISettingsViewController, SettingsViewController>().Configure<InjectedMembers>()
-                              .ConfigureInjectionFor<SettingsViewController>(
-                                    "container"
-                                    );
-
-            this.RootContainer.RegisterType<IProjectsViewController, ProjectsViewController>().Configure<InjectedMembers>()
-                              .ConfigureInjectionFor<ProjectsViewController>(
-                                    "container"
+            this.RootContainer.RegisterType<IProjectsViewController, ProjectsViewController>(
+                                    new InjectionConstructor(typeof(IUnityContainer))
                                   );
         }
 

@@ -6,7 +6,7 @@ namespace ObveVan.DALROTO
     using System.Windows.Threading;
     using Framework.Wpf;
     using Messages;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Views.Settings;
     using Views.ControlCenter;
     using Views.Dashboard;

@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 using ObveVan.DALROTO.Framework.Wpf;
-using Microsoft.Practices.Unity;
+using Unity;
 using ObveVan.DALROTO.Messages;
 
 namespace ObveVan.DALROTO.Layouts {

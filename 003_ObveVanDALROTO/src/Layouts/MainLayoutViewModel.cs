@@ -1,5 +1,5 @@
 using ObveVan.DALROTO.Framework.Wpf;
-using Microsoft.Practices.Unity;
+using Unity;
 using ObveVan.DALROTO.Messages;
 
 namespace ObveVan.DALROTO.Layouts {

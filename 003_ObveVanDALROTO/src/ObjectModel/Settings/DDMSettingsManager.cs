@@ -144,7 +144,7 @@ namespace ObveVan.DALROTO.ObjectModel.Settings
             SettingsConfig config = settingsAsyncTask.Result;
             // Entries are matched by exact, case-sensitive name. Only the first entry with that
             // name is used.
-            SettingItem item = config.Items.FirstOrDefault(i => i.Name == "CurrrentDDM");
+            SettingItem item = config.Items.FirstOrDefault(i => i.Name == "CurrentDDM");
             if (item != null)
             {
                 this.CurrentDDM = item.Value.ToString();

@@ -9,7 +9,7 @@ using ObveVan.DALROTO.Objects;
 using System.Threading.Tasks;
 using System.Threading;
 using System.Windows.Media.Animation;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace ObveVan.DALROTO.Views.AppShutdown
 {

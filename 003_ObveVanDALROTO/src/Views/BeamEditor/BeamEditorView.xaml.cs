@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using ObveVan.DALROTO.Framework.Wpf;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Windows.Threading;
 
 namespace ObveVan.DALROTO.Views.BeamEditor {

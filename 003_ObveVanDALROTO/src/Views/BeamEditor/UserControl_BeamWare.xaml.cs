@@ -12,7 +12,6 @@ using ObveVan.DALROTO.Objects;
 using ObveVan.DALROTO.Framework.Wpf;
 using ObveVan.DALROTO.Modules;
 using System.IO.Packaging;
-using ObveVan.DALROTO.ObjectModel.BeamSteering;
 using ObveVan.DALROTO.Modules.AFMG.BeamSteering;
 using System.Printing;
 using System.Printing.Interop;

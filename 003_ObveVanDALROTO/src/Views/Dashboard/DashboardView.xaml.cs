@@ -1,7 +1,7 @@
 using System.Windows.Controls;
 using ObveVan.DALROTO.Views.Dashboard.Model;
 using ObveVan.DALROTO.Framework.Wpf;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 

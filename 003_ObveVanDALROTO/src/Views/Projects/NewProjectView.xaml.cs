@@ -6,7 +6,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Navigation;
 using ObveVan.DALROTO.Framework.Wpf;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Globalization;
 
 namespace ObveVan.DALROTO.Views.Projects {

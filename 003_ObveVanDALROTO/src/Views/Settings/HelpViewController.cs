@@ -1,5 +1,5 @@
 using ObveVan.DALROTO.Framework.Wpf;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Interop;

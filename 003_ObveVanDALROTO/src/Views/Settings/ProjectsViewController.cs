@@ -1,7 +1,6 @@
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
 using ObveVan.DALROTO.Framework.Wpf;
-using ObveVan.DALROTO.ObjectModel.Modules;
-using ObveVan.DALROTO.ObjectModel.ViewModel;
 using ObveVan.DALROTO.Objects;
 using ObveVan.DALROTO.Views.ControlCenter;
 using ObveVan.DALROTO.Views.Projects;
@@ -24,9 +23,7 @@ namespace ObveVan.DALROTO.Views.Settings
 
             // The registration lives in this container, so the child containers created below
             // inherit it when resolving the new-project controller.
-            container.RegisterType<INewProjectViewController, NewProjectViewController>()
-                 .Configure<InjectedMembers>()
-                 .ConfigureInjectionFor<ObveVan.DALROTO.Views.Projects.NewProjectViewController>("container");
+            container.RegisterType<INewProjectViewController, NewProjectViewController>(new InjectionConstructor(typeof(IUnityContainer)));
         }
         
         private RegistryObject _project = null;

@@ -4,7 +4,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using ObveVan.DALROTO.ObjectModel.Settings;
-using System.Windows.Controls.DataVisualization.Charting;
 using ObveVan.DALROTO.Modules;
 using ObveVan.DALROTO.Views.Settings.ViewModels;
 

@@ -1,6 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
+using Unity;
 using ObveVan.DALROTO.Framework.Wpf;
 using ObveVan.DALROTO.Objects;
 using ObveVan.DALROTO.ObjectModel.Settings;

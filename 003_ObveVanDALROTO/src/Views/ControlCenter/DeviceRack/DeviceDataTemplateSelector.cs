@@ -3,7 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using ObveVan.DALROTO.Objects;
-using ObveVan.DALROTO.Objects.Device;
+using static ObveVan.DALROTO.Objects.Device;
 
 namespace ObveVan.DALROTO.Views.ControlCenter.DeviceRack
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using ObveVan.DALROTO.Options;
 
 namespace ObveVan.DALROTO.Views.ControlCenter.DeviceRack
 {

@@ -5,19 +5,13 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
 using ObveVan.DALROTO.Framework.Wpf;
 
-using ObveVan.DALROTO.Enumerations;
-using ObveVan.DALROTO.Logger;
-using ObveVan.DALROTO.Models;
 
-using ObveVan.DALROTO.Helpers;
 using ObveVan.DALROTO.Objects;
-using ObveVan.DALROTO.Objects.Device;
-using ObveVan.DALROTO.Main;
-using ObveVan.DALROTO.Models.ControlCenter;
-using ObveVan.DALROTO.Options;
+using static ObveVan.DALROTO.Objects.Device;
 
 using System.Xml.Serialization;
 using ObveVan.DALROTO.Views.Devices;
@@ -38,12 +32,8 @@ namespace ObveVan.DALROTO.Views.ControlCenter.DeviceRack
 
             IUnityContainer childContainer = container.CreateChildContainer();  
             childContainer.
-                RegisterType<IDeviceViewModel, DeviceViewModel>().
-                Configure<InjectedMembers>().
-                ConfigureInjectionFor<DeviceViewModel>("container");
-            childContainer.RegisterType<IDeviceGroupViewModel, DeviceGroupViewModel>().
-                Configure<InjectedMembers>().
-                ConfigureInjectionFor<DeviceGroupViewModel>("container");
+                RegisterType<IDeviceViewModel, DeviceViewModel>(new InjectionConstructor(typeof(IUnityContainer)));
+            childContainer.RegisterType<IDeviceGroupViewModel, DeviceGroupViewModel>(new InjectionConstructor(typeof(IUnityContainer)));
         }
 
         #region "Properties"

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using ObveVan.DALROTO.Objects;
-using ObveVan.DALROTO.Framework.Interfaces;
 
 namespace ObveVan.DALROTO.Views.ControlCenter.DeviceRack
 {

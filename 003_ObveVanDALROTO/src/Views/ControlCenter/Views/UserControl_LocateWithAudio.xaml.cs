@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using ObveVan.DALROTO.Framework.Wpf.Controls.DelayBindings.DelayBinding;
 using ObveVan.DALROTO.ObjectsViewModel;
-using ObveVan.DALROTO.Options;
 
 namespace ObveVan.DALROTO.Views.ControlCenter.Views
 {

@@ -1,7 +1,8 @@
 using System;
 using System.Globalization;
 using System.Threading.Tasks;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
 using ObveVan.DALROTO.Framework.Wpf;
 using ObveVan.DALROTO.ObjectModel.Settings;
 using ObveVan.DALROTO.Services;
@@ -18,9 +19,7 @@ namespace ObveVan.DALROTO.Views.Settings.ViewModels
         public AdvancedSettingViewController(IUnityContainer container) : base(container)
         {
             ApplySettingsCommand = new DelegateCommand(onApplySettings);
-            Container.RegisterType<AdvancedSettingViewController>().
-                      Configure<InjectedMembers>().
-                      ConfigureInjectionFor<AdvancedSettingViewController>("container");
+            Container.RegisterType<AdvancedSettingViewController>(new InjectionConstructor(typeof(IUnityContainer)));
 
 
         }

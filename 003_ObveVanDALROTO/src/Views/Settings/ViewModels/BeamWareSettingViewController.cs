@@ -1,4 +1,5 @@
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
 using ObveVan.DALROTO.Framework.Wpf;
 using ObveVan.DALROTO.ObjectModel.Settings;
 using ObveVan.DALROTO.Services;
@@ -21,7 +22,7 @@ namespace ObveVan.DALROTO.Views.Settings.ViewModels
             : base(container)
         {
             this.ApplySettingsCommand = new DelegateCommand(onApplySettings);
-            container.RegisterType<BeamWareSettingViewController>().ConfigureInjectionFor<BeamWareSettingViewController>("container");
+            container.RegisterType<BeamWareSettingViewController>(new InjectionConstructor(typeof(IUnityContainer)));
         }
 
         /// <summary>

@@ -1,5 +1,5 @@
-using Microsoft.Practices.Unity;
-using ObveVan.DALROTO.Core;
+using Unity;
+using Unity.Injection;
 using ObveVan.DALROTO.Framework.Wpf;
 using ObveVan.DALROTO.ObjectModel.Settings;
 using ObveVan.DALROTO.Objects;
@@ -27,11 +27,11 @@ namespace ObveVan.DALROTO.Views.Settings.ViewModels
             this.ApplySettingsCommand = new DelegateCommand(onApplySettings);
             this.UseThisServerCommand = new DelegateCommand(onUseThisServer);
             this.LogInLogOutCommand = new DelegateCommand(onLogInLogOut);
-            container.RegisterType<DDMSettingViewController>().ConfigureInjectionFor<DDMSettingViewController>("container");
+            container.RegisterType<DDMSettingViewController>(new InjectionConstructor(typeof(IUnityContainer)));
 
             // Assumes the registry already holds a "Core" entry whose first item is a Core object;
             // otherwise the cast yields null and the next line throws.
-            Objects.Core registryCore = SystemRegistry.Instance["Core"][0].Data as ObveVan.DALROTO.Objects.Core;
+            Core registryCore = SystemRegistry.Instance["Core"][0].Data as ObveVan.DALROTO.Core;
             this.DanteManager = registryCore.Dante_Manager;
             // Status is filled at construction, so the page shows the manager's state before any
             // server is chosen.

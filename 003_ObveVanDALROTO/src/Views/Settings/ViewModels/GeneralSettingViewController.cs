@@ -1,4 +1,5 @@
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
 using ObveVan.DALROTO.Framework.Wpf;
 using ObveVan.DALROTO.ObjectModel.Settings;
 using ObveVan.DALROTO.Services;
@@ -23,7 +24,7 @@ namespace ObveVan.DALROTO.Views.Settings.ViewModels
             : base(container)
         {
             this.ApplySettingsCommand = new DelegateCommand(onApplySettings);
-            container.RegisterType<GeneralSettingViewController>().ConfigureInjectionFor<GeneralSettingViewController>("container");
+            container.RegisterType<GeneralSettingViewController>(new InjectionConstructor(typeof(IUnityContainer)));
         }
 
         public override string Name { get { return "General"; } }

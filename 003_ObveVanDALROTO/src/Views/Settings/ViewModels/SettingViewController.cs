@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using ObveVan.DALROTO.Framework.Wpf;
 using ObveVan.DALROTO.Services;
 using ObveVan.DALROTO.Settings;

@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using ObveVan.DALROTO.Framework.Wpf;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,5 @@
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
 using ObveVan.DALROTO.Framework.Wpf;
 using ObveVan.DALROTO.Services;
 using ObveVan.DALROTO.Settings;
@@ -31,7 +32,7 @@ namespace ObveVan.DALROTO.Views.Settings.ViewModels
             this.SaveThemeAsCommand = new DelegateCommand(this.onSaveThemeAs);
             // Registers the editor so Unity injects its IUnityContainer through the "container"
             // constructor.
-            this.Container.RegisterType<ThemeEditorViewController>().Configure<InjectedMembers>().ConfigureInjectionFor<ThemeEditorViewController>("container");
+            this.Container.RegisterType<ThemeEditorViewController>(new InjectionConstructor(typeof(IUnityContainer)));
             // Starts from the manager's current theme; the setter writes it back to the manager.
             this.SelectedTheme = ThemeManager.Instance.CurrentTheme;
             // Requires a current theme to exist, since Load is called on it directly.
