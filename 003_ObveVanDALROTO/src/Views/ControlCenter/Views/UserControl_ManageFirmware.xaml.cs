@@ -10,6 +10,8 @@ using ObveVan.DALROTO.Objects;
 using ObveVan.DALROTO.ObjectsViewModel;
 using ObveVan.DALROTO.Modules.CirrusLogic.CobraNet;
 using ObveVan.DALROTO.Modules.Dante;
+using Device = ObveVan.DALROTO.Objects.Device;
+using DSPManager = ObveVan.DALROTO.Modules.CirrusLogic.CobraNet.DSPManager;
 
 namespace ObveVan.DALROTO.Views.ControlCenter.Views
 {
