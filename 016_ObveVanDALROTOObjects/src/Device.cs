@@ -1521,6 +1521,18 @@ namespace ObveVan.DALROTO.Objects
             }
         }
 
+        /// <summary>
+        /// The network adapter the device is reached through, or null when it has none.
+        /// </summary>
+        public NetworkAdapter Network
+        {
+            get
+            {
+                RegistryObject adapter = GetRelatedObject(typeof(NetworkAdapter));
+                return adapter == null ? null : adapter.Data as NetworkAdapter;
+            }
+        }
+
         public Device.AttributeManager DSPManager { get; set; }
         public BeamSteeringManager BeamSteeringManager { get { return CurrentConfiguration.BeamSteeringManager; } }
 
@@ -4883,6 +4895,14 @@ namespace ObveVan.DALROTO.Objects
                     {
                         base[_keys] = value;
                     }
+                }
+
+                /// <summary>
+                /// Tells whether the attribute exists, without creating it as the indexer does.
+                /// </summary>
+                public bool ContainsKey(string _keys)
+                {
+                    return base[_keys] != null;
                 }
 
                 private Attribute CreateAttribute(string _keys)

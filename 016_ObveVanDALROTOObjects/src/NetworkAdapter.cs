@@ -152,6 +152,19 @@ namespace ObveVan.DALROTO.Objects
 				return _NetworkInterface.Description;
 			}
 		}
+
+		/// <summary>
+		/// True while the adapter's link is up; false without an interface.
+		/// </summary>
+		public bool IsLinked
+		{
+			get
+			{
+				if (_NetworkInterface == null)
+					return false;
+				return _NetworkInterface.OperationalStatus == OperationalStatus.Up;
+			}
+		}
 		#endregion
 
 		#region Public Methods

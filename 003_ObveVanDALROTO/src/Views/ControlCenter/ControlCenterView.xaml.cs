@@ -20,6 +20,8 @@ namespace ObveVan.DALROTO.Views.ControlCenter
         public ControlCenterView()
         {
             InitializeComponent();
+            // The device screens' editor overlays disable the shell's close button held here.
+            Tag = ShellWindow.Button_CloseApplication;
             ProjectRack.ZoneDevicesListBox.ContextMenu = createDeviceMenu(ProjectRack.ZoneDevicesListBox);
             ZoneRacks.Rack.ZoneDevicesListBox.ContextMenu = createDeviceMenu(ZoneRacks.Rack.ZoneDevicesListBox);
         }

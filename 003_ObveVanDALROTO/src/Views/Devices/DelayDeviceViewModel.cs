@@ -1,10 +1,6 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using ObveVan.DALROTO.Framework.Wpf;
 using ObveVan.DALROTO.ObjectModel;
-using ObveVan.DALROTO.ObjectModel.CollectionEditors;
-using ObveVan.DALROTO.ObjectModel.DataTemplates;
-using ObveVan.DALROTO.ObjectModel.Devices;
-using ObveVan.DALROTO.ObjectModel.Services;
 using ObveVan.DALROTO.Settings;
 using System.Windows.Input;
 

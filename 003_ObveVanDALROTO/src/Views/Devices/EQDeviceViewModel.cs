@@ -1,5 +1,5 @@
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
+using Unity;
 using Newtonsoft.Json;
 using ObveVan.DALROTO.Framework.Wpf;
 using ObveVan.DALROTO.DomainModel;

@@ -1,9 +1,7 @@
 using System.Linq;
 using System.Windows;
-using Microsoft.Practices.Unity;
-using ObveVan.DALROTO.Core.DALROTOServices;
+using Unity;
 using ObveVan.DALROTO.Framework.Invocation;
-using ObveVan.DALROTO.Objects.Displays;
 using ObveVan.DALROTO.DomainModel;
 
 namespace ObveVan.DALROTO.Views.Devices

@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Newtonsoft.Json;
 using ObveVan.DALROTO.Framework.Wpf;
 using ObveVan.DALROTO.DomainModel;

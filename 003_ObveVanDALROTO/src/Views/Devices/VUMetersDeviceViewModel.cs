@@ -1,13 +1,11 @@
 using System;
 using System.Threading;
 using System.Windows.Threading;
-using Microsoft.Practices.Unity;
+using Unity;
 using Newtonsoft.Json;
 using ObveVan.DALROTO.DomainModel;
 using ObveVan.DALROTO.Framework.Invocation;
-using ObveVan.DALROTO.Objects.Displays;
 using ObveVan.DALROTO.DomainModel.Devices;
-using ObveVan.DALROTO.DomainModel.Attributes;
 using ObveVan.DALROTO.Framework.Wpf;
 using ObveVan.DALROTO.Views.ControlCenter.Model;
 using System.Collections.ObjectModel;

@@ -8,7 +8,7 @@ using ObveVan.DALROTO.Framework.Wpf;
 using ObveVan.DALROTO.Framework.Wpf.Controls;
 using ObveVan.DALROTO.Modules.AFMG.BeamSteering;
 using ObveVan.DALROTO.Objects;
-using ObveVan.DALROTO.Objects.Device;
+using static ObveVan.DALROTO.Objects.Device;
 using ObveVan.DALROTO.Views.ControlCenter;
 using ObveVan.DALROTO.Views.BeamEditor;
 

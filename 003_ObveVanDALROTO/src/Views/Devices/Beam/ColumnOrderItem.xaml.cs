@@ -10,7 +10,6 @@ using ObveVan.DALROTO.ObjectsViewModel;
 
 using ObveVan.DALROTO.Objects;
 using ObveVan.DALROTO.Framework;
-using ObveVan.DALROTO.Objects.Platform;
 namespace ObveVan.DALROTO.Views.Devices.Beam
 {
 	/// <summary>

@@ -3,10 +3,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using ObveVan.DALROTO.Objects.Device;
-using Beamware2Library;
+using static ObveVan.DALROTO.Objects.Device;
 using ObveVan.DALROTO.Objects;
-using ObveVan.DALROTO.Objects.Device.Message;
+using static ObveVan.DALROTO.Objects.Device.Message;
 
 namespace ObveVan.DALROTO.Views.Devices.Beam
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using ObveVan.DALROTO.ObjectModel.Drawing;
 using System.Windows.Controls.Primitives;
 using ObveVan.DALROTO.ObjectsViewModel;
 using ObveVan.DALROTO.ObjectModel.Settings;

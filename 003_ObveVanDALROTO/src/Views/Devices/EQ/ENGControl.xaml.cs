@@ -5,9 +5,8 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using ObveVan.DALROTO.Core;
 using ObveVan.DALROTO.Objects;
-using ObveVan.DALROTO.Objects.Device;
+using static ObveVan.DALROTO.Objects.Device;
 using ObveVan.DALROTO.Framework.Wpf.Controls.DelayBindings.DelayBinding;
 
 namespace ObveVan.DALROTO.Views.Devices.EQ

@@ -15,11 +15,8 @@ using System.Windows.Shapes;
 using ObveVan.DALROTO.Views.Devices.EQ;
 using System.Windows.Markup;
 using ObveVan.DALROTO.Objects;
-using ObveVan.DALROTO.Objects.Device.Properties;
-using ObveVan.DALROTO.Objects.Device.DomainModel;
-using ObveVan.DALROTO.Objects.Device;
+using static ObveVan.DALROTO.Objects.Device;
 using ObveVan.DALROTO.Utilities;
-using ObveVan.DALROTO.Objects.ObjectsDataModel;
 using ObveVan.DALROTO.ObjectsViewModel;
 
 namespace ObveVan.DALROTO.Views.Devices.EQ
@@ -347,6 +344,7 @@ namespace ObveVan.DALROTO.Views.Devices.EQ
                 bindingEQBypass.Mode = BindingMode.OneWay;
                 newDrawing.SetBinding(FilterDrawing.EQBypassProperty, bindingEQBypass);
                 newDrawing.ValuesRefreshed += NewDrawing_ValuesRefreshed;
+                newDrawing.Refresh += RefreshDrawingHandler;
             }
         }
 

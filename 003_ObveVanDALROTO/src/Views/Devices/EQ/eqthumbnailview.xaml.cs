@@ -5,7 +5,7 @@ using System.Windows.Input;
 using System.Windows;
 using ObveVan.DALROTO.Framework.Wpf;
 using ObveVan.DALROTO.Framework.Wpf.Controls;
-using ObveVan.DALROTO.Objects.Device;
+using static ObveVan.DALROTO.Objects.Device;
 using System.Windows.Media;
 using System.Windows.Automation.Peers;
 using ObveVan.DALROTO.Views.ControlCenter;

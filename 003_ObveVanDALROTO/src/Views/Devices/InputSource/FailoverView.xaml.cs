@@ -1,5 +1,5 @@
 using ObveVan.DALROTO.Objects;
-using ObveVan.DALROTO.Objects.Device;
+using static ObveVan.DALROTO.Objects.Device;
 using ObveVan.DALROTO.ObjectsViewModel;
 using System.Windows;
 using System.Windows.Controls;

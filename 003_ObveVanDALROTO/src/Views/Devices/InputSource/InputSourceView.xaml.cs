@@ -1,7 +1,7 @@
-using ObveVan.DALROTO.Dante;
 using ObveVan.DALROTO.Modules.CirrusLogic.CobraNet;
+using DSPManager = ObveVan.DALROTO.Modules.CirrusLogic.CobraNet.DSPManager;
 using ObveVan.DALROTO.Objects;
-using ObveVan.DALROTO.Objects.Device;
+using static ObveVan.DALROTO.Objects.Device;
 using ObveVan.DALROTO.ObjectsViewModel;
 using ObveVan.DALROTO.Views.Common;
 using System;
@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
-using ObveVan.DALROTO.IEEE_1722_1_TALKER;
 using ObveVan.DALROTO.Framework;
 using ObveVan.DALROTO.Framework.Networking;
 using System.Windows.Threading;
@@ -246,7 +245,7 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
 
             // The input lists are filtered only for CobraNet or Dante configurations that are
             // offline, or when at least one Auto Local device is online.
-            if ((IsCobraNet != null && IsCobraNet.IsChecked || (IsDante != null && IsDante.IsChecked)) && (this.DataContext as RegistryObject).Data as Configuration != null && (!((this.DataContext as RegistryObject).Data as Configuration).IsOnline || AutoLocal.Count() > 0))
+            if ((IsCobraNet != null && Convert.ToBoolean(IsCobraNet.GetValue(ObservablePropertyControl.ValueProperty)) || (IsDante != null && Convert.ToBoolean(IsDante.GetValue(ObservablePropertyControl.ValueProperty)))) && (this.DataContext as RegistryObject).Data as Configuration != null && (!((this.DataContext as RegistryObject).Data as Configuration).IsOnline || AutoLocal.Count() > 0))
             {
                 List<string> inputBoxUnwrappedValues = (from IOListItem i in inputBox.Items orderby i.Index select i.InputName.Content.ToString()).ToList();
 
@@ -322,10 +321,10 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
                             {
                                 if (device.IsCobraNet && device.IsOnline)
                                 {
-                                    // Devices using the custom format get a toggle. Other devices
+                                    // Devices using the toggle format get a toggle. Other devices
                                     // get an explicit state that is the opposite of the group's
                                     // value read before the flip.
-                                    string message = "Pad." + ((device.MessageFormatType == Message.FormatType.Custom) ? "Toggle" : ((value) ? "Off" : "On"));
+                                    string message = "Pad." + ((device.MessageFormatType == Message.FormatType.Toggle) ? "Toggle" : ((value) ? "Off" : "On"));
                                     device.SendMessage(message, Message.FormatType.Control);
                                 }
                                 else
@@ -349,7 +348,7 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
                             if (device.IsCobraNet && device.IsOnline)
                             {
                                 // Same message rule as for group children.
-                                string message = "Pad." + ((device.MessageFormatType == Message.FormatType.Custom) ? "Toggle" : ((value) ? "Off" : "On"));
+                                string message = "Pad." + ((device.MessageFormatType == Message.FormatType.Toggle) ? "Toggle" : ((value) ? "Off" : "On"));
                                 device.SendMessage(message, Message.FormatType.Control);
                             }
                             else

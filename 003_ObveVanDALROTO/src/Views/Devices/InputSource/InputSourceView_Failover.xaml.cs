@@ -9,10 +9,13 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
     using System.Windows.Threading;
 
     using ObveVan.DALROTO.Objects;
+    using SystemDictionaries = ObveVan.DALROTO.Objects.SystemDictionaries;
     using Configuration = ObveVan.DALROTO.Objects.Device.Configuration;
     using ObveVan.DALROTO.ObjectsViewModel;
 
     using DALROTO.Modules.CirrusLogic.CobraNet;
+    using DSPManager = ObveVan.DALROTO.Modules.CirrusLogic.CobraNet.DSPManager;
+    using ObveVan.DALROTO.Views.Common;
 
     public partial class InputSourceView_Failover : UserControl
     {

@@ -14,10 +14,9 @@ namespace ObveVan.DALROTO.Views.Devices.Presets {
     using ObveVan;
     using ObveVan.DALROTO;
     using ObveVan.DALROTO.Objects;
-    using ObveVan.DALROTO.Objects.Device;
+    using static ObveVan.DALROTO.Objects.Device;
     using BeamWare2;
     using BeamWare2.Communication;
-    using BeamWare2.Communication.Multiple_Histories;
     using ObveVan.DALROTO.ObjectsViewModel;
 
     /// <summary>

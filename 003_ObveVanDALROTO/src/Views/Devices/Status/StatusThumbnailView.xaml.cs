@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using ObveVan.DALROTO.ObjectModel.Drawing;
 using System.Windows.Controls.Primitives;
 
 namespace ObveVan.DALROTO.Views.Devices.Status

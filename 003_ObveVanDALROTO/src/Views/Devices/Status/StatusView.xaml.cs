@@ -5,14 +5,13 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Shapes;
-using ObveVan.DALROTO.ObjectModel.Drawing;
 using System.Windows.Controls.Primitives;
-using ObveVan.DALROTO.Objects.Device;
+using static ObveVan.DALROTO.Objects.Device;
 using ObveVan.DALROTO.Objects;
 using ObveVan.DALROTO.ObjectModel.Settings;
-using ObveVan.DALROTO.Objects.Device.Message;
-using ObveVan.DALROTO.ObjectModel.Managers;
+using static ObveVan.DALROTO.Objects.Device.Message;
 using ObveVan.DALROTO.Modules.CirrusLogic.CobraNet;
+using DSPManager = ObveVan.DALROTO.Modules.CirrusLogic.CobraNet.DSPManager;
 
 namespace ObveVan.DALROTO.Views.Devices.Status
 {

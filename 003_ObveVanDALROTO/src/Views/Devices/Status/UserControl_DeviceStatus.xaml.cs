@@ -1,10 +1,7 @@
-using Microsoft.Practices.Unity;
-using Microsoft.Practices.Unity.Configuration;
+using Unity;
 using System.Windows;
 using System.Windows.Controls;
-using ObveVan.DALROTO.ObjectModel.Drawing;
-using ObveVan.DALROTO.Framework.ObjectViewModel;
-using ObveVan.DALROTO.Objects.Device;
+using static ObveVan.DALROTO.Objects.Device;
 using System.Xml.XPath;
 using ObveVan.DALROTO.ObjectModel.Settings;
 using ObveVan.DALROTO.ObjectModel;

@@ -1,13 +1,11 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using ObveVan.DALROTO.ObjectModel.Drawing;
 using System.Windows.Controls.Primitives;
-using ObveVan.DALROTO.Objects.Device;
+using static ObveVan.DALROTO.Objects.Device;
 using ObveVan.DALROTO.Objects;
 using ObveVan.DALROTO.ObjectModel;
 using ObveVan.DALROTO.Modules.CirrusLogic.CobraNet;
-using ObveVan.DALROTO.ObjectModel.Managers;
 using ObveVan.DALROTO.ObjectModel.Settings;
 
 namespace ObveVan.DALROTO.Views.Devices.Status

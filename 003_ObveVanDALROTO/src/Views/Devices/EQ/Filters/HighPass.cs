@@ -154,7 +154,7 @@ namespace ObveVan.DALROTO.Views.Devices.EQ.Filters
         private double CalculateSeventhOrderBesselResponse(double Frequency)
         {
             double normalizedFrequency = (double)Frequency / this.CenterFrequency;
-            return 20 * Math.Log10((135135 * Math.Pow(normalizedFrequency, 7)) / Math.Sqrt(Math.Pow(1 - 375 * Math.Pow(normalizedFrequency, 2) + 17325 * Math.Pow(normalizedFrequency, 4) - 135135 * Math.Pow(normalizedFrequency, 6), 2) + Math.Pow(28 * normalizedFrequency - 3150 * Math.Pow(normalizedFrequency, 3) + 62370 * Math.Pow(normalizedFrequency, 5) - 135135 * Math.Pow(normalizedFrequency, 7), 2)));
+            return 20 * Math.Log10((135135 * Math.Pow(normalizedFrequency, 7)) / Math.Sqrt(Math.Pow(1 - 378 * Math.Pow(normalizedFrequency, 2) + 17325 * Math.Pow(normalizedFrequency, 4) - 135135 * Math.Pow(normalizedFrequency, 6), 2) + Math.Pow(28 * normalizedFrequency - 3150 * Math.Pow(normalizedFrequency, 3) + 62370 * Math.Pow(normalizedFrequency, 5) - 135135 * Math.Pow(normalizedFrequency, 7), 2)));
         }
 
         private double CalculateEighthOrderBesselResponse(double Frequency)
