@@ -5,7 +5,7 @@ using System.Linq;
 using System.Net.Sockets;
 
 using ObveVan.DALROTO.Objects;
-using ObveVan.DALROTO.Objects.Device;
+using static ObveVan.DALROTO.Objects.Device;
 
 namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 {

@@ -4,7 +4,8 @@ using System.Linq;
 using System.Threading;
 
 using ObveVan.DALROTO.Objects;
-using ObveVan.DALROTO.Objects.Device;
+using SystemDictionaries = ObveVan.DALROTO.Objects.SystemDictionaries;
+using static ObveVan.DALROTO.Objects.Device;
 using Attribute = ObveVan.DALROTO.Objects.Device.Attribute;
 
 namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
@@ -252,6 +253,49 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
         _device_online_attribute.Value = _value_int.ToString("X");
       }
       #endregion
+    }
+
+    /// <summary>
+    /// Reads every SigmaStudio DSP parameter from the unit.
+    /// </summary>
+    public override void CreateDeviceAttributes()
+    {
+      foreach (string _name in SystemDictionaries.SigmaStudioDSP.SystemDictionary.Keys.ToList())
+      {
+        this.CreateDeviceAttribute(this.Device.Attributes[_name]);
+      }
+    }
+
+    public override void UpdateVariables()
+    {
+      this.CreateDeviceAttributes();
+    }
+
+    /// <summary>
+    /// The DSP parameters are there only while the unit reports the status "FFDF".
+    /// </summary>
+    public override bool HasDSP
+    {
+      get { return this.Device.Attributes["AVB Status"].Value == "FFDF"; }
+    }
+
+    public override void CheckCurrentFirmware()
+    {
+    }
+
+    public override void UpdateFirmware()
+    {
+      throw new NotSupportedException();
+    }
+
+    public override System.Collections.IEnumerable GetFirmwareVersions_All()
+    {
+      return null;
+    }
+
+    public override System.Collections.IEnumerable GetFirmwareVersions_Compatible()
+    {
+      return null;
     }
   }
 }

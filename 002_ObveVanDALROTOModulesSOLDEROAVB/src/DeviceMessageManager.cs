@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ObveVan.DALROTO.Objects;
 using System.Net;
 using System.Net.Sockets;
-using ObveVan.DALROTO.Objects.Device;
+using static ObveVan.DALROTO.Objects.Device;
 using System.Threading;
 
 namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
@@ -97,6 +97,28 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 					return _message_To_Send.Length;
 				}
 			}
+		}
+
+		public override int SendMessage(ObveVan.DALROTO.Objects.Device _device, byte[] _message)
+		{
+			return SendMessage(_message, false, false);
+		}
+
+		/// <summary>
+		/// Replies come back inside SendMessage and multicast frames go to the Manager, so no
+		/// receiving loop runs here.
+		/// </summary>
+		public override void ReceiveMessages()
+		{
+		}
+
+		public override void UpdateStatus()
+		{
+		}
+
+		public override byte[] GetMicrocontrollerData(ObveVan.DALROTO.Objects.Device _device, byte[] _message)
+		{
+			throw new NotSupportedException();
 		}
 	}
 }

@@ -89,12 +89,12 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 				// The peer device is found by the MAC in the record; if no such device is
 				// registered, processing stops here and the remaining streams are not read.
-				RegistryObject _listener_device_object = SystemRegistry.Instance[typeof(Device)][Device.Attributes["Stream." + i + ".MAC"].Value];
+				RegistryObject _listener_device_object = SystemRegistry.Instance[typeof(ObveVan.DALROTO.Objects.Device)][Device.Attributes["Stream." + i + ".MAC"].Value];
 
-				Device _peer_device = null;
+				ObveVan.DALROTO.Objects.Device _peer_device = null;
 				if (_listener_device_object == null)
 					return;
-				_peer_device = _listener_device_object.Data as Device;
+				_peer_device = _listener_device_object.Data as ObveVan.DALROTO.Objects.Device;
 
 				// The channel pair count is read into the same variable that held the stream
 				// count; the outer loop bound was already copied, so reuse does not shorten the
@@ -103,8 +103,8 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 				Device.Attributes["Stream." + i + ".Channel Pair Count"].ValueBytes = _stream_capacity;
 
 				Stream _stream = null;
-				Device _talker_device = null;
-				Device _listener_device = null;
+				ObveVan.DALROTO.Objects.Device _talker_device = null;
+				ObveVan.DALROTO.Objects.Device _listener_device = null;
 
 				// The table name decides the direction: for a talker table this device sends to
 				// the peer, otherwise the peer sends to this device.
@@ -164,7 +164,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 					_channel_pair_offset += 2;
 
 					byte _talker_id = System.Convert.ToByte(Device.Attributes["Stream." + i + ".Channel Pair." + j + ".Talker"].Value, 16);
-					RegistryObject _talker_audio_channel_object = _talker_device.RelatedObjects[typeof(Device.OutputChannel)][_talker_id];
+					RegistryObject _talker_audio_channel_object = _talker_device.RelatedObjects[typeof(ObveVan.DALROTO.Objects.Device.OutputChannel)][_talker_id];
 
 					// A pair naming a channel that is not related to its device ends the whole
 					// method, leaving later pairs and streams unread.
@@ -172,7 +172,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 						return;
 
 					byte _listener_id = System.Convert.ToByte(Device.Attributes["Stream." + i + ".Channel Pair." + j + ".Listener"].Value, 16);
-					RegistryObject _listener_audio_channel_object = _listener_device.RelatedObjects[typeof(Device.InputChannel)][_listener_id];
+					RegistryObject _listener_audio_channel_object = _listener_device.RelatedObjects[typeof(ObveVan.DALROTO.Objects.Device.InputChannel)][_listener_id];
 
 					if (_listener_audio_channel_object == null)
 						return;
@@ -256,7 +256,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 			Device.Attributes["New Message Length"].Value = string.Format("{0:X4}", _new_input_stream_information.Count / 4 + 2);
 		}
 
-		public override void CreateStream(Device _input_device)
+		public override void CreateStream(ObveVan.DALROTO.Objects.Device _input_device)
 		{
 
 			// Fixed length for a one-pair request, set before the body is built.
@@ -270,7 +270,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 			SetNewStreamInformationAttribute();
 
-			Device.SendMessage("AVB.Create AVB Stream (two sided)", Device.Message.FormatType.Hex);
+			Device.SendMessage("AVB.Create AVB Stream (two sided)", ObveVan.DALROTO.Objects.Device.Message.FormatType.Hex);
 
 		}
 
@@ -278,7 +278,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 		/// Requests a stream from this device to the listener, carrying every pair where a talker
 		/// output here is related to a listener input there.
 		/// </summary>
-		public void AddTalkerStream(Device _listener_device)
+		public void AddTalkerStream(ObveVan.DALROTO.Objects.Device _listener_device)
 		{
 
 			Device.Attributes["New Stream.MAC 1"].Value = Device.MAC;
@@ -287,15 +287,15 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 			int _channel_pair_count = 0;
 			// A pair is added only when the two channels were related, for example by
 			// SetStreamAttributes.
-			foreach (RegistryObject _talker_channel_object in Device.RelatedObjects[typeof(Device.OutputChannel)])
+			foreach (RegistryObject _talker_channel_object in Device.RelatedObjects[typeof(ObveVan.DALROTO.Objects.Device.OutputChannel)])
 			{
-				Device.OutputChannel _talker_channel = _talker_channel_object.Data as Device.OutputChannel;
+				ObveVan.DALROTO.Objects.Device.OutputChannel _talker_channel = _talker_channel_object.Data as ObveVan.DALROTO.Objects.Device.OutputChannel;
 
-				foreach (RegistryObject _listener_channel_object in _listener_device.RelatedObjects[typeof(Device.InputChannel)])
+				foreach (RegistryObject _listener_channel_object in _listener_device.RelatedObjects[typeof(ObveVan.DALROTO.Objects.Device.InputChannel)])
 				{
-					if (_talker_channel_object.RelatedObjects[typeof(Device.InputChannel)][_listener_channel_object.Id] != null)
+					if (_talker_channel_object.RelatedObjects[typeof(ObveVan.DALROTO.Objects.Device.InputChannel)][_listener_channel_object.Id] != null)
 					{
-						Device.InputChannel _listener_channel = _listener_channel_object.Data as Device.InputChannel;
+						ObveVan.DALROTO.Objects.Device.InputChannel _listener_channel = _listener_channel_object.Data as ObveVan.DALROTO.Objects.Device.InputChannel;
 
 						Device.Attributes["New Stream.Channel Pair." + _channel_pair_count + ".Talker"].Value = string.Format("{0:X2}", _talker_channel.Index);
 						Device.Attributes["New Stream.Channel Pair." + _channel_pair_count + ".Listener"].Value = string.Format("{0:X2}", _listener_channel_object.GetObservableValue("Index"));
@@ -310,7 +310,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 			// Cleared first so the wait below ends only when a reply sets it again.
 			Device.Attributes["AVB.Added Listener Stream Information"].Value = null;
-			Device.SendMessage("AVB.Create AVB Stream (two sided)", Device.Message.FormatType.Hex);
+			Device.SendMessage("AVB.Create AVB Stream (two sided)", ObveVan.DALROTO.Objects.Device.Message.FormatType.Hex);
 
 			// These loops block the calling thread with no timeout until the reply attribute is
 			// filled; a lost reply never returns.
@@ -321,13 +321,13 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 			// After creation both devices reread their stream tables so their stream and channel
 			// objects are rebuilt.
 			Device.Attributes["Stream.1.Id"].Value = null;
-			Device.SendMessage("AVB.Talker Stream Information", Device.Message.FormatType.Hex);
+			Device.SendMessage("AVB.Talker Stream Information", ObveVan.DALROTO.Objects.Device.Message.FormatType.Hex);
 			while (Device.Attributes["Stream.1.Id"].Value == null)
 			{
 			}
 
 			_listener_device.Attributes["Stream.1.Id"].Value = null;
-			_listener_device.SendMessage("AVB.Listener Stream Information", Device.Message.FormatType.Hex);
+			_listener_device.SendMessage("AVB.Listener Stream Information", ObveVan.DALROTO.Objects.Device.Message.FormatType.Hex);
 			while (_listener_device.Attributes["Stream.1.Id"].Value == null)
 			{
 			}
@@ -338,22 +338,22 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 		/// Same pair list as AddTalkerStream with the MAC order swapped, sent as an add-listener
 		/// request; only the listener device's table is reread.
 		/// </summary>
-		public void AddListenerStream(Device _listener_device)
+		public void AddListenerStream(ObveVan.DALROTO.Objects.Device _listener_device)
 		{
 
 			Device.Attributes["New Stream.MAC 1"].Value = _listener_device.MAC;
 			Device.Attributes["New Stream.MAC 2"].Value = Device.MAC;
 
 			int _channel_pair_count = 0;
-			foreach (RegistryObject _talker_channel_object in Device.RelatedObjects[typeof(Device.OutputChannel)])
+			foreach (RegistryObject _talker_channel_object in Device.RelatedObjects[typeof(ObveVan.DALROTO.Objects.Device.OutputChannel)])
 			{
-				Device.OutputChannel _talker_channel = _talker_channel_object.Data as Device.OutputChannel;
+				ObveVan.DALROTO.Objects.Device.OutputChannel _talker_channel = _talker_channel_object.Data as ObveVan.DALROTO.Objects.Device.OutputChannel;
 
-				foreach (RegistryObject _listener_channel_object in _listener_device.RelatedObjects[typeof(Device.InputChannel)])
+				foreach (RegistryObject _listener_channel_object in _listener_device.RelatedObjects[typeof(ObveVan.DALROTO.Objects.Device.InputChannel)])
 				{
-					if (_talker_channel_object.RelatedObjects[typeof(Device.InputChannel)][_listener_channel_object.Id] != null)
+					if (_talker_channel_object.RelatedObjects[typeof(ObveVan.DALROTO.Objects.Device.InputChannel)][_listener_channel_object.Id] != null)
 					{
-						Device.InputChannel _listener_channel = _listener_channel_object.Data as Device.InputChannel;
+						ObveVan.DALROTO.Objects.Device.InputChannel _listener_channel = _listener_channel_object.Data as ObveVan.DALROTO.Objects.Device.InputChannel;
 
 						Device.Attributes["New Stream.Channel Pair." + _channel_pair_count + ".Talker"].Value = string.Format("{0:X2}", _talker_channel.Index);
 						Device.Attributes["New Stream.Channel Pair." + _channel_pair_count + ".Listener"].Value = string.Format("{0:X2}", _listener_channel_object.GetObservableValue("Index"));
@@ -366,10 +366,10 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 			SetNewStreamInformationAttribute();
 
-			Device.SendMessage("AVB.Add AVB Listener Stream.Tx", Device.Message.FormatType.Hex);
+			Device.SendMessage("AVB.Add AVB Listener Stream.Tx", ObveVan.DALROTO.Objects.Device.Message.FormatType.Hex);
 
 			_listener_device.Attributes["Stream.1.Id"].Value = null;
-			_listener_device.SendMessage("AVB.Listener Stream Information", Device.Message.FormatType.Hex);
+			_listener_device.SendMessage("AVB.Listener Stream Information", ObveVan.DALROTO.Objects.Device.Message.FormatType.Hex);
 			while (_listener_device.Attributes["Stream.1.Id"].Value == null)
 			{
 			}
@@ -386,12 +386,12 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 			if (_stream is OutputStream)
 			{
 				int _number_of_taker_streams = System.Convert.ToInt32(Device.Attributes["Output Stream Count"].Value, 16);
-				Device.SendMessage("AVB.Remove AVB Talker Stream (one sided)", Device.Message.FormatType.Hex);
+				Device.SendMessage("AVB.Remove AVB Talker Stream (one sided)", ObveVan.DALROTO.Objects.Device.Message.FormatType.Hex);
 			}
 			else
 			{
 				int _number_of_listener_streams = System.Convert.ToInt32(Device.Attributes["Input Stream Count"].Value, 16);
-				Device.SendMessage("AVB.Remove AVB Listener Stream (one sided)", Device.Message.FormatType.Hex);
+				Device.SendMessage("AVB.Remove AVB Listener Stream (one sided)", ObveVan.DALROTO.Objects.Device.Message.FormatType.Hex);
 			}
 
 		}
@@ -406,26 +406,26 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 			// as listeners once a table read fills the Id again.
 			Device.Attributes["Stream.1.Id"].Value = null;
 
-			RegistryObjectCollection _input_group_devices = SystemRegistry.Instance[typeof(Group)]["In"].RelatedObjects[typeof(Device)];
+			RegistryObjectCollection _input_group_devices = SystemRegistry.Instance[typeof(Group)]["In"].RelatedObjects[typeof(ObveVan.DALROTO.Objects.Device)];
 			foreach (RegistryObject _input_device_object in _input_group_devices)
 			{
 
-				RegistryObjectCollection _input_channel_objects = _input_device_object.RelatedObjects[typeof(Device.InputChannel)];
+				RegistryObjectCollection _input_channel_objects = _input_device_object.RelatedObjects[typeof(ObveVan.DALROTO.Objects.Device.InputChannel)];
 				foreach (RegistryObject _input_channel_object in _input_channel_objects)
 				{
 
-					RegistryObjectCollection _input_objects = _input_channel_object.RelatedObjects[typeof(Device.OutputChannel)];
+					RegistryObjectCollection _input_objects = _input_channel_object.RelatedObjects[typeof(ObveVan.DALROTO.Objects.Device.OutputChannel)];
 					foreach (RegistryObject _input_object in _input_objects)
 					{
-						if (_input_object.GetRelatedObject(typeof(Device), 0) == Device.RegistryObject)
+						if (_input_object.GetRelatedObject(typeof(ObveVan.DALROTO.Objects.Device), 0) == Device.RegistryObject)
 						{
 							if (Device.Attributes["Stream.1.Id"].Value == null)
 							{
-								AddTalkerStream(_input_device_object.Data as Device);
+								AddTalkerStream(_input_device_object.Data as ObveVan.DALROTO.Objects.Device);
 							}
 							else
 							{
-								AddListenerStream(_input_device_object.Data as Device);
+								AddListenerStream(_input_device_object.Data as ObveVan.DALROTO.Objects.Device);
 							}
 							// One stream request per input channel is enough; further matching
 							// outputs on that channel are skipped.
@@ -439,14 +439,14 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 			foreach (RegistryObject _input_device_object in _input_group_devices)
 			{
-				Device _input_device = _input_device_object.Data as Device;
-				foreach (Device.OutputChannel _input_channel in _input_device.RelatedObjects[typeof(Device.OutputChannel)]
-					.Cast<RegistryObject>().Select(chl => chl.Data as Device.OutputChannel))
+				ObveVan.DALROTO.Objects.Device _input_device = _input_device_object.Data as ObveVan.DALROTO.Objects.Device;
+				foreach (ObveVan.DALROTO.Objects.Device.OutputChannel _input_channel in _input_device.RelatedObjects[typeof(ObveVan.DALROTO.Objects.Device.OutputChannel)]
+					.Cast<RegistryObject>().Select(chl => chl.Data as ObveVan.DALROTO.Objects.Device.OutputChannel))
 				{
 					// The target is this device's matrix value for the channel index; the loop
 					// waits until the input device reports the same value, with no timeout.
-					Device.Attribute _matrix_value = Device.Attributes["Matrix." + _input_channel.Index];
-					_input_device.SetChannelAsBitfield("Channel", _input_channel.Index, Device.Message.FormatType.Hex, Device, "Matrix.Set Input  Channel");
+					ObveVan.DALROTO.Objects.Device.Attribute _matrix_value = Device.Attributes["Matrix." + _input_channel.Index];
+					_input_device.SetChannelAsBitfield("Channel", _input_channel.Index, ObveVan.DALROTO.Objects.Device.Message.FormatType.Hex, Device, "Matrix.Set Input  Channel");
 					while (_input_device.Attributes["Matrix." + _input_channel.Index].Value != _matrix_value.Value)
 					{
 					}

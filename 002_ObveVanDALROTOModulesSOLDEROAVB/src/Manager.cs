@@ -8,6 +8,7 @@ using System.Net.NetworkInformation;
 using System.Diagnostics;
 
 using ObveVan.DALROTO.Objects;
+using SystemDictionaries = ObveVan.DALROTO.Objects.SystemDictionaries;
 
 
 namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
@@ -19,7 +20,13 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 			get { return base.GetRelatedObject(typeof(NetworkAdapter), 0).Data as NetworkAdapter; }
 		}
 
-		private readonly IPEndPoint _MulticastIPEndPoint = new IPEndPoint(IPAddress.Parse("224.0.0.250"), 3888);
+		/// <summary>
+		/// The discovery group and port; tests and tries point it at this machine (127.0.0.1), where
+		/// no group is joined.
+		/// </summary>
+		public static IPEndPoint MulticastGroup = new IPEndPoint(IPAddress.Parse("224.0.0.250"), 3888);
+
+		private readonly IPEndPoint _MulticastIPEndPoint = MulticastGroup;
 
 		private UdpClient _UdpClient = null;
 
@@ -30,13 +37,25 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 		public Manager(NetworkAdapter _network_adapter)
 		{
+			SystemRegistry.Instance.AddType(typeof(Manager));
+			SystemRegistry.Instance.AddType(typeof(Device));
+			SystemRegistry.Instance.AddType(typeof(DeviceAttributeManager));
+			SystemRegistry.Instance.AddType(typeof(DeviceMessageManager));
+			SystemRegistry.Instance.AddType(typeof(DeviceStreamManager));
+			SystemRegistry.Instance.AddType(typeof(TalkerStream));
+			SystemRegistry.Instance.AddType(typeof(ListenerStream));
+			SystemRegistry.Instance.AddType(typeof(ChannelPair));
+			SystemRegistry.Instance.AddType(typeof(UdpClient));
+
 			_UdpClient = new UdpClient(new IPEndPoint(_network_adapter.IPAddress, _MulticastIPEndPoint.Port));
 			_UdpClient.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, 1);
-			_UdpClient.JoinMulticastGroup(_MulticastIPEndPoint.Address, _network_adapter.IPAddress);
+			if (!IPAddress.IsLoopback(_MulticastIPEndPoint.Address))
+				_UdpClient.JoinMulticastGroup(_MulticastIPEndPoint.Address, _network_adapter.IPAddress);
 
 			this.RegistryObject = new RegistryObject(this);
 
 			this.RelateObject(_network_adapter);
+			this.RelateObject(new RegistryObject(_UdpClient));
 
 
 		}
@@ -257,7 +276,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 							break;
 						}
 
-						ObveVan.DALROTO.Objects.Device.Message.Format _format = _recognized_message.Formats[ObveVan.DALROTO.Objects.Device.Message.FormatType.Request];
+						ObveVan.DALROTO.Objects.Device.Message.Format _format = _recognized_message.Formats[(int)ObveVan.DALROTO.Objects.Device.Message.FormatType.Request];
 
 						int _data_length = _format.RxFormat.Length;
 
@@ -463,6 +482,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 				{
 					Device _device = SystemRegistry.Instance[typeof(Device)][i].Data as Device;
 
+					if (!_device.TCPClient.Connected) _device.TCPClient.Connect(_device.IP, 2010);
 					if (_device.Name != "ELine")
 						lock (this)
 						{

@@ -187,6 +187,17 @@ namespace ObveVan.DALROTO.Objects
             return false;
         }
 
+        /// <summary>
+        /// Sends the message with the named attribute holding only the channel's bit, and with the
+        /// source device's matrix value for that channel copied here for the message to carry.
+        /// </summary>
+        public bool SetChannelAsBitfield(string _attribute_name, int _channel_index, Message.FormatType _format_type, Device _source_device, string _message_name)
+        {
+            Attributes[_attribute_name].Value = string.Format("{0:X8}", 1 << _channel_index);
+            Attributes["Matrix." + _channel_index].Value = _source_device.Attributes["Matrix." + _channel_index].Value;
+            return SendMessage(_message_name, _format_type);
+        }
+
         public void ExecuteCommand(string _message_name)
         {
             Message message = SystemDictionaries.DeviceMessages.SystemDictionary[_message_name];
@@ -4119,6 +4130,9 @@ namespace ObveVan.DALROTO.Objects
                 Native = Universal,
                 String = Universal,
                 none = Universal,
+
+                // The AVB receiver's name for the frames it reads from the multicast group.
+                Request = AVB_UDP,
             }
         }
 
