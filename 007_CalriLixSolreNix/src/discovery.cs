@@ -25,6 +25,30 @@ namespace CalriLix.SolreNix
 			}
 		}
 
+		public unsafe string mac
+		{
+			get
+			{
+				return this.device != null ? SolreNix.pa_cn_device_mac(this.device) : "";
+			}
+		}
+
+		public unsafe string ip
+		{
+			get
+			{
+				return this.device != null ? SolreNix.pa_cn_device_ip(this.device) : "";
+			}
+		}
+
+		public unsafe int age
+		{
+			get
+			{
+				return this.device != null ? SolreNix.pa_cn_device_age(this.device) : 0;
+			}
+		}
+
 		protected internal unsafe pa.cn.device_t* GetDevice()
 		{
 			return this.device;
@@ -52,6 +76,110 @@ namespace CalriLix.SolreNix
 			{
 				SolreNix.pa_cn_adapter_start(this.adapter);
 			}
+		}
+
+		public unsafe string ip
+		{
+			get
+			{
+				return this.adapter != null ? SolreNix.pa_cn_adapter_ip(this.adapter) : "";
+			}
+		}
+
+		public unsafe string ip_subnet
+		{
+			get
+			{
+				return this.adapter != null ? SolreNix.pa_cn_adapter_ip_subnet(this.adapter) : "";
+			}
+		}
+
+		public unsafe bool autoassign
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				return this.adapter != null ? SolreNix.pa_cn_adapter_autoassign(this.adapter) : false;
+			}
+			set
+			{
+				if (this.adapter != null)
+				{
+					SolreNix.pa_cn_adapter_set_autoassign(this.adapter, value);
+				}
+			}
+		}
+
+		public unsafe bool send_reservation
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				return this.adapter != null ? SolreNix.pa_cn_adapter_send_reservation(this.adapter) : false;
+			}
+			set
+			{
+				if (this.adapter != null)
+				{
+					SolreNix.pa_cn_adapter_set_send_reservation(this.adapter, value);
+				}
+			}
+		}
+
+		public unsafe string ip_start
+		{
+			get
+			{
+				return this.adapter != null ? SolreNix.pa_cn_adapter_ip_start(this.adapter) : "";
+			}
+			set
+			{
+				if (this.adapter != null)
+				{
+					SolreNix.pa_cn_adapter_set_ip_start(this.adapter, value);
+				}
+			}
+		}
+
+		public unsafe string ip_end
+		{
+			get
+			{
+				return this.adapter != null ? SolreNix.pa_cn_adapter_ip_end(this.adapter) : "";
+			}
+			set
+			{
+				if (this.adapter != null)
+				{
+					SolreNix.pa_cn_adapter_set_ip_end(this.adapter, value);
+				}
+			}
+		}
+
+		public unsafe string ip_start_default
+		{
+			get
+			{
+				return this.adapter != null ? SolreNix.pa_cn_adapter_ip_start_default(this.adapter) : "";
+			}
+		}
+
+		public unsafe string ip_end_default
+		{
+			get
+			{
+				return this.adapter != null ? SolreNix.pa_cn_adapter_ip_end_default(this.adapter) : "";
+			}
+		}
+
+		public unsafe Device device_first()
+		{
+			pa.cn.device_t* value = null;
+			if (this.adapter != null)
+			{
+				value = SolreNix.pa_cn_adapter_device_first(this.adapter);
+			}
+			return new Device(value);
 		}
 
 		public unsafe Device device_next(Device previous_device)

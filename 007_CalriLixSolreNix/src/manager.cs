@@ -67,6 +67,23 @@ namespace CalriLix.SolreNix
 			}
 		}
 
+		public unsafe Adapter adapter_get(string name)
+		{
+			Adapter adapter;
+			// Each adapter is opened once; later calls return the same wrapper.
+			if (!this.adapterDictionary.TryGetValue(name, out adapter))
+			{
+				adapter = new Adapter(SolreNix.pa_cn_adapter_open(name));
+				this.adapterDictionary[name] = adapter;
+			}
+			return adapter;
+		}
+
+		protected StringVector GetAdapters()
+		{
+			return new StringVector(SolreNix.pa_cn_adapters());
+		}
+
 		public void show_console()
 		{
 			SolreNix.AllocConsole();

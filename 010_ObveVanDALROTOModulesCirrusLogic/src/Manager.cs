@@ -6,6 +6,7 @@ using System.Text;
 using System.Threading;
 using SnmpLibrary;
 using ObveVan.DALROTO.Objects;
+using SystemDictionaries = ObveVan.DALROTO.Objects.SystemDictionaries;
 
 namespace ObveVan.DALROTO.Modules.CirrusLogic.CobraNet
 {
@@ -182,6 +183,8 @@ namespace ObveVan.DALROTO.Modules.CirrusLogic.CobraNet
 								device.DSPManager = new DSPManager();
 
 								device.RelateObject( device.DSPManager );
+								// SNMP writes made through the device's variables go out through its ManagementInterface.
+								new ManagementInterface( device.MAC ).RelateObject( device );
 							}
                             device.DSPManager.CreateDeviceAttributes();
 

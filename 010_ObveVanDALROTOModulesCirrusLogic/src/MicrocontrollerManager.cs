@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using ObveVan.DALROTO.Objects;
-using ObveVan.DALROTO.Objects.SystemDictionaries.DeviceMessages;
+using static ObveVan.DALROTO.Objects.SystemDictionaries.DeviceMessages;
 
 namespace ObveVan.DALROTO.Modules.CirrusLogic.CobraNet
 {
@@ -126,6 +126,12 @@ namespace ObveVan.DALROTO.Modules.CirrusLogic.CobraNet
 
         public override int SendMessage(byte[] _message, bool _is_multicast = false, bool _is_asynchronous = false)
         {
+            return (this._Serial.send(_message));
+        }
+
+        public override int SendMessage(ObveVan.DALROTO.Objects.Device _device, byte[] _message)
+        {
+            // The serial link belongs to this manager's own device.
             return (this._Serial.send(_message));
         }
 

@@ -4105,7 +4105,6 @@ namespace ObveVan.DALROTO.Objects
                 JSON_v2,
                 JSON_v3,
                 Msg26Jan2012Typhoon,
-                Microcontroller_RH,
                 Toggle,
 
                 // The names callers pass to SendMessage for the device's own format.
@@ -4119,6 +4118,9 @@ namespace ObveVan.DALROTO.Objects
                 Native = Universal,
                 String = Universal,
                 none = Universal,
+
+                // The AA-framed microcontroller of non-Iconyx CobraNet units.
+                Microcontroller_RH = NonIconyx,
             }
         }
 

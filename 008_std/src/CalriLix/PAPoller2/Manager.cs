@@ -100,6 +100,14 @@ namespace CalriLix.PAPoller2
 			return new VariableVector(values);
 		}
 
+		private unsafe void ReleaseNative()
+		{
+			if (snmp_manager != null)
+			{
+				SnmpNative.DeleteManager(snmp_manager, 1u);
+			}
+		}
+
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
 			if (disposing)
