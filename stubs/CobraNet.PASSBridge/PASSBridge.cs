@@ -79,7 +79,7 @@ namespace CobraNet.PASSBridge
 			string mac;
 			lock (simulated_adapters)
 				simulated_adapters.TryGetValue(name ?? "", out mac);
-			return new Adapter(mac ?? "");
+			return new Adapter(mac ?? "", mac != null);
 		}
 
 		public void close()
@@ -89,9 +89,12 @@ namespace CobraNet.PASSBridge
 
 	public class Adapter
 	{
-		internal Adapter(string mac)
+		private readonly bool simulated;
+
+		internal Adapter(string mac, bool simulated)
 		{
 			this.mac = mac;
+			this.simulated = simulated;
 		}
 
 		public string mac { get; }
@@ -99,7 +102,7 @@ namespace CobraNet.PASSBridge
 		/// <summary>Opens a serial link to the unit with the given MAC behind this adapter.</summary>
 		public Serial Create(string unit_mac)
 		{
-			return new Serial(mac == "" ? null : unit_mac);
+			return new Serial(simulated ? unit_mac : null);
 		}
 	}
 

@@ -31,9 +31,9 @@ namespace SnmpLibrary
 	public class SNMPManager
 	{
 		/// <summary>The value of a variable the agent answered noSuchName for.</summary>
-		public const string NoSuchVariable = "SNMP: Variable does not exist";
+		private const string NoSuchVariable = "SNMP: Variable does not exist";
 
-		public int timeout_ms = 1000;
+		private const int timeout_ms = 1000;
 
 		public SNMPVariable get(string ip, string oid)
 		{
@@ -204,7 +204,7 @@ namespace SnmpLibrary
 		{
 			long value = (!unsigned_value && content.Length > 0 && content[0] >= 0x80) ? -1 : 0;
 			foreach (byte b in content)
-				value = (value << 8) | b;
+				value = value * 256 + b;
 			return value;
 		}
 
