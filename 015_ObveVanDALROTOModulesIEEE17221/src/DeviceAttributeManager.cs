@@ -5,6 +5,7 @@ using System.Text;
 using ManagedAVDECCLib;
 using System.Threading;
 using ObveVan.DALROTO.Objects;
+using SystemDictionaries = ObveVan.DALROTO.Objects.SystemDictionaries;
 
 namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 {
@@ -330,6 +331,10 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
         public override void CheckCurrentFirmware()
         {
         } // CheckCurrentFirmware
+
+        public override void UpdateFirmware()
+        {
+        } // UpdateFirmware
 
         public override System.Collections.IEnumerable GetFirmwareVersions_All()
         {

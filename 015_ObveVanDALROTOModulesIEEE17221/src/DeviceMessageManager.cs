@@ -101,6 +101,16 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
             return _AVDECCInterface.SendData(_EndStation, _message, (uint)_message.Length, _is_asynchronous);
         } // SendMessage
 
+        public override int SendMessage(Objects.Device _device, byte[] _message)
+        {
+            return SendMessage(_message, false, false);
+        } // SendMessage
+
+        public override byte[] GetMicrocontrollerData(Objects.Device _device, byte[] _message)
+        {
+            throw new NotSupportedException();
+        } // GetMicrocontrollerData
+
         public override void UpdateStatus()
         {
         }

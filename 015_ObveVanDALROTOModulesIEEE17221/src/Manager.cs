@@ -4,6 +4,7 @@ using System.Linq;
 using System.Collections.Generic;
 
 using ObveVan.DALROTO.Objects;
+using SystemDictionaries = ObveVan.DALROTO.Objects.SystemDictionaries;
 
 namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 {
@@ -18,7 +19,7 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 			//Register the member objects.
 			SystemRegistry.Instance.AddType(typeof(AVDECCInterface));
 			SystemRegistry.Instance.AddType(typeof(EndStation));
-			SystemRegistry.Instance.AddType(typeof(Device));
+			SystemRegistry.Instance.AddType(typeof(Objects.Device));
 			SystemRegistry.Instance.AddType(typeof(Manager));
 			SystemRegistry.Instance.AddType(typeof(DeviceAttributeManager));
 			SystemRegistry.Instance.AddType(typeof(DeviceMessageManager));
@@ -59,9 +60,9 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 		/// Discover end stations and return newly found devices.
 		/// </summary>
 		/// <returns></returns>
-		public List<Device> DiscoverDevices()
+		public List<Objects.Device> DiscoverDevices()
 		{
-			List<Device> devices = new List<Device>();
+			List<Objects.Device> devices = new List<Objects.Device>();
 
 			// Engineering mode is read from the first "Core" registry entry by comparing its text
 			// with "True".
@@ -118,17 +119,17 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 						if (endStationObject == null)
 						{
 							endStationObject = new RegistryObject(endstation, "mac", SystemRegistry.Instance, "");
-							RegistryObject entryObject = SystemRegistry.Instance[typeof(Device)][endstation.mac];
-							Device deviceEntry = null;
+							RegistryObject entryObject = SystemRegistry.Instance[typeof(Objects.Device)][endstation.mac];
+							Objects.Device deviceEntry = null;
 							// Only devices with no existing registry entry are returned as new;
 							// known devices are just relinked to the end station.
 							if (entryObject == null)
 							{
-								deviceEntry = new Device("", endstation.mac, 0);
+								deviceEntry = new Objects.Device("", endstation.mac, 0);
 								devices.Add(deviceEntry);
 							}
 							else
-								deviceEntry = entryObject.Data as Device;
+								deviceEntry = entryObject.Data as Objects.Device;
 							deviceEntry.RelateObject(SystemRegistry.Instance[typeof(NetworkAdapter)][entry.ip]);
 							deviceEntry.RelateObject(endStationObject);
 							deviceEntry.FirmwareVersion = endstation.FirmwareVersion;
@@ -204,10 +205,10 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 					// Locks the end station's registry entry while its related device is checked.
 					lock (endStationObject)
 					{
-						RegistryObject deviceObject = endStationObject.GetRelatedObject(typeof(Device), 0);
+						RegistryObject deviceObject = endStationObject.GetRelatedObject(typeof(Objects.Device), 0);
 						if(deviceObject != null)
 						{
-							Device device = deviceObject.Data as Device;
+							Objects.Device device = deviceObject.Data as Objects.Device;
 							// The first model id seen for each registry index is kept as the
 							// baseline; a later different id at the same index marks the current
 							// configuration as not current.
@@ -231,13 +232,13 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 									device.CurrentConfiguration.RegistryObject.ObservableProperties["IsCurrentConfiguration"].Value = false;
 								}
 							}
-							object thing = endStationObject.GetRelatedObject(typeof(Device), 0).ObservableProperties["IsOnline"].Value;
+							object thing = endStationObject.GetRelatedObject(typeof(Objects.Device), 0).ObservableProperties["IsOnline"].Value;
 
-							thing = (endStationObject.GetRelatedObject(typeof(Device), 0).Data as Device).CurrentConfiguration.RegistryObject.ObservableProperties["IsOnline"].Value;
+							thing = (endStationObject.GetRelatedObject(typeof(Objects.Device), 0).Data as Objects.Device).CurrentConfiguration.RegistryObject.ObservableProperties["IsOnline"].Value;
 							// Grouped configurations take their online state from the first
 							// related configuration.
-							if ((deviceObject.Data as Device).CurrentConfiguration.IsGrouped)
-								thing = (deviceObject.Data as Device).CurrentConfiguration.GetRelatedObject(typeof(Device.Configuration), 0).ObservableProperties["IsOnline"].Value;
+							if ((deviceObject.Data as Objects.Device).CurrentConfiguration.IsGrouped)
+								thing = (deviceObject.Data as Objects.Device).CurrentConfiguration.GetRelatedObject(typeof(Objects.Device.Configuration), 0).ObservableProperties["IsOnline"].Value;
 						}
 					}
 				}

@@ -1,0 +1,125 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Net.NetworkInformation;
+using System.Threading;
+using ManagedAVDECCLib;
+using ObveVan.DALROTO.Modules.IEEE_1722_1;
+using ObveVan.DALROTO.Objects;
+using ObveVan.DALROTO.Objects.SystemDictionaries;
+using ObveVan.Tests.AVDECC;
+using Xunit;
+using Device = ObveVan.DALROTO.Objects.Device;
+
+namespace ObveVan.Tests.IEEE17221
+{
+    /// <summary>
+    /// The IEEE 1722.1 module through the ManagedAVDECCLib stand-in, against the AECP peer on
+    /// 127.0.0.1:17221; each test lists its own unit as "mac@127.0.0.1" in AVDECCManager.Units.
+    /// </summary>
+    public class IEEE17221Tests
+    {
+        /// <summary>What Core registers of itself for the managers to read.</summary>
+        public class Core
+        {
+            public bool Engineering { get; set; }
+        }
+
+        static readonly Manager TheManager;
+
+        static IEEE17221Tests()
+        {
+            SystemRegistry.Instance.AddType(typeof(Core));
+            new RegistryObject(new Core());
+            foreach (string name in new[] { "All Devices", "Unselected Objects" })
+                if (SystemRegistry.Instance[typeof(Group)][name] == null) new Group(name);
+            if (SystemRegistry.Instance[typeof(NetworkAdapter)]["127.0.0.1"] == null)
+                new NetworkAdapter(NetworkInterface.GetAllNetworkInterfaces().First(n => n.NetworkInterfaceType == NetworkInterfaceType.Loopback));
+            // As Core reads inventory.xml: a model listing two model ids, the peer's (0x00010203) second.
+            var model = new Device.Configuration("Device Model", "IEEE Test", LogRegistry.Instance);
+            Device.Attribute model_ids = model.Attributes["Device Model.ModelId"];
+            model_ids.Value = "231::66051";
+            DeviceModels.SystemDictionary["Series.All.Model.Device.IEEE Test.ModelId"] = model_ids;
+            TheManager = new Manager();
+            TheManager.UpdateAdapters();
+        }
+
+        static AecpPeer NewPeer()
+        {
+            var peer = new AecpPeer();
+            peer.Controls.Add(new AecpPeer.Control { Name = "GAIN", ValueType = 8, Min = -80, Max = 10, Step = 0.5, Values = new[] { -6.5, 0 } });
+            peer.Controls.Add(new AecpPeer.Control { Name = "DELAY", ValueType = 3, Min = 0, Max = 1000, Step = 1, Values = new double[] { 20 } });
+            return peer;
+        }
+
+        static void Until(int ms, Func<bool> condition)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition() && watch.ElapsedMilliseconds < ms) Thread.Sleep(20);
+            Assert.True(condition(), "condition not met in time");
+        }
+
+        /// <summary>Lists the unit and runs discovery passes, as Core does, until it turns up.</summary>
+        static Device Discover(string mac)
+        {
+            lock (AVDECCManager.Units) AVDECCManager.Units.Add(mac + "@127.0.0.1");
+            Device device = null;
+            Until(30000, () => (device = device ?? TheManager.DiscoverDevices().FirstOrDefault(d => d.MAC == mac)) != null);
+            return device;
+        }
+
+        /// <summary>Joins the attribute manager as Core's InitializeIEEE_1722_1Device does.</summary>
+        static Device Initialized(Device device)
+        {
+            device.DSPManager = new DeviceAttributeManager();
+            device.RelateObject(device.DSPManager);
+            device.DSPManager.CreateDeviceAttributes();
+            Until(30000, () => device.DSPManager.HasDSP);
+            return device;
+        }
+
+        [Fact]
+        public void Discovery_registers_an_answering_unit_with_the_model_whose_ids_list_its_model_id()
+        {
+            using (NewPeer())
+            {
+                Device device = Discover("001bde000001");
+
+                Assert.Same(device, SystemRegistry.Instance[typeof(Device)]["001bde000001"].Data);
+                Assert.Equal("IEEE Test", device.Model);
+                Assert.True(device.IsIEEE_1722_1);
+                Assert.Equal(("Column 1", true), (device.Name, device.IsOnline));
+                Assert.Equal(("v1.02.12 17300", "SN-0042"), (device.FirmwareVersion, device.SerialNumber));
+                // A registered unit is not returned again.
+                Assert.DoesNotContain(TheManager.DiscoverDevices(), d => d.MAC == "001bde000001");
+            }
+        }
+
+        [Fact]
+        public void Controls_are_mirrored_to_attributes_with_their_minimum_and_maximum()
+        {
+            using (NewPeer())
+            {
+                Device device = Initialized(Discover("001bde000002"));
+
+                Assert.Equal(("-6.5 0", "-80 -80", "10 10"),
+                    (device.Attributes["GAIN"].Value, device.Attributes["GAIN MINIMUM"].Value, device.Attributes["GAIN MAXIMUM"].Value));
+                Assert.Equal(("20", "0", "1000"),
+                    (device.Attributes["DELAY"].Value, device.Attributes["DELAY MINIMUM"].Value, device.Attributes["DELAY MAXIMUM"].Value));
+            }
+        }
+
+        [Fact]
+        public void A_written_attribute_value_reaches_the_unit()
+        {
+            using (var peer = NewPeer())
+            {
+                Device device = Initialized(Discover("001bde000003"));
+
+                device.Attributes["DELAY"].Value = "500";
+                Until(10000, () => peer.Controls[1].Values[0] == 500);
+                Assert.Equal("500", device.Attributes["DELAY"].Value);
+            }
+        }
+    }
+}
