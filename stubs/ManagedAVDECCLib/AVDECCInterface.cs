@@ -1,5 +1,6 @@
 // Stand-in for ManagedAVDECCLib (the layer-2 IEEE 1722.1 AVDECC controller SDK, which can't be had):
 // its AVDECCInterface, one network interface of the host and the units found through it.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -70,8 +71,9 @@ namespace ManagedAVDECCLib
                     }
                     if (!end_station.Connected) end_station.Reenumerate();
                 }
-                catch (SocketException)
+                catch (Exception)
                 {
+                    // An entry that doesn't parse, or a unit with no route, is skipped.
                 }
             }
         }
