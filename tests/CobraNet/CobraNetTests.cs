@@ -17,12 +17,6 @@ using SolreNix = CalriLix.SolreNix.SolreNix;
 
 namespace ObveVan.Tests.CobraNet
 {
-    /// <summary>Stands for Core's registry entry (part 011, not in this build): devices raise its IsBusy.</summary>
-    public class Core
-    {
-        public bool IsBusy { get; set; }
-    }
-
     /// <summary>The PC's CobraNet network card: loopback's addresses, with a card's MAC.</summary>
     public class CobraNetInterface : NetworkInterface
     {
@@ -72,13 +66,15 @@ namespace ObveVan.Tests.CobraNet
             }
 
             // As Core starts: its own registry entry and the device groups exist before discovery.
-            SystemRegistry.Instance.AddType(typeof(Core));
-            if (SystemRegistry.Instance["Core"].Count == 0)
-                new RegistryObject(new Core());
+            Core.Register();
             foreach (string group in new[] { "All Devices", "Unselected Objects" })
                 if (SystemRegistry.Instance[typeof(Group)][group] == null)
                     new Group(group);
             Manager = new Manager();
+            // The card takes loopback's address, so an adapter another test made there gives way.
+            RegistryObject other = SystemRegistry.Instance[typeof(NetworkAdapter)]["127.0.0.1"];
+            if (other != null)
+                SystemRegistry.Instance[typeof(NetworkAdapter)].RemoveObject(other);
             var loopback = new NetworkAdapter(new CobraNetInterface());
             SolreNix.simulate_adapter("CobraNet", loopback.IP, "255.0.0.0");
             PASSBridge.Manager.simulate_adapter("CobraNet", loopback.MAC.ToLower());
