@@ -3620,10 +3620,7 @@ namespace ObveVan.DALROTO.Objects
                             }
                             else
                             {
-                                // This reads from the raw _bytes rather than the collapsed buffer,
-                                // so a fixed-index content can shift when escape pairs come before
-                                // it.
-                                data.ContentValues[content.Name] = content.GetValue(_bytes);
+                                data.ContentValues[content.Name] = content.GetValue(bytes);
                             }
                             if (content.LengthType == "Bits")
                             {
@@ -4119,6 +4116,12 @@ namespace ObveVan.DALROTO.Objects
                 Native = Universal,
                 String = Universal,
                 none = Universal,
+
+                // The names other files give kinds above: the AVB module's discovery frames, the
+                // CobraNet unit's own (non-Iconyx) layout, and the toggling pad kind.
+                Request = AVB_UDP,
+                CobraNet = NonIconyx,
+                Custom = Toggle,
             }
         }
 

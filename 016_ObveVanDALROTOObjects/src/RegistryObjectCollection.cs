@@ -89,7 +89,7 @@ namespace ObveVan.DALROTO.Objects
                     // An existing key is replaced without any notification. A new key is appended,
                     // so with 3 items it is reported at position 2.
                     if (Contains(_key))
-                        Dictionary[_key] = value;
+                        SetItem(IndexOf(base[_key]), value);
                     else { 
                         Add(value);
                         added = true;
