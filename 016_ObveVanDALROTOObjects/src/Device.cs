@@ -3631,10 +3631,7 @@ namespace ObveVan.DALROTO.Objects
                             }
                             else
                             {
-                                // This reads from the raw _bytes rather than the collapsed buffer,
-                                // so a fixed-index content can shift when escape pairs come before
-                                // it.
-                                data.ContentValues[content.Name] = content.GetValue(_bytes);
+                                data.ContentValues[content.Name] = content.GetValue(bytes);
                             }
                             if (content.LengthType == "Bits")
                             {
@@ -4116,7 +4113,6 @@ namespace ObveVan.DALROTO.Objects
                 JSON_v2,
                 JSON_v3,
                 Msg26Jan2012Typhoon,
-                Toggle,
 
                 // The names callers pass to SendMessage for the device's own format.
                 Binary = Universal,
@@ -4133,8 +4129,10 @@ namespace ObveVan.DALROTO.Objects
                 // The AVB receiver's name for the frames it reads from the multicast group.
                 Request = AVB_UDP,
 
-                // The AA-framed microcontroller of non-Iconyx CobraNet units.
+                // The AA-framed microcontroller of non-Iconyx CobraNet units, whose pad only
+                // toggles (Pad.Toggle is the one pad message that family sends).
                 Microcontroller_RH = NonIconyx,
+                Toggle = NonIconyx,
             }
         }
 

@@ -3,22 +3,30 @@ using ObveVan.DALROTO.Objects;
 namespace ObveVan.Tests
 {
     /// <summary>
-    /// Stands for Core's registry entry, which the modules read (IsBusy, Engineering); one for the
-    /// whole test run, registered as Core registers itself, and found by the name "Core".
+    /// Stands for Core's registry entry, which the modules and the log read (IsBusy, Engineering,
+    /// LogFile, LogLevel); one for the whole test run, registered as Core registers itself, and
+    /// found by the name "Core". Nothing is logged unless a test lowers the level.
     /// </summary>
     public class Core
     {
+        public static readonly Core Instance = Create();
+
         public bool IsBusy { get; set; }
         public bool Engineering { get; set; }
+        public string LogFile { get; set; }
+        public LogRecord.LogLevel LogLevel { get; set; } = LogRecord.LogLevel.None;
 
-        public static void Register()
+        private static Core Create()
         {
-            lock (typeof(Core))
-            {
-                SystemRegistry.Instance.AddType(typeof(Core));
-                if (SystemRegistry.Instance[typeof(Core)].Count == 0)
-                    new RegistryObject(new Core());
-            }
+            SystemRegistry.Instance.AddType(typeof(Core));
+            var core = new Core();
+            new RegistryObject(core);
+            return core;
+        }
+
+        public static Core Register()
+        {
+            return Instance;
         }
     }
 }
