@@ -29,6 +29,8 @@ namespace ObveVan.Tests.AVDECC
         public List<Control> Controls = new List<Control>();
         public volatile bool Silent;
         public int Received;
+        /// <summary>Where set, only commands to this entity are counted in Received.</summary>
+        public ulong CountedTarget;
         public ulong LastTarget, LastProtocolId;
         /// <summary>The payload of the vendor-unique reply, made from the command's payload.</summary>
         public Func<byte[], byte[]> VendorReply = p => p.Reverse().ToArray();
@@ -59,7 +61,8 @@ namespace ObveVan.Tests.AVDECC
                 byte[] req;
                 try { req = udp.Receive(ref from); }
                 catch (SocketException) { continue; }
-                Interlocked.Increment(ref Received);
+                if (CountedTarget == 0 || (req.Length >= 16 && Get(req, 8, 8) == CountedTarget))
+                    Interlocked.Increment(ref Received);
                 if (Silent || req.Length < 28) continue;
                 byte[] reply;
                 lock (this) reply = Answer(req);

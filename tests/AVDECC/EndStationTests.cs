@@ -135,7 +135,10 @@ namespace ObveVan.Tests.AVDECC
             using (var peer = NewPeer())
             {
                 peer.Silent = true;
+                // Commands still in flight from earlier tests' stations are not counted.
                 var es = NewEndStation();
+                es.SetEntityID("0011223344AA");
+                peer.CountedTarget = 0x001122FFFF3344AA;
 
                 Within(20000, es.ReEnumerate);
                 Assert.True(es.DescriptorsRead);
