@@ -221,7 +221,7 @@ internal partial class Module1
 
 	internal static unsafe msclr.interop.details.cz* AllocateBuffer(msclr.interop.details.cz* self, uint _size)
 	{
-		*(sbyte**)self = ayr(_size);
+		*(sbyte**)self = (sbyte*)ayr(_size);
 		return self;
 	}
 

@@ -7,6 +7,7 @@ using System.IO;
 
 using ObveVan.DALROTO;
 using ObveVan.DALROTO.Objects;
+using SystemDictionaries = ObveVan.DALROTO.Objects.SystemDictionaries;
 
 using ManagedDanteLib;
 
@@ -423,7 +424,7 @@ namespace ObveVan.DALROTO.Modules.Dante
                 return;
             }
 
-            string[] file = System.IO.File.ReadAllLines(DSPFolder + "\\" + SelectedFirmwareVersion);
+            string[] file = System.IO.File.ReadAllLines(DSPFolder + Path.DirectorySeparatorChar + SelectedFirmwareVersion);
             // Writing "00" to "Column Index" resets the data address on the device before the
             // first block.
             Device.Attributes["Column Index"].Value = "00"; // Ensure reset of data address on device by writing //
@@ -624,7 +625,7 @@ namespace ObveVan.DALROTO.Modules.Dante
 
                     string[] exist_files = Directory.GetFiles(dspFolder, model + "_Input_DSP*.s19");
                     for (int i = 0; i < exist_files.Length; ++i)
-                        exist_files[i] = exist_files[i].Replace(dspFolder + "\\", "");
+                        exist_files[i] = exist_files[i].Replace(dspFolder + Path.DirectorySeparatorChar, "");
                     res.AddRange(exist_files);
                 }
                 catch (Exception error) { }

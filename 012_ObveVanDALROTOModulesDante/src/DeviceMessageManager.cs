@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 
 using ObveVan.DALROTO.Objects;
+using SystemDictionaries = ObveVan.DALROTO.Objects.SystemDictionaries;
 
 using ManagedDanteLib;
 
@@ -67,6 +68,22 @@ namespace ObveVan.DALROTO.Modules.Dante
             }
 
             return _message.Length;
+        }
+
+        /// <summary>
+        /// Sends a Message to the device through its end station, synchronously.
+        /// </summary>
+        public override int SendMessage(DALROTO.Objects.Device _device, byte[] _message)
+        {
+            return SendMessage(_message, false, false);
+        }
+
+        /// <summary>
+        /// Not used for these devices: they have no microcontroller tunnel.
+        /// </summary>
+        public override byte[] GetMicrocontrollerData(DALROTO.Objects.Device _device, byte[] _message)
+        {
+            return null;
         }
 
         /// <summary>

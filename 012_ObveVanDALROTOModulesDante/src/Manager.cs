@@ -3,6 +3,7 @@ using System.Linq;
 using ManagedDanteLib;
 using System.Collections.Generic;
 using ObveVan.DALROTO.Objects;
+using SystemDictionaries = ObveVan.DALROTO.Objects.SystemDictionaries;
 using Device = ObveVan.DALROTO.Objects.Device;
 namespace ObveVan.DALROTO.Modules.Dante
 {
@@ -19,7 +20,7 @@ namespace ObveVan.DALROTO.Modules.Dante
         {
             SystemRegistry.Instance.AddType(typeof(DanteInterface));
             SystemRegistry.Instance.AddType(typeof(ManagedDanteLib.Device));
-            SystemRegistry.Instance.AddType(typeof(Device));
+            SystemRegistry.Instance.AddType(typeof(Objects.Device));
             SystemRegistry.Instance.AddType(typeof(Manager));
             SystemRegistry.Instance.AddType(typeof(DeviceAttributeManager));
             SystemRegistry.Instance.AddType(typeof(DeviceMessageManager));
@@ -44,7 +45,7 @@ namespace ObveVan.DALROTO.Modules.Dante
             // in UpdateAdapters.
             for (uint i = dante.Interfaces, ii = 0; ii < i; ii++)
             {
-                DanteInterface adapter = dante.get_Interface(ii);
+                DanteInterface adapter = dante[ii];
                 adapter.Stop();
             }
             dante.Stop();
@@ -55,7 +56,7 @@ namespace ObveVan.DALROTO.Modules.Dante
         {
             for (uint i = dante.Interfaces, ii = 0; ii < i; ii++)
             {
-                DanteInterface adapter = dante.get_Interface(ii);
+                DanteInterface adapter = dante[ii];
                 RegistryObject ro_dante_adapter;
                 ro_dante_adapter = SystemRegistry.Instance[typeof(DanteInterface)][(object)adapter.ip];
                 // Only interfaces not yet registered by IP are started and registered, so repeated
@@ -75,7 +76,7 @@ namespace ObveVan.DALROTO.Modules.Dante
             dante.Start();
         }
 
-        public void RefreshDevice(Device _theDevice)
+        public void RefreshDevice(Objects.Device _theDevice)
         {
             RegistryObject ro = SystemRegistry.Instance[typeof(ManagedDanteLib.Device)][(object)_theDevice.MAC];
             if (ro != null)
@@ -89,9 +90,9 @@ namespace ObveVan.DALROTO.Modules.Dante
             ro = null;
         }
 
-        public List<Device> DiscoverDevices()
+        public List<Objects.Device> DiscoverDevices()
         {
-            List<Device> new_devices = new List<Device>();
+            List<Objects.Device> new_devices = new List<Objects.Device>();
 
             bool is_eng;
             // Engineering mode is read from the "Engineering" property of the first "Core"
@@ -132,7 +133,7 @@ namespace ObveVan.DALROTO.Modules.Dante
         /// Registers one Dante device by MAC, links it to its adapter or domain group, and fills
         /// model attributes from the device model dictionary.
         /// </summary>
-        private void ProcessDanteDevice(ManagedDanteLib.Device _dante_device, bool _eng, ref List<Device> _new_devices, DanteInterface _dante_interface=null)
+        private void ProcessDanteDevice(ManagedDanteLib.Device _dante_device, bool _eng, ref List<Objects.Device> _new_devices, DanteInterface _dante_interface=null)
         {
             if (! _dante_device.DanteManufacturerId.StartsWith("Velletec")) return;
             // Devices with the broadcast MAC, or whose descriptors are not fully read, are
@@ -179,19 +180,19 @@ namespace ObveVan.DALROTO.Modules.Dante
                 {
                     ro = new RegistryObject(_dante_device, "mac");
 
-                    RegistryObject device_relative = SystemRegistry.Instance[typeof(Device)][(object)_dante_device.mac];
-                    Device new_device = null;
+                    RegistryObject device_relative = SystemRegistry.Instance[typeof(Objects.Device)][(object)_dante_device.mac];
+                    Objects.Device new_device = null;
                     // The Device object may outlive its Dante registry entry (for example, after
                     // RefreshDevice disposes it). In that case the existing one is reused and not
                     // reported as new.
                     if (device_relative == null)
                     {
-                        new_device = new Device("", _dante_device.mac);
+                        new_device = new Objects.Device("", _dante_device.mac);
                         _new_devices.Add(new_device);
                     }
                     else
                     {
-                        new_device = device_relative.Data as Device;
+                        new_device = device_relative.Data as Objects.Device;
                     }
 
                     // With no interface given, the device came from the domain device list and is
@@ -216,7 +217,7 @@ namespace ObveVan.DALROTO.Modules.Dante
                     string device_model_id          = _dante_device.ModelId.ToString();
                     foreach (string model_key in modelKeys)
                     {
-                        Device.Attribute dev_model_id = SystemDictionaries.DeviceModels.SystemDictionary["Series.All.Model.Device." + model_key + ".ModelId"];
+                        Objects.Device.Attribute dev_model_id = SystemDictionaries.DeviceModels.SystemDictionary["Series.All.Model.Device." + model_key + ".ModelId"];
                         if (dev_model_id != null)
                         {
                             // Split on ':' characters with empty entries removed. For example,
@@ -228,11 +229,11 @@ namespace ObveVan.DALROTO.Modules.Dante
                                 if (model_id == device_model_id)
                                 {
                                     new_device.Model                       = model_key;
-                                    Device.Attribute col = SystemDictionaries.DeviceModels.SystemDictionary["Series.All.Model.Device." + model_key + ".Columns"];
+                                    Objects.Device.Attribute col = SystemDictionaries.DeviceModels.SystemDictionary["Series.All.Model.Device." + model_key + ".Columns"];
                                     if (col != null) new_device.Attributes["Total Columns"].Value      = col.Value;
-                                    Device.Attribute reorder = SystemDictionaries.DeviceModels.SystemDictionary["Series.All.Model.Device." + model_key + ".Reorder"];
+                                    Objects.Device.Attribute reorder = SystemDictionaries.DeviceModels.SystemDictionary["Series.All.Model.Device." + model_key + ".Reorder"];
                                     if (reorder != null) new_device.Attributes["Reorder"].Value        = reorder.Value;
-                                    Device.Attribute coil = SystemDictionaries.DeviceModels.SystemDictionary["Series.All.Model.Device." + model_key + ".CoilTest"];
+                                    Objects.Device.Attribute coil = SystemDictionaries.DeviceModels.SystemDictionary["Series.All.Model.Device." + model_key + ".CoilTest"];
                                     if (coil != null) new_device.Attributes["Manual Open Coil"].Value  = coil.Value;
                                     break;
                                 }
@@ -274,21 +275,21 @@ namespace ObveVan.DALROTO.Modules.Dante
                     // objects with other code that locks the same entry.
                     lock (ro)
                     {
-                        RegistryObject ro_device = ro.GetRelatedObject(typeof(Device), 0);
+                        RegistryObject ro_device = ro.GetRelatedObject(typeof(Objects.Device), 0);
                         if (ro_device != null)
                         {
-                            Device device = ro_device.Data as Device;
+                            Objects.Device device = ro_device.Data as Objects.Device;
                             device.CurrentConfiguration.RegistryObject.ObservableProperties["IsCurrentConfiguration"].Value = true;
                             // Property-changed notifications are raised explicitly so listeners
                             // refresh even when the value did not change.
                             device.CurrentConfiguration.RegistryObject.ObservableProperties["IsCurrentConfiguration"].OnPropertyChanged();
                             object is_same_subnet = ro_device.ObservableProperties["IsSameSubnet"].Value;
-                            object is_online = ro.GetRelatedObject(typeof(Device), 0).ObservableProperties["IsOnline"].Value;
-                            is_online = (ro.GetRelatedObject(typeof(Device), 0).Data as Device).CurrentConfiguration.RegistryObject.ObservableProperties["IsOnline"].Value;
-                            (ro.GetRelatedObject(typeof(Device), 0).Data as Device).CurrentConfiguration.RegistryObject.ObservableProperties["IsOnline"].OnPropertyChanged();
-                            if ((ro_device.Data as Device).CurrentConfiguration.IsGrouped)
+                            object is_online = ro.GetRelatedObject(typeof(Objects.Device), 0).ObservableProperties["IsOnline"].Value;
+                            is_online = (ro.GetRelatedObject(typeof(Objects.Device), 0).Data as Objects.Device).CurrentConfiguration.RegistryObject.ObservableProperties["IsOnline"].Value;
+                            (ro.GetRelatedObject(typeof(Objects.Device), 0).Data as Objects.Device).CurrentConfiguration.RegistryObject.ObservableProperties["IsOnline"].OnPropertyChanged();
+                            if ((ro_device.Data as Objects.Device).CurrentConfiguration.IsGrouped)
                             {
-                                is_online = (ro_device.Data as Device).CurrentConfiguration.GetRelatedObject(typeof(Device.Configuration), 0).ObservableProperties["IsOnline"].Value;
+                                is_online = (ro_device.Data as Objects.Device).CurrentConfiguration.GetRelatedObject(typeof(Objects.Device.Configuration), 0).ObservableProperties["IsOnline"].Value;
                             }
                         }
                     }

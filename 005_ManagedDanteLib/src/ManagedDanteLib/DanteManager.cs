@@ -5,6 +5,7 @@ using System.Threading;
 using System.Runtime.ExceptionServices;
 using System.Security.Permissions;
 using System.Runtime.InteropServices;
+using System.Text;
 
 namespace ManagedDanteLib
 {
@@ -25,6 +26,49 @@ namespace ManagedDanteLib
         private Boolean   MainLoop_DAPI_Running;
 
         public static Dictionary<string, Device> TheDictionary = new Dictionary<string, Device>();
+
+        //Constructor
+        // Opens the SDK, its conmon client and routing, one DanteInterface per local interface and
+        // one for the current domain, then starts the step-and-browse loop.
+        public DanteManager()
+        {
+            dapi* d;
+            conmon_client* client;
+            dr_devices* devices;
+            Module1.dapi_new(&d);
+            dapi = d;
+            env = Module1.dapi_get_env(dapi);
+            runtime = Module1.dapi_get_runtime(dapi);
+            handler = Module1.dapi_get_domain_handler(dapi);
+            ddm_config = (dapi_utils_ddm_config*)Module1.@new(408);
+            *ddm_config = default(dapi_utils_ddm_config);
+            TheConMonContext = (ConMonContext*)Module1.@new((uint)sizeof(ConMonContext));
+            fixed (byte* name = Bytes("ManagedDanteLib"))
+                Module1.conmon_client_new_dapi(dapi, Module1.conmon_client_config_new((sbyte*)name), &client);
+            TheConMonContext->client = client;
+            Module1.dr_devices_new_dapi(dapi, &devices);
+            identifiers = (aud_interface_identifier_t*)Module1.@new(16 * (uint)sizeof(aud_interface_identifier_t));
+            danteInterfaces = new DanteInterface[Module1.aud_interface_get_identifiers(env, identifiers, 16)];
+            for (int i = 0; i < danteInterfaces.Length; ++i)
+            {
+                danteInterfaces[i] = new DanteInterface(dapi, client, devices, identifiers + i);
+            }
+            DanteInterface.Domain = new DanteInterface(dapi, client, devices, null);
+            DanteInterface.Domain.Start();
+            Start();
+        }
+
+        // A C string (UTF-8, zero-terminated) for the SDK, and one back from it.
+        internal static byte[] Bytes(string text)
+        {
+            return Encoding.UTF8.GetBytes(text + "\0");
+        }
+        internal static string Str(sbyte* text)
+        {
+            int length = 0;
+            while (text != null && text[length] != 0) ++length;
+            return text == null ? null : new string(text, 0, length, Encoding.UTF8);
+        }
 
         // ConMon Callbacks
         private uint ConMon_event_loop_init(conmon_client* client)
@@ -179,6 +223,96 @@ namespace ManagedDanteLib
         {
             Module1.dante_domain_handler_set_manual_ddm(this.handler, this.ddm_config->domain_name, this.ddm_config->domain_router_port);
             return;
+        }
+        //DDM_SetConfigArg
+        // Takes "--ddm=host:port", "--user=name" or "--pass=password"; other arguments are ignored.
+        public void DDM_SetConfigArg(string arg)
+        {
+            string[] pair = arg.Split(new char[] { '=' }, 2);
+            string value = pair.Length > 1 ? pair[1] : "";
+            int colon = value.LastIndexOf(':');
+            switch (pair[0])
+            {
+                case "--ddm":
+                    Copy(colon < 0 ? value : value.Substring(0, colon), ddm_config->domain_name, 128);
+                    ddm_config->domain_router_port = colon < 0 ? (ushort)0 : ushort.Parse(value.Substring(colon + 1));
+                    break;
+                case "--user":
+                    Copy(value, ddm_config->user, 64);
+                    break;
+                case "--pass":
+                    Copy(value, ddm_config->password, 64);
+                    break;
+            }
+        }
+        private static void Copy(string text, sbyte* target, int size)
+        {
+            byte[] bytes = Encoding.UTF8.GetBytes(text);
+            int length = Math.Min(bytes.Length, size - 1);
+            Marshal.Copy(bytes, 0, (IntPtr)target, length);
+            target[length] = 0;
+        }
+        //DDM_Connect
+        public void DDM_Connect()
+        {
+            TheMutex.WaitOne();
+            try
+            {
+                Module1.dante_domain_handler_connect(this.handler, this.ddm_config->user, this.ddm_config->password);
+            }
+            finally
+            {
+                TheMutex.ReleaseMutex();
+            }
+        }
+        //DDM_GetAvailableDomains
+        public List<string> DDM_GetAvailableDomains()
+        {
+            List<string> domains = new List<string>();
+            uint count = Module1.dante_domain_handler_num_available_domains(this.handler);
+            for (uint i = 0; i < count; ++i)
+            {
+                dante_domain_info info = Module1.dante_domain_handler_available_domain_at_index(this.handler, i);
+                domains.Add(Str(info.name));
+            }
+            return domains;
+        }
+        //DDM_GetCurrentDomainName
+        public string DDM_GetCurrentDomainName()
+        {
+            dante_domain_info info = Module1.dante_domain_handler_get_current_domain(this.handler);
+            return Str(info.name);
+        }
+        //DDM_SetCurrentDomain
+        public void DDM_SetCurrentDomain(string name)
+        {
+            TheMutex.WaitOne();
+            try
+            {
+                fixed (byte* text = Bytes(name))
+                {
+                    dante_domain_info info = Module1.dante_domain_handler_available_domain_with_name(this.handler, (sbyte*)text);
+                    Module1.dante_domain_handler_set_current_domain_by_uuid(this.handler, info.uuid);
+                }
+            }
+            finally
+            {
+                TheMutex.ReleaseMutex();
+            }
+        }
+        //RefreshDevice
+        // The device reopens its routing and reads its AVDECC descriptors again.
+        public void RefreshDevice(Device device)
+        {
+            TheMutex.WaitOne();
+            try
+            {
+                device.Refresh();
+            }
+            finally
+            {
+                TheMutex.ReleaseMutex();
+            }
         }
         //DDM_StopConnect
         public void DDM_StopConnect()

@@ -1,0 +1,159 @@
+using System;
+using System.Net;
+using System.Threading;
+using AVDECC_UDP;
+
+namespace ManagedDanteLib
+{
+    /// <summary>
+    /// One Dante unit: its identity and channels from the browse and its routing device, and its
+    /// AVDECC end station (004), reached at the unit's address, for controls and vendor messages.
+    /// </summary>
+    public unsafe class Device
+    {
+        private dr_device* routingDevice;
+        private string name;
+        private string[] txChannelNames = new string[0];
+        private string[] rxSubscriptions = new string[0];
+
+        internal Device(string mac, string controllerMac)
+        {
+            this.mac = mac;
+            DeviceEndStation = new EndStation();
+            DeviceEndStation.SetEntityID(mac.Replace(":", ""));
+            DeviceEndStation.SetControllerEntityID(controllerMac);
+        }
+
+        public string mac { get; private set; }
+        public string ip { get; private set; }
+        public bool Connected { get; internal set; }
+        public string DanteManufacturerId { get; private set; }
+        public string ModelId { get; private set; }
+        public EndStation DeviceEndStation { get; private set; }
+        public bool IsStaticIP { get; set; }
+        public string NewIP_Set { get; set; }
+        public string UploadStatus { get; private set; }
+
+        /// <summary>The Dante name; a new name renames the unit.</summary>
+        public string Name
+        {
+            get { return name; }
+            set
+            {
+                DanteManager.TheMutex.WaitOne();
+                try
+                {
+                    fixed (byte* text = DanteManager.Bytes(value))
+                    {
+                        // Renaming closes the routing device; the next browse opens it by the new name.
+                        if (routingDevice != null && Module1.dr_device_close_rename(routingDevice, (sbyte*)text) == 0)
+                        {
+                            routingDevice = null;
+                            name = value;
+                        }
+                    }
+                }
+                finally
+                {
+                    DanteManager.TheMutex.ReleaseMutex();
+                }
+            }
+        }
+
+        /// <summary>The AVDECC entity's group name.</summary>
+        public string Group
+        {
+            get { return DeviceEndStation.ReadDescriptorsDone ? DeviceEndStation.Group : null; }
+            set { DeviceEndStation.Group = value; }
+        }
+
+        public string FirmwareVersion { get { return DeviceEndStation.FirmwareVersion; } }
+        public string SerialNumber { get { return DeviceEndStation.SerialNumber; } }
+
+        public string RxSubscription1 { get { return Subscription(0); } }
+        public string RxSubscription2 { get { return Subscription(1); } }
+        public string[] TxChannelNames { get { return txChannelNames; } }
+        public int NumTxChannels { get { return txChannelNames.Length; } }
+        public string TxChannelName0 { get { return TxChannelName(0); } }
+        public string TxChannelName1 { get { return TxChannelName(1); } }
+        public string TxChannelName2 { get { return TxChannelName(2); } }
+        public string TxChannelName3 { get { return TxChannelName(3); } }
+        public string TxChannelName4 { get { return TxChannelName(4); } }
+        public string TxChannelName5 { get { return TxChannelName(5); } }
+        public string TxChannelName6 { get { return TxChannelName(6); } }
+        public string TxChannelName7 { get { return TxChannelName(7); } }
+
+        private string Subscription(int i)
+        {
+            string[] subscriptions = rxSubscriptions;
+            return i < subscriptions.Length ? subscriptions[i] : null;
+        }
+
+        private string TxChannelName(int i)
+        {
+            string[] names = txChannelNames;
+            return i < names.Length ? names[i] : null;
+        }
+
+        /// <summary>Takes what the browse and the routing device tell of the unit now.</summary>
+        internal void Update(db_browse_device* browsed, string name, dr_devices* routing)
+        {
+            sbyte* text = stackalloc sbyte[32];
+            this.name = name;
+            DanteManufacturerId = DanteManager.Str(Module1.dante_id64_to_ascii_string(Module1.db_browse_device_get_manufacturer_id(browsed), text, 32));
+            ModelId = DanteManager.Str(Module1.dante_id64_to_dnssd_text(Module1.db_browse_device_get_model_id(browsed), text));
+            if (routingDevice == null)
+            {
+                dr_device* opened;
+                fixed (byte* deviceName = DanteManager.Bytes(name))
+                {
+                    if (Module1.dr_device_open_remote(routing, (sbyte*)deviceName, &opened) == 0)
+                    {
+                        routingDevice = opened;
+                    }
+                }
+            }
+            if (routingDevice != null)
+            {
+                dante_ipv4_address address;
+                Module1.dr_device_get_address(routingDevice, &address);
+                ip = new IPAddress(address.host).ToString();
+                string[] names = new string[Module1.dr_device_num_txchannels(routingDevice)];
+                for (uint i = 0; i < names.Length; ++i)
+                {
+                    names[i] = DanteManager.Str(Module1.db_browse_channel_get_canonical_name(Module1.db_browse_device_channel_at_index(browsed, i)));
+                }
+                txChannelNames = names;
+                ushort count;
+                dr_rxchannel** channels;
+                Module1.dr_device_get_rxchannels(routingDevice, &count, &channels);
+                string[] subscriptions = new string[count];
+                for (int i = 0; i < count; ++i)
+                {
+                    subscriptions[i] = DanteManager.Str(Module1.dr_rxchannel_get_subscription(channels[i]));
+                }
+                rxSubscriptions = subscriptions;
+            }
+            if (ip != null && DeviceEndStation.IP == null)
+            {
+                DeviceEndStation.IP = ip;
+                Refresh();
+            }
+            Connected = true;
+        }
+
+        /// <summary>Reopens the routing device on the next browse and reads the descriptors again.</summary>
+        internal void Refresh()
+        {
+            routingDevice = null;
+            new Thread(DeviceEndStation.ReEnumerate) { IsBackground = true }.Start();
+        }
+
+        /// <summary>Not available: see README (the SDK calls that send a conmon upgrade are not in this image).</summary>
+        public bool UpdateFirmware(string file)
+        {
+            UploadStatus = null;
+            return false;
+        }
+    }
+}
