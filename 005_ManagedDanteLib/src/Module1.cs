@@ -323,7 +323,6 @@ internal partial class Module1
 	/// </summary>
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("dapi")]
 	internal static extern unsafe sbyte* dante_id64_to_dnssd_text(dante_id64* p0, sbyte* p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]

@@ -206,14 +206,6 @@ char *dante_id64_to_ascii_string(const uint8_t *id, char *buf, unsigned size)
 	return buf;
 }
 
-char *dante_id64_to_dnssd_text(const uint8_t *id, char *buf)
-{
-	uint64_t v = 0;
-	for (int k = 0; k < 8; k++) v = v << 8 | id[k];
-	sprintf(buf, "0x%04llx", (unsigned long long)v);
-	return buf;
-}
-
 /* routing: a device opened by name */
 unsigned dr_devices_new_dapi(void *dapi, void **devices) { *devices = &token; return 0; }
 

@@ -17,12 +17,6 @@ using SolreNix = CalriLix.SolreNix.SolreNix;
 
 namespace ObveVan.Tests.CobraNet
 {
-    /// <summary>Stands for Core's registry entry (part 011, not in this build): devices raise its IsBusy.</summary>
-    public class Core
-    {
-        public bool IsBusy { get; set; }
-    }
-
     /// <summary>The PC's CobraNet network card: loopback's addresses, with a card's MAC.</summary>
     public class CobraNetInterface : NetworkInterface
     {
@@ -72,9 +66,7 @@ namespace ObveVan.Tests.CobraNet
             }
 
             // As Core starts: its own registry entry and the device groups exist before discovery.
-            SystemRegistry.Instance.AddType(typeof(Core));
-            if (SystemRegistry.Instance["Core"].Count == 0)
-                new RegistryObject(new Core());
+            Core.Register();
             foreach (string group in new[] { "All Devices", "Unselected Objects" })
                 if (SystemRegistry.Instance[typeof(Group)][group] == null)
                     new Group(group);

@@ -19,18 +19,11 @@ namespace ObveVan.Tests.IEEE17221
     /// </summary>
     public class IEEE17221Tests
     {
-        /// <summary>What Core registers of itself for the managers to read.</summary>
-        public class Core
-        {
-            public bool Engineering { get; set; }
-        }
-
         static readonly Manager TheManager;
 
         static IEEE17221Tests()
         {
-            SystemRegistry.Instance.AddType(typeof(Core));
-            new RegistryObject(new Core());
+            Core.Register();
             foreach (string name in new[] { "All Devices", "Unselected Objects" })
                 if (SystemRegistry.Instance[typeof(Group)][name] == null) new Group(name);
             if (SystemRegistry.Instance[typeof(NetworkAdapter)]["127.0.0.1"] == null)

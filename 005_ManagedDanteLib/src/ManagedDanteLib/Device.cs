@@ -28,7 +28,7 @@ namespace ManagedDanteLib
         public string ip { get; private set; }
         public bool Connected { get; internal set; }
         public string DanteManufacturerId { get; private set; }
-        public string ModelId { get; private set; }
+        public ulong ModelId { get; private set; }
         public EndStation DeviceEndStation { get; private set; }
         public bool IsStaticIP { get; set; }
         public string NewIP_Set { get; set; }
@@ -101,7 +101,12 @@ namespace ManagedDanteLib
             sbyte* text = stackalloc sbyte[32];
             this.name = name;
             DanteManufacturerId = DanteManager.Str(Module1.dante_id64_to_ascii_string(Module1.db_browse_device_get_manufacturer_id(browsed), text, 32));
-            ModelId = DanteManager.Str(Module1.dante_id64_to_dnssd_text(Module1.db_browse_device_get_model_id(browsed), text));
+            byte* model = (byte*)Module1.db_browse_device_get_model_id(browsed);
+            ModelId = 0;
+            for (int i = 0; i < 8; ++i)
+            {
+                ModelId = ModelId << 8 | model[i];
+            }
             if (routingDevice == null)
             {
                 dr_device* opened;
@@ -149,7 +154,10 @@ namespace ManagedDanteLib
             new Thread(DeviceEndStation.ReEnumerate) { IsBackground = true }.Start();
         }
 
-        /// <summary>Not available: see README (the SDK calls that send a conmon upgrade are not in this image).</summary>
+        /// <summary>
+        /// Fails: the image declares the conmon upgrade-control builders but no call that sends a
+        /// control message to the unit or hears its upgrade status, so no upload is started.
+        /// </summary>
         public bool UpdateFirmware(string file)
         {
             UploadStatus = null;
