@@ -142,7 +142,9 @@ namespace ObveVan.Tests.AVDECC
 
                 Within(20000, es.ReEnumerate);
                 Assert.True(es.DescriptorsRead);
-                Assert.Equal(3, peer.Received);
+                // Resent on the retry timer, up to three sends in all; a resend that falls on the
+                // last tick before the time-out may not reach the peer before the wait ends.
+                Assert.InRange(peer.Received, 2, 3);
                 Assert.Empty(es.Controls);
                 Assert.Null(es.Name);
             }
