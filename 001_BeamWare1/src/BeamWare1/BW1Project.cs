@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using BwBase;
-using BwBase.Interfaces;
 using BeamWare2;
 using BeamWare1;
 

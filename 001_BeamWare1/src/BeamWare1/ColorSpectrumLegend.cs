@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using BwBase.Geometry;
-using Nordatro.BeamWare2UC;
 
 namespace BeamWare1
 {

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using BeamWare2;
-using BeamWare.Dialog;
 
 namespace BeamWare1
 {

@@ -14,14 +14,11 @@ using BeamWare2;
 using BeamWare2.Objects;
 using Crownwood.Magic.Docking;
 using Crownwood.Magic.Common;
-using CrownwoodDotNetDockingTheme;
 using BwBase;
-using SBio; 
-using BwBase.RHDLL;
-using BwBase.Export;
 using System.Text.RegularExpressions;
 using System.Diagnostics;
 using BwBase.BeamWare1;
+using GalraVex;
 
 
 namespace BeamWare1
@@ -413,8 +410,8 @@ namespace BeamWare1
             panelMainView.SideView.DrawGrid = Settings.DrawGrid;
             panelMainView.SideView.DrawAxis = Settings.DrawAxis;
             
-            BwBase.BeamWare1.SBTools.UnitChangedEvent += new UnitChangedEventHandler(panelMainView.SideView.OnUnitChanged);
-            BwBase.BeamWare1.SBTools.UnitChangedEvent += new UnitChangedEventHandler(panelICConfiguration.OnUnitChanged);
+            SBTools.UnitChangedEvent += new UnitChangedEventHandler(panelMainView.SideView.OnUnitChanged);
+            SBTools.UnitChangedEvent += new UnitChangedEventHandler(panelICConfiguration.OnUnitChanged);
             
             panelMappingSettings.updateData();
                         

@@ -698,7 +698,8 @@ namespace BeamWare2
         {
             // The previous tab's merge is undone before the new one, otherwise merged menu items
             // pile up.
-            ToolStripManager.RevertMerge(this.menuStripMain);
+            // Mono throws where .NET returns false when nothing is merged yet.
+            try { ToolStripManager.RevertMerge(this.menuStripMain); } catch (ArgumentNullException) { }
             if (this.lineArrayApplication1 != null && this.lineArrayApplication1.hiddenShowPreEQlevelToolStripMenuItem != null)
             {
                 // The pre-EQ entry is enabled only while the array properties tab is showing.

@@ -526,10 +526,10 @@ namespace BeamWare2.Communication
                 {
                     // Stops at the first lobe whose 8 bytes contain 0xFF; those lobes and the ones
                     // after them keep their focal points.
-                    if (fpBytes[0 + 8 * i] == 0xFF || fpBytes[1 + 4 * i] == 0xFF
-                        || fpBytes[2 + 4 * i] == 0xFF || fpBytes[3 + 4 * i] == 0xFF
-                        || fpBytes[4 + 8 * i] == 0xFF || fpBytes[5 + 4 * i] == 0xFF
-                        || fpBytes[6 + 4 * i] == 0xFF || fpBytes[7 + 4 * i] == 0xFF)
+                    if (fpBytes[0 + 8 * i] == 0xFF || fpBytes[1 + 8 * i] == 0xFF
+                        || fpBytes[2 + 8 * i] == 0xFF || fpBytes[3 + 8 * i] == 0xFF
+                        || fpBytes[4 + 8 * i] == 0xFF || fpBytes[5 + 8 * i] == 0xFF
+                        || fpBytes[6 + 8 * i] == 0xFF || fpBytes[7 + 8 * i] == 0xFF)
                     {
                         break;
                     }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BeamWare2.Objects;
 using MagicLibrary;
 using SB;
-using H = BeamWare2.HelperMethods;
 using System.ComponentModel;
 using BwBase.Acoustics;
 using SD = System.Drawing;

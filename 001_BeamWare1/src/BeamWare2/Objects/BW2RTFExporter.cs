@@ -5,9 +5,7 @@ using System.Drawing.Drawing2D;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using BeamWare1;
-using SB=SB.Commons;
 using BwBase;
-using BWDBinterface;
 using BeamWare2;
 
 namespace BeamWare2.Objects
@@ -851,7 +849,7 @@ namespace BeamWare2.Objects
 				// Translating to the array position lets the number be drawn at 0,0 with centred
 				// string format, so it sits in the middle of the icon.
 				g.TranslateTransform( layoutPositionPixel.X, layoutPositionPixel.Y );
-				g.DrawString( "" + ( array + 1 ), SBTools.SmallFontBold, Brushes.Black, 0f, 0f, SB.StringFormatCenterCenter );
+				g.DrawString( "" + ( array + 1 ), SBTools.SmallFontBold, Brushes.Black, 0f, 0f, SB.Commons.StringFormatCenterCenter );
 				g.EndContainer( containerB );
 			}
 

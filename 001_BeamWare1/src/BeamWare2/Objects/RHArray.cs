@@ -52,7 +52,7 @@ namespace BeamWare2.Objects
         float r;
         float bw1_x, bw1_y, bw1_v;
 
-        public SB.SBPropertyChangedEventHandler HardwareDataChanged;
+        public SBPropertyChangedEventHandler HardwareDataChanged;
 
         #region LayoutData
 
@@ -939,7 +939,7 @@ namespace BeamWare2.Objects
 
 
 
-        public event SB.SBPropertyChangedEventHandler SBPropertyChangedEvent;
+        public event SBPropertyChangedEventHandler SBPropertyChangedEvent;
 
         /// <summary>
         /// Indexed by lobe number when a lobe has no color of its own.
