@@ -1283,6 +1283,16 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 		}
 
 		/// <summary>
+		/// Mini units keep the steering order in a preset: every column is encoded from the array and
+		/// written, with its metadata only, to the device's current preset.
+		/// </summary>
+		public override void SaveToDevicePreset()
+		{
+			Save();
+			SaveMetadataToColumnsPreset();
+		}
+
+		/// <summary>
 		/// Builds a name such as "&lt;array type&gt;_lobes-5_8_10.0.xglc", where each lobe adds a
 		/// one-based beam center, its size and its angle to one decimal place.
 		/// </summary>
@@ -1304,7 +1314,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 		public override void Export_EASE_Data()
 		{
 			// Filter files are written next to the configuration file.
-			string directory = (new FileInfo(FileName_XGLC)).DirectoryName + "\\";
+			string directory = (new FileInfo(FileName_XGLC)).DirectoryName + Path.DirectorySeparatorChar;
 			GenerateEASEFiles_Start(DeviceConfiguration);
 
 			DeviceConfiguration.Attributes["IsBeamSteeringReady"].RegistryObject.ObservableProperties["Value"].Value = false.ToString();
@@ -1400,7 +1410,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 			column.HardwareID = Convert.ToInt32(_device_configuration.Attributes["Column Index"].Value, 10);
 			var column_data = column.OfflineData;
 			float[] freq = null;
-			float[,] fir_data = RHCommunicationBase.getImpResponse(column.OfflineData.lobes, column.Array.ArrayTypeBeamWare1Index, column.Array.PreEQ, out freq);
+			float[,] fir_data = RHCommunicationBase.getImpResponse(column.OfflineData.lobes, column.Array.ArrayTypeBeamWare1Index, column.Array.PreEQ, ref freq);
 
 			GenerateCLIOFile(_directory, _element, fir_data);
 

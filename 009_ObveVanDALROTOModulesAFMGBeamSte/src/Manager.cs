@@ -245,7 +245,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                             case 6:
                                 return RHArrayType.ICSquared6;
                             case 8:
-                                return RHArrayType.ICSquared8;
+                                return RHArrayType.ICSquared64;
                             case 10:
                                 return RHArrayType.ICSquared10;
                             case 12:
@@ -1724,7 +1724,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
         /// </summary>
         public override void Export_EASE_Data()
         {
-            string directory = new FileInfo(FileName_XGLC).DirectoryName + "\\";
+            string directory = new FileInfo(FileName_XGLC).DirectoryName + Path.DirectorySeparatorChar;
             GenerateEASEFiles_Start(DeviceConfiguration);
             DeviceConfiguration.Attributes["IsBeamSteeringReady"].RegistryObject.ObservableProperties["Value"].Value = false.ToString();
             DeviceConfiguration.Attributes["WritingBeamSteering"].RegistryObject.ObservableProperties["Value"].Value = true.ToString();
