@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using ObveVan.DALROTO.ObjectModel.Settings;
 using ObveVan.DALROTO.Objects;
 using ObveVan.DALROTO.Views.ControlCenter.Views;
 using ObveVan.DALROTO.Views.Devices;
@@ -46,7 +47,12 @@ namespace ObveVan.DALROTO.Views.ControlCenter
             addItem(menu, devices, "Swap Virtual Device...", configuration => showPopup(new UserControl_AddVirtualDevice(), configuration));
             addItem(menu, devices, "IP Settings...", configuration => showWindow("IP Settings", new UserControl_DeviceIPSettings(), configuration));
             addItem(menu, devices, "Locate With Audio...", configuration => showWindow("Locate With Audio", new UserControl_LocateWithAudio(), configuration));
-            addItem(menu, devices, "Manage Firmware...", configuration => showWindow("Manage Firmware", new UserControl_ManageFirmware(), configuration));
+            // Firmware is managed only while the update is unlocked on the advanced settings page.
+            addItem(menu, devices, "Manage Firmware...", configuration =>
+            {
+                if (AdvancedSettingsManager.Instance.EnableFirmwareUpdate)
+                    showWindow("Manage Firmware", new UserControl_ManageFirmware(), configuration);
+            });
             return menu;
         }
 
