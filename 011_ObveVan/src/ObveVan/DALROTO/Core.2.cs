@@ -4,6 +4,7 @@ using System.IO;
 #region Using ObveVan.DALROTO.Objects;
 	using ObveVan.DALROTO.Objects;
 	using ObveVan.DALROTO.Objects.SystemDictionaries;
+	using SystemDictionaries = ObveVan.DALROTO.Objects.SystemDictionaries;
 #endregion
 
 namespace ObveVan.DALROTO
@@ -66,7 +67,7 @@ namespace ObveVan.DALROTO
 					_sEntry = "AVB.Listener Stream Information";
 					DeviceMessages.SystemDictionary[_sEntry].Format_AVB_UDP = "Tx:00,04,05,61,{MAC Address}*6,00,00,Rx:05,61,05,A1,{Destination MAC Address}*8,#Message Length#W!18*2,{Error Code}*2,{Listener Stream Information}*?,{RxCRC}*4,{MAC Address}*6";
 					_sEntry = "AVB.Create AVB Stream (two sided)";
-					DeviceMessages.SystemDictionary[_sEntry].Format_AVB_UDP = "Tx:{New Message Length}*2,05,65,{New Stream Information}*?,Rx:05,65,05,A1,{Destination MAC Address}*8,00,04,{Error Code}*2,{New Stream.Id}*8{RxCRC}*4,{MAC Address}*6";
+					DeviceMessages.SystemDictionary[_sEntry].Format_AVB_UDP = "Tx:{New Message Length}*2,05,65,{New Stream Information}*?,Rx:05,65,05,A1,{Destination MAC Address}*8,00,04,{Error Code}*2,{New Stream.Id}*8,{RxCRC}*4,{MAC Address}*6";
 					_sEntry = "AVB.Remove AVB Stream (two sided)";
 					DeviceMessages.SystemDictionary[_sEntry].Format_AVB_UDP = "Tx:00,06,05,66,{MAC Address}*6,00,00,{Removed Stream.Id}*8,Rx:05,66,05,A1,{Destination MAC Address}*8,00,02,{Error Code}*2,{RxCRC}*4,{MAC Address}*6";
 					_sEntry = "AVB.Pause a Talker Stream";
@@ -463,7 +464,7 @@ namespace ObveVan.DALROTO
 					DeviceMessages.SystemDictionary[_sEntry].Format_Iconyx_7 = "Tx:52,48,{Column Index}*1,00,02,70,26,{CRC16}*2,Rx:52,48,{Column Index Read}*1,00,22,F0,26,{I2C 0x22 Error Count}*2,{I2C 0xD0 Error Count}*2,{I2C 0x26 Error Count}*2,{I2C 0x90 Error Count}*2,{I2C 0x92 Error Count}*2,{I2C 0xB2 Error Count}*2,{I2C 0xB4 Error Count}*2,{I2C 0xE6 Error Count}*2,{I2C 0xE8 Error Count}*2,{I2C 0xEA Error Count}*2,{I2C Und1 Error Count}*2,{I2C Und2 Error Count}*2,{I2C Und3 Error Count}*2,{I2C Und4 Error Count}*2,{I2C Und5 Error Count}*2,{I2C Unkn Error Count}*2,{rCRC16}*2";
 					_sEntry = "Get I2C Error Counters.Extended";
 					// The extended form adds 32 more bytes, giving 0x42 = 66.
-					DeviceMessages.SystemDictionary[_sEntry].Format_Iconyx_7 = "Rx:52,48,{Column Index Read}*1,00,42,F0,26,{I2C 0x22 Error Count}*2,{I2C 0xD0 Error Count}*2,{I2C 0x26 Error Count}*2,{I2C 0x90 Error Count}*2,{I2C 0x92 Error Count}*2,{I2C 0xB2 Error Count}*2,{I2C 0xB4 Error Count}*2,{I2C 0xE6 Error Count}*2,{I2C 0xE8 Error Count}*2,{I2C 0xEA Error Count}*2,{I2C Und1 Error Count}*2,{I2C Und2 Error Count}*2,{I2C Und3 Error Count}*2,{I2C Und4 Error Count}*2,{I2C Und5 Error Count}*2,{I2C Unkn Error Count}*2,{I2C -HD Error Count}*32{rCRC16}*2";
+					DeviceMessages.SystemDictionary[_sEntry].Format_Iconyx_7 = "Rx:52,48,{Column Index Read}*1,00,42,F0,26,{I2C 0x22 Error Count}*2,{I2C 0xD0 Error Count}*2,{I2C 0x26 Error Count}*2,{I2C 0x90 Error Count}*2,{I2C 0x92 Error Count}*2,{I2C 0xB2 Error Count}*2,{I2C 0xB4 Error Count}*2,{I2C 0xE6 Error Count}*2,{I2C 0xE8 Error Count}*2,{I2C 0xEA Error Count}*2,{I2C Und1 Error Count}*2,{I2C Und2 Error Count}*2,{I2C Und3 Error Count}*2,{I2C Und4 Error Count}*2,{I2C Und5 Error Count}*2,{I2C Unkn Error Count}*2,{I2C -HD Error Count}*32,{rCRC16}*2";
 					_sEntry = "Get SPI Error Counters";
 					// 0x42 = 66 = F0 + 27 + 64 counter bytes.
 					DeviceMessages.SystemDictionary[_sEntry].Format_Iconyx_7 = "Tx:52,48,{Column Index}*1,00,02,70,27,{CRC16}*2,Rx:52,48,{Column Index Read}*1,00,42,F0,27,{SPI Error Counters}*64,{rCRC16}*2";

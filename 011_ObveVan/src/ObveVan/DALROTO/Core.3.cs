@@ -86,7 +86,7 @@ namespace ObveVan.DALROTO
             // null, and the rest of start-up continues without a log path.
             try
             {
-                var logPath = System.Environment.CurrentDirectory + @"\logs";
+                var logPath = Path.Combine(System.Environment.CurrentDirectory, "logs");
                 if (!Directory.Exists(logPath))
                 {
                     if (Directory.CreateDirectory(logPath) == null)
@@ -97,7 +97,7 @@ namespace ObveVan.DALROTO
                 // Semicolons stand in for the time separators because Windows does not allow
                 // colons in file names. Each start gets its own file, to the second.
                 var fileName = "DALROTO II - " + DateTime.Now.ToString("dd-MMM-yyyy HH;mm;ss") + ".log";
-                var theLogPath = logPath + @"\" + fileName;
+                var theLogPath = Path.Combine(logPath, fileName);
                 var fs = File.Create(theLogPath);
                 if(fs == null)
                 {
@@ -590,9 +590,8 @@ namespace ObveVan.DALROTO
                     }
                 }
 
-                // The status and version reads run only for devices that use the CobraNet message
-                // format.
-                if (_device.MessageFormatType == Objects::Device.Message.FormatType.CobraNet)
+                // The status and version reads run only for CobraNet devices.
+                if (_device.IsCobraNet)
                 {
                     _device.SendMessage("LED.Off");
                     _device.SendMessage("Read Delay");

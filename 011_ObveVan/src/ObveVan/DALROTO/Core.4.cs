@@ -1,10 +1,60 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ObveVan.DALROTO
 {
     public partial class Core
     {
+        /// <summary>
+        /// Joins each encode/decode pair below to its attributes: the user setting on one side,
+        /// the DSP parameters named in infocomm.params ("Cell.Parameter") on the other.
+        /// </summary>
+        private void InitializeDictionary_DeviceAttributeConverters()
+        {
+            // Everything created from here on converts for units other than CobraNet ones.
+            Objects.Device.Attribute.Converter.IsCobraNetInitialized = true;
+
+            Func<string, string[], string[]> cell = (_cell, _parameters) => _parameters.Select(p => _cell + "." + p).ToArray();
+            string[] coefficients = { "A1", "A2", "B0", "B1", "B2" };
+            string[] eq = new[] { "Freq", "Q", "Gain", "Bypass" }.Concat(coefficients).ToArray();
+            string[] pass = new[] { "Freq", "Q", "HighPass", "Bypass" }.Concat(coefficients).ToArray();
+            string[] shelf = new[] { "Freq", "Gain", "Bypass" }.Concat(coefficients).ToArray();
+            Func<string, string[]> routerGains = _name => Enumerable.Range(1, 8).Select(i => _name + " Gain " + i).ToArray();
+
+            Objects.Device.Attribute.Converter.Create(new[] { "Input Gain" }, new[] { "Gain1.Gain" }, EncodeGain, DecodeGain);
+            Objects.Device.Attribute.Converter.Create(new[] { "Mute All" }, new[] { "Mute1.Mute" }, EncodeMute, DecodeMute);
+            Objects.Device.Attribute.Converter.Create(cell("InMeter", new[] { "RMS", "Peak" }), new[] { "Input Meter RMS", "Input Meter Peak" }, DecodeMeters, DebugMeters);
+            Objects.Device.Attribute.Converter.Create(cell("OutMeter1", new[] { "RMS", "Peak" }), new[] { "Output Meter 1 RMS", "Output Meter 1 Peak" }, DecodeMetersNew, DebugMetersNew);
+            Objects.Device.Attribute.Converter.Create(new[] { "Flags.PowerOn" }, new[] { "Power On Status" }, ReadPowerOnStatus, WritePowerOn);
+            Objects.Device.Attribute.Converter.Create(new[] { "Flags.HeadroomWarn" }, new[] { "Headroom Warning" }, ReadHeadroomWarn, WriteHeadroomWarn);
+            Objects.Device.Attribute.Converter.Create(new[] { "Flags.ClipProtect" }, new[] { "Clip Protect" }, ReadClipProtect, WriteClipProtect);
+            Objects.Device.Attribute.Converter.Create(new[] { "Flags.DSPClip" }, new[] { "DSP Clip" }, ReadDspClip, WriteDspClip);
+            Objects.Device.Attribute.Converter.Create(new[] { "Flags.AnalogClip" }, new[] { "Input Signal Clipping" }, ReadAnalogClip, WriteAnalogClip);
+            Objects.Device.Attribute.Converter.Create(new[] { "Flags.UPSActive" }, new[] { "UPS Active" }, ReadUpsActive, WriteUpsActive);
+            // A router takes all its gains in one setting and gives them back one by one.
+            Objects.Device.Attribute.Converter.Create(new[] { "Input Router" }, new[] { "Router1.Routes" }, EncodeInputRouter);
+            Objects.Device.Attribute.Converter.Create(new[] { "Router1.Routes" }, routerGains("Input Router"), DecodeInputRouter);
+            Objects.Device.Attribute.Converter.Create(new[] { "Priority Input Router" }, new[] { "Router2.Routes" }, EncodeInputRouter2);
+            Objects.Device.Attribute.Converter.Create(new[] { "Router2.Routes" }, routerGains("Priority Input Router"), DecodeInputRouter2);
+            Objects.Device.Attribute.Converter.Create(
+                new[] { "User Compressor Attack", "User Compressor Ratio", "User Compressor Release", "User Compressor Soft Knee", "User Compressor Threshold", "User Compressor Bypass", "Make Up Gain" },
+                cell("Comp1", new[] { "Attack", "Ratio", "Release", "Knee", "Threshold", "Bypass", "MakeUp" }), EncodeCompressor, DecodeCompressor);
+            Objects.Device.Attribute.Converter.Create(new[] { "User High Pass Frequency", "User High Pass Type", "User High Pass Slope", "User High Pass Bypass" }, cell("HP1", pass), EncodePassFilter, DecodePassFilter);
+            Objects.Device.Attribute.Converter.Create(new[] { "User Low Pass Frequency", "User Low Pass Type", "User Low Pass Slope", "User Low Pass Bypass" }, cell("LP1", pass), EncodePassFilter2, DecodePassFilter2);
+            Objects.Device.Attribute.Converter.Create(new[] { "User Low Shelf Frequency", "User Low Shelf Gain", "User Low Shelf Bypass" }, cell("LS1", shelf), EncodeShelfFilter, DecodeShelfFilter);
+            Objects.Device.Attribute.Converter.Create(new[] { "User High Shelf Frequency", "User High Shelf Gain", "User High Shelf Bypass" }, cell("HS1", shelf), EncodeShelfFilter2, DecodeShelfFilter2);
+
+            var eqFilters = new Action<List<object>, List<object>>[,] {
+                { EncodeEqFilter1, DecodeEqFilter1 }, { EncodeEqFilter2, DecodeEqFilter2 }, { EncodeEqFilter3, DecodeEqFilter3 }, { EncodeEqFilter4, DecodeEqFilter4 },
+                { EncodeEqFilter5, DecodeEqFilter5 }, { EncodeEqFilter6, DecodeEqFilter6 }, { EncodeEqFilter7, DecodeEqFilter7 }, { WriteEqParameter, ReadEqParameter } };
+            for (int band = 1; band <= 8; band++)
+            {
+                string user = "User EQ " + band + " ";
+                Objects.Device.Attribute.Converter.Create(new[] { user + "Frequency", user + "Bandwidth", user + "Gain", user + "Bypass" }, cell("EQ" + band, eq), eqFilters[band - 1, 0], eqFilters[band - 1, 1]);
+            }
+        }
+
         #region DSP_ConverterEntry_Functions
         
         /// <summary>

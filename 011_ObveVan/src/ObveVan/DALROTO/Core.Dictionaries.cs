@@ -1,4 +1,5 @@
 using ObveVan.DALROTO.Objects;
+using SystemDictionaries = ObveVan.DALROTO.Objects.SystemDictionaries;
 using System;
 
 namespace ObveVan.DALROTO

@@ -10,7 +10,8 @@ namespace ObveVan.DALROTO
     using ObveVan.DALROTO.Modules.SOLDERO.AVB;
     using ObveVan.DALROTO.Modules.CirrusLogic.CobraNet;
     using ObveVan.DALROTO.Objects;
-    using ObveVan.DALROTO.Objects.Device;
+    using static ObveVan.DALROTO.Objects.Device;
+    using SystemDictionaries = ObveVan.DALROTO.Objects.SystemDictionaries;
 
     public partial class Core
     {

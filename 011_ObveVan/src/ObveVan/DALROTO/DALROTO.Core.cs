@@ -1,8 +1,9 @@
 using System;
 
 using ObveVan.DALROTO.Objects;
-using ObveVan.DALROTO.DanteAudio;
-using ObveVan.DALROTO.IEEE_1722_1;
+using ObveVan.DALROTO.Modules.Dante;
+using ObveVan.DALROTO.Modules.IEEE_1722_1;
+using SystemDictionaries = ObveVan.DALROTO.Objects.SystemDictionaries;
 
 namespace ObveVan.DALROTO
 {

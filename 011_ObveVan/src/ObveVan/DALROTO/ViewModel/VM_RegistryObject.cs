@@ -1,7 +1,6 @@
 using System.ComponentModel;
 
 // namespaces
-using DSP.Classes;
 using ObveVan.DALROTO.Objects;
 
 namespace ObveVan.DALROTO.ViewModel
