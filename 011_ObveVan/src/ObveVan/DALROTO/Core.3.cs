@@ -222,6 +222,20 @@ namespace ObveVan.DALROTO
             selectableNetworkAdapters = null;
             networkInterfaces = null;
 
+            // Each adapter gets its own AVB manager, which receives the units' discovery frames.
+            // An adapter the manager cannot bind to is skipped.
+            var adapters = ((Objects::Registry)Objects::SystemRegistry.Instance)[typeof(Objects::NetworkAdapter)];
+            for (int j = 0; j < adapters.Count; j++)
+            {
+                try
+                {
+                    StartAVBManager(new Modules::SOLDERO.AVB.Manager(adapters[j].Data as Objects::NetworkAdapter));
+                }
+                catch (Exception)
+                {
+                }
+            }
+
             #region Update Network Adapters ~ Runtime
             // Refreshes the adapters of every available manager every 10 seconds, forever. A
             // forced collection follows each pass.
@@ -744,20 +758,20 @@ namespace ObveVan.DALROTO
         /// <param name="_manager">The AVB Manager to instantiate.</param>
         public void StartAVBManager(Modules::SOLDERO.AVB.Manager _manager)
         {
-            // Each discovered AVB device goes through the CobraNet initializer once a second,
-            // forever. There is no null check on _manager.
+            // The manager's received frames are read once a second, forever, and each newly
+            // discovered AVB device is initialized. There is no null check on _manager.
             Objects::ThreadManager.Instance.AddAction(() =>
             {
                 while (true)
                 {
-                    var deviceList = _manager.DiscoverDevices();
+                    var deviceList = _manager.ReceiveUDPMessages();
 
                     for (int i = 0; i < deviceList.Count; i++)
                     {
                         // The cast to Device is expected to succeed for every item the manager
                         // returns.
                         var device = (Device)deviceList[i];
-                        InitializeCobraNetDevice(device);
+                        InitializeAVBDevice(device);
                     }
 
                     System.Threading.Thread.Sleep(1000);

@@ -15,9 +15,9 @@ namespace ObveVan.DALROTO
         public void InitializeAVBDevice(Device _device)
         {
             // SOLDERO AVB
-            _device.RelateObject(new Modules.SOLDERO.AVB.DeviceMessageManager());
+            _device.RelateObject(_device.DeviceMessageManager = new Modules.SOLDERO.AVB.DeviceMessageManager());
             _device.RelateObject(new Modules.SOLDERO.AVB.DeviceStreamManager());
-            _device.RelateObject(new Modules.SOLDERO.AVB.DeviceAttributeManager());
+            _device.RelateObject(_device.DSPManager = new Modules.SOLDERO.AVB.DeviceAttributeManager());
             
             // Product
             string product_id = _device.Attributes["AVB Status"].Value;
