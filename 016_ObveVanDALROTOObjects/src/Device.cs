@@ -4116,7 +4116,6 @@ namespace ObveVan.DALROTO.Objects
                 JSON_v2,
                 JSON_v3,
                 Msg26Jan2012Typhoon,
-                Microcontroller_RH,
                 Toggle,
 
                 // The names callers pass to SendMessage for the device's own format.
@@ -4133,6 +4132,9 @@ namespace ObveVan.DALROTO.Objects
 
                 // The AVB receiver's name for the frames it reads from the multicast group.
                 Request = AVB_UDP,
+
+                // The AA-framed microcontroller of non-Iconyx CobraNet units.
+                Microcontroller_RH = NonIconyx,
             }
         }
 
