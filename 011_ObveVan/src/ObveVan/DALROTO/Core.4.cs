@@ -12,6 +12,10 @@ namespace ObveVan.DALROTO
         /// </summary>
         private void InitializeDictionary_DeviceAttributeConverters()
         {
+            // A CobraNet unit describes itself in SNMP variables.
+            Objects.Device.Attribute.Converter.Create(new[] { "CobraNet.sysDescr" }, new[] { "Unit Model" }, ReadUnitModel);
+            Objects.Device.Attribute.Converter.Create(new[] { "CobraNet.stdUserInteger.3" }, new[] { "Total Columns" }, ReadTotalColumns);
+
             // Everything created from here on converts for units other than CobraNet ones.
             Objects.Device.Attribute.Converter.IsCobraNetInitialized = true;
 
@@ -53,6 +57,22 @@ namespace ObveVan.DALROTO
                 string user = "User EQ " + band + " ";
                 Objects.Device.Attribute.Converter.Create(new[] { user + "Frequency", user + "Bandwidth", user + "Gain", user + "Bypass" }, cell("EQ" + band, eq), eqFilters[band - 1, 0], eqFilters[band - 1, 1]);
             }
+        }
+
+        /// <summary>
+        /// READ UNIT MODEL: a CobraNet unit names its model in its system description.
+        /// </summary>
+        private void ReadUnitModel(List<object> _input_values, List<object> _output_values)
+        {
+            _output_values.Add(_input_values[0].ToString().Trim());
+        }
+
+        /// <summary>
+        /// READ TOTAL COLUMNS: an Iconyx unit keeps its column count in a user integer.
+        /// </summary>
+        private void ReadTotalColumns(List<object> _input_values, List<object> _output_values)
+        {
+            _output_values.Add(Convert.ToInt32(_input_values[0]));
         }
 
         #region DSP_ConverterEntry_Functions

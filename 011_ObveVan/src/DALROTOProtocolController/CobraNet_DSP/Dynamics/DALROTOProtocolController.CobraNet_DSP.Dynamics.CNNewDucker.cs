@@ -117,10 +117,9 @@ namespace DALROTOProtocolController.CobraNet_DSP.Dynamics
         private static int EncodeAttackCalc(double attackTime, int sampleRate, int blockSize)
         {
             double blockFrequency = sampleRate / blockSize;
-            // Coefficient for a one-pole smoother with the time constant in blocks; the extra
-            // factor of 1000 makes the product exceed Int32 range for most times, which makes
-            // Convert.ToInt32 throw.
-            return (Convert.ToInt32(1000.0 * (1.0 - Math.Exp(-1.0 / (attackTime * blockFrequency))) * Math.Pow(2.0, 31.0)));
+            // Coefficient for a one-pole smoother with the time constant in blocks; the time is
+            // in milliseconds, so 1000 blocks per second over it gives the exponent.
+            return (Convert.ToInt32((1.0 - Math.Exp(-1000.0 / (attackTime * blockFrequency))) * Math.Pow(2.0, 31.0)));
 
         }
 
@@ -135,7 +134,7 @@ namespace DALROTOProtocolController.CobraNet_DSP.Dynamics
         private static int EncodeReleaseCalc(double releaseTime, int sampleRate, int blockSize)
         {
             double blockFrequency = sampleRate / blockSize;
-            return (Convert.ToInt32(1000.0 * (1.0 - Math.Exp(-1.0 / (releaseTime * blockFrequency))) * Math.Pow(2.0, 31.0)));
+            return (Convert.ToInt32((1.0 - Math.Exp(-1000.0 / (releaseTime * blockFrequency))) * Math.Pow(2.0, 31.0)));
         }
 
         #endregion
