@@ -91,9 +91,10 @@ namespace ObveVan.DALROTO.Objects.SystemDictionaries
 	}
 
 	/// <summary>
-	/// The OIDs of each device attribute name, and the OID prefixes of the DSP devices.
+	/// The OIDs of each device attribute name, and the OID prefixes of the DSP devices. An indexed
+	/// attribute such as "CobraNet.rxBundle.1" finds the OIDs of "CobraNet.rxBundle".
 	/// </summary>
-	public class OIDTable : NamedTable<List<string>>
+	public class OIDTable : StringKeyTree<List<string>>
 	{
 		public List<string> Prefixes = new List<string>();
 	}
