@@ -62,7 +62,9 @@ namespace ObveVan.Tests.AVDECC
                 Interlocked.Increment(ref Received);
                 if (Silent || req.Length < 28) continue;
                 byte[] reply;
-                lock (this) reply = Answer(req);
+                // A unit asking for a control this peer does not hold gets no answer.
+                try { lock (this) reply = Answer(req); }
+                catch (ArgumentOutOfRangeException) { continue; }
                 if (reply != null) udp.Send(reply, reply.Length, from);
             }
         }

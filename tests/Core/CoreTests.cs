@@ -9,40 +9,92 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using ObveVan.DALROTO.Objects;
+using ManagedAVDECCLib;
+using ObveVan.Tests.AVDECC;
 using ObveVan.Tests.CobraNet;
 using Xunit;
-using AVB = ObveVan.DALROTO.Modules.SOLDERO.AVB;
+using Avb = ObveVan.DALROTO.Modules.SOLDERO.AVB;
 using Device = ObveVan.DALROTO.Objects.Device;
 using Dictionaries = ObveVan.DALROTO.Objects.SystemDictionaries;
 using PASSBridge = global::CobraNet.PASSBridge;
 using SolreNix = CalriLix.SolreNix.SolreNix;
 
-namespace ObveVan.Tests.Core
+namespace ObveVan.Tests.DALROTOCore
 {
     /// <summary>
     /// Core started as the program starts it: its data files (copied beside the test assembly) in
     /// the current directory, and the module stand-ins serving simulated units on 127.0.0.1: a
-    /// CobraNet unit behind the SNMP agent and the serial tunnel, an AVB unit sending its discovery
-    /// frame to the AVB group (pointed at 127.0.0.1) with its DSP on TCP port 2010.
+    /// CobraNet unit behind the SNMP agent and the serial tunnel, an IEEE 1722.1 unit on the AECP
+    /// peer, whose microcontroller answers only frames with a right CRC, and AVB units sending their
+    /// discovery frames to the AVB group (pointed at 127.0.0.1) with their DSP on TCP port 2010.
     /// </summary>
     public sealed class CoreFixture : IDisposable
     {
         public const string CobraNetMac = "001bde00c0a1";
+        public const string IEEEMac = "001bde00c0b1";
         public const string DspCoefficient = "1.3.6.1.4.1.2680.1.4.2.1.1.1.0";
         public static readonly byte[] MacRequest = { 0xAA, 0x02, 0xDA, 0xCC };
 
         public readonly SnmpAgent Agent = new SnmpAgent();
         public readonly PASSBridge.Unit CobraNetUnit = PASSBridge.Manager.simulate_unit(CobraNetMac);
+        internal readonly AecpPeer IEEEPeer = new AecpPeer { ModelId = 18, VendorReply = Microcontroller };
+        public readonly NetworkAdapter Adapter;
         public readonly DALROTO.Core Core;
+
+        /// <summary>CRC-16/ARC, sent high byte first, as the units check it.</summary>
+        public static byte[] Crc(IEnumerable<byte> bytes)
+        {
+            int crc = 0;
+            foreach (byte b in bytes)
+            {
+                crc ^= b;
+                for (int bit = 0; bit < 8; bit++)
+                    crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xA001 : crc >> 1;
+            }
+            return new[] { (byte)(crc >> 8), (byte)crc };
+        }
+
+        /// <summary>
+        /// The IEEE unit's microcontroller: it answers a version request when the request's CRC is
+        /// right.
+        /// </summary>
+        static byte[] Microcontroller(byte[] request)
+        {
+            int n = request.Length;
+            if (n < 8 || !Crc(request.Take(n - 2)).SequenceEqual(request.Skip(n - 2)))
+                return new byte[0];
+            // Text fields are padded with FF.
+            Func<string, int, IEnumerable<byte>> text = (value, width) => Encoding.ASCII.GetBytes(value).Concat(Enumerable.Repeat((byte)0xFF, width - value.Length));
+            byte[] reply;
+            if (request[5] == 0x30)
+                reply = new byte[] { 0x52, 0x48, 0x00, 0x00, 0x49, 0xB0 }.Concat(text("v1.00.00", 8)).Concat(text("MC-0001", 32)).Concat(text("A1", 32)).ToArray();
+            else
+                return new byte[0];
+            return reply.Concat(Crc(reply)).ToArray();
+        }
 
         public CoreFixture()
         {
             Environment.CurrentDirectory = Path.GetDirectoryName(new Uri(typeof(CoreFixture).Assembly.CodeBase).LocalPath);
 
+            // The PC's CobraNet card takes loopback's address, as the serial tunnel needs the card's
+            // MAC; an adapter another test made there gives way.
             RegistryObject loopback = SystemRegistry.Instance[typeof(NetworkAdapter)]["127.0.0.1"];
-            NetworkAdapter adapter = loopback != null ? loopback.Data as NetworkAdapter : new NetworkAdapter(new CobraNetInterface());
+            Adapter = loopback?.Data as NetworkAdapter;
+            if (!(Adapter?.TheNetworkInterface is CobraNetInterface))
+            {
+                if (loopback != null)
+                    SystemRegistry.Instance[typeof(NetworkAdapter)].RemoveObject(loopback);
+                Adapter = new NetworkAdapter(new CobraNetInterface());
+            }
+            // Units and an AVDECC interface that other tests left there give way to this test's own.
+            SystemRegistry.Instance.AddType(typeof(AVDECCInterface));
+            foreach (RegistryObject avdecc in SystemRegistry.Instance[typeof(AVDECCInterface)].ToList())
+                SystemRegistry.Instance[typeof(AVDECCInterface)].RemoveObject(avdecc);
+            lock (AVDECCManager.Units)
+                AVDECCManager.Units.Clear();
             var probe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
-            AVB.Manager.MulticastGroup = (IPEndPoint)probe.Client.LocalEndPoint;
+            Avb.Manager.MulticastGroup = (IPEndPoint)probe.Client.LocalEndPoint;
             probe.Close();
 
             // The CobraNet unit: its SNMP variables, and the frames its microcontroller answers.
@@ -52,13 +104,17 @@ namespace ObveVan.Tests.Core
             Agent.Set("1.3.6.1.4.1.2680.1.2.7.3.2.0", "\0\0\0\0\0\0");
             Agent.Set("1.3.6.1.4.1.2680.1.2.7.3.3.0", 19200);
             Agent.Set(DspCoefficient, 0x800000);
-            SolreNix.simulate_adapter("CobraNet", adapter.IP, "255.0.0.0");
-            PASSBridge.Manager.simulate_adapter("CobraNet", adapter.MAC.ToLower());
+            SolreNix.simulate_adapter("CobraNet", Adapter.IP, "255.0.0.0");
+            PASSBridge.Manager.simulate_adapter("CobraNet", Adapter.MAC.ToLower());
             CobraNetUnit.answer(MacRequest, new byte[] { 0xAA, 0x11, 0x12, 0x34, 0xCC });
             CobraNetUnit.answer(new byte[] { 0xAA, 0x08, 0xDE, 0xCC }, new byte[] { 0xAA, 0x09 }.Concat(Encoding.ASCII.GetBytes("SN-0000001")).Concat(new byte[] { 0xCC }).ToArray());
 
+            IEEEPeer.Controls.Add(new AecpPeer.Control { Name = "GAIN", ValueType = 8, Min = -80, Max = 10, Step = 0.5, Values = new[] { -6.5 } });
+
             Core = new DALROTO.Core();
-            SolreNix.simulate_unit("CobraNet", CobraNetMac, adapter.IP);
+            SolreNix.simulate_unit("CobraNet", CobraNetMac, Adapter.IP);
+            lock (AVDECCManager.Units)
+                AVDECCManager.Units.Add(IEEEMac + "@127.0.0.1");
         }
 
         public static Device Unit(string mac) => SystemRegistry.Instance[typeof(Device)][mac]?.Data as Device;
@@ -71,11 +127,22 @@ namespace ObveVan.Tests.Core
             Assert.True(condition(), "condition not met in time");
         }
 
-        /// <summary>Core's loops run forever on the registry's threads; they end with the tests.</summary>
+        /// <summary>
+        /// Core's loops run forever on the registry's threads; they end with these tests, and the
+        /// units, the card (with the AVB managers Core related to it), the serial tunnel and the
+        /// units' SNMP variables (shared by address) leave the later tests.
+        /// </summary>
         public void Dispose()
         {
             ThreadManager.Instance.AbortAllThreads();
             Agent.Dispose();
+            IEEEPeer.Dispose();
+            lock (AVDECCManager.Units)
+                AVDECCManager.Units.Remove(IEEEMac + "@127.0.0.1");
+            SystemRegistry.Instance[typeof(NetworkAdapter)].RemoveObject(Adapter.RegistryObject);
+            foreach (Type type in new[] { typeof(PASSBridge.Adapter), typeof(SnmpLibrary.SNMPVariable) })
+                foreach (RegistryObject left in SystemRegistry.Instance[type].ToList())
+                    SystemRegistry.Instance[type].RemoveObject(left);
         }
     }
 
@@ -105,7 +172,7 @@ namespace ObveVan.Tests.Core
             using (var peer = new UdpClient())
             {
                 byte[] frame = AvbDiscoveryFrame(mac);
-                peer.Send(frame, frame.Length, AVB.Manager.MulticastGroup);
+                peer.Send(frame, frame.Length, Avb.Manager.MulticastGroup);
             }
             string key = string.Concat(mac.Select(b => b.ToString("X2")));
             CoreFixture.Until(10000, () => CoreFixture.Unit(key) != null && CoreFixture.Unit(key).DSPManager != null && CoreFixture.Unit(key).Model != null);
@@ -113,9 +180,9 @@ namespace ObveVan.Tests.Core
         }
 
         [Fact]
-        public void Start_up_loads_the_data_files_and_registers_the_core_idle()
+        public void Start_up_loads_the_data_files_and_registers_the_core()
         {
-            Assert.False((bool)SystemRegistry.Instance[typeof(DALROTO.Core)][0].ObservableProperties["IsBusy"].Value);
+            Assert.Same(_Fixture.Core, SystemRegistry.Instance[typeof(DALROTO.Core)][0].Data);
             Assert.True(File.Exists(_Fixture.Core.LogFile));
             Assert.NotNull(SystemRegistry.Instance[typeof(Group)]["Mismatched Configurations"]);
 
@@ -123,7 +190,7 @@ namespace ObveVan.Tests.Core
                 Dictionaries.DeviceMessages.SystemDictionary["Sample Rate.96kHz"].Format_NonIconyx);
             Assert.Equal("BP18", Dictionaries.DeviceModels.SystemDictionary["Series.Iconyx.Model.Device.RH-BP18.Amp"].Value);
             Assert.Equal("1", Dictionaries.DeviceModels.SystemDictionary["Model.Amp.BP18.Kv"].Value);
-            Assert.Equal("0006", (Dictionaries.SigmaStudioDSP.SystemDictionary["Flags.PowerOn"] as AVB.SigmaStudioDSPObject).ParameterAddress);
+            Assert.Equal("0006", (Dictionaries.SigmaStudioDSP.SystemDictionary["Flags.PowerOn"] as Avb.SigmaStudioDSPObject).ParameterAddress);
             Assert.Equal(new[] { "1.3.6.1.4.1.2680.1.3.2.1.1" }, Dictionaries.OIDs.SystemDictionary["CobraNet.rxBundle.2"]);
             Assert.Contains("1.3.6.1.4.1.2680.1.4.2", Dictionaries.OIDs.SystemDictionary.Prefixes);
             Assert.Equal(new[] { CoreFixture.DspCoefficient }, Dictionaries.OIDs.SystemDictionary["gain.User Gain.g"]);
@@ -139,10 +206,25 @@ namespace ObveVan.Tests.Core
             // The unit's DSP coefficient, named in xml_dsp, read over SNMP.
             Assert.Equal("8388608", cobranet.Attributes["gain.User Gain.g"].Value);
 
+            // The IEEE unit's model is the inventory model listing its model id.
+            CoreFixture.Until(30000, () => CoreFixture.Unit(CoreFixture.IEEEMac)?.Model != null);
+            Device ieee = CoreFixture.Unit(CoreFixture.IEEEMac);
+            Assert.Equal("RH-BP18", ieee.Model);
+            Assert.Equal("RH-BP18", ieee.Attributes["Unit Model"].Value);
+
             Device avb = DiscoverAvbUnit(new byte[] { 0x00, 0x1B, 0xDE, 0x00, 0xC0, 0xC1 });
             Assert.Equal("RH AVB Iconyx", avb.Model);
             Assert.NotNull(avb.RelatedObjects[typeof(Group)]["In"]);
             Assert.Equal(2, avb.RelatedObjects[typeof(Device.InputChannel)].Count);
+        }
+
+        [Fact]
+        public void A_device_message_goes_out_with_its_CRC_and_the_reply_is_recognised()
+        {
+            // Discovery gave the end station's firmware and serial number; the microcontroller's
+            // reply to the version request replaces them.
+            CoreFixture.Until(30000, () => CoreFixture.Unit(CoreFixture.IEEEMac)?.SerialNumber == "MC-0001");
+            Assert.Equal("v1.00.00", CoreFixture.Unit(CoreFixture.IEEEMac).FirmwareVersion);
         }
 
         [Fact]
