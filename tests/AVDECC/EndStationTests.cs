@@ -135,11 +135,16 @@ namespace ObveVan.Tests.AVDECC
             using (var peer = NewPeer())
             {
                 peer.Silent = true;
+                // Commands still in flight from earlier tests' stations are not counted.
                 var es = NewEndStation();
+                es.SetEntityID("0011223344AA");
+                peer.CountedTarget = 0x001122FFFF3344AA;
 
                 Within(20000, es.ReEnumerate);
                 Assert.True(es.DescriptorsRead);
-                Assert.Equal(3, peer.Received);
+                // Resent on the retry timer, up to three sends in all; a resend that falls on the
+                // last tick before the time-out may not reach the peer before the wait ends.
+                Assert.InRange(peer.Received, 2, 3);
                 Assert.Empty(es.Controls);
                 Assert.Null(es.Name);
             }
