@@ -24,20 +24,23 @@ namespace ObveVan.Tests.DALROTOCore
     /// <summary>
     /// Core started as the program starts it: its data files (copied beside the test assembly) in
     /// the current directory, and the module stand-ins serving simulated units on 127.0.0.1: a
-    /// CobraNet unit behind the SNMP agent and the serial tunnel, an IEEE 1722.1 unit on the AECP
-    /// peer, whose microcontroller answers only frames with a right CRC, and AVB units sending their
-    /// discovery frames to the AVB group (pointed at 127.0.0.1) with their DSP on TCP port 2010.
+    /// CobraNet unit behind the SNMP agent and the serial tunnel, an IEEE 1722.1 unit and a Dante
+    /// unit on the AECP peer, whose microcontroller answers only frames with a right CRC, and AVB
+    /// units sending their discovery frames to the AVB group (pointed at 127.0.0.1) with their DSP
+    /// on TCP port 2010.
     /// </summary>
     public sealed class CoreFixture : IDisposable
     {
         public const string CobraNetMac = "001bde00c0a1";
         public const string IEEEMac = "001bde00c0b1";
+        public const string DanteMac = "00:1B:DE:00:C0:D1";
         public const string DspCoefficient = "1.3.6.1.4.1.2680.1.4.2.1.1.1.0";
         public static readonly byte[] MacRequest = { 0xAA, 0x02, 0xDA, 0xCC };
 
         public readonly SnmpAgent Agent = new SnmpAgent();
         public readonly PASSBridge.Unit CobraNetUnit = PASSBridge.Manager.simulate_unit(CobraNetMac);
         internal readonly AecpPeer IEEEPeer = new AecpPeer { ModelId = 18, VendorReply = Microcontroller };
+        public readonly string DanteUnits = Path.GetTempFileName();
         public readonly NetworkAdapter Adapter;
         public readonly DALROTO.Core Core;
 
@@ -109,6 +112,9 @@ namespace ObveVan.Tests.DALROTOCore
             CobraNetUnit.answer(MacRequest, new byte[] { 0xAA, 0x11, 0x12, 0x34, 0xCC });
             CobraNetUnit.answer(new byte[] { 0xAA, 0x08, 0xDE, 0xCC }, new byte[] { 0xAA, 0x09 }.Concat(Encoding.ASCII.GetBytes("SN-0000001")).Concat(new byte[] { 0xCC }).ToArray());
 
+            // The Dante unit, browsed on loopback; its AVDECC end station is the same AECP peer.
+            File.WriteAllText(DanteUnits, "unit lo " + DanteMac + " 127.0.0.1 Column-D Velletec 0x0012 Out-1 -\n");
+            Environment.SetEnvironmentVariable("DANTE_SIMULATION_FILE", DanteUnits);
             IEEEPeer.Controls.Add(new AecpPeer.Control { Name = "GAIN", ValueType = 8, Min = -80, Max = 10, Step = 0.5, Values = new[] { -6.5 } });
 
             Core = new DALROTO.Core();
@@ -137,6 +143,7 @@ namespace ObveVan.Tests.DALROTOCore
             ThreadManager.Instance.AbortAllThreads();
             Agent.Dispose();
             IEEEPeer.Dispose();
+            File.Delete(DanteUnits);
             lock (AVDECCManager.Units)
                 AVDECCManager.Units.Remove(IEEEMac + "@127.0.0.1");
             SystemRegistry.Instance[typeof(NetworkAdapter)].RemoveObject(Adapter.RegistryObject);
@@ -211,6 +218,11 @@ namespace ObveVan.Tests.DALROTOCore
             Device ieee = CoreFixture.Unit(CoreFixture.IEEEMac);
             Assert.Equal("RH-BP18", ieee.Model);
             Assert.Equal("RH-BP18", ieee.Attributes["Unit Model"].Value);
+
+            CoreFixture.Until(30000, () => CoreFixture.Unit(CoreFixture.DanteMac)?.Model != null);
+            Device dante = CoreFixture.Unit(CoreFixture.DanteMac);
+            Assert.Equal(("RH-BP18", "Column-D"), (dante.Model, dante.Name));
+            Assert.True(dante.IsDante);
 
             Device avb = DiscoverAvbUnit(new byte[] { 0x00, 0x1B, 0xDE, 0x00, 0xC0, 0xC1 });
             Assert.Equal("RH AVB Iconyx", avb.Model);
