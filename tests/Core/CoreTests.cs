@@ -90,12 +90,18 @@ namespace ObveVan.Tests.DALROTOCore
                     SystemRegistry.Instance[typeof(NetworkAdapter)].RemoveObject(loopback);
                 Adapter = new NetworkAdapter(new CobraNetInterface());
             }
-            // Units and an AVDECC interface that other tests left there give way to this test's own.
-            SystemRegistry.Instance.AddType(typeof(AVDECCInterface));
-            foreach (RegistryObject avdecc in SystemRegistry.Instance[typeof(AVDECCInterface)].ToList())
-                SystemRegistry.Instance[typeof(AVDECCInterface)].RemoveObject(avdecc);
+            // Units and the AVDECC and Dante interfaces that other tests left there give way to
+            // this test's own.
+            foreach (Type type in new[] { typeof(AVDECCInterface), typeof(ManagedDanteLib.DanteInterface) })
+            {
+                SystemRegistry.Instance.AddType(type);
+                foreach (RegistryObject left in SystemRegistry.Instance[type].ToList())
+                    SystemRegistry.Instance[type].RemoveObject(left);
+            }
             lock (AVDECCManager.Units)
                 AVDECCManager.Units.Clear();
+            // The other tests' stand-in for Core's registry entry stays the one found by "Core".
+            ObveVan.Tests.Core.Register();
             var probe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
             Avb.Manager.MulticastGroup = (IPEndPoint)probe.Client.LocalEndPoint;
             probe.Close();
@@ -135,8 +141,8 @@ namespace ObveVan.Tests.DALROTOCore
 
         /// <summary>
         /// Core's loops run forever on the registry's threads; they end with these tests, and the
-        /// units, the card (with the AVB managers Core related to it), the serial tunnel and the
-        /// units' SNMP variables (shared by address) leave the later tests.
+        /// units, the card (with the AVB managers Core related to it), the serial tunnel, the units'
+        /// SNMP variables (shared by address) and Core's message layouts leave the later tests.
         /// </summary>
         public void Dispose()
         {
@@ -150,6 +156,7 @@ namespace ObveVan.Tests.DALROTOCore
             foreach (Type type in new[] { typeof(PASSBridge.Adapter), typeof(SnmpLibrary.SNMPVariable) })
                 foreach (RegistryObject left in SystemRegistry.Instance[type].ToList())
                     SystemRegistry.Instance[type].RemoveObject(left);
+            Dictionaries.DeviceMessages.SystemDictionary.Clear();
         }
     }
 
