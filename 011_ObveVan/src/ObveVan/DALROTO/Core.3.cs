@@ -86,7 +86,7 @@ namespace ObveVan.DALROTO
             // null, and the rest of start-up continues without a log path.
             try
             {
-                var logPath = System.Environment.CurrentDirectory + @"\logs";
+                var logPath = Path.Combine(System.Environment.CurrentDirectory, "logs");
                 if (!Directory.Exists(logPath))
                 {
                     if (Directory.CreateDirectory(logPath) == null)
@@ -97,7 +97,7 @@ namespace ObveVan.DALROTO
                 // Semicolons stand in for the time separators because Windows does not allow
                 // colons in file names. Each start gets its own file, to the second.
                 var fileName = "DALROTO II - " + DateTime.Now.ToString("dd-MMM-yyyy HH;mm;ss") + ".log";
-                var theLogPath = logPath + @"\" + fileName;
+                var theLogPath = Path.Combine(logPath, fileName);
                 var fs = File.Create(theLogPath);
                 if(fs == null)
                 {
@@ -221,6 +221,20 @@ namespace ObveVan.DALROTO
             }
             selectableNetworkAdapters = null;
             networkInterfaces = null;
+
+            // Each adapter gets its own AVB manager, which receives the units' discovery frames.
+            // An adapter the manager cannot bind to is skipped.
+            var adapters = ((Objects::Registry)Objects::SystemRegistry.Instance)[typeof(Objects::NetworkAdapter)];
+            for (int j = 0; j < adapters.Count; j++)
+            {
+                try
+                {
+                    StartAVBManager(new Modules::SOLDERO.AVB.Manager(adapters[j].Data as Objects::NetworkAdapter));
+                }
+                catch (Exception)
+                {
+                }
+            }
 
             #region Update Network Adapters ~ Runtime
             // Refreshes the adapters of every available manager every 10 seconds, forever. A
@@ -590,9 +604,8 @@ namespace ObveVan.DALROTO
                     }
                 }
 
-                // The status and version reads run only for devices that use the CobraNet message
-                // format.
-                if (_device.MessageFormatType == Objects::Device.Message.FormatType.CobraNet)
+                // The status and version reads run only for CobraNet devices.
+                if (_device.IsCobraNet)
                 {
                     _device.SendMessage("LED.Off");
                     _device.SendMessage("Read Delay");
@@ -745,20 +758,20 @@ namespace ObveVan.DALROTO
         /// <param name="_manager">The AVB Manager to instantiate.</param>
         public void StartAVBManager(Modules::SOLDERO.AVB.Manager _manager)
         {
-            // Each discovered AVB device goes through the CobraNet initializer once a second,
-            // forever. There is no null check on _manager.
+            // The manager's received frames are read once a second, forever, and each newly
+            // discovered AVB device is initialized. There is no null check on _manager.
             Objects::ThreadManager.Instance.AddAction(() =>
             {
                 while (true)
                 {
-                    var deviceList = _manager.DiscoverDevices();
+                    var deviceList = _manager.ReceiveUDPMessages();
 
                     for (int i = 0; i < deviceList.Count; i++)
                     {
                         // The cast to Device is expected to succeed for every item the manager
                         // returns.
                         var device = (Device)deviceList[i];
-                        InitializeCobraNetDevice(device);
+                        InitializeAVBDevice(device);
                     }
 
                     System.Threading.Thread.Sleep(1000);
