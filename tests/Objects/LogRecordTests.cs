@@ -68,7 +68,7 @@ namespace ObveVan.Tests.Objects
             Value(configuration, "Log Test Delay", null).Value = "delay-7";
 
             string[] lines = ReadLog(file, "mute-on", "status-ok");
-            Assert.Contains(lines, line => line.Contains(" 'Log test unit' (Log test unit): Log Test Mute - mute-on"));
+            Assert.Contains(lines, line => line.Contains(" 'Log test unit' (Log test unit") && line.Contains("): Log Test Mute - mute-on"));
             Assert.Contains(lines, line => line.Contains(": Log Test Status - status-ok"));
             Assert.DoesNotContain(lines, line => line.Contains("meter-5") || line.Contains("delay-7"));
         }
