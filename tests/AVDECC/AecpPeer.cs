@@ -65,9 +65,10 @@ namespace ObveVan.Tests.AVDECC
                     Interlocked.Increment(ref Received);
                 if (Silent || req.Length < 28) continue;
                 byte[] reply;
-                // A unit asking for a control this peer does not hold gets no answer.
+                // A request the unit cannot answer (a control it does not hold, stray traffic from
+                // the stations of other tests) gets no answer; an exception here would end the run.
                 try { lock (this) reply = Answer(req); }
-                catch (ArgumentOutOfRangeException) { continue; }
+                catch (Exception) { continue; }
                 if (reply != null) udp.Send(reply, reply.Length, from);
             }
         }
