@@ -94,7 +94,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 					base.Device.Attributes["ReceivedData"].ValueBytes = data;
 
-					return _message_To_Send.Length;
+					return _message.Length;
 				}
 			}
 		}

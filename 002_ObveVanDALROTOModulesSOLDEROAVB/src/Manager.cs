@@ -204,7 +204,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 				}
 			}
 
-			return message.Length;
+			return _message.Length;
 		}
 
 		public UInt32 GetCRC(byte[] _bytes)

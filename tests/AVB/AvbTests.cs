@@ -127,6 +127,8 @@ namespace ObveVan.Tests.AVB
             group_socket.Client.ReceiveTimeout = 5000;
 
             Assert.True(device.SendMessage("AVB.Talker Stream Information"));
+            // The whole message went out, so the unit is not flagged with a network error.
+            Assert.False(device.IsNetworkError);
 
             var from = new IPEndPoint(IPAddress.Any, 0);
             byte[] frame = group_socket.Receive(ref from);
