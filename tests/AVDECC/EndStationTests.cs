@@ -39,10 +39,14 @@ namespace ObveVan.Tests.AVDECC
             if (error != null) throw error;
         }
 
-        static void Until(int ms, Func<bool> condition)
+        /// <summary>
+        /// Waits until the condition holds, failing after ms; the Dante and IEEE 1722.1 tests wait
+        /// with it too.
+        /// </summary>
+        internal static void Until(int ms, Func<bool> condition)
         {
             var watch = Stopwatch.StartNew();
-            while (!condition() && watch.ElapsedMilliseconds < ms) Thread.Sleep(10);
+            while (!condition() && watch.ElapsedMilliseconds < ms) Thread.Sleep(20);
             Assert.True(condition(), "condition not met in time");
         }
 

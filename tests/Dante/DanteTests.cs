@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
@@ -9,6 +8,7 @@ using ObveVan.DALROTO.Modules.Dante;
 using ObveVan.DALROTO.Objects;
 using ObveVan.DALROTO.Objects.SystemDictionaries;
 using ObveVan.Tests.AVDECC;
+using static ObveVan.Tests.AVDECC.EndStationTests;
 using Xunit;
 using Device = ObveVan.DALROTO.Objects.Device;
 
@@ -85,13 +85,6 @@ namespace ObveVan.Tests.Dante
         public DanteTests(Network network)
         {
             this.network = network;
-        }
-
-        static void Until(int ms, Func<bool> condition)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition() && watch.ElapsedMilliseconds < ms) Thread.Sleep(20);
-            Assert.True(condition(), "condition not met in time");
         }
 
         [Fact]

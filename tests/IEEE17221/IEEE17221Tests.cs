@@ -1,13 +1,11 @@
-using System;
-using System.Diagnostics;
 using System.Linq;
 using System.Net.NetworkInformation;
-using System.Threading;
 using ManagedAVDECCLib;
 using ObveVan.DALROTO.Modules.IEEE_1722_1;
 using ObveVan.DALROTO.Objects;
 using ObveVan.DALROTO.Objects.SystemDictionaries;
 using ObveVan.Tests.AVDECC;
+using static ObveVan.Tests.AVDECC.EndStationTests;
 using Xunit;
 using Device = ObveVan.DALROTO.Objects.Device;
 
@@ -43,13 +41,6 @@ namespace ObveVan.Tests.IEEE17221
             peer.Controls.Add(new AecpPeer.Control { Name = "GAIN", ValueType = 8, Min = -80, Max = 10, Step = 0.5, Values = new[] { -6.5, 0 } });
             peer.Controls.Add(new AecpPeer.Control { Name = "DELAY", ValueType = 3, Min = 0, Max = 1000, Step = 1, Values = new double[] { 20 } });
             return peer;
-        }
-
-        static void Until(int ms, Func<bool> condition)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition() && watch.ElapsedMilliseconds < ms) Thread.Sleep(20);
-            Assert.True(condition(), "condition not met in time");
         }
 
         /// <summary>Lists the unit and runs discovery passes, as Core does, until it turns up.</summary>
