@@ -99,15 +99,14 @@ internal struct dante_ipv4_address
 	public ushort port;
 }
 
-/// <summary>The domain manager settings that DDM_SetConfigArg takes from "--ddm=", "--user=",
-/// "--pass=" and "--domain=" arguments (the DDM host is held as domain_name).</summary>
+/// <summary>The domain manager settings that DDM_SetConfigArg takes from "--ddm=", "--user=" and
+/// "--pass=" arguments (the DDM host is held as domain_name).</summary>
 internal unsafe struct dapi_utils_ddm_config
 {
 	public fixed sbyte domain_name[128];
 	public ushort domain_router_port;
 	public fixed sbyte user[64];
 	public fixed sbyte password[64];
-	public fixed sbyte domain[128];
 }
 
 internal partial class Module1
