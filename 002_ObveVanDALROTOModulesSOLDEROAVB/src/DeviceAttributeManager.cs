@@ -262,7 +262,14 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
     {
       foreach (string _name in SystemDictionaries.SigmaStudioDSP.SystemDictionary.Keys.ToList())
       {
-        this.CreateDeviceAttribute(this.Device.Attributes[_name]);
+        // A new attribute reads its parameter as the indexer creates it; only one that was there
+        // already is read again here.
+        bool _exists = this.Device.Attributes.ContainsKey(_name);
+        Attribute _device_attribute = this.Device.Attributes[_name];
+        if (_exists)
+        {
+          this.CreateDeviceAttribute(_device_attribute);
+        }
       }
     }
 
