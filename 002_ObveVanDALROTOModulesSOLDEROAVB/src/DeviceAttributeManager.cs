@@ -17,7 +17,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
     {
       // Parameters are read only while the device reports the status "FFDF"; in any other state
       // the call does nothing.
-      if(this.Device.Attributes["AVB Status"].Value != "FFDF") return;
+      if(!this.HasDSP) return;
 
       #region !SigmaStudioDSPObject
 
