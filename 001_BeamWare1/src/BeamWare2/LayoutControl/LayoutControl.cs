@@ -196,18 +196,14 @@ namespace BeamWare2.LayoutControl
 
         private PointF toPixel(PointF p)
         {
-            PointF[] pts = { p };
-            getTransform().TransformPoints(pts);
-            return pts[0];
+            return SBTools.transform(getTransform(), p.X, p.Y);
         }
 
         private PointF toLayout(Point p)
         {
             Matrix m = getTransform();
             m.Invert();
-            PointF[] pts = { p };
-            m.TransformPoints(pts);
-            return pts[0];
+            return SBTools.transform(m, p.X, p.Y);
         }
 
         private bool isPlaced(RHArray array)
