@@ -178,12 +178,6 @@ namespace BeamWare1
             }
         }
 
-        internal void OnLobeParameterChanged()
-        {
-            if (!autoUpdateDisabled)
-                LineArrayChanged();
-        }
-
         /// <summary>
         /// Reports a change of the array to the side view and to the calculations.
         /// </summary>

@@ -258,7 +258,7 @@ namespace BeamWare1
         {
             if (LineArrayApplication.SuspendEvents == 0 && LobeParameterChangedEvent != null)
                 LobeParameterChangedEvent();
-            parent.OnLobeChanged();
+            parent.RaiseLobeParameterChangedEvent();
         }
 
         #region Filters

@@ -125,18 +125,13 @@ namespace BwBase.BeamWare1
             RaiseLobeParameterChangedEvent();
         }
 
-        internal void OnLobeChanged()
-        {
-            RaiseLobeParameterChangedEvent();
-        }
-
-        private void RaiseLobeParameterChangedEvent()
+        internal void RaiseLobeParameterChangedEvent()
         {
             if (LineArrayApplication.SuspendEvents != 0) return;
             if (LobeParameterChangedEvent != null)
                 LobeParameterChangedEvent();
             if (array != null)
-                array.OnLobeParameterChanged();
+                array.LineArrayChanged();
         }
 
         /// <summary>
