@@ -19,7 +19,7 @@ namespace ObveVan.Tests.BeamWare
         /// The editor reads its data beside the program, where the build also copies it for the
         /// tests; the runner must be started from there. A missing DCC table ends the process.
         /// </summary>
-        private static void RequireDataBesideRunner()
+        internal static void RequireDataBesideRunner()
         {
             string dcc = Path.Combine(Application.StartupPath, "DCC8.dcc");
             Assert.True(File.Exists(dcc), "Missing " + dcc + ": run the xunit console copied beside the tests.");

@@ -4,27 +4,17 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using BeamWare2;
 using BeamWare2.Communication;
 using BeamWare2.Objects;
 using BwBase;
+using ObveVan.Tests.BeamWare;
 using Xunit;
 
 namespace ObveVan.Tests.BeamWare2
 {
     public class BeamWare2Tests
     {
-        /// <summary>
-        /// Arrays read the DCC tables beside the running program (the runner copied beside the
-        /// tests); a missing table ends the process.
-        /// </summary>
-        private static void RequireDataBesideRunner()
-        {
-            string dcc = Path.Combine(Application.StartupPath, "DCC8.dcc");
-            Assert.True(File.Exists(dcc), "Missing " + dcc + ": run the xunit console copied beside the tests.");
-        }
-
         /// <summary>
         /// Points the ports of the program at a simulated column set holding the given columns.
         /// </summary>
@@ -58,7 +48,7 @@ namespace ObveVan.Tests.BeamWare2
         [Fact]
         public void Project_save_and_load_round_trip()
         {
-            RequireDataBesideRunner();
+            BeamWare1Tests.RequireDataBesideRunner();
             RHProject project = new RHProject();
             project.SetBitmap(new Bitmap(200, 100), new RectangleF(0, 0, 200, 100));
             project.Title = "Hall";
@@ -97,7 +87,7 @@ namespace ObveVan.Tests.BeamWare2
         [Fact]
         public void Array_extra_data_encode_and_decode()
         {
-            RequireDataBesideRunner();
+            BeamWare1Tests.RequireDataBesideRunner();
             RHProject project = new RHProject();
             RHArray array = new RHArray(project, RHArrayType.IC8);
             SBProperties p = array.BeamWare1Properties;
@@ -147,7 +137,7 @@ namespace ObveVan.Tests.BeamWare2
         [Fact]
         public void An_array_written_to_the_columns_is_synchronized_and_restored_from_them()
         {
-            RequireDataBesideRunner();
+            BeamWare1Tests.RequireDataBesideRunner();
             SimulateColumns("COM7 5\n");
             RHProject project = new RHProject();
             project.OnColumnsDetected(Scan());
