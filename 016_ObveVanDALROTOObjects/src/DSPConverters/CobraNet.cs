@@ -83,14 +83,12 @@ namespace ObveVan.DALROTO.Objects.DSPConverters.CobraNet
 	/// </summary>
 	public class ShelfConverter : IValueConverter
 	{
-		private readonly bool _High;
-
+		/// <summary>
+		/// A high and a low shelf convert alike.
+		/// </summary>
 		public ShelfConverter(bool _high)
 		{
-			_High = _high;
 		}
-
-		public bool High { get { return _High; } }
 
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
