@@ -33,11 +33,6 @@ namespace ObveVan.DALROTO.Objects.DSPConverters.CobraNet
 		{
 			return Math.Pow(10, _decibel / 20);
 		}
-
-		public static double SampleRate(object _parameter)
-		{
-			return _parameter == null ? 48000 : Number(_parameter);
-		}
 	}
 
 	/// <summary>
@@ -68,13 +63,13 @@ namespace ObveVan.DALROTO.Objects.DSPConverters.CobraNet
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			object[] values = (object[])value;
-			return new double[] { Values.Number(values[0]) * Values.SampleRate(parameter), Values.ToDecibel(Values.Number(values[1])), Values.Number(values[2]) };
+			return new double[] { Values.Number(values[0]) * Values.Number(parameter), Values.ToDecibel(Values.Number(values[1])), Values.Number(values[2]) };
 		}
 
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			double[] values = (double[])value;
-			return new object[] { Values.Text(values[0] / Values.SampleRate(parameter)), Values.Text(Values.FromDecibel(values[1])), Values.Text(values[2]) };
+			return new object[] { Values.Text(values[0] / Values.Number(parameter)), Values.Text(Values.FromDecibel(values[1])), Values.Text(values[2]) };
 		}
 	}
 
@@ -93,13 +88,13 @@ namespace ObveVan.DALROTO.Objects.DSPConverters.CobraNet
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			object[] values = (object[])value;
-			return new object[] { (int)Math.Round(Values.Number(values[0]) * Values.SampleRate(parameter)), Values.ToDecibel(Values.Number(values[1])) };
+			return new object[] { (int)Math.Round(Values.Number(values[0]) * Values.Number(parameter)), Values.ToDecibel(Values.Number(values[1])) };
 		}
 
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			double[] values = (double[])value;
-			return new object[] { Values.Text(values[0] / Values.SampleRate(parameter)), Values.Text(Values.FromDecibel(values[1])) };
+			return new object[] { Values.Text(values[0] / Values.Number(parameter)), Values.Text(Values.FromDecibel(values[1])) };
 		}
 	}
 
