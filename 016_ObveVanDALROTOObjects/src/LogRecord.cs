@@ -108,7 +108,7 @@ namespace ObveVan.DALROTO.Objects
 #endregion
 
 #region Private Methods
-		static object _lock;
+		static object _lock = new object();
 
 		private static object writelock
 		{
