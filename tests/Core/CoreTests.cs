@@ -160,7 +160,14 @@ namespace ObveVan.Tests.DALROTOCore
         }
     }
 
-    public class CoreTests : IClassFixture<CoreFixture>
+    /// <summary>One Core for every test class that needs it: [Collection("Core")].</summary>
+    [CollectionDefinition("Core")]
+    public class CoreCollection : ICollectionFixture<CoreFixture>
+    {
+    }
+
+    [Collection("Core")]
+    public class CoreTests
     {
         private readonly CoreFixture _Fixture;
 
