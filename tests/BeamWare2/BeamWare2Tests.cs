@@ -146,7 +146,8 @@ namespace ObveVan.Tests.BeamWare2
             column.ColumnType = RHColumnType.IC8;
             RHArray array = new RHArray(project, RHArrayType.IC8);
             array.Description = "Stage";
-            array.Lobes[0].Degrees = -10f;
+            // A dragged focal point gives an angle the column stores in 0.1 degree steps.
+            array.Lobes[0].Degrees = 20.403f;
             project.addArray(array);
             column.SetArrayAndPosition(array, 1);
 
@@ -159,7 +160,7 @@ namespace ObveVan.Tests.BeamWare2
             restored.OnRestoreProjectFromNetwork(Scan());
             RHArray back = restored.getArray(array.ID);
             Assert.Equal("Stage", back.Description);
-            Assert.Equal(-10f, back.Lobes[0].Degrees, 1);
+            Assert.Equal(20.4f, back.Lobes[0].Degrees, 3);
             Assert.True(back.IsSynchronized);
         }
     }

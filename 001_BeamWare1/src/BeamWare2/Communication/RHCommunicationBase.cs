@@ -102,10 +102,12 @@ namespace BeamWare2.Communication
           points[i1] = temp.getSourcePosition(i1);
         }
 
+        // Each lobe steers as the column codes it (0.1 degree and 0.5 dB steps), so the filters
+        // written, the ones checked and the ones rebuilt from a read all agree.
         List<IRHColumnDataLobe> ilobes = new List<IRHColumnDataLobe>();
         for (int i2 = 0; i2 < lobes.Count; i2++)
         {
-          ilobes.Add(lobes[i2]);
+          ilobes.Add(new RHColumnDataLobe(lobes[i2].GetCodedData(), 1, 2));
         }
 
         // The first pass runs with a zero offset only to find the peak level. The second pass
