@@ -126,6 +126,16 @@ namespace ObveVan.Tests.Shell
         }
 
         [Fact]
+        public void A_stored_unlock_time_later_than_now_is_no_unlock()
+        {
+            save("EnableFirmwareUpdate", DateTime.UtcNow.AddHours(1));
+            Assert.False(restart<AdvancedSettingsManager>().EnableFirmwareUpdate);
+
+            save("EnableFirmwareUpdate", DateTime.UtcNow.AddHours(-1));
+            Assert.True(restart<AdvancedSettingsManager>().EnableFirmwareUpdate);
+        }
+
+        [Fact]
         public void The_DDM_settings_keep_the_current_domain_across_a_restart()
         {
             save("CurrentDDM", "ddm.example:8443", "Connection_AutoDiscovery", false, "Connection_Manual", true, "DDMServerNameOrIP", "ddm.example");

@@ -63,12 +63,16 @@ namespace ObveVan.DALROTO.ObjectModel.Settings
         }
 
         /// <summary>
-        /// True for 24 hours after the unlock, then false by itself. Setting it true starts the 24
-        /// hours now; setting it false locks at once.
+        /// True for 24 hours after the unlock, then false by itself; an unlock time later than now
+        /// is no unlock. Setting it true starts the 24 hours now; setting it false locks at once.
         /// </summary>
         public bool EnableFirmwareUpdate
         {
-            get { return DateTime.UtcNow - _FirmwareUpdateUnlocked < FirmwareUpdateUnlockTime; }
+            get
+            {
+                TimeSpan age = DateTime.UtcNow - _FirmwareUpdateUnlocked;
+                return age >= TimeSpan.Zero && age < FirmwareUpdateUnlockTime;
+            }
             set
             {
                 if (EnableFirmwareUpdate != value)

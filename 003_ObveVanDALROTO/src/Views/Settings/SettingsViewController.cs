@@ -126,6 +126,7 @@ namespace ObveVan.DALROTO.Views.Settings
             // Cleared first so that loading again does not add the same pages twice.
             Settings.Clear();
             _themeSettingViewController.Name = "Display";
+            Settings.Add(_themeSettingViewController);
             Settings.Add(_generalSettingViewController);
             Settings.Add(_beamwareSettingViewController);
             Settings.Add(_advancedSettingViewController);

@@ -1,5 +1,6 @@
 using Unity;
 using Unity.Injection;
+using Unity.Lifetime;
 using ObveVan.DALROTO.Framework.Wpf;
 using ObveVan.DALROTO.Services;
 using ObveVan.DALROTO.Settings;
@@ -31,8 +32,9 @@ namespace ObveVan.DALROTO.Views.Settings.ViewModels
             this.EditThemeCommand = new DelegateCommand(this.onEditTheme);
             this.SaveThemeAsCommand = new DelegateCommand(this.onSaveThemeAs);
             // Registers the editor so Unity injects its IUnityContainer through the "container"
-            // constructor.
-            this.Container.RegisterType<ThemeEditorViewController>(new InjectionConstructor(typeof(IUnityContainer)));
+            // constructor. It is one editor for every theme, because the navigation service shows
+            // its view again with the controller it was first shown with.
+            this.Container.RegisterType<ThemeEditorViewController>(new ContainerControlledLifetimeManager(), new InjectionConstructor(typeof(IUnityContainer)));
             // Starts from the manager's current theme; the setter writes it back to the manager.
             this.SelectedTheme = ThemeManager.Instance.CurrentTheme;
             // Requires a current theme to exist, since Load is called on it directly.
