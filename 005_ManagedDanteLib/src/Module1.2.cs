@@ -945,8 +945,24 @@ internal partial class Module1
 	{
 	}
 
+	/// <summary>
+	/// Hands a unit's message to the Device of that unit, found in DanteManager.TheDictionary by
+	/// the MAC in the head's instance id.
+	/// </summary>
 	internal static unsafe void ClientMessageCallback(conmon_client* client, conmon_message_head* head, conmon_message_body_t* body)
 	{
+		dante_instance_id instance;
+		conmon_message_head_get_instance_id(head, &instance);
+		string mac = instance.device_id[0].ToString("X2");
+		for (int k = 1; k < 6; ++k)
+		{
+			mac += ":" + instance.device_id[k].ToString("X2");
+		}
+		Device device;
+		if (DanteManager.TheDictionary.TryGetValue(mac, out device))
+		{
+			device.ConMonMessage(head, body);
+		}
 	}
 
 	/// <summary>

@@ -688,6 +688,7 @@ internal partial class Module1
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("dapi")]
 	internal static extern unsafe conmon_vendor_id_t* conmon_message_head_get_vendor_id(conmon_message_head* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -708,10 +709,12 @@ internal partial class Module1
 	/// </summary>
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("dapi")]
 	internal static extern unsafe ushort conmon_message_head_get_body_size(conmon_message_head* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("dapi")]
 	internal static extern unsafe void conmon_message_head_get_instance_id(conmon_message_head* p0, dante_instance_id* p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -1082,10 +1085,12 @@ internal partial class Module1
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("dapi")]
 	internal static extern unsafe uint conmon_audinate_upgrade_status_get_source_file_info(conmon_message_body_t* p0, uint p1, conmon_audinate_upgrade_source_file* p2);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("dapi")]
 	internal static extern unsafe uint conmon_audinate_upgrade_status_get_upgrade_status(conmon_message_body_t* p0, uint p1, conmon_audinate_upgrade_status* p2);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -1904,6 +1909,7 @@ internal partial class Module1
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("dapi")]
 	internal static extern unsafe uint conmon_audinate_upgrade_control_set_source_file(conmon_message_body_t* p0, conmon_message_size_info* p1, conmon_audinate_upgrade_source_file* p2);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -1917,6 +1923,7 @@ internal partial class Module1
 	/// </summary>
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("dapi")]
 	internal static extern unsafe uint conmon_audinate_init_upgrade_control_v3(conmon_message_body_t* p0, conmon_message_size_info* p1, uint p2);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]

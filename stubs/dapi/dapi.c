@@ -9,7 +9,10 @@
  *
  * Channel lists are comma-separated ("-" for none, or for an unsubscribed rx channel). A unit is
  * browsed on the local interface it names (the interfaces are the host's own), or, with a domain,
- * through the DDM once logged in with that domain chosen. A unit left out of the file vanishes. */
+ * through the DDM once logged in with that domain chosen. A unit left out of the file vanishes.
+ * A unit sent a firmware upgrade control reads the file it names, part of it at each runtime step,
+ * and reports its upgrade status to the conmon client's message callback: writing, then done, or
+ * failed when it cannot open the file. */
 #include <ifaddrs.h>
 #include <net/if.h>
 #include <netinet/in.h>
@@ -39,6 +42,10 @@ typedef struct
 	char tx[MAX_CH][32], rx[MAX_CH][64];
 	char *rxp[MAX_CH];
 	dante_instance_id instance;
+	uint8_t upgrade_vendor[8];
+	char upgrade[256];
+	uint32_t upgrade_written;
+	int upgrading;
 } unit;
 
 typedef struct { int started, domain; uint32_t ifindex; int n; unit *list[MAX_UNITS]; } browse;
@@ -136,7 +143,16 @@ void dapi_delete(void *dapi) { }
 void *dapi_get_env(void *dapi) { return &token; }
 void *dapi_get_runtime(void *dapi) { return &token; }
 void *dapi_get_domain_handler(void *dapi) { return &token; }
-unsigned dapi_utils_step(void *runtime, unsigned timeout_ms, int flags) { reload(); rebuild(); return 0; }
+static void upgrade_step(unit *u);
+
+unsigned dapi_utils_step(void *runtime, unsigned timeout_ms, int flags)
+{
+	reload();
+	rebuild();
+	for (int i = 0; i < nunits; i++)
+		if (units[i].upgrading) upgrade_step(&units[i]);
+	return 0;
+}
 
 unsigned aud_interface_get_identifiers(void *env, aud_interface_identifier_t *ids, unsigned max)
 {
@@ -168,6 +184,112 @@ dante_instance_id *conmon_client_instance_id_for_device_name(void *client, const
 {
 	unit *u = by_name(name);
 	return u ? &u->instance : NULL;
+}
+
+/* conmon messages: the head tells the sending unit, the vendor whose layout the body has, and the
+ * body's size. An upgrade control and an upgrade status share one body: its type, the upgrade's
+ * state and progress in bytes, and the source file's name. */
+typedef struct { dante_instance_id instance; uint8_t vendor[8]; uint16_t body_size; } conmon_message_head;
+typedef struct { uint16_t max_body_size, body_size; } conmon_message_size_info;
+typedef struct { char *filename; } conmon_audinate_upgrade_source_file;
+typedef struct { uint16_t state; uint32_t current, total; } conmon_audinate_upgrade_status;
+typedef struct { uint16_t type, state; uint32_t current, total; char file[]; } upgrade_body;
+
+enum { UPGRADE_CONTROL = 1, UPGRADE_STATUS };
+enum { WRITING = 1, DONE, FAILED };
+
+static void (*message_callback)(void *client, conmon_message_head *head, upgrade_body *body);
+
+unsigned conmon_audinate_init_upgrade_control_v3(upgrade_body *body, conmon_message_size_info *size, unsigned max_body_size)
+{
+	if (max_body_size < sizeof *body + 1 || max_body_size > 0xFFFF) return 1;
+	memset(body, 0, sizeof *body + 1);
+	body->type = UPGRADE_CONTROL;
+	size->max_body_size = (uint16_t)max_body_size;
+	size->body_size = sizeof *body + 1;
+	return 0;
+}
+
+unsigned conmon_audinate_upgrade_control_set_source_file(upgrade_body *body, conmon_message_size_info *size, conmon_audinate_upgrade_source_file *file)
+{
+	size_t length = strlen(file->filename) + 1;
+	if (sizeof *body + length > size->max_body_size) return 1;
+	memcpy(body->file, file->filename, length);
+	size->body_size = (uint16_t)(sizeof *body + length);
+	return 0;
+}
+
+unsigned conmon_client_set_message_callback(void *client, void (*callback)(void *, conmon_message_head *, upgrade_body *))
+{
+	message_callback = callback;
+	return 0;
+}
+
+/* The named unit takes an upgrade control whose file name fits in the body it came in. */
+unsigned conmon_client_send_control_message(void *client, const char *name, const uint8_t *vendor, const upgrade_body *body, uint16_t body_size)
+{
+	unit *u = by_name(name);
+	if (!u || body_size <= sizeof *body || body->type != UPGRADE_CONTROL || !memchr(body->file, 0, body_size - sizeof *body)
+	    || strlen(body->file) >= sizeof u->upgrade) return 1;
+	memcpy(u->upgrade_vendor, vendor, 8);
+	snprintf(u->upgrade, sizeof u->upgrade, "%s", body->file);
+	u->upgrade_written = 0;
+	u->upgrading = 1;
+	return 0;
+}
+
+/* One step of a unit's upgrade: it reads the next 64 KiB of the file and reports how far it is. */
+static void upgrade_step(unit *u)
+{
+	static char part[65536];
+	char buffer[sizeof(upgrade_body) + sizeof u->upgrade];
+	upgrade_body *body = (upgrade_body *)buffer;
+	conmon_message_head head;
+	FILE *f = fopen(u->upgrade, "rb");
+	memset(body, 0, sizeof *body);
+	body->type = UPGRADE_STATUS;
+	body->state = FAILED;
+	if (f)
+	{
+		fseek(f, 0, SEEK_END);
+		body->total = (uint32_t)ftell(f);
+		fseek(f, u->upgrade_written, SEEK_SET);
+		body->current = u->upgrade_written += (uint32_t)fread(part, 1, sizeof part, f);
+		body->state = body->current < body->total ? WRITING : DONE;
+		fclose(f);
+	}
+	u->upgrading = body->state == WRITING;
+	strcpy(body->file, u->upgrade);
+	head.instance = u->instance;
+	memcpy(head.vendor, u->upgrade_vendor, 8);
+	head.body_size = (uint16_t)(sizeof *body + strlen(body->file) + 1);
+	if (message_callback) message_callback(&token, &head, body);
+}
+
+void conmon_message_head_get_instance_id(conmon_message_head *head, dante_instance_id *instance) { *instance = head->instance; }
+uint8_t *conmon_message_head_get_vendor_id(conmon_message_head *head) { return head->vendor; }
+uint16_t conmon_message_head_get_body_size(conmon_message_head *head) { return head->body_size; }
+
+/* The status readers take a body of the given size that holds an upgrade status. */
+static int upgrade_status(const upgrade_body *body, unsigned body_size)
+{
+	return body_size > sizeof *body && body->type == UPGRADE_STATUS && memchr(body->file, 0, body_size - sizeof *body);
+}
+
+unsigned conmon_audinate_upgrade_status_get_upgrade_status(upgrade_body *body, unsigned body_size, conmon_audinate_upgrade_status *status)
+{
+	if (!upgrade_status(body, body_size)) return 1;
+	status->state = body->state;
+	status->current = body->current;
+	status->total = body->total;
+	return 0;
+}
+
+unsigned conmon_audinate_upgrade_status_get_source_file_info(upgrade_body *body, unsigned body_size, conmon_audinate_upgrade_source_file *file)
+{
+	if (!upgrade_status(body, body_size)) return 1;
+	file->filename = body->file;
+	return 0;
 }
 
 /* browsing */

@@ -36,7 +36,6 @@ internal struct conmon_client_subscription { }
 internal struct conmon_endpoint_addresses_t { }
 internal struct conmon_message_body_t { }
 internal struct conmon_message_head { }
-internal struct conmon_message_size_info { }
 internal struct conmon_networks_t { }
 internal struct conmon_vendor_id_t { }
 internal struct conmon_audinate_clock_uuid_t { }
@@ -51,8 +50,6 @@ internal struct conmon_audinate_port_status_ext3 { }
 internal struct conmon_audinate_serial_port { }
 internal struct conmon_audinate_switch_vlan_config { }
 internal struct conmon_audinate_unicast_port_status { }
-internal struct conmon_audinate_upgrade_source_file { }
-internal struct conmon_audinate_upgrade_status { }
 internal struct conmon_audinate_message_flagset { }
 internal struct dante_access_policy { }
 internal enum ddh_state { }
@@ -99,6 +96,38 @@ internal struct dante_ipv4_address
 	public ushort port;
 }
 
+/// <summary>The body an upgrade control is built in: the room it has and the size it has so far.</summary>
+internal struct conmon_message_size_info
+{
+	public ushort max_body_size;
+	public ushort body_size;
+}
+
+/// <summary>The firmware file an upgrade control names and an upgrade status is about.</summary>
+internal unsafe struct conmon_audinate_upgrade_source_file
+{
+	public sbyte* filename;
+}
+
+internal enum conmon_audinate_upgrade_state : ushort
+{
+	Writing = 1,
+	Done,
+	Failed
+}
+
+/// <summary>How far the unit's upgrade is: its state and the bytes of the file written so far.</summary>
+internal struct conmon_audinate_upgrade_status
+{
+	public conmon_audinate_upgrade_state state;
+	public uint current;
+	public uint total;
+}
+
+/// <summary>Called with each message a unit sends to the conmon client, as the runtime steps.</summary>
+[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+internal unsafe delegate void conmon_client_message_callback(conmon_client* client, conmon_message_head* head, conmon_message_body_t* body);
+
 /// <summary>The domain manager settings that DDM_SetConfigArg takes from "--ddm=", "--user=" and
 /// "--pass=" arguments (the DDM host is held as domain_name).</summary>
 internal unsafe struct dapi_utils_ddm_config
@@ -130,6 +159,14 @@ internal partial class Module1
 	/// <summary>Processes what the runtime has pending and returns, waiting at most timeout_ms.</summary>
 	[DllImport("dapi", CallingConvention = CallingConvention.Cdecl)]
 	internal static extern unsafe uint dapi_utils_step(dante_runtime* runtime, uint timeout_ms, int flags);
+
+	/// <summary>Sends a control message body of the vendor's layout to the unit of that Dante name; 0 once the unit takes it.</summary>
+	[DllImport("dapi", CallingConvention = CallingConvention.Cdecl)]
+	internal static extern unsafe uint conmon_client_send_control_message(conmon_client* client, sbyte* name, conmon_vendor_id_t* vendor_id, conmon_message_body_t* body, ushort body_size);
+
+	/// <summary>The callback that the units' messages go to; the caller keeps the delegate alive.</summary>
+	[DllImport("dapi", CallingConvention = CallingConvention.Cdecl)]
+	internal static extern unsafe uint conmon_client_set_message_callback(conmon_client* client, conmon_client_message_callback callback);
 
 	/// <summary>Non-zero while the domain handler's connect loop may go on; DDM_StopConnect clears it.</summary>
 	internal static int user_event_loop_pause;

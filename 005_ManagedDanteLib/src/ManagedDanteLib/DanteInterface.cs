@@ -131,11 +131,12 @@ namespace ManagedDanteLib
                     Device device = devices.FirstOrDefault(d => d.mac == mac);
                     if (device == null)
                     {
-                        device = new Device(mac, controllerMac);
+                        device = new Device(mac, controllerMac, SendConMonMessage);
                         lock (devices)
                         {
                             devices.Add(device);
                         }
+                        DanteManager.TheDictionary[mac] = device;
                     }
                     device.Update(browsed, name, routing);
                     seen.Add(device);
@@ -143,6 +144,26 @@ namespace ManagedDanteLib
                 foreach (Device device in devices.Except(seen))
                 {
                     device.Connected = false;
+                }
+            }
+            finally
+            {
+                DanteManager.TheMutex.ReleaseMutex();
+            }
+        }
+
+        /// <summary>
+        /// Sends a conmon control message body, of the conmon_audinate_ layout, to the unit of that
+        /// Dante name through the manager's conmon client; 0 once the unit takes it.
+        /// </summary>
+        private uint SendConMonMessage(sbyte* name, conmon_message_body_t* body, ushort body_size)
+        {
+            DanteManager.TheMutex.WaitOne();
+            try
+            {
+                fixed (byte* vendor = DanteManager.AudinateVendorId)
+                {
+                    return Module1.conmon_client_send_control_message(client, name, (conmon_vendor_id_t*)vendor, body, body_size);
                 }
             }
             finally

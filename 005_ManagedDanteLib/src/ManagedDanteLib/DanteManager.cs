@@ -27,6 +27,11 @@ namespace ManagedDanteLib
 
         public static Dictionary<string, Device> TheDictionary = new Dictionary<string, Device>();
 
+        // The vendor id that the conmon_audinate_ messages are sent and received under.
+        internal static readonly byte[] AudinateVendorId = Encoding.ASCII.GetBytes("Audinate");
+        // The units' messages go to Module1.ClientMessageCallback; the SDK keeps calling this delegate.
+        private static readonly conmon_client_message_callback ClientMessage = Module1.ClientMessageCallback;
+
         //Constructor
         // Opens the SDK, its conmon client and routing, one DanteInterface per local interface and
         // one for the current domain, then starts the step-and-browse loop.
@@ -46,6 +51,7 @@ namespace ManagedDanteLib
             fixed (byte* name = Bytes("ManagedDanteLib"))
                 Module1.conmon_client_new_dapi(dapi, Module1.conmon_client_config_new((sbyte*)name), &client);
             TheConMonContext->client = client;
+            Module1.conmon_client_set_message_callback(client, ClientMessage);
             Module1.dr_devices_new_dapi(dapi, &devices);
             identifiers = (aud_interface_identifier_t*)Module1.@new(16 * (uint)sizeof(aud_interface_identifier_t));
             danteInterfaces = new DanteInterface[Module1.aud_interface_get_identifiers(env, identifiers, 16)];

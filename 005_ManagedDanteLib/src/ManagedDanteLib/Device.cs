@@ -15,10 +15,14 @@ namespace ManagedDanteLib
         private string name;
         private string[] txChannelNames = new string[0];
         private string[] rxSubscriptions = new string[0];
+        private SendConMonMessageCallback sendConMonMessage;
+        private string upgradeFile;
+        private volatile int upgradeState;
 
-        internal Device(string mac, string controllerMac)
+        internal Device(string mac, string controllerMac, SendConMonMessageCallback sendConMonMessage)
         {
             this.mac = mac;
+            this.sendConMonMessage = sendConMonMessage;
             DeviceEndStation = new EndStation();
             DeviceEndStation.SetEntityID(mac.Replace(":", ""));
             DeviceEndStation.SetControllerEntityID(controllerMac);
@@ -155,13 +159,56 @@ namespace ManagedDanteLib
         }
 
         /// <summary>
-        /// Fails: the image declares the conmon upgrade-control builders but no call that sends a
-        /// control message to the unit or hears its upgrade status, so no upload is started.
+        /// Sends the unit an upgrade control naming the firmware file, which the unit reads itself,
+        /// and follows the unit's upgrade status into UploadStatus. True once the unit reports the
+        /// upgrade done; false when it reports a failure (a file it cannot read) or when the
+        /// control cannot be built for the file or sent.
         /// </summary>
         public bool UpdateFirmware(string file)
         {
+            const int size = 1024;
+            byte* body = stackalloc byte[size];
+            conmon_message_size_info info;
+            conmon_audinate_upgrade_source_file source;
             UploadStatus = null;
-            return false;
+            upgradeFile = file;
+            upgradeState = 0;
+            fixed (byte* path = DanteManager.Bytes(file))
+            fixed (byte* deviceName = DanteManager.Bytes(name))
+            {
+                source.filename = (sbyte*)path;
+                if (Module1.conmon_audinate_init_upgrade_control_v3((conmon_message_body_t*)body, &info, size) != 0
+                    || Module1.conmon_audinate_upgrade_control_set_source_file((conmon_message_body_t*)body, &info, &source) != 0
+                    || sendConMonMessage((sbyte*)deviceName, (conmon_message_body_t*)body, info.body_size) != 0)
+                {
+                    return false;
+                }
+            }
+            while (upgradeState != (int)conmon_audinate_upgrade_state.Done && upgradeState != (int)conmon_audinate_upgrade_state.Failed)
+            {
+                Thread.Sleep(100);
+            }
+            return upgradeState == (int)conmon_audinate_upgrade_state.Done;
+        }
+
+        /// <summary>Takes a conmon message from the unit: an upgrade status about the file being sent.</summary>
+        internal void ConMonMessage(conmon_message_head* head, conmon_message_body_t* body)
+        {
+            ushort size = Module1.conmon_message_head_get_body_size(head);
+            conmon_audinate_upgrade_status status;
+            conmon_audinate_upgrade_source_file source;
+            fixed (byte* vendor = DanteManager.AudinateVendorId)
+            {
+                if (Module1.conmon_vendor_id_equals(Module1.conmon_message_head_get_vendor_id(head), (conmon_vendor_id_t*)vendor) == 0
+                    || Module1.conmon_audinate_upgrade_status_get_upgrade_status(body, size, &status) != 0
+                    || Module1.conmon_audinate_upgrade_status_get_source_file_info(body, size, &source) != 0
+                    || DanteManager.Str(source.filename) != upgradeFile)
+                {
+                    return;
+                }
+            }
+            UploadStatus = string.Format("{0}: {1} of {2} bytes", status.state, status.current, status.total);
+            upgradeState = (int)status.state;
         }
     }
 }
