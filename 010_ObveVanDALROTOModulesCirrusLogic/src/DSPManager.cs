@@ -39,8 +39,10 @@ namespace ObveVan.DALROTO.Modules.CirrusLogic.CobraNet
       PAPoller2_Manager_Get_HighestPriority = new SNMPManager();
       PAPoller2_Manager_Set = new SNMPManager();
 
-      // Job objects need a typed registry collection before any firmware job is related.
+      // Job and Unit objects need a typed registry collection before any firmware job or unit is
+      // related.
       SystemRegistry.Instance.EnsureTypedCollection(typeof(global::CobraNet.PACNFirm.Job));
+      SystemRegistry.Instance.EnsureTypedCollection(typeof(global::CobraNet.PACNFirm.Unit));
       _PACNFirm_Updater = new global::CobraNet.PACNFirm.Updater();
       _PACNFirm_Deployer = new global::CobraNet.PACNFirm.Deployer();
       }

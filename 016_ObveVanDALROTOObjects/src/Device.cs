@@ -4304,7 +4304,7 @@ namespace ObveVan.DALROTO.Objects
                         {
                             Value = SystemDictionaries.DeviceAttributeDefaultValues.SystemDictionary[_attribute_name];
                         }
-                        else if(_configuration.Device == null)
+                        else if(_configuration.Device == null || _attribute_name.EndsWith("Maximum"))
                         {
                             _Value = SystemDictionaries.DeviceAttributeDefaultValues.SystemDictionary[_attribute_name];
                         }
