@@ -122,6 +122,7 @@ namespace ObveVan.Tests.DALROTOCore
             File.WriteAllText(DanteUnits, "unit lo " + DanteMac + " 127.0.0.1 Column-D Velletec 0x0012 Out-1 -\n");
             Environment.SetEnvironmentVariable("DANTE_SIMULATION_FILE", DanteUnits);
             IEEEPeer.Controls.Add(new AecpPeer.Control { Name = "GAIN", ValueType = 8, Min = -80, Max = 10, Step = 0.5, Values = new[] { -6.5 } });
+            IEEEPeer.Controls.Add(new AecpPeer.Control { Name = "User Compressor Threshold", ValueType = 8, Min = -60, Max = 0, Step = 1, Values = new[] { 0.0 } });
 
             Core = new DALROTO.Core();
             SolreNix.simulate_unit("CobraNet", CobraNetMac, Adapter.IP);
