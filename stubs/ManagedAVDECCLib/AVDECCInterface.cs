@@ -38,8 +38,9 @@ namespace ManagedAVDECCLib
 
         /// <summary>
         /// Starts a discovery pass on its own thread, unless one is still running: each listed unit
-        /// that this interface routes to gets an EndStation, and each one that has not answered yet
-        /// is enumerated again.
+        /// that this interface routes to gets an EndStation, each one that has not answered yet
+        /// is enumerated again, each one that has is checked, and one no longer listed is no
+        /// longer Connected.
         /// </summary>
         public void Poke()
         {
@@ -50,9 +51,13 @@ namespace ManagedAVDECCLib
 
         void Discover()
         {
-            string[] units;
-            lock (AVDECCManager.Units) units = AVDECCManager.Units.ToArray();
-            foreach (string[] unit in units.Select(u => u.Split('@')))
+            string[][] units;
+            lock (AVDECCManager.Units) units = AVDECCManager.Units.Select(u => u.Split('@')).ToArray();
+            // A unit taken out of the list no longer answers, so its end station is no longer Connected.
+            lock (endStations)
+                foreach (EndStation gone in endStations.Where(e => !units.Any(u => u[0] == e.mac)))
+                    gone.Connected = false;
+            foreach (string[] unit in units)
             {
                 try
                 {
@@ -70,6 +75,7 @@ namespace ManagedAVDECCLib
                             endStations.Add(end_station = new EndStation(unit[0], unit[1], controllerMac));
                     }
                     if (!end_station.Connected) end_station.Reenumerate();
+                    else end_station.Check();
                 }
                 catch (Exception)
                 {

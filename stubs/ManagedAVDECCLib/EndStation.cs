@@ -7,15 +7,19 @@ namespace ManagedAVDECCLib
 {
     public class EndStation
     {
-        readonly AVDECC_UDP.EndStation unit;
+        readonly AVDECC_UDP.EndStation unit, probe;
         readonly Dictionary<string, AVDECCControl> controls = new Dictionary<string, AVDECCControl>();
 
         public EndStation(string mac, string address, string controller_mac)
         {
             this.mac = mac;
             unit = new AVDECC_UDP.EndStation { IP = address };
-            unit.SetEntityID(mac);
-            unit.SetControllerEntityID(controller_mac == "" ? "0" : controller_mac);
+            probe = new AVDECC_UDP.EndStation { IP = address };
+            foreach (AVDECC_UDP.EndStation station in new[] { unit, probe })
+            {
+                station.SetEntityID(mac);
+                station.SetControllerEntityID(controller_mac == "" ? "0" : controller_mac);
+            }
         }
 
         public string mac { get; }
@@ -26,9 +30,9 @@ namespace ManagedAVDECCLib
         }
 
         /// <summary>
-        /// Whether the unit answered the last enumeration.
+        /// Whether the unit answered the last enumeration or check and is still listed.
         /// </summary>
-        public bool Connected { get; private set; }
+        public bool Connected { get; internal set; }
 
         /// <summary>
         /// The entity's name and group name; setting one sends SET_NAME, and the new name reads
@@ -101,6 +105,16 @@ namespace ManagedAVDECCLib
                     controls.Add(name, new AVDECCControl(unit, name));
             // The entity's name stays null when the unit did not answer.
             Connected = unit.Name != null;
+        }
+
+        /// <summary>
+        /// Reads the unit's descriptors on a station of its own (blocking), leaving the ones in use
+        /// as they are; a unit that no longer answers is no longer Connected.
+        /// </summary>
+        public void Check()
+        {
+            probe.ReEnumerate();
+            Connected = probe.Name != null;
         }
 
         /// <summary>

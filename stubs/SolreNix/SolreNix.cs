@@ -31,6 +31,7 @@ namespace CalriLix.SolreNix
 		{
 			public string mac, ip;
 			public DateTime seen;
+			public bool removed;
 			public pa.cn.device_t* handle;
 		}
 
@@ -56,7 +57,7 @@ namespace CalriLix.SolreNix
 			}
 		}
 
-		/// <summary>A unit announces itself on the named adapter with its MAC and IP.</summary>
+		/// <summary>A unit announces itself on the named adapter with its MAC and IP, and goes on announcing itself until it is taken away.</summary>
 		public static void simulate_unit(string adapter_name, string mac, string ip)
 		{
 			lock (networks)
@@ -71,6 +72,18 @@ namespace CalriLix.SolreNix
 				}
 				unit.ip = ip;
 				unit.seen = DateTime.UtcNow;
+				unit.removed = false;
+			}
+		}
+
+		/// <summary>The unit is taken away from the named adapter: it announces itself no more, and ages from now on.</summary>
+		public static void simulate_unit_removed(string adapter_name, string mac)
+		{
+			lock (networks)
+			{
+				Unit unit = networks.First(n => n.name == adapter_name).units.First(u => u.mac == mac);
+				unit.seen = DateTime.UtcNow;
+				unit.removed = true;
 			}
 		}
 
@@ -167,7 +180,11 @@ namespace CalriLix.SolreNix
 		public static string pa_cn_device_mac(pa.cn.device_t* device) { return unit_of(device).mac; }
 		public static string pa_cn_device_ip(pa.cn.device_t* device) { return unit_of(device).ip; }
 
-		/// <summary>Milliseconds since the unit last announced itself.</summary>
-		public static int pa_cn_device_age(pa.cn.device_t* device) { return (int)(DateTime.UtcNow - unit_of(device).seen).TotalMilliseconds; }
+		/// <summary>Milliseconds since the unit last announced itself: none while it is there, as it announces itself all the time.</summary>
+		public static int pa_cn_device_age(pa.cn.device_t* device)
+		{
+			Unit unit = unit_of(device);
+			return unit.removed ? (int)(DateTime.UtcNow - unit.seen).TotalMilliseconds : 0;
+		}
 	}
 }

@@ -28,6 +28,8 @@ namespace ObveVan.Tests.AVDECC
         public uint ModelId = 0x00010203;
         public List<Control> Controls = new List<Control>();
         public volatile bool Silent;
+        /// <summary>Where set, commands to this entity get no answer.</summary>
+        public ulong SilentTarget;
         public int Received;
         /// <summary>Where set, only commands to this entity are counted in Received.</summary>
         public ulong CountedTarget;
@@ -63,7 +65,7 @@ namespace ObveVan.Tests.AVDECC
                 catch (SocketException) { continue; }
                 if (CountedTarget == 0 || (req.Length >= 16 && Get(req, 8, 8) == CountedTarget))
                     Interlocked.Increment(ref Received);
-                if (Silent || req.Length < 28) continue;
+                if (Silent || req.Length < 28 || (SilentTarget != 0 && Get(req, 8, 8) == SilentTarget)) continue;
                 byte[] reply;
                 // A request the unit cannot answer (a control it does not hold, stray traffic from
                 // the stations of other tests) gets no answer; an exception here would end the run.
