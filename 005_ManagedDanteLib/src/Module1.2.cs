@@ -953,13 +953,8 @@ internal partial class Module1
 	{
 		dante_instance_id instance;
 		conmon_message_head_get_instance_id(head, &instance);
-		string mac = instance.device_id[0].ToString("X2");
-		for (int k = 1; k < 6; ++k)
-		{
-			mac += ":" + instance.device_id[k].ToString("X2");
-		}
 		Device device;
-		if (DanteManager.TheDictionary.TryGetValue(mac, out device))
+		if (DanteManager.TheDictionary.TryGetValue(DanteManager.Mac(&instance), out device))
 		{
 			device.ConMonMessage(head, body);
 		}

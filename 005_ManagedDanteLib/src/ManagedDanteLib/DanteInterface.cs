@@ -123,11 +123,7 @@ namespace ManagedDanteLib
                     {
                         continue;
                     }
-                    string mac = instance->device_id[0].ToString("X2");
-                    for (int k = 1; k < 6; ++k)
-                    {
-                        mac += ":" + instance->device_id[k].ToString("X2");
-                    }
+                    string mac = DanteManager.Mac(instance);
                     Device device = devices.FirstOrDefault(d => d.mac == mac);
                     if (device == null)
                     {

@@ -76,6 +76,17 @@ namespace ManagedDanteLib
             return text == null ? null : new string(text, 0, length, Encoding.UTF8);
         }
 
+        // The MAC ("XX:XX:XX:XX:XX:XX") in a unit's instance id, that its Device is known by.
+        internal static string Mac(dante_instance_id* instance)
+        {
+            string mac = instance->device_id[0].ToString("X2");
+            for (int k = 1; k < 6; ++k)
+            {
+                mac += ":" + instance->device_id[k].ToString("X2");
+            }
+            return mac;
+        }
+
         // ConMon Callbacks
         private uint ConMon_event_loop_init(conmon_client* client)
         {
