@@ -17,7 +17,7 @@ namespace ManagedDanteLib
         private string[] rxSubscriptions = new string[0];
         private SendConMonMessageCallback sendConMonMessage;
         private string upgradeFile;
-        private volatile int upgradeState;
+        private volatile conmon_audinate_upgrade_state upgradeState;
 
         internal Device(string mac, string controllerMac, SendConMonMessageCallback sendConMonMessage)
         {
@@ -184,11 +184,11 @@ namespace ManagedDanteLib
                     return false;
                 }
             }
-            while (upgradeState != (int)conmon_audinate_upgrade_state.Done && upgradeState != (int)conmon_audinate_upgrade_state.Failed)
+            while (upgradeState != conmon_audinate_upgrade_state.Done && upgradeState != conmon_audinate_upgrade_state.Failed)
             {
                 Thread.Sleep(100);
             }
-            return upgradeState == (int)conmon_audinate_upgrade_state.Done;
+            return upgradeState == conmon_audinate_upgrade_state.Done;
         }
 
         /// <summary>Takes a conmon message from the unit: an upgrade status about the file being sent.</summary>
@@ -208,7 +208,7 @@ namespace ManagedDanteLib
                 }
             }
             UploadStatus = string.Format("{0}: {1} of {2} bytes", status.state, status.current, status.total);
-            upgradeState = (int)status.state;
+            upgradeState = status.state;
         }
     }
 }
