@@ -25,7 +25,7 @@ namespace ObveVan.Tests.BeamSteering
     /// vendor-unique frames to a simulated unit. Messages and models are registered as Core reads
     /// them (DeviceMessages.txt with Core's layouts, inventory.xml).
     /// </summary>
-    public class BeamSteeringTests
+    public class BeamSteeringTests : IDisposable
     {
         const uint IconyxModelId = 0x00090016, MiniModelId = 0x00090024;
         static readonly DALROTO.Modules.IEEE_1722_1.Manager Discovery;
@@ -107,7 +107,7 @@ namespace ObveVan.Tests.BeamSteering
         /// </summary>
         static Device Join(string mac)
         {
-            lock (AVDECCManager.Units) AVDECCManager.Units.Add(mac + "@127.0.0.1");
+            lock (AVDECCManager.Units) AVDECCManager.Units.Add(Listed = mac + "@127.0.0.1");
             Device device = null;
             Until(30000, () => (device = device ?? Discovery.DiscoverDevices().FirstOrDefault(d => d.MAC == mac)) != null);
             device.CurrentConfiguration.RegistryObject.ObservableProperties["Model"].Value = device.Model;
@@ -118,6 +118,14 @@ namespace ObveVan.Tests.BeamSteering
             device.CurrentConfiguration.BeamSteeringManager = device.IsMini ? (BeamSteeringManager)new ADAUManager() : new Manager();
             device.CurrentConfiguration.RelateObject(device.CurrentConfiguration.BeamSteeringManager);
             return device;
+        }
+
+        static string Listed;
+
+        /// <summary>The test's unit leaves the list, so that no later discovery pass sends to it.</summary>
+        public void Dispose()
+        {
+            lock (AVDECCManager.Units) AVDECCManager.Units.Remove(Listed);
         }
 
         static AecpPeer Peer(SimulatedUnit unit, uint modelId)

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Net.NetworkInformation;
 using ManagedAVDECCLib;
@@ -15,7 +16,7 @@ namespace ObveVan.Tests.IEEE17221
     /// The IEEE 1722.1 module through the ManagedAVDECCLib stand-in, against the AECP peer on
     /// 127.0.0.1:17221; each test lists its own unit as "mac@127.0.0.1" in AVDECCManager.Units.
     /// </summary>
-    public class IEEE17221Tests
+    public class IEEE17221Tests : IDisposable
     {
         static readonly Manager TheManager;
 
@@ -46,10 +47,18 @@ namespace ObveVan.Tests.IEEE17221
         /// <summary>Lists the unit and runs discovery passes, as Core does, until it turns up.</summary>
         static Device Discover(string mac)
         {
-            lock (AVDECCManager.Units) AVDECCManager.Units.Add(mac + "@127.0.0.1");
+            lock (AVDECCManager.Units) AVDECCManager.Units.Add(Listed = mac + "@127.0.0.1");
             Device device = null;
             Until(30000, () => (device = device ?? TheManager.DiscoverDevices().FirstOrDefault(d => d.MAC == mac)) != null);
             return device;
+        }
+
+        static string Listed;
+
+        /// <summary>The test's unit leaves the list, so that no later discovery pass sends to it.</summary>
+        public void Dispose()
+        {
+            lock (AVDECCManager.Units) AVDECCManager.Units.Remove(Listed);
         }
 
         /// <summary>Joins the attribute manager as Core's InitializeIEEE_1722_1Device does.</summary>
