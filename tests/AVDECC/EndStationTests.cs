@@ -40,8 +40,8 @@ namespace ObveVan.Tests.AVDECC
         }
 
         /// <summary>
-        /// Waits until the condition holds, failing after ms; the Dante and IEEE 1722.1 tests wait
-        /// with it too.
+        /// Waits until the condition holds, failing after ms; the tests on units that Core or a
+        /// module manager discovers wait with it too.
         /// </summary>
         internal static void Until(int ms, Func<bool> condition)
         {

@@ -1,10 +1,8 @@
 using System;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
-using System.Threading;
 using System.Threading.Tasks;
 using BeamWare2.Communication;
 using BeamWare2.Objects;
@@ -14,6 +12,7 @@ using ObveVan.DALROTO.Modules.IEEE_1722_1;
 using ObveVan.DALROTO.Objects;
 using ObveVan.DALROTO.Objects.SystemDictionaries;
 using ObveVan.Tests.AVDECC;
+using static ObveVan.Tests.AVDECC.EndStationTests;
 using Xunit;
 using Device = ObveVan.DALROTO.Objects.Device;
 using Manager = ObveVan.DALROTO.Modules.AFMG.BeamSteering.Manager;
@@ -86,13 +85,6 @@ namespace ObveVan.Tests.BeamSteering
                 attribute.Value = entry.Item2;
                 DeviceModels.SystemDictionary["Series.All.Model.Device." + name + "." + entry.Item1] = attribute;
             }
-        }
-
-        static void Until(int ms, Func<bool> condition)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition() && watch.ElapsedMilliseconds < ms) Thread.Sleep(20);
-            Assert.True(condition(), "condition not met in time");
         }
 
         static void Within(int seconds, Action job)

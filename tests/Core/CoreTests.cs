@@ -1,17 +1,16 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using ObveVan.DALROTO.Objects;
 using ManagedAVDECCLib;
 using ObveVan.Tests.AVDECC;
 using ObveVan.Tests.CobraNet;
+using static ObveVan.Tests.AVDECC.EndStationTests;
 using Xunit;
 using Avb = ObveVan.DALROTO.Modules.SOLDERO.AVB;
 using Device = ObveVan.DALROTO.Objects.Device;
@@ -132,14 +131,6 @@ namespace ObveVan.Tests.DALROTOCore
 
         public static Device Unit(string mac) => SystemRegistry.Instance[typeof(Device)][mac]?.Data as Device;
 
-        public static void Until(int ms, Func<bool> condition)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition() && watch.ElapsedMilliseconds < ms)
-                Thread.Sleep(20);
-            Assert.True(condition(), "condition not met in time");
-        }
-
         /// <summary>
         /// Core's loops run forever on the registry's threads; they end with these tests, and the
         /// units, the card (with the AVB managers Core related to it), the serial tunnel, the units'
@@ -197,7 +188,7 @@ namespace ObveVan.Tests.DALROTOCore
                 peer.Send(frame, frame.Length, Avb.Manager.MulticastGroup);
             }
             string key = string.Concat(mac.Select(b => b.ToString("X2")));
-            CoreFixture.Until(10000, () => CoreFixture.Unit(key) != null && CoreFixture.Unit(key).DSPManager != null && CoreFixture.Unit(key).Model != null);
+            Until(10000, () => CoreFixture.Unit(key) != null && CoreFixture.Unit(key).DSPManager != null && CoreFixture.Unit(key).Model != null);
             return CoreFixture.Unit(key);
         }
 
@@ -221,7 +212,7 @@ namespace ObveVan.Tests.DALROTOCore
         [Fact]
         public void Discovery_loops_register_the_simulated_units_with_model_and_attributes()
         {
-            CoreFixture.Until(20000, () => CoreFixture.Unit(CoreFixture.CobraNetMac)?.Model == "RH-BP18");
+            Until(20000, () => CoreFixture.Unit(CoreFixture.CobraNetMac)?.Model == "RH-BP18");
             Device cobranet = CoreFixture.Unit(CoreFixture.CobraNetMac);
             Assert.True(cobranet.IsCobraNet);
             Assert.Equal("RH-BP18", cobranet.CurrentConfiguration.Model);
@@ -229,12 +220,12 @@ namespace ObveVan.Tests.DALROTOCore
             Assert.Equal("8388608", cobranet.Attributes["gain.User Gain.g"].Value);
 
             // The IEEE unit's model is the inventory model listing its model id.
-            CoreFixture.Until(30000, () => CoreFixture.Unit(CoreFixture.IEEEMac)?.Model != null);
+            Until(30000, () => CoreFixture.Unit(CoreFixture.IEEEMac)?.Model != null);
             Device ieee = CoreFixture.Unit(CoreFixture.IEEEMac);
             Assert.Equal("RH-BP18", ieee.Model);
             Assert.Equal("RH-BP18", ieee.Attributes["Unit Model"].Value);
 
-            CoreFixture.Until(30000, () => CoreFixture.Unit(CoreFixture.DanteMac)?.Model != null);
+            Until(30000, () => CoreFixture.Unit(CoreFixture.DanteMac)?.Model != null);
             Device dante = CoreFixture.Unit(CoreFixture.DanteMac);
             Assert.Equal(("RH-BP18", "Column-D"), (dante.Model, dante.Name));
             Assert.True(dante.IsDante);
@@ -250,7 +241,7 @@ namespace ObveVan.Tests.DALROTOCore
         {
             // Discovery gave the end station's firmware and serial number; the microcontroller's
             // reply to the version request replaces them.
-            CoreFixture.Until(30000, () => CoreFixture.Unit(CoreFixture.IEEEMac)?.SerialNumber == "MC-0001");
+            Until(30000, () => CoreFixture.Unit(CoreFixture.IEEEMac)?.SerialNumber == "MC-0001");
             Assert.Equal("v1.00.00", CoreFixture.Unit(CoreFixture.IEEEMac).FirmwareVersion);
         }
 
@@ -303,15 +294,15 @@ namespace ObveVan.Tests.DALROTOCore
         [Fact]
         public void A_unit_that_stops_answering_is_flagged_with_a_network_error()
         {
-            CoreFixture.Until(40000, () => CoreFixture.Unit(CoreFixture.CobraNetMac)?.Initialized == true);
+            Until(40000, () => CoreFixture.Unit(CoreFixture.CobraNetMac)?.Initialized == true);
             Device cobranet = CoreFixture.Unit(CoreFixture.CobraNetMac);
             Assert.Equal("SN-0000001", cobranet.SerialNumber);
-            CoreFixture.Until(10000, () => cobranet.Attributes["Network Wait Count"].Value == "0");
+            Until(10000, () => cobranet.Attributes["Network Wait Count"].Value == "0");
             Assert.False(cobranet.IsNetworkError);
 
             _Fixture.CobraNetUnit.answer(CoreFixture.MacRequest, null);
 
-            CoreFixture.Until(30000, () => cobranet.IsNetworkError);
+            Until(30000, () => cobranet.IsNetworkError);
         }
     }
 }

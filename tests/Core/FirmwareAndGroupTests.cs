@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using DSPManager = ObveVan.DALROTO.Modules.CirrusLogic.CobraNet.DSPManager;
 using ObveVan.DALROTO.Objects;
+using static ObveVan.Tests.AVDECC.EndStationTests;
 using Xunit;
 using Device = ObveVan.DALROTO.Objects.Device;
 using PACNFirm = global::CobraNet.PACNFirm;
@@ -25,7 +26,7 @@ namespace ObveVan.Tests.DALROTOCore
 
         static Device InitializedCobraNetUnit()
         {
-            CoreFixture.Until(40000, () => CoreFixture.Unit(CoreFixture.CobraNetMac)?.Initialized == true);
+            Until(40000, () => CoreFixture.Unit(CoreFixture.CobraNetMac)?.Initialized == true);
             return CoreFixture.Unit(CoreFixture.CobraNetMac);
         }
 

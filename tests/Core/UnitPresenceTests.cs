@@ -1,5 +1,6 @@
 using System.Threading;
 using ManagedAVDECCLib;
+using static ObveVan.Tests.AVDECC.EndStationTests;
 using Xunit;
 using SolreNix = CalriLix.SolreNix.SolreNix;
 
@@ -25,16 +26,16 @@ namespace ObveVan.Tests.DALROTOCore
             const string mac = "001bde00c0b2";
             lock (AVDECCManager.Units)
                 AVDECCManager.Units.Add(mac + "@127.0.0.1");
-            CoreFixture.Until(30000, () => CoreFixture.Unit(mac) != null && CoreFixture.Unit(mac).IsOnline);
+            Until(30000, () => CoreFixture.Unit(mac) != null && CoreFixture.Unit(mac).IsOnline);
 
             _Fixture.IEEEPeer.SilentTarget = 0x001BDEFFFF00C0B2;
-            CoreFixture.Until(15000, () => !CoreFixture.Unit(mac).IsOnline);
+            Until(15000, () => !CoreFixture.Unit(mac).IsOnline);
             _Fixture.IEEEPeer.SilentTarget = 0;
-            CoreFixture.Until(15000, () => CoreFixture.Unit(mac).IsOnline);
+            Until(15000, () => CoreFixture.Unit(mac).IsOnline);
 
             lock (AVDECCManager.Units)
                 AVDECCManager.Units.Remove(mac + "@127.0.0.1");
-            CoreFixture.Until(5000, () => !CoreFixture.Unit(mac).IsOnline);
+            Until(5000, () => !CoreFixture.Unit(mac).IsOnline);
         }
 
         [Fact]
@@ -43,13 +44,13 @@ namespace ObveVan.Tests.DALROTOCore
             // No address, so Core leaves it uninitialized and its address clashes with no other unit.
             const string mac = "001bde00c0a2";
             SolreNix.simulate_unit("CobraNet", mac, "0.0.0.0");
-            CoreFixture.Until(10000, () => CoreFixture.Unit(mac) != null);
+            Until(10000, () => CoreFixture.Unit(mac) != null);
 
             Thread.Sleep(6000);
             Assert.True(CoreFixture.Unit(mac).IsOnline);
 
             SolreNix.simulate_unit_removed("CobraNet", mac);
-            CoreFixture.Until(10000, () => !CoreFixture.Unit(mac).IsOnline);
+            Until(10000, () => !CoreFixture.Unit(mac).IsOnline);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.IO;
 using ObveVan.Tests.DALROTOCore;
+using static ObveVan.Tests.AVDECC.EndStationTests;
 using Xunit;
 using Device = ObveVan.DALROTO.Objects.Device;
 
@@ -18,7 +19,7 @@ namespace ObveVan.Tests.Dante
 
         static Device Update(string file)
         {
-            CoreFixture.Until(30000, () => CoreFixture.Unit(CoreFixture.DanteMac)?.DeviceMessageManager != null);
+            Until(30000, () => CoreFixture.Unit(CoreFixture.DanteMac)?.DeviceMessageManager != null);
             Device dante = CoreFixture.Unit(CoreFixture.DanteMac);
             dante.DeviceMessageManager.SelectedFirmwareVersion = file;
             dante.DeviceMessageManager.UpdateFirmware();

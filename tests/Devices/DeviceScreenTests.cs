@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using ManagedAVDECCLib;
 using ObveVan.DALROTO.Objects;
 using ObveVan.Tests.DALROTOCore;
+using static ObveVan.Tests.AVDECC.EndStationTests;
 using Xunit;
 using Device = ObveVan.DALROTO.Objects.Device;
 
@@ -42,7 +43,7 @@ namespace ObveVan.Tests.Devices
         [Fact]
         public void Every_attribute_a_screen_names_resolves_and_the_compressor_threshold_reaches_the_unit()
         {
-            CoreFixture.Until(30000, () => CoreFixture.Unit(CoreFixture.IEEEMac)?.HasDSP == true);
+            Until(30000, () => CoreFixture.Unit(CoreFixture.IEEEMac)?.HasDSP == true);
             Device.Configuration unit = CoreFixture.Unit(CoreFixture.IEEEMac).CurrentConfiguration;
 
             string[] names = ScreenFiles().SelectMany(f => Regex.Matches(File.ReadAllText(f), "DeviceAttributeName=\"([^\"]+)\"").Cast<Match>())
@@ -54,7 +55,7 @@ namespace ObveVan.Tests.Devices
             Device.Attribute threshold = unit.Attributes[AttributeName("CompressorView.xaml", "CompressorThresholdValue")];
             Assert.NotNull(threshold.GetRelatedObject(typeof(AVDECCControl)));
             threshold.RegistryObject.ObservableProperties["Value"].Value = "-20";
-            CoreFixture.Until(10000, () => _Fixture.IEEEPeer.Controls.Last().Values[0] == -20);
+            Until(10000, () => _Fixture.IEEEPeer.Controls.Last().Values[0] == -20);
         }
     }
 }
