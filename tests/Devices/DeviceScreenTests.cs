@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -38,6 +39,57 @@ namespace ObveVan.Tests.Devices
             Match named = Regex.Match(File.ReadAllText(ScreenFiles().Single(f => f.EndsWith(file))), "x:Name=\"" + control + "\" (?:Dependency)?DeviceAttributeName=\"([^\"]+)\"");
             Assert.True(named.Success, control + " has no attribute name");
             return named.Groups[1].Value;
+        }
+
+        /// <summary>A XAML file or code-behind of the main program, by its file name.</summary>
+        static string Text(string file)
+        {
+            return File.ReadAllText(ScreenFiles().Concat(ScreenFiles().Select(f => f + ".cs")).Single(f => f.EndsWith(Path.DirectorySeparatorChar + file)));
+        }
+
+        [Fact]
+        public void Paste_names_every_attribute_control_of_the_sections_it_walks()
+        {
+            // The sections that UserControl_Paste builds; the beam section is pasted column by column.
+            string paste = Text("UserControl_Paste.xaml.cs");
+            var pending = new Stack<string>(Regex.Matches(paste, @"tempUserControl = new (\w+)\(\)").Cast<Match>().Select(m => m.Groups[1].Value)
+                .Where(section => !paste.Contains(" is " + section + ")")));
+            Assert.Contains("InputSourceView", pending);
+            var walked = new HashSet<string>();
+            while (pending.Count > 0)
+            {
+                string section = pending.Pop();
+                string xaml = ScreenFiles().SingleOrDefault(f => Regex.IsMatch(File.ReadAllText(f), "x:Class=\"[\\w.]+\\." + section + "\""));
+                if (xaml == null || !walked.Add(xaml)) continue;
+                string text = File.ReadAllText(xaml);
+                foreach (Match control in Regex.Matches(text, @"<\w+:DeviceAttributeControl [^>]*>"))
+                    Assert.True(control.Value.Contains("DeviceAttributeName=\""), Path.GetFileName(xaml) + ": " + control.Value);
+                // The user controls a section holds are walked too.
+                foreach (Match element in Regex.Matches(text, @"<\w+:(\w+)"))
+                    pending.Push(element.Groups[1].Value);
+            }
+            Assert.Contains(walked, f => f.EndsWith("Graph.xaml"));
+        }
+
+        [Fact]
+        public void Each_EQ_graph_drawing_follows_the_attribute_controls_of_its_own_filter()
+        {
+            string graph = Text("Graph.xaml");
+            Assert.Contains("Loaded=\"Canvas_Loaded\"", graph);
+            // The filter each drawing is registered under, as the graph's code names it.
+            var filters = Regex.Matches(Text("Graph.xaml.cs"), @"AddNewFilter\((\w+), ""(\w+)""\)").Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
+            var bound = new List<string>();
+            foreach (Match drawing in Regex.Matches(graph, @"<fd:\w+ x:Name=""(\w+)""([^>]*)/>"))
+            {
+                string filter = filters[drawing.Groups[1].Value];
+                var properties = Regex.Matches(drawing.Groups[2].Value, @"(\w+)=""\{Binding Value, ElementName=(\w+), Mode=TwoWay\}""").Cast<Match>().ToArray();
+                foreach (Match property in properties)
+                    Assert.Equal(filter + (property.Groups[1].Value == "CenterFrequency" ? "Frequency" : property.Groups[1].Value), property.Groups[2].Value);
+                bound.AddRange(properties.Select(p => p.Groups[2].Value));
+            }
+            // Every attribute control but the two EQ bypasses, which the code binds to each drawing, has its drawing property.
+            string[] controls = Regex.Matches(graph, @"DeviceAttributeControl x:Name=""(\w+)""").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+            Assert.Equal(controls.Except(new[] { "UserEQBypass", "GroupEQBypass" }).OrderBy(c => c), bound.OrderBy(c => c));
         }
 
         [Fact]
