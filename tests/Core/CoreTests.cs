@@ -188,7 +188,8 @@ namespace ObveVan.Tests.DALROTOCore
                 peer.Send(frame, frame.Length, Avb.Manager.MulticastGroup);
             }
             string key = string.Concat(mac.Select(b => b.ToString("X2")));
-            Until(10000, () => CoreFixture.Unit(key) != null && CoreFixture.Unit(key).DSPManager != null && CoreFixture.Unit(key).Model != null);
+            // InitializeAVBDevice relates the beam steering manager last, after the model and the channels.
+            Until(10000, () => CoreFixture.Unit(key)?.RelatedObjects[typeof(DALROTO.Modules.AFMG.BeamSteering.Manager)].Count > 0);
             return CoreFixture.Unit(key);
         }
 
