@@ -34,17 +34,17 @@ namespace ObveVan.Tests.Devices
             return Directory.GetFiles(Path.Combine(folder.FullName, "003_ObveVanDALROTO"), "*.xaml", SearchOption.AllDirectories);
         }
 
-        static string AttributeName(string file, string control)
-        {
-            Match named = Regex.Match(File.ReadAllText(ScreenFiles().Single(f => f.EndsWith(file))), "x:Name=\"" + control + "\" (?:Dependency)?DeviceAttributeName=\"([^\"]+)\"");
-            Assert.True(named.Success, control + " has no attribute name");
-            return named.Groups[1].Value;
-        }
-
         /// <summary>A XAML file or code-behind of the main program, by its file name.</summary>
         static string Text(string file)
         {
-            return File.ReadAllText(ScreenFiles().Concat(ScreenFiles().Select(f => f + ".cs")).Single(f => f.EndsWith(Path.DirectorySeparatorChar + file)));
+            return File.ReadAllText(ScreenFiles().SelectMany(f => new[] { f, f + ".cs" }).Single(f => f.EndsWith(Path.DirectorySeparatorChar + file)));
+        }
+
+        static string AttributeName(string file, string control)
+        {
+            Match named = Regex.Match(Text(file), "x:Name=\"" + control + "\" (?:Dependency)?DeviceAttributeName=\"([^\"]+)\"");
+            Assert.True(named.Success, control + " has no attribute name");
+            return named.Groups[1].Value;
         }
 
         [Fact]
