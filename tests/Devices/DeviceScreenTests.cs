@@ -56,12 +56,13 @@ namespace ObveVan.Tests.Devices
                 .Where(section => !paste.Contains(" is " + section + ")")));
             Assert.Contains("InputSourceView", pending);
             var walked = new HashSet<string>();
+            Dictionary<string, string> texts = ScreenFiles().ToDictionary(f => f, File.ReadAllText);
             while (pending.Count > 0)
             {
                 string section = pending.Pop();
-                string xaml = ScreenFiles().SingleOrDefault(f => Regex.IsMatch(File.ReadAllText(f), "x:Class=\"[\\w.]+\\." + section + "\""));
+                string xaml = texts.Keys.SingleOrDefault(f => Regex.IsMatch(texts[f], "x:Class=\"[\\w.]+\\." + section + "\""));
                 if (xaml == null || !walked.Add(xaml)) continue;
-                string text = File.ReadAllText(xaml);
+                string text = texts[xaml];
                 foreach (Match control in Regex.Matches(text, @"<\w+:DeviceAttributeControl [^>]*>"))
                     Assert.True(control.Value.Contains("DeviceAttributeName=\""), Path.GetFileName(xaml) + ": " + control.Value);
                 // The user controls a section holds are walked too.
