@@ -225,8 +225,8 @@ namespace BeamWare1
                 double winkel = angle * Math.PI / 180;
 
                 // adjustment of P2
-                P2.X = (float)(P1.X + Math.Cos(winkel) * this.Length)  ;
-                P2.Y = (float)(P1.Y + Math.Sin(winkel) * this.Length); 
+                double length = this.Length;
+                P2 = new SBPointF((float)(P1.X + Math.Cos(winkel) * length), (float)(P1.Y + Math.Sin(winkel) * length));
             }
         }
 
@@ -412,13 +412,17 @@ namespace BeamWare1
 
                     //=> X2 = X1 + (+/-) sqrt(L^2 - (Y2-Y1)^2) with Y2 = fixed Rear_Y, Y1 = new Front_Y
                     double overallLength = Length;
-                    p1.Y = SBTools.ConvertToMeter(value);
-                    // Unlike Rear_Y, no check guards this root: if the new height difference
-                    // exceeds the length, the argument is negative and P2.X becomes NaN.
-                    p2.X = p1.X + (float)Math.Sqrt(overallLength * overallLength - (p2.Y - p1.Y) * (p2.Y - p1.Y));
+                    float theValue = SBTools.ConvertToMeter(value);
+                    // As in Rear_Y, the new height is taken only while the height difference does
+                    // not exceed the length, so the root below never gets a negative argument.
+                    if (overallLength * overallLength >= (p2.Y - theValue) * (p2.Y - theValue))
+                    {
+                        p1.Y = theValue;
+                        p2.X = p1.X + (float)Math.Sqrt(overallLength * overallLength - (p2.Y - p1.Y) * (p2.Y - p1.Y));
 
-                    this.RaiseSBPropertyChangedEvent("P1.Y", value);
-                    RaiseTriggerAutoSplayEvent("P1.Y");
+                        this.RaiseSBPropertyChangedEvent("P1.Y", value);
+                        RaiseTriggerAutoSplayEvent("P1.Y");
+                    }
                 }
             }
         }
