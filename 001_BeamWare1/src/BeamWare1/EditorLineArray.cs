@@ -382,13 +382,16 @@ namespace BeamWare1
                 }
             }
 
-            // This line and the ones below run even when myLineArray is null or auto update is
-            // disabled. They assume a registered array.
-            groupBoxLobeParameter1.Enabled = myLineArray.LobeParameter.LobeCount > 0;
+            // These lines run even when auto update is disabled, but only once an array is
+            // registered.
+            if (myLineArray != null)
+            {
+                groupBoxLobeParameter1.Enabled = myLineArray.LobeParameter.LobeCount > 0;
 
-            panelBeamParameters.ResumeLayout();
+                panelBeamParameters.ResumeLayout();
 
-            checkPreEQAndHighPassForOneBeam();
+                checkPreEQAndHighPassForOneBeam();
+            }
 
         }
 
