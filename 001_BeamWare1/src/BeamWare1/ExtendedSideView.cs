@@ -66,6 +66,7 @@ namespace BeamWare1
 				// Stop the background calculation before the control goes away, so it does not
 				// report back into a disposed panel.
 				myPressureCalculator.StopMappingBitmapCalculationBW();
+				myPressureCalculator.PressureCalculatorEvent -= new PressureCalculatorDelegate(OnPressureCalculatorEvent);
 			}
 			if (mySideview != null)
 			{
@@ -241,15 +242,15 @@ namespace BeamWare1
 		/// </summary>
 		public void OnPressureCalculatorEvent()
 		{
-			ShowMapping = true;
 			// The calculator can raise this off the UI thread; the bitmap is then built on the UI
 			// thread via BeginInvoke.
 			if (this.InvokeRequired)
 			{
-				this.BeginInvoke(new MethodInvoker(createBitmap));
+				this.BeginInvoke(new MethodInvoker(OnPressureCalculatorEvent));
 			}
 			else
 			{
+				ShowMapping = true;
 				createBitmap();
 			}
 		}
@@ -290,6 +291,10 @@ namespace BeamWare1
 					if (myProject != null)
 					{
 						myProject.AudioPropertiesChangedEvent -= new AudioPropertiesChangedEventHandler(OnAudioPropertiesChanged);
+						if (myPressureCalculator != null)
+						{
+							myPressureCalculator.PressureCalculatorEvent -= new PressureCalculatorDelegate(OnPressureCalculatorEvent);
+						}
 					}
 					myProject = value;
 					if (myProject != null)
