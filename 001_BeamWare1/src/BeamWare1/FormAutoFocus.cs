@@ -218,7 +218,10 @@ namespace BeamWare1
 
 		private void label2_Click(object sender, EventArgs e)
 		{
-			radioButtonMaxPower.Checked = true;
+			if (radioButtonMaxPower.Enabled)
+			{
+				radioButtonMaxPower.Checked = true;
+			}
 		}
 
 		private void label1_Click(object sender, EventArgs e)
