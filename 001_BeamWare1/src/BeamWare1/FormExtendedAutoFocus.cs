@@ -196,6 +196,7 @@ namespace BeamWare1
         public void ForceUserDefined()
         {
             radioButtonKeepNumberOfBeams.Checked = true;
+            radioButtonUserDefined.Checked = true;
             radioButtonOptimizeNumberOfBeams.Enabled = false;
             radioButtonMaxCoherence.Enabled = false;
             label1.Enabled = false;
@@ -203,6 +204,7 @@ namespace BeamWare1
         public void ForceMaxPowerOnly()
         {
             radioButtonKeepNumberOfBeams.Checked = true;
+            radioButtonUserDefined.Checked = true;
             radioButtonOptimizeNumberOfBeams.Enabled = false;
             radioButtonMaxCoherence.Enabled = false;
             label1.Enabled = false;
