@@ -2201,7 +2201,7 @@ namespace BeamWare1
             array.LobeParameter.LobeCount = 1;
             int lSizeIndex = 0;
             // This skips leading lobe sizes of 0, which mark sizes with no filter files loaded.
-            while( array.LobeParameter.LobeSizes[ lSizeIndex ] == 0 && lSizeIndex < array.LobeParameter.LobeSizes.Length )
+            while( lSizeIndex < array.LobeParameter.LobeSizes.Length - 1 && array.LobeParameter.LobeSizes[ lSizeIndex ] == 0 )
                 lSizeIndex++;
                 
             while( true )   
