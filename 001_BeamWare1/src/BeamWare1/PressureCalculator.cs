@@ -55,6 +55,7 @@ namespace BeamWare1
     }
 
     private bool isWaitingForCancellation = false;
+    private bool isWaitingForBitmapCancellation = false;
     private AutoResetEvent _resetEvent = new AutoResetEvent(false);
     
     #endregion
@@ -285,6 +286,9 @@ namespace BeamWare1
 
     private void backgroundWorkerBitmaps_DoWork(object sender, DoWorkEventArgs e)
     {
+      // Per run, so a cancelled worker that is still finishing cannot null them under a new run.
+      cArray2D array2D;
+      Box theBox;
       try
       {
         e.Result = false;
@@ -319,7 +323,7 @@ namespace BeamWare1
           array2D = new cArray2D(this.myProject.Temperature, this.myProject.AirPressure, this.myProject.Humidity);
           theBox = this.myProject.Array.GetBox();
           normingScale = PressureCalculator.getNormingScaleForMaxFIR(this.myProject.Array);
-          theBox.AddBoxWithFilter(this.myProject.Array, this.array2D, normingScale);
+          theBox.AddBoxWithFilter(this.myProject.Array, array2D, normingScale);
           double deltaX = this.realArea.Width / this.bitmapwidth;
         }
         // Progressive refinement: the levels use intervall 13, 4 and 1, and each pass fills one
@@ -398,6 +402,11 @@ namespace BeamWare1
       if (e.Cancelled)
       {
         this.lastResolutionLevel = -1;
+      }
+      if (this.isWaitingForBitmapCancellation)
+      {
+        this.isWaitingForBitmapCancellation = false;
+        StartMappingBitmapCalculationBW();
       }
     }
 
@@ -592,6 +601,7 @@ namespace BeamWare1
           backgroundWorkerBitmaps.Dispose();
         }
         backgroundWorkerBitmaps = null;
+        this.isWaitingForBitmapCancellation = false;
         this.mappingBitmapLevels = null;
         if(this.pressureBitmap!=null)
           this.pressureBitmap.Dispose();
@@ -618,19 +628,18 @@ namespace BeamWare1
         {
           if (BackgroundWorkerBitmaps.IsBusy)
           {
+            // A busy worker is only asked to cancel; the completed handler starts the new run.
+            isWaitingForBitmapCancellation = true;
             if (!BackgroundWorkerBitmaps.CancellationPending)
             {
               BackgroundWorkerBitmaps.CancelAsync();
-              // The reference to a worker that is cancelling is dropped, so the property creates a
-              // new one and the next run does not have to wait for it.
-              backgroundWorkerBitmaps = null;
             }
+            return;
           }
           this.lastResolutionLevel = -1;
           if (this.mappingBitmapLevels != null)
             this.mappingBitmapLevels = null;
-          // A fresh buffer for each start; a worker still finishing keeps writing into the old
-          // array.
+          // A fresh buffer for each start.
           this.mappingBitmapLevels = new float[bitmapwidth, bitmapheight, Box.nFrequencies];
           BackgroundWorkerBitmaps.RunWorkerAsync();
         }
@@ -717,7 +726,7 @@ namespace BeamWare1
               {
                 for (int w = -SBTools.MappingAveragingCount[Averaging]; w <= SBTools.MappingAveragingCount[Averaging]; w++)
                 {
-                  int f = Math.Max(FrequencyIndex + w, 0);
+                  int f = FrequencyIndex + w;
                   if (f >= 0 && f < Box.nFrequencies)
                   {
                     double w2 = BwBase.Acoustics.Acoustics.GetWeighted(mappingBitmapLevels[x, y, f], f, SBTools.AWeighted);
@@ -770,9 +779,10 @@ namespace BeamWare1
       this.stopped = false;
 
       Box theBox = this.myProject.Array.GetBox();
+      cArray2D array2D = new cArray2D(this.myProject.Temperature, this.myProject.AirPressure, this.myProject.Humidity);
 
       double normingScale = PressureCalculator.getNormingScaleForMaxFIR(this.myProject.Array);
-      theBox.AddBoxWithFilter(this.myProject.Array, this.array2D, normingScale);
+      theBox.AddBoxWithFilter(this.myProject.Array, array2D, normingScale);
       
       double deltaX = this.realArea.Width / this.bitmapwidth;
       double deltaY = this.realArea.Height / this.bitmapheight;
