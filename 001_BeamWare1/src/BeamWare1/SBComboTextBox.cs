@@ -78,7 +78,7 @@ namespace BeamWare1
 				Label.Text = value;
 			}
 			get{
-				return TextBox.Text;
+				return asComboBox ? ComboBox.Text : TextBox.Text;
 			}
 		}
 		
