@@ -28,6 +28,7 @@ namespace BeamWare1
 		private bool autoupdate = true;		//releases event BeamControlWindow for not updating after user interface change
 
 		private RectangleF realArea;
+		private RectangleF requestedArea;		//area as set, before it is widened to the canvas aspect
 		private Rectangle drawArea;				//area for drawing grid
 		private Rectangle drawAreaReal;			//area for drawing image
 		private Rectangle drawAreaAll;			//whole control area
@@ -71,6 +72,7 @@ namespace BeamWare1
 			objectsToDraw = new List<ISideView>();
 
 			realArea = new RectangleF(0, 0, 10, 10);
+			requestedArea = realArea;
 			myGrid = new Grid(realArea);
 		}
 
@@ -124,6 +126,7 @@ namespace BeamWare1
 			set
 			{
 				realArea = value;
+				requestedArea = value;
 			}
 		}
 
@@ -412,6 +415,10 @@ namespace BeamWare1
 			{
 				realArea = getRealAreaToShow();
 			}
+			else
+			{
+				realArea = requestedArea;
+			}
 
 			myGrid.SetRect(realArea);
 
@@ -477,7 +484,8 @@ namespace BeamWare1
 
 			// With useFullCanvas the world area grows to fill the pixels, and the growth is split
 			// evenly on both sides unless the origin must stay at the edge. Without it, the pixel
-			// rectangles shrink instead. Once the aspect ratios match, later calls add about zero.
+			// rectangles shrink instead. realArea is rebuilt from requestedArea (or the auto-fit
+			// area) on every call, so the widening never piles up.
 			if (useFullCanvas)
 			{
 				realArea.Height += area_to_remove_y;
@@ -543,7 +551,14 @@ namespace BeamWare1
 			control_size.Height = (this.AutoScrollMinSize.Height > this.ClientSize.Height) ? this.AutoScrollMinSize.Height : this.ClientSize.Height;
 
 			Bitmap drawingBuffer = new Bitmap(control_size.Width, control_size.Height);
-			drawSideviewOnGraphics(Graphics.FromImage(drawingBuffer), control_size.Width, control_size.Height, false);
+			using (Graphics bufferGraphics = Graphics.FromImage(drawingBuffer))
+			{
+				drawSideviewOnGraphics(bufferGraphics, control_size.Width, control_size.Height, false);
+			}
+			if (displayImage != null)
+			{
+				displayImage.Dispose();
+			}
 			displayImage = drawingBuffer;
 		}
 
@@ -1100,6 +1115,10 @@ namespace BeamWare1
 			{
 				// Clearing the image and calling Refresh forces an immediate repaint, which
 				// rebuilds the bitmap.
+				if (displayImage != null)
+				{
+					displayImage.Dispose();
+				}
 				displayImage = null;
 				this.Refresh();
 			}
