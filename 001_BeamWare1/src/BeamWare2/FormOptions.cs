@@ -148,6 +148,12 @@ namespace BeamWare2
 				    // entry appears below the earlier ones.
 				    c.BringToFront();
 			    }
+
+                oldPorts = new List<RHPorts>();
+                foreach (RHPorts setPort in COMPorts)
+                {
+                    oldPorts.Add(setPort.Clone());
+                }
             }
         }
         /// <summary>
