@@ -187,7 +187,8 @@ namespace BeamWare2.NetworkControl
 						myProject.ProjectNetworkViewChanged -= new SBSinglePropertyChangedEventHandler(OnProjectNetworkViewChanged);
 					}
 					myProject = value;
-					myProject.ProjectNetworkViewChanged += new SBSinglePropertyChangedEventHandler(OnProjectNetworkViewChanged);
+					if (myProject != null)
+						myProject.ProjectNetworkViewChanged += new SBSinglePropertyChangedEventHandler(OnProjectNetworkViewChanged);
 				}
 			}
 		}
