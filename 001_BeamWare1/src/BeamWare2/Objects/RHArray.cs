@@ -1099,16 +1099,18 @@ namespace BeamWare2.Objects
 
                 string comment = "";
                 // The comment fills bytes 73 to 123, which is 51 bytes and matches the
-                // 51-character cut in EncodeExtra. A 255 byte, the padding value EncodeExtra uses,
-                // ends it. Each byte becomes one char.
+                // 51-byte cut in EncodeExtra. A 255 byte, the padding value EncodeExtra uses,
+                // ends it. The bytes are read as UTF-8.
+                List<byte> commentBytes = new List<byte>();
                 for (int k = 73; k < 124; k++)
                 {
                     if (_data[k] == 255)
                     {
                         break;
                     }
-                    comment += Convert.ToChar(_data[k]).ToString();
+                    commentBytes.Add(_data[k]);
                 }
+                comment = Encoding.UTF8.GetString(commentBytes.ToArray());
                 BeamWare1Properties.setValue("Szene.ProjectComment", comment);
             }
 
@@ -1284,6 +1286,10 @@ namespace BeamWare2.Objects
                         case RHArrayType.IC32:
                             layoutIcon = new Bitmap(13, 31);
                             break;
+                        default:
+                            if (getColumnCount(arrayType) == 0) return null;
+                            layoutIcon = new Bitmap(13, 3 + 7 * getColumnCount(arrayType));
+                            break;
                     }
                     Graphics g = Graphics.FromImage(layoutIcon);
                     g.FillRectangle(Brushes.LightGray, 0, 0, layoutIcon.Width, layoutIcon.Height);
@@ -1429,7 +1435,7 @@ namespace BeamWare2.Objects
                 if (x != value)
                 {
                     x = value;
-                    ListOfArrayItem.SubItems[4].Text = string.Format("{0:F1}", BeamWare1.SBTools.ConvertLength(x));
+                    ListOfArrayItem.SubItems[5].Text = string.Format("{0:F1}", BeamWare1.SBTools.ConvertLength(x));
                     RaiseHardwareDataChanged("X");
                     RaiseSBPropertyChangedEvent("X");
                 }
@@ -1444,7 +1450,7 @@ namespace BeamWare2.Objects
                 if (y != value)
                 {
                     y = value;
-                    ListOfArrayItem.SubItems[5].Text = string.Format("{0:F1}", BeamWare1.SBTools.ConvertLength(y));
+                    ListOfArrayItem.SubItems[6].Text = string.Format("{0:F1}", BeamWare1.SBTools.ConvertLength(y));
                     RaiseHardwareDataChanged("Y");
                     RaiseSBPropertyChangedEvent("Y");
                 }
@@ -1459,7 +1465,7 @@ namespace BeamWare2.Objects
                 if (z != value)
                 {
                     z = value;
-                    ListOfArrayItem.SubItems[6].Text = string.Format("{0:F1}", BeamWare1.SBTools.ConvertLength(z));
+                    ListOfArrayItem.SubItems[7].Text = string.Format("{0:F1}", BeamWare1.SBTools.ConvertLength(z));
                     RaiseHardwareDataChanged("Z");
                     RaiseSBPropertyChangedEvent("Z");
                 }
@@ -1625,13 +1631,17 @@ namespace BeamWare2.Objects
             data.AddRange(BitConverter.GetBytes(angLines));
 
             string comment = BeamWare1Properties.getValue("Szene.ProjectComment", "");
-            // Cut to 51 characters so the text fits offsets 73 to 123.
+            // Cut until the UTF-8 bytes fit offsets 73 to 123.
             if (comment.Length > 51)
             {
                 comment = comment.Substring(0, 51);
             }
 
             System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
+            while (encoding.GetByteCount(comment) > 51)
+            {
+                comment = comment.Substring(0, comment.Length - 1);
+            }
             data.AddRange(encoding.GetBytes(comment));
 
             // The 255 padding also ends the comment, because the decoder stops at the first 255.
