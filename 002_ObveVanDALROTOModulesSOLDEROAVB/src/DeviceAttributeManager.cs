@@ -205,7 +205,14 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
               lock (_priority_variable)
               {
                 Attribute _priority_device_attribute = _priority_variable.Data as Attribute;
-                this.CreateDeviceAttribute(_priority_device_attribute);
+                try
+                {
+                  this.CreateDeviceAttribute(_priority_device_attribute);
+                }
+                catch (Exception)
+                {
+                  // A reply that cannot be read is skipped; polling continues with the next attribute.
+                }
               }
             }
           }
