@@ -41,8 +41,10 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 			{
 				lock (this)
 				{
-					if (_TcpClient == null)
+					if (_TcpClient == null || !_TcpClient.Connected || _NetworkStream == null)
 					{
+						if (_TcpClient != null) _TcpClient.Close();
+						_NetworkStream = null;
 						_TcpClient = new TcpClient();
 						_TcpClient.ExclusiveAddressUse = true;
 						_TcpClient.NoDelay = false;
