@@ -263,6 +263,8 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 			Device.Attributes["AVB.Create AVB Stream (two sided).Message Length"].Value = "0008";
 
 			Device.Attributes["New Stream.MAC"].Value = _input_device.MAC;
+			Device.Attributes["New Stream.MAC 1"].Value = Device.MAC;
+			Device.Attributes["New Stream.MAC 2"].Value = _input_device.MAC;
 			Device.Attributes["New Stream.Channel Pair Count"].Value = "00000001";
 			// One pair from talker channel 1 to listener channel 0.
 			Device.Attributes["New Stream.Channel Pair.0.Talker"].Value = "01";
