@@ -51,6 +51,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 			_UdpClient.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, 1);
 			if (!IPAddress.IsLoopback(_MulticastIPEndPoint.Address))
 				_UdpClient.JoinMulticastGroup(_MulticastIPEndPoint.Address, _network_adapter.IPAddress);
+			_NetworkInterface = NetworkInterface.GetAllNetworkInterfaces().FirstOrDefault(n => n.GetIPProperties().UnicastAddresses.Any(a => a.Address.Equals(_network_adapter.IPAddress))) ?? _NetworkInterface;
 
 			this.RegistryObject = new RegistryObject(this);
 
@@ -107,6 +108,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 					if (_recognized_message == null)
 					{
+						_ReceivedData = new byte[0];
 						break;
 					}
 
@@ -312,6 +314,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 						if (_received_format.SubFormats.Count == 0)
 						{
 							bool _is_sent = false;
+							lock (SentPackets)
 							for (int i = 0; i < SentPackets.Count; i++)
 							{
 								Protocol_AVB.Format _sent_format = SentPackets[i];
@@ -404,10 +407,10 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 									_channel_pairs = ((_channel_pairs << 8) | _subformat.Contents[5].Values[i]);
 								}
 
-								for (int i = 0; i < _channel_pairs * 2 && 6 + i / 4 < _subformat.Contents.Count() && i % 4 < _subformat.Contents[6 + i / 4].Values.Length; i++)
+								for (int i = 0; i < _channel_pairs * 2 && 6 + i / 4 < _subformat.Contents.Count() && i % 4 + 1 < _subformat.Contents[6 + i / 4].Values.Length; i += 2)
 								{
 									Int32 _channel = _subformat.Contents[6 + i / 4].Values[i % 4];
-									Int32 _channel_protocol = _subformat.Contents[6 + i / 4].Values[i % 4];
+									Int32 _channel_protocol = _subformat.Contents[6 + i / 4].Values[i % 4 + 1];
 
 									ChannelPair _cp = new ChannelPair(_stream_mac, _channel, _channel_protocol);
 									_ts.RelateObject(_cp);
@@ -440,10 +443,10 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 									_channel_pairs = ((_channel_pairs << 8) | _subformat.Contents[5].Values[i]);
 								}
 
-								for (int i = 0; i < _channel_pairs * 2 && 6 + i / 4 < _subformat.Contents.Count() && i % 4 < _subformat.Contents[6 + i / 4].Values.Length; i++)
+								for (int i = 0; i < _channel_pairs * 2 && 6 + i / 4 < _subformat.Contents.Count() && i % 4 + 1 < _subformat.Contents[6 + i / 4].Values.Length; i += 2)
 								{
 									Int32 _channel = _subformat.Contents[6 + i / 4].Values[i % 4];
-									Int32 _channel_protocol = _subformat.Contents[6 + i / 4].Values[i % 4];
+									Int32 _channel_protocol = _subformat.Contents[6 + i / 4].Values[i % 4 + 1];
 
 									ChannelPair _cp = new ChannelPair(_stream_mac, _channel, _channel_protocol);
 									_ls.RelateObject(_cp);
@@ -568,7 +571,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 			}
 
 			double _level_raw = Convert_5_19(_level_bytes);
-			double _level_db = 20 * Math.Log10(_level_raw);
+			double _level_db = 20 * Math.Log10(Math.Max(_level_raw, Convert_5_19(1)));
 
 			_device.RegistryObject.ObservableProperties["InputMeter1"].Value = (int)_level_db + 20;
 
@@ -581,7 +584,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 			}
 
 			_level_raw = Convert_5_19(_level_bytes);
-			_level_db = 20 * Math.Log10(_level_raw);
+			_level_db = 20 * Math.Log10(Math.Max(_level_raw, Convert_5_19(1)));
 
 			_device.RegistryObject.ObservableProperties["InputMeter2"].Value = (int)_level_db + 20;
 		}
@@ -651,7 +654,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 			double _level_raw = Convert_5_19(_level_bytes);
 
-			double _level_db = 20 * Math.Log10(_level_raw);
+			double _level_db = 20 * Math.Log10(Math.Max(_level_raw, Convert_5_19(1)));
 
 			_device.RegistryObject.ObservableProperties["OutputMeter1"].Value = (int)_level_db + 20;
 
@@ -664,7 +667,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 			}
 
 			_level_raw = Convert_5_19(_level_bytes);
-			_level_db = 20 * Math.Log10(_level_raw);
+			_level_db = 20 * Math.Log10(Math.Max(_level_raw, Convert_5_19(1)));
 
 			_device.RegistryObject.ObservableProperties["OutputMeter2"].Value = (int)_level_db + 20;
 		}
@@ -736,7 +739,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 				var _get_ethernet_message = new byte[_get_module_info.Length];
 				_get_module_info.ToByteArray.CopyTo(_get_ethernet_message, 0);
 
-				SentPackets.Add(_get_module_info);
+				lock (SentPackets) SentPackets.Add(_get_module_info);
 
 				IPEndPoint _multicast_ip = new IPEndPoint(IPAddress.Parse("224.0.0.250"), 3888);
 
@@ -772,7 +775,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 				var _get_ethernet_message = new byte[_get_module_info.Length];
 				_get_module_info.ToByteArray.CopyTo(_get_ethernet_message, 0);
 
-				SentPackets.Add(_get_module_info);
+				lock (SentPackets) SentPackets.Add(_get_module_info);
 
 				IPEndPoint _multicast_ip = new IPEndPoint(IPAddress.Parse("224.0.0.250"), 3888);
 			}
@@ -811,9 +814,10 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 				var _get_ethernet_message = new byte[_get_talker_stream_info.Length];
 				_get_talker_stream_info.ToByteArray.CopyTo(_get_ethernet_message, 0);
 
-				SentPackets.Add(_get_talker_stream_info);
+				lock (SentPackets) SentPackets.Add(_get_talker_stream_info);
 
 				IPEndPoint _multicast_ip = new IPEndPoint(IPAddress.Parse("224.0.0.250"), 3888);
+				_UdpClient.Send(_get_ethernet_message, _get_ethernet_message.Length, _multicast_ip);
 			}
 		}
 
@@ -850,9 +854,10 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 				var _get_ethernet_message = new byte[_get_listener_stream_info.Length];
 				_get_listener_stream_info.ToByteArray.CopyTo(_get_ethernet_message, 0);
 
-				SentPackets.Add(_get_listener_stream_info);
+				lock (SentPackets) SentPackets.Add(_get_listener_stream_info);
 
 				IPEndPoint _multicast_ip = new IPEndPoint(IPAddress.Parse("224.0.0.250"), 3888);
+				_UdpClient.Send(_get_ethernet_message, _get_ethernet_message.Length, _multicast_ip);
 			}
 		}
 
@@ -864,14 +869,14 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 			_get_ethernet_packet.Contents[3].Values = new byte[4];
 
-			PhysicalAddress _new_mac = NetworkInterface.GetAllNetworkInterfaces()[0].GetPhysicalAddress();
+			PhysicalAddress _new_mac = _NetworkInterface.GetPhysicalAddress();
 
 			_get_ethernet_packet.Contents[4].Values = _new_mac.GetAddressBytes();
 
 			var _get_ethernet_bytes = new byte[_get_ethernet_packet.Length];
 			_get_ethernet_packet.ToByteArray.CopyTo(_get_ethernet_bytes, 0);
 
-			SentPackets.Add(_get_ethernet_packet);
+			lock (SentPackets) SentPackets.Add(_get_ethernet_packet);
 
 			IPEndPoint _multicast_ip = new IPEndPoint(IPAddress.Parse("224.0.0.250"), 3888);
 		}
