@@ -38,12 +38,16 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
                         {
                             foreach (Format _sub_format in SubFormats)
                             {
-                                _length += _sub_format.Length;
+                                _length += _sub_format.Length * 8;
                             }
                         }
                         else if(_content.BitLength > 0)
                         {
                             _length += _content.BitLength;
+                        }
+                        else if (_content.Values != null)
+                        {
+                            _length += _content.Values.Length * 8;
                         }
                     }
                     if (_length % 8 == 0)
@@ -79,7 +83,9 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
                                     byte[] _tmp = _format.ToByteArray;
                                     _byte_values[_byte_index + _value_index] = _tmp[_value_index];
                                 }
+                                _byte_index += _format.Length;
                             }
+                            _bit_index = _byte_index * 8;
                         }
                         else
                         {
@@ -111,7 +117,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
                                     Contents[_index].Values[_value_index] = (byte)(_CRC << (8 * _value_index) >> 24);
                                 }
                             }
-                            int _bit_length = (Contents[_index].BitLength == 0 ? Contents[_index - 1].BitLength : Contents[_index].BitLength);
+                            int _bit_length = (Contents[_index].BitLength == 0 ? Contents[_index].Values.Length * 8 : Contents[_index].BitLength);
                             for (int _value_index = 0; _value_index < Contents[_index].Values.Length; _value_index++)
                             {
                                 _byte_values[_byte_index + _value_index] |= Contents[_index].Values[_value_index];
@@ -129,6 +135,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
             {
                 byte _index_base = 0;
                 List<Content> _validated_contents = new List<Content>();
+                List<Format> _validated_sub_formats = new List<Format>();
 
                 for (int _index = 0; _index < Contents.Length; _index++)
                 {
@@ -170,7 +177,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
                                 }
                                 else
                                 {
-                                    this.SubFormats.Add(_tmp_format);
+                                    _validated_sub_formats.Add(_tmp_format);
                                 }
                             }
                             _validated_contents.Add(null);
@@ -201,7 +208,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
                     _index_base = (byte)((_index_base + _validate.BitLength) % 8);
                 }
 
-                return new Format(Name, _validated_contents.ToArray(), SubFormats);
+                return new Format(Name, _validated_contents.ToArray(), _validated_sub_formats);
             }
 
         }
