@@ -99,7 +99,7 @@ namespace ObveVan.DALROTO.Views.BeamEditor {
         void LineArrayApplication_ShowOptions(object sender, EventArgs e) {
             // find MainWindow & fire external window options menu command
             DependencyObject parent = VisualTreeHelper.GetParent(this);
-            while (VisualTreeHelper.GetParent(parent) != null || !(parent is ShellWindow)) {
+            while (VisualTreeHelper.GetParent(parent) != null && !(parent is ShellWindow)) {
                 parent = VisualTreeHelper.GetParent(parent);
             }
 
