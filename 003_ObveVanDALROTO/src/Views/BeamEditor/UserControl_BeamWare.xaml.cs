@@ -424,6 +424,7 @@ namespace ObveVan.DALROTO.Views.BeamEditor{
                 Capture = doc.GetFixedDocumentSequence().DocumentPaginator.GetPage(0).Visual;
                 doc.Close();
             }
+            PackageStore.RemovePackage(packageUri);
 
             // Capture is a Visual object.
             Window test = new Window();
