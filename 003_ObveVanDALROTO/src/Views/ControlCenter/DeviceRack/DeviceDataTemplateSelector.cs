@@ -59,6 +59,7 @@ namespace ObveVan.DALROTO.Views.ControlCenter.DeviceRack
                     else
                         return InputsDeviceDataTemplate;
                 }
+                return InputsDeviceDataTemplate;
             }
             else if (item is Devices.GainDeviceViewModel)
                 return GainDeviceDataTemplate;
