@@ -67,14 +67,20 @@ namespace ObveVan.DALROTO.Views.ControlCenter.Views
 					
 					configuration.IP = this.TextBox_IP.Text;
 
-					Thread.Sleep(sleep);
+					DispatcherTimer timer = new DispatcherTimer(DispatcherPriority.Normal, this.Dispatcher);
+					timer.Interval = TimeSpan.FromMilliseconds(sleep);
+					timer.Tick += (timer_sender, timer_e) =>
+					{
+						timer.Stop();
 
-					MessageBox.Show("New IP Address is set.", "DALROTO");
+						MessageBox.Show("New IP Address is set.", "DALROTO");
 
-					// The unit is refreshed through the Core registry entry so it is reached at
-					// its new address.
-					Core core = (ObveVan.DALROTO.Objects.SystemRegistry.Instance["Core"][0].Data as Core);
-					core.RefreshDevice(configuration);
+						// The unit is refreshed through the Core registry entry so it is reached at
+						// its new address.
+						Core core = (ObveVan.DALROTO.Objects.SystemRegistry.Instance["Core"][0].Data as Core);
+						core.RefreshDevice(configuration);
+					};
+					timer.Start();
 				}
 			}
 		}
