@@ -128,6 +128,7 @@ namespace ObveVan.DALROTO.Views.Devices.Beam
             // top of the list here, so a higher index means a higher place.
             ColumnOrderItem parent = (ColumnOrderItem)sender;
             int idx = ColumnStack.Children.IndexOf(parent);
+            if (idx < 0 || idx >= ColumnStack.Children.Count - 1) return;
 
             ColumnStack.Children.RemoveAt(idx);
             ColumnStack.Children.Insert(idx + 1, parent);
@@ -137,12 +138,13 @@ namespace ObveVan.DALROTO.Views.Devices.Beam
 
         /// <summary>
         /// A down click moves the item to the previous index. If the item is already at index 0,
-        /// Insert(-1) throws.
+        /// it stays where it is.
         /// </summary>
         void orderItem_DownClicked(object sender, RoutedEventArgs e)
         {
             ColumnOrderItem parent = (ColumnOrderItem)sender;
             int idx = ColumnStack.Children.IndexOf(parent);
+            if (idx <= 0) return;
 
             ColumnStack.Children.RemoveAt(idx);
             ColumnStack.Children.Insert(idx - 1, parent);
@@ -253,13 +255,13 @@ namespace ObveVan.DALROTO.Views.Devices.Beam
                 Configuration device_configuration = (DataContext as RegistryObject).Data as Configuration;
                 Device device = device_configuration.Device;
 
-                // Writes the shown order back as Column Position attributes, where index i
-                // receives the column number shown at place i.
+                // Writes the shown order back as Column Position attributes, where the column
+                // shown at place i receives position i.
                 string[] values = posnOrder.Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 
                 for (int i = 0; i < values.Length; i++)
                 {
-                    device_configuration.Attributes["Column Position " + i.ToString()].Value = values[i];
+                    device_configuration.Attributes["Column Position " + values[i]].Value = i.ToString();
                 }
 
                 // This is evaluated on the UI thread before the work is queued, so the queued
