@@ -133,7 +133,7 @@ namespace ObveVan.DALROTO.Views.Devices.EQ
         private void ComboBoxItem_Selected(object sender, RoutedEventArgs e)
         {
             ComboBoxItem item = (ComboBoxItem)sender;
-            ((ComboBox)item.Parent).SelectedIndex++;
+            ((ComboBox)item.Parent).SelectedItem = item;
         }
 
         /// <summary>
