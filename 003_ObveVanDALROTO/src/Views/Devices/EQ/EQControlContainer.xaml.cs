@@ -46,6 +46,21 @@ namespace ObveVan.DALROTO.Views.Devices.EQ
                 EQWindow = new FilterWindow();
                 EQWindow.DataContext = DataContext;
                 EQWindow.Closing += EQWindow_Closing;
+
+                Window owner = Window.GetWindow(this);
+                if (owner == null && Application.Current != null)
+                    owner = Application.Current.MainWindow;
+                if (owner != null && owner != EQWindow)
+                    owner.Closed += OwnerWindow_Closed;
+            }
+        }
+
+        private void OwnerWindow_Closed(object sender, EventArgs e)
+        {
+            if (EQWindow != null)
+            {
+                EQWindow.Closing -= EQWindow_Closing;
+                EQWindow.Close();
             }
         }
 
