@@ -114,6 +114,7 @@ namespace ObveVan.DALROTO.Views.Devices.EQ.FilterDrawings
                         SolidColorBrush Fill = new SolidColorBrush(filterColor);
                         Fill.Opacity = 0.50;
                         drawing.Fill = Fill;
+                        _DrawingFill_Default = Fill;
                         LeftBandwidth = new Ellipse();
                         LeftBandwidth.Width = 10;
                         LeftBandwidth.Height = 10;
