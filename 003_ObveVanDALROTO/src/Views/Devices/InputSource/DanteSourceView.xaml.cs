@@ -16,10 +16,18 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
     public partial class DanteSourceView : UserControl
     {
         private bool _IsUpdateThreadRunning = false;
+        private volatile int _PollGeneration = 0;
 
         public DanteSourceView()
         {
             InitializeComponent();
+            Unloaded += DanteSourceView_Unloaded;
+        }
+
+        private void DanteSourceView_Unloaded(object sender, RoutedEventArgs e)
+        {
+            _PollGeneration++;
+            _IsUpdateThreadRunning = false;
         }
 
         /// <summary>
@@ -140,6 +148,8 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
                     PreferredNetwork = SourceConfiguration.Device.RelatedObjects[typeof(Group)]["Domain Devices"];
 
 
+                int Generation = _PollGeneration;
+                bool Queued = false;
                 foreach (RegistryObject deviceRO in (PreferredNetwork as RegistryObject).RelatedObjects["Objects.Device"])
                 {
 
@@ -147,14 +157,14 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
                     {
                         // Loaded can fire more than once, and this flag stops a second polling
                         // action from being queued.
-                        if (!_IsUpdateThreadRunning)
+                        if (!_IsUpdateThreadRunning || Queued)
                         {
                             ThreadManager.Instance.AddAction(() =>
                             {
                                 // NumTxChannels is re-read on every pass, so a change in channel
                                 // count is followed. The name values are discarded; only the reads
                                 // matter.
-                                while (true)
+                                while (Generation == _PollGeneration)
                                 {
                                     int NumChannels = int.Parse(deviceRO.GetRelatedObject("ManagedDanteLib.Device").ObservableProperties["NumTxChannels"].Value.ToString());
 
@@ -166,6 +176,7 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
                                 }
                             });
                             _IsUpdateThreadRunning = true;
+                            Queued = true;
                         }
                         
                     }
