@@ -6,6 +6,7 @@ using ObveVan.DALROTO.ObjectsViewModel;
 using ObveVan.DALROTO.Views.Common;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Windows;
@@ -100,7 +101,7 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
                     // Drops the first character of FirmwareVersion and parses the rest, so "V2.1"
                     // gives 2.1. An empty version or an Iconyx device is treated as 2.0. A version
                     // that does not parse throws, and the catch below turns that into "N/A".
-                    double fw = (!String.IsNullOrEmpty(configuration.FirmwareVersion) && !configuration.IsIconyx) ? double.Parse(configuration.FirmwareVersion.Substring(1)) : 2.0;
+                    double fw = (!String.IsNullOrEmpty(configuration.FirmwareVersion) && !configuration.IsIconyx) ? double.Parse(configuration.FirmwareVersion.Substring(1), CultureInfo.InvariantCulture) : 2.0;
 
                     // Tries the full model name first. The fallback key cuts the model after its
                     // first 'R': "XR12" becomes "XR", and a model with no 'R' becomes an empty
@@ -159,12 +160,14 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
                 // leave NWConfigContainer unchanged.
                 if ((this.DataContext as RegistryObject).Data as Configuration != null && ((this.DataContext as RegistryObject).Data as Configuration).IsCobraNet)
                 {
+                    NWConfigContainer.Children.Clear();
                     NWConfigControl = new CobraNetSourceView();
                     NWConfigControl.DataContext = this.DataContext;
                     NWConfigContainer.Children.Add(NWConfigControl);
                 }
                 else if ((this.DataContext as RegistryObject).Data as Configuration != null && ((this.DataContext as RegistryObject).Data as Configuration).IsDante)
                 {
+                    NWConfigContainer.Children.Clear();
                     NWConfigControl = new DanteSourceView();
                     NWConfigControl.DataContext = this.DataContext;
                     NWConfigContainer.Children.Add(NWConfigControl);
@@ -418,7 +421,7 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
             deviceConfiguration.Attributes["SavingToDSP"].RegistryObject.ObservableProperties["Value"].Value = true.ToString();
             deviceConfiguration.Attributes["SavingToDSP"].RegistryObject.ObservableProperties["Value"].OnPropertyChanged();
 
-            double fw = (!String.IsNullOrEmpty(deviceConfiguration.FirmwareVersion) && !deviceConfiguration.IsIconyx) ? double.Parse(deviceConfiguration.FirmwareVersion.Substring(1)) : 2.0;
+            double fw = (!String.IsNullOrEmpty(deviceConfiguration.FirmwareVersion) && !deviceConfiguration.IsIconyx) ? double.Parse(deviceConfiguration.FirmwareVersion.Substring(1), CultureInfo.InvariantCulture) : 2.0;
 
             string message = "AESMode.";
             string changeClock = "";
