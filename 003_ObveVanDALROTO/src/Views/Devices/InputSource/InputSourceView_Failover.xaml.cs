@@ -1,6 +1,7 @@
 namespace ObveVan.DALROTO.Views.Devices.InputSource
 {
     using System;
+    using System.Globalization;
     using System.Linq;
     using System.Threading;
     using System.Windows;
@@ -96,7 +97,7 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
                 {
                     // The firmware string loses its first character before parsing. Iconyx
                     // devices, and devices with no firmware string, are treated as version 2.
-                    double firmware_version = (!string.IsNullOrEmpty(data.FirmwareVersion) && !data.IsIconyx) ? double.Parse(data.FirmwareVersion.Substring(1)) : 2;
+                    double firmware_version = (!string.IsNullOrEmpty(data.FirmwareVersion) && !data.IsIconyx) ? double.Parse(data.FirmwareVersion.Substring(1), CultureInfo.InvariantCulture) : 2;
                     Device.Attribute model = SystemDictionaries.DeviceModels.SystemDictionary["Series.All.Model.Device." + data.Model + ".Amp"];
                     if (model == null)
                     {
@@ -155,11 +156,13 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
 
             if (combobox.Items.Count > 0)
             {
+                NWConfigContainer.Children.Clear();
+
                 if (((ObveVan.DALROTO.Objects.Device.Configuration)((RegistryObject)DataContext).Data).IsCobraNet)
                 {
                     NWConfigControl = new CobraNetSourceView();
                     NWConfigControl.DataContext = DataContext;
-                    // Each update with items adds another panel, and the container is cleared only
+                    // Each update with items replaces the panel, and the container is left empty
                     // when the list is empty.
                     NWConfigContainer.Children.Add(NWConfigControl);
                 }
@@ -387,7 +390,7 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
             deviceConfiguration.Attributes["SavingToDSP"].RegistryObject.ObservableProperties["Value"].Value = true.ToString();
             deviceConfiguration.Attributes["SavingToDSP"].RegistryObject.ObservableProperties["Value"].OnPropertyChanged();
 
-            double firmware_version = (!string.IsNullOrEmpty(deviceConfiguration.FirmwareVersion) && !deviceConfiguration.IsIconyx) ? double.Parse(deviceConfiguration.FirmwareVersion.Substring(1)) : 2;
+            double firmware_version = (!string.IsNullOrEmpty(deviceConfiguration.FirmwareVersion) && !deviceConfiguration.IsIconyx) ? double.Parse(deviceConfiguration.FirmwareVersion.Substring(1), CultureInfo.InvariantCulture) : 2;
 
             string messageString = "AESMode.";
 
