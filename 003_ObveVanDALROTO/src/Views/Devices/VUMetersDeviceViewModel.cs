@@ -57,6 +57,8 @@ namespace ObveVan.DALROTO.Views.Devices
 
         #region Test Methods
 
+        private CancellationTokenSource _repeatCts;
+
         /// <summary>
         /// Every second, flips IsClipping on the UI dispatcher so the clip light blinks while the
         /// device is on. When the device is off the flag is forced to false, so the light stays
@@ -65,9 +67,14 @@ namespace ObveVan.DALROTO.Views.Devices
         private void attachToSource()
         {
             var random = new Random();
-            // The token source is local and is never cancelled here. Each call to OnLoaded starts
-            // another repeating timer.
+            // The token source is kept in a field; any earlier timer is cancelled before each call
+            // to OnLoaded starts another repeating timer.
+            if (_repeatCts != null)
+            {
+                _repeatCts.Cancel();
+            }
             var cts = new CancellationTokenSource();
+            _repeatCts = cts;
             var work = Repeat.Interval(TimeSpan.FromSeconds(1), () =>
             {
                 UIDispatcher.BeginInvoke(new Action(() =>
@@ -97,6 +104,11 @@ namespace ObveVan.DALROTO.Views.Devices
         public override void OnUnloaded()
         {
             base.OnUnloaded();
+            if (_repeatCts != null)
+            {
+                _repeatCts.Cancel();
+                _repeatCts = null;
+            }
         }
         #endregion // IDevice Implementation
 
