@@ -524,7 +524,7 @@ namespace AVDECC_UDP
         private byte[] getValueBytes(string valuestring)
         {
             // Runs of spaces are collapsed. Extra tokens beyond NumberOfValues overflow the
-            // buffer, and a token that fails to parse leaves its slot as zero.
+            // buffer. A token that fails to parse gives an empty array, which Set rejects.
             string[] values = valuestring.Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
             uint incr = 1;
 
@@ -542,6 +542,7 @@ namespace AVDECC_UDP
                             }
                             catch (Exception ex)
                             {
+                                if (ex is FormatException || ex is OverflowException) return new byte[0];
                             }
                         }
 
@@ -564,6 +565,7 @@ namespace AVDECC_UDP
                             }
                             catch (Exception ex)
                             {
+                                if (ex is FormatException || ex is OverflowException) return new byte[0];
                             }
                         }
 
@@ -587,6 +589,7 @@ namespace AVDECC_UDP
                             }
                             catch (Exception ex)
                             {
+                                if (ex is FormatException || ex is OverflowException) return new byte[0];
                             }
                         }
 
