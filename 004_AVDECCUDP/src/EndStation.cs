@@ -293,12 +293,13 @@ namespace AVDECC_UDP
                                             if (entities[ConfigIndex].Configurations[DescrIndex].Controls.ContainsKey(index.ToString()))
                                             {
                                                 Control control = entities[ConfigIndex].Configurations[DescrIndex].Controls[index.ToString()];
-                                                if (control.StoreDescriptor(response))
+                                                // A control whose name another control already uses
+                                                // stays keyed by its index.
+                                                if (control.StoreDescriptor(response) &&
+                                                    !entities[ConfigIndex].Configurations[DescrIndex].Controls.ContainsKey(control.Name))
                                                 {
                                                     // Control name is now known so we reference that instead of index
                                                     entities[ConfigIndex].Configurations[DescrIndex].Controls.Remove(index.ToString());
-                                                    // Dictionary.Add throws ArgumentException when
-                                                    // another control already uses this name.
                                                     entities[ConfigIndex].Configurations[DescrIndex].Controls.Add(control.Name, control);
                                                 }
                                             }
