@@ -42,7 +42,7 @@ namespace AVDECC_UDP
                                                     ControllerEntityID,
                                                     this.SendCommand,
                                                     this.IsInflightCommand,
-                                                    this.IsInflightCommand);
+                                                    this.IsTimedOutCommand);
 
                 // It is added before the read is sent, because ProcessResponse looks
                 // configurations up by position in this list.
