@@ -24,6 +24,7 @@ namespace ManagedDanteLib
 
         private Thread    Thread_DAPI;
         private Boolean   MainLoop_DAPI_Running;
+        private Boolean   disposed;
 
         public static Dictionary<string, Device> TheDictionary = new Dictionary<string, Device>();
 
@@ -180,6 +181,11 @@ namespace ManagedDanteLib
         {
             // True comes from Dispose() and false from the finalizer; both paths run the same
             // cleanup.
+            if (disposed)
+            {
+                return;
+            }
+            disposed = true;
             if (A_0)
             {
                 OnDispose();
