@@ -889,12 +889,12 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Treats a null pointer or a zero in either field as no timeout and returns null. Both fields
-	/// must be nonzero for abs_time to pass through.
+	/// Treats a null pointer or zero in both fields as no timeout and returns null. Any nonzero
+	/// field lets abs_time pass through.
 	/// </summary>
 	internal static unsafe timeval* NormalizeTimeout(timeval* abs_time)
 	{
-		if (abs_time != null && (*(int*)abs_time == 0 || *(int*)((byte*)abs_time + 4) == 0))
+		if (abs_time != null && (*(int*)abs_time == 0 && *(int*)((byte*)abs_time + 4) == 0))
 		{
 			return null;
 		}
