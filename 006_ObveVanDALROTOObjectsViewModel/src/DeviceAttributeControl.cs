@@ -17,7 +17,7 @@ namespace ObveVan.DALROTO.ObjectsViewModel
             DependencyProperty.Register("DependencyDeviceAttributeName", typeof(string), typeof(DeviceAttributeControl),
             new FrameworkPropertyMetadata(delegate(DependencyObject obj, DependencyPropertyChangedEventArgs e)
             {
-                (obj as DeviceAttributeControl).DeviceAttributeName = e.NewValue.ToString();
+                (obj as DeviceAttributeControl).DeviceAttributeName = e.NewValue == null ? null : e.NewValue.ToString();
             }));
 
         public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(string), typeof(DeviceAttributeControl));
@@ -71,7 +71,7 @@ namespace ObveVan.DALROTO.ObjectsViewModel
                     }
                     if (DataContext as RegistryObject == null) return;
 
-                    binding1 = new System.Windows.Data.Binding();
+                    System.Windows.Data.Binding binding1 = this.binding1 = new System.Windows.Data.Binding();
                     if ((DataContext as RegistryObject).Data is Device.Configuration)
                     {
                         _DeviceConfiguration = (DataContext as RegistryObject).Data as Device.Configuration;
@@ -141,7 +141,7 @@ namespace ObveVan.DALROTO.ObjectsViewModel
                             {
                                 Thread.Sleep(50);
                             }
-                            device.DSPManager.PrioritizeDeviceAttribute(_Device.Attributes[_DeviceAttributeName], true);
+                            device.DSPManager.PrioritizeDeviceAttribute(device.Attributes[_DeviceAttributeName], true);
                             binding1.Path = new System.Windows.PropertyPath("Data.Attributes[" + _DeviceAttributeName + "].RegistryObject.ObservableProperties[Value].Value");
                             if (device.Attributes[_DeviceAttributeName].IsReadOnly)
                                 binding1.Mode = System.Windows.Data.BindingMode.OneWay;
