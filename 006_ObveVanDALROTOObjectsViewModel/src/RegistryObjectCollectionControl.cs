@@ -98,7 +98,7 @@ namespace ObveVan.DALROTO.ObjectsViewModel
                 _DefaultView = (ListCollectionView)CollectionViewSource.GetDefaultView(this.ItemsSource);
                 // The first control to attach sets the dispatcher delegate; later controls on the
                 // same collection leave it alone.
-                if (this.ItemsSource.Dispatcher_CollectionChanged == null)
+                if (this.ItemsSource != null && this.ItemsSource.Dispatcher_CollectionChanged == null)
                 {
                     this.ItemsSource.Dispatcher_CollectionChanged = this._DispatcherAction;
                 }
@@ -117,8 +117,20 @@ namespace ObveVan.DALROTO.ObjectsViewModel
             {
                 if (!string.IsNullOrEmpty(PathString))
                 {
-                    // Here any non-empty PathString is treated as the mismatched-attributes path.
-                    _RegistryObjects = ((DataContext as RegistryObject).Data as Device.Configuration).MismatchedAttributes;
+                    // The same two path values as in OnDataContextChanged are recognised here.
+                    if (PathString == "Data.MismatchedAttributes")
+                    {
+                        _RegistryObjects = ((DataContext as RegistryObject).Data as Device.Configuration).MismatchedAttributes;
+                    }
+                    if (PathString == "SelectedZoneItems")
+                    {
+                        Binding b = new Binding();
+                        b.Source = DataContext;
+                        b.Path = new PropertyPath(PathString);
+                        b.Mode = BindingMode.OneWay;
+                        this.SetBinding(ItemsSourceProperty, b);
+                        _RegistryObjects = ItemsSource;
+                    }
                 }
                 else
                 {
@@ -145,7 +157,7 @@ namespace ObveVan.DALROTO.ObjectsViewModel
                 }
                 this.ItemsSource = _RegistryObjects;
                 _DefaultView = (ListCollectionView)CollectionViewSource.GetDefaultView(this.ItemsSource);
-                if (this.ItemsSource.Dispatcher_CollectionChanged == null)
+                if (this.ItemsSource != null && this.ItemsSource.Dispatcher_CollectionChanged == null)
                 {
                     this.ItemsSource.Dispatcher_CollectionChanged = this._DispatcherAction;
                 }
