@@ -76,9 +76,9 @@ namespace CalriLix.PAPoller2
 		{
 			if (snmp_variable != null)
 			{
-				// The pointer is not cleared afterwards, so a second Dispose call passes it to
-				// DeleteVariable again.
+				// The pointer is cleared afterwards, so a second Dispose call does nothing.
 				SnmpNative.DeleteVariable(snmp_variable, 1u);
+				snmp_variable = null;
 			}
 		}
 
