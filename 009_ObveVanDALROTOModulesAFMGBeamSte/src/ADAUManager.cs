@@ -264,7 +264,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 						}
 						// A reply of all zeros is not stored, so an empty slot on the device does
 						// not overwrite stored lobe data.
-						if (!Device.Attributes["Microcontroller.Beamsteering Lobe Data"].Value.All(c => c == '0'))
+						if (Device.Attributes["Microcontroller.Beamsteering Lobe Data"].Value != null && !Device.Attributes["Microcontroller.Beamsteering Lobe Data"].Value.All(c => c == '0'))
 						{
 							// "FF" selects working memory; any other address is a two-digit preset
 							// number and is stored under the preset's own keys.
@@ -281,6 +281,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 						}
 
 						// Read Focal Point
+						string lobe_reply = Device.Attributes["Microcontroller.Beamsteering Lobe Data"].Value;
 						Device.Attributes["Microcontroller.Beamsteering Lobe Data"].Value = null;
 						Device.Attributes["Microcontroller.Beamsteering Focal Point Data"].Value = null;
 						while (Device.SendMessage("Beamsteering.Read Focal Point Data", Objects.Device.Message.FormatType.Binary) == false && Device.IsNetworkError == false) ;
@@ -313,6 +314,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 							while (Device.SendMessage("Beamsteering.Read Audience Data", Objects.Device.Message.FormatType.Binary) == false && Device.IsNetworkError == false) ;
 							Thread.Sleep(100);
 						}
+						Device.Attributes["Microcontroller.Beamsteering Lobe Data"].Value = lobe_reply;
 						Device.DeviceMessageManager.ReceiveDelay = 2000;
 
 						if (MemoryAddress == "FF")
@@ -498,13 +500,13 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 					{
 						Device.Attributes["Beamsteering.Metadata Written"].Value = null;
 						Device.SendMessage("Beamsteering.Check Written", Objects.Device.Message.FormatType.Binary);
-						while (Device.Attributes["Beamsteering.Metadata Written"].Value == null)
+						while (Device.Attributes["Beamsteering.Metadata Written"].Value == null && (DateTime.Now - start).TotalSeconds < 5)
 						{
 							Thread.Sleep(10);
 						}
 						// Metadata counts as written when the reply ends in "07"; otherwise the
 						// check is polled again until 5 seconds have passed.
-						if (Device.Attributes["Beamsteering.Metadata Written"].Value.EndsWith("07"))
+						if (Device.Attributes["Beamsteering.Metadata Written"].Value != null && Device.Attributes["Beamsteering.Metadata Written"].Value.EndsWith("07"))
 						{
 							Device.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Verifying metadata for " + DeviceProperName(DeviceConfiguration.Attributes["Column Index"].Value) + " - Done!";
 							break;
@@ -669,7 +671,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 								int trycounter = 0;
 								Device.Attributes["Beamsteering.FIR Data Written"].Value = null;
 								Device.SendMessage("Beamsteering.Check Written", Objects.Device.Message.FormatType.Binary);
-								while (Device.Attributes["Beamsteering.FIR Data Written"].Value == null)
+								while (Device.Attributes["Beamsteering.FIR Data Written"].Value == null && (DateTime.Now - start).TotalSeconds < 15)
 								{
 									Thread.Sleep(100);
 									// If no reply arrives, the check request is resent every 50
@@ -681,7 +683,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 								// On these network types the FIR upload counts as written only
 								// when the reply equals this exact string. Any other reply is
 								// polled again until 15 seconds have passed.
-								if (fir_written_data.Equals("3FFFFFFFFFFFFFFFFFFFFFFF"))
+								if ("3FFFFFFFFFFFFFFFFFFFFFFF".Equals(fir_written_data))
 								{
 									Device.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Verifying FIR data for " + DeviceProperName(DeviceConfiguration.Attributes["Column Index"].Value) + " - Done!";
 									break;
@@ -943,11 +945,11 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 					{
 						columnConfiguration.Attributes["Beamsteering.Metadata Written"].Value = null;
 						columnConfiguration.SendMessage("Beamsteering.Check Written", Objects.Device.Message.FormatType.Binary);
-						while (columnConfiguration.Attributes["Beamsteering.Metadata Written"].Value == null)
+						while (columnConfiguration.Attributes["Beamsteering.Metadata Written"].Value == null && (DateTime.Now - start).TotalSeconds < 5)
 						{
 							Thread.Sleep(10);
 						}
-						if (columnConfiguration.Attributes["Beamsteering.Metadata Written"].Value.EndsWith("07"))
+						if (columnConfiguration.Attributes["Beamsteering.Metadata Written"].Value != null && columnConfiguration.Attributes["Beamsteering.Metadata Written"].Value.EndsWith("07"))
 						{
 							columnConfiguration.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Verifying metadata for " + DeviceProperName(columnConfiguration.Attributes["Column Index"].Value) + " - Done!";
 							break;
@@ -1068,14 +1070,14 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 						int trycounter = 0;
 						columnConfiguration.Attributes["Beamsteering.FIR Data Written"].Value = null;
 						columnConfiguration.SendMessage("Beamsteering.Check Written", Objects.Device.Message.FormatType.Binary);
-						while (columnConfiguration.Attributes["Beamsteering.FIR Data Written"].Value == null)
+						while (columnConfiguration.Attributes["Beamsteering.FIR Data Written"].Value == null && (DateTime.Now - start).TotalSeconds < 15)
 						{
 							Thread.Sleep(100);
 							if (++trycounter % 50 == 0)
 							while (columnConfiguration.SendMessage("Beamsteering.Check Written", Objects.Device.Message.FormatType.Binary) == false && Device.IsNetworkError == false) ;
 						}
 						string fir_written_data = columnConfiguration.Attributes["Beamsteering.FIR Data Written"].Value;
-						if (fir_written_data.Equals("3FFFFFFFFFFFFFFFFFFFFFFF"))
+						if ("3FFFFFFFFFFFFFFFFFFFFFFF".Equals(fir_written_data))
 						{
 							columnConfiguration.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Verifying FIR data for " + DeviceProperName(columnConfiguration.Attributes["Column Index"].Value) + " - Done!";
 							break;
@@ -1100,9 +1102,9 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 					{
 						columnConfiguration.Attributes["Microcontroller.Beamsteering FIR Data Read"].Value = null;
 						columnConfiguration.SendMessage("Beamsteering.Read FIR Data", Objects.Device.Message.FormatType.Binary);
-						// This read-back waits for a reply with no timeout of its own; the
-						// 10-second limit is only checked after a reply arrives.
-						while (columnConfiguration.Attributes["Microcontroller.Beamsteering FIR Data Read"].Value == null)
+						// This read-back waits until a reply arrives or the 10-second limit
+						// passes.
+						while (columnConfiguration.Attributes["Microcontroller.Beamsteering FIR Data Read"].Value == null && (DateTime.Now - start).TotalSeconds < 10)
 						{
 							Thread.Sleep(100);
 						}
@@ -1233,11 +1235,11 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 					{
 						Device.Attributes["Beamsteering.Metadata Written"].Value = null;
 						Device.SendMessage("Beamsteering.Check Written", Objects.Device.Message.FormatType.Binary);
-						while (Device.Attributes["Beamsteering.Metadata Written"].Value == null)
+						while (Device.Attributes["Beamsteering.Metadata Written"].Value == null && (DateTime.Now - start).TotalSeconds < 5)
 						{
 							Thread.Sleep(10);
 						}
-						if (Device.Attributes["Beamsteering.Metadata Written"].Value.EndsWith("07"))
+						if (Device.Attributes["Beamsteering.Metadata Written"].Value != null && Device.Attributes["Beamsteering.Metadata Written"].Value.EndsWith("07"))
 						{
 							Device.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Verifying order for " + DeviceProperName(DeviceConfiguration.Attributes["Column Index"].Value) + " - Done!";
 							break;
@@ -1510,7 +1512,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 					sr.WriteLine("Time [s] \tReal Value\tImag Value");
 					for (int l = 0; l < 501; l++)
 					{
-						sr.WriteLine((l * timestep).ToString() + " \t" + fir_data[i, l].ToString() + " \t" + "0");
+						sr.WriteLine((l * timestep).ToString() + " \t" + fir_data[_element * 12 + i, l].ToString() + " \t" + "0");
 					}
 					sr.Close();
 				}
