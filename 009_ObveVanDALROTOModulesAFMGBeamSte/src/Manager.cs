@@ -582,7 +582,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                             // A reply made only of '0' characters is treated as empty and is not
                             // copied into the per-column attribute, so the previous value stays
                             // there.
-                            if (!Device.Attributes["Microcontroller.Beamsteering Lobe Data"].Value.All(c => c == '0'))
+                            if (Device.Attributes["Microcontroller.Beamsteering Lobe Data"].Value != null && !Device.Attributes["Microcontroller.Beamsteering Lobe Data"].Value.All(c => c == '0'))
                             {
                                 if(MemoryAddress == "FF")
                                 {
@@ -596,6 +596,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                                 
                             }
 
+                            string lobeReply = Device.Attributes["Microcontroller.Beamsteering Lobe Data"].Value;
                             //Reset Client Buffer Lobe Data
                             Device.Attributes["Microcontroller.Beamsteering Lobe Data"].Value = null;
 
@@ -644,6 +645,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 
                             //Reset delay
                             Device.DeviceMessageManager.ReceiveDelay = 2000;
+                            Device.Attributes["Microcontroller.Beamsteering Lobe Data"].Value = lobeReply;
 
                             if(MemoryAddress == "FF")
                             {
@@ -835,13 +837,13 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                     {
                         Device.Attributes["Beamsteering.Metadata Written"].Value = null;
                         Device.SendMessage("Beamsteering.Check Written");
-                        // This inner wait has no timeout; it ends only when a reply sets the
-                        // attribute.
-                        while (Device.Attributes["Beamsteering.Metadata Written"].Value == null)
+                        // This inner wait ends when a reply sets the attribute or the 5 s limit
+                        // passes.
+                        while (Device.Attributes["Beamsteering.Metadata Written"].Value == null && (DateTime.Now - timeStart).TotalSeconds < 5)
                         {
                             System.Threading.Thread.Sleep(10);
                         }
-                        if (Device.Attributes["Beamsteering.Metadata Written"].Value.EndsWith("07"))
+                        if (Device.Attributes["Beamsteering.Metadata Written"].Value != null && Device.Attributes["Beamsteering.Metadata Written"].Value.EndsWith("07"))
                         {
                             Device.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Verifying metadata for " + DeviceProperName(DeviceConfiguration.Attributes["Column Index"].Value) + " - Done!";
                             break;
@@ -983,7 +985,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                                 int count = 0;
                                 Device.Attributes["Beamsteering.FIR Data Written"].Value = null;
                                 Device.SendMessage("Beamsteering.Check Written");
-                                while (Device.Attributes["Beamsteering.FIR Data Written"].Value == null)
+                                while (Device.Attributes["Beamsteering.FIR Data Written"].Value == null && (DateTime.Now - timeStart).TotalSeconds < 15)
                                 {
                                     System.Threading.Thread.Sleep(100); // Delay between requests
                                     if ((++count) % 50 == 0)
@@ -994,8 +996,9 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                                 // channels, counted from the end. After the first group (z = 7),
                                 // the last 12 characters are checked. After the second (z = 15),
                                 // the 12 characters starting 24 from the end are checked.
-                                time_str = time_str.Substring(time_str.Length - (z + 1) / 8 * 12, 12);
-                                if (time_str.Equals("FFFFFFFFFFFF"))
+                                if (time_str != null)
+                                    time_str = time_str.Substring(time_str.Length - (z + 1) / 8 * 12, 12);
+                                if ("FFFFFFFFFFFF".Equals(time_str))
                                 {
                                     Device.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Verifying FIR data for " + DeviceProperName(DeviceConfiguration.Attributes["Column Index"].Value) + " - Done!";
                                     break;
@@ -1226,11 +1229,11 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                     {
                         columnConfiguration.Attributes["Beamsteering.Metadata Written"].Value = null;
                         columnConfiguration.SendMessage("Beamsteering.Check Written");
-                        while (columnConfiguration.Attributes["Beamsteering.Metadata Written"].Value == null)
+                        while (columnConfiguration.Attributes["Beamsteering.Metadata Written"].Value == null && (DateTime.Now - timeStart).TotalSeconds < 5)
                         {
                             System.Threading.Thread.Sleep(10);
                         }
-                        if (columnConfiguration.Attributes["Beamsteering.Metadata Written"].Value.EndsWith("07"))
+                        if (columnConfiguration.Attributes["Beamsteering.Metadata Written"].Value != null && columnConfiguration.Attributes["Beamsteering.Metadata Written"].Value.EndsWith("07"))
                         {
                             columnConfiguration.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Verifying metadata for " + DeviceProperName(columnConfiguration.Attributes["Column Index"].Value) + " - Done!";
                             break;
@@ -1334,13 +1337,13 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                     {
                         columnConfiguration.Attributes["Beamsteering.FIR Data Written"].Value = null;
                         columnConfiguration.SendMessage("Beamsteering.Check Written");
-                        while (columnConfiguration.Attributes["Beamsteering.FIR Data Written"].Value == null)
+                        while (columnConfiguration.Attributes["Beamsteering.FIR Data Written"].Value == null && (DateTime.Now - timeStart).TotalSeconds < 15)
                         {
                             System.Threading.Thread.Sleep(100);
                         }
                         // Success means the reply ends in twelve 'F' characters; there is one
                         // group, so only the tail is checked.
-                        if (columnConfiguration.Attributes["Beamsteering.FIR Data Written"].Value.EndsWith("FFFFFFFFFFFF"))
+                        if (columnConfiguration.Attributes["Beamsteering.FIR Data Written"].Value != null && columnConfiguration.Attributes["Beamsteering.FIR Data Written"].Value.EndsWith("FFFFFFFFFFFF"))
                         {
                             columnConfiguration.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Verifying FIR data for " + DeviceProperName(columnConfiguration.Attributes["Column Index"].Value) + " - Done!";
                             break;
@@ -1360,9 +1363,8 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                     {
                         columnConfiguration.Attributes["Microcontroller.Beamsteering FIR Data Read"].Value = null;
                         columnConfiguration.SendMessage("Beamsteering.Read FIR Data");
-                        // This wait has no timeout of its own; the 10 s limit applies only between
-                        // readback rounds.
-                        while (columnConfiguration.Attributes["Microcontroller.Beamsteering FIR Data Read"].Value == null)
+                        // This wait ends when a reply arrives or the 10 s limit passes.
+                        while (columnConfiguration.Attributes["Microcontroller.Beamsteering FIR Data Read"].Value == null && (DateTime.Now - timeStart).TotalSeconds < 10)
                         {
                             System.Threading.Thread.Sleep(100);
                         }
@@ -1639,11 +1641,11 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                     {
                         Device.Attributes["Beamsteering.Metadata Written"].Value = null;
                         Device.SendMessage("Beamsteering.Check Written");
-                        while (Device.Attributes["Beamsteering.Metadata Written"].Value == null)
+                        while (Device.Attributes["Beamsteering.Metadata Written"].Value == null && (DateTime.Now - timeStart).TotalSeconds < 5)
                         {
                             System.Threading.Thread.Sleep(10);
                         }
-                        if (Device.Attributes["Beamsteering.Metadata Written"].Value.EndsWith("07"))
+                        if (Device.Attributes["Beamsteering.Metadata Written"].Value != null && Device.Attributes["Beamsteering.Metadata Written"].Value.EndsWith("07"))
                         {
                             Device.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Verifying order for " + DeviceProperName(DeviceConfiguration.Attributes["Column Index"].Value) + " - Done!";
                             break;
