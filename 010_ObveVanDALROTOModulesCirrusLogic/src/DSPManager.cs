@@ -24,6 +24,7 @@ namespace ObveVan.DALROTO.Modules.CirrusLogic.CobraNet
 
     private Dictionary<object, RegistryObject> _HighPriorityVariables = new Dictionary<object,RegistryObject>();
     private Dictionary<object, RegistryObject> _HighestPriorityVariables = new Dictionary<object, RegistryObject>();
+    private HashSet<object> _PollingPriorityVariables = new HashSet<object>();
     #endregion
 
 
@@ -112,7 +113,7 @@ namespace ObveVan.DALROTO.Modules.CirrusLogic.CobraNet
         }
       catch (Exception e)
         {
-
+        throw;
         }
       // A reply saying the variable does not exist is final, so it is not retried.
       if (_poller.value != "SNMP: Variable does not exist")
@@ -475,7 +476,7 @@ if (_device_attribute.Name.StartsWith("CobraNet." ) == false)
          var papoller2_manager = _HighestPriorityVariableNames.Contains(_device_attribute.Name) ? PAPoller2_Manager_Get_HighestPriority : PAPoller2_Manager_Get_HighPriority;
 
 
-      bool is_first_item = priority_variables.Count == 0;
+      bool is_first_item = false;
       bool should_poll_dsp = false;
       RegistryObject variable_registry_object = null;
 
@@ -528,9 +529,12 @@ if (_device_attribute.Name.StartsWith("CobraNet." ) == false)
             }
           }
 
-      // Only the call that adds the first entry to an empty set starts the poll loop. Later calls
+      // Only a call that finds no poll loop running for a non-empty set starts one. Later calls
       // just change the set the running loop reads under lock.
-      if (is_first_item && priority_variables.Count > 0 && should_poll_dsp)
+      lock (priority_variables)
+        lock (_PollingPriorityVariables)
+          is_first_item = priority_variables.Count > 0 && should_poll_dsp && _PollingPriorityVariables.Add(priority_variables);
+      if (is_first_item)
         {
         ThreadManager.Instance.AddAction(() =>
           {
@@ -548,9 +552,13 @@ if (_device_attribute.Name.StartsWith("CobraNet." ) == false)
             lock (priority_variables)
               {
               // The loop ends only when every variable has been removed from this priority set. A
-              // later call that finds the set empty starts a new loop.
+              // later call that adds to the set then starts a new loop.
               if (priority_variables.Count == 0)
+                {
+                lock (_PollingPriorityVariables)
+                  _PollingPriorityVariables.Remove(priority_variables);
                 break;
+                }
               priority_variable_registry_objects = priority_variables.Values.ToList();
               }
 
