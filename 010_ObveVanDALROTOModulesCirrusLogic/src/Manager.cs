@@ -259,7 +259,7 @@ namespace ObveVan.DALROTO.Modules.CirrusLogic.CobraNet
 
                         if( pacn_device_ro_last != null )
                         {
-                            if( pacn_device_ro.GetObservableValue( "ip" ) == pacn_device_ro_last.GetObservableValue( "ip" ) &&
+                            if( object.Equals( pacn_device_ro.GetObservableValue( "ip" ), pacn_device_ro_last.GetObservableValue( "ip" ) ) &&
                                 pacn_device_ro.GetObservableValue( "ip" ) != null )
                             {
                                 if( pacn_device_ro.GetObservableValue( "ip" ).ToString() != "0.0.0.0" &&
@@ -421,11 +421,12 @@ namespace ObveVan.DALROTO.Modules.CirrusLogic.CobraNet
                     {
                         var variable_name = converter.InputNames[ i ];
                         var attribute = management_interface.DeviceAttributes[ variable_name ];
-                        // A converter input with no attribute is stored as null, and the relate
-                        // calls below then run on that null reference.
+                        // A converter input with no attribute is stored as null and skipped, so
+                        // the relate calls below never run on a null reference.
                         if( attribute == null )
                         {
                             management_interface.DeviceAttributes[ variable_name ] = attribute;
+                            continue;
                         }
                         else
                         {
