@@ -107,11 +107,11 @@ namespace ObveVan.DALROTO.Modules.CirrusLogic.CobraNet
         public override byte[] GetMicrocontrollerData(ObveVan.DALROTO.Objects.Device _device, byte[] _message)
         {
             byte[] received_data = null;
+            var read_done = new ManualResetEvent(false);
 
             ThreadManager.Instance.AddAction(() =>
             {
-                // The loop runs on another thread, so this method returns before it finishes and
-                // the result is usually null.
+                // The loop runs on another thread; this method waits until it has finished.
                 while (received_data == null)
                 {
                     if (this._Serial.rx_depth != 0)
@@ -119,8 +119,10 @@ namespace ObveVan.DALROTO.Modules.CirrusLogic.CobraNet
                         received_data = this._Serial.receive(this._Serial.rx_depth);
                     }
                 }
+                read_done.Set();
             });
 
+            read_done.WaitOne();
             return received_data;
         }
 
