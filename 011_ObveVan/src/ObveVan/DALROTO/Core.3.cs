@@ -300,19 +300,18 @@ namespace ObveVan.DALROTO
             #endregion
 
             #region Discovering Dante Devices
-            // The whole discovery pass, including its sleep, runs under lock(this). RefreshDevice
-            // takes the same lock, so a refresh never overlaps a Dante discovery pass. Exceptions
-            // are swallowed so the loop keeps running.
+            // The whole discovery pass runs under lock(this), and the wait after it runs outside
+            // the lock. RefreshDevice takes the same lock, so a refresh never overlaps a Dante
+            // discovery pass. Exceptions are swallowed so the loop keeps running.
             Objects::ThreadManager.Instance.AddAction(() =>
             {
                 while (true)
                 {
+                    bool hit = false;
                     lock (this)
                     {
                         try
                         {
-                            bool hit = false;
-
                             if (Dante_Manager != null)
                             {
                                 var devices = Dante_Manager.DiscoverDevices();
@@ -335,14 +334,14 @@ namespace ObveVan.DALROTO
                                 Dante_Manager.CheckOnlineDevices();
                             }
 
-                            // The loop polls every 500 ms while devices keep turning up and every
-                            // 1000 ms when none are returned.
-                            System.Threading.Thread.Sleep(hit ? 500 : 1000);
                         }
                         catch (Exception)
                         {
                         }
                     }
+                    // The loop polls every 500 ms while devices keep turning up and every
+                    // 1000 ms when none are returned.
+                    System.Threading.Thread.Sleep(hit ? 500 : 1000);
                 }
             }, false, System.Threading.ThreadPriority.Normal);
             #endregion
