@@ -214,12 +214,15 @@ namespace ObveVan.DALROTO
                         if (oid.IndexOf(".m") != -1)
                         {
                             dimension += 1;
-                            oid = oid.Remove(oid.IndexOf(".m"));
                         }
                         if (oid.IndexOf(".n") != -1)
                         {
                             dimension += 1;
                             oid = oid.Remove(oid.IndexOf(".n"));
+                        }
+                        if (oid.IndexOf(".m") != -1)
+                        {
+                            oid = oid.Remove(oid.IndexOf(".m"));
                         }
                         if (dimension == 0)
                         {
@@ -303,10 +306,10 @@ namespace ObveVan.DALROTO
                     xmlReader.MoveToAttribute("path");
                     string path = xmlReader.Value;
                     DSPDevice d = new DSPDevice(did, t, title, path);
-                    // ReadToFollowing is not bounded by the device, so a device with no
-                    // coefficient picks up the next device's first coefficient. ReadToNextSibling
-                    // keeps the loop within one parent.
-                    if (xmlReader.ReadToFollowing("coefficient"))
+                    // ReadToDescendant is bounded by the device, so a device with no coefficient
+                    // adds none. ReadToNextSibling keeps the loop within one parent.
+                    xmlReader.MoveToElement();
+                    if (xmlReader.ReadToDescendant("coefficient"))
                     {
                         do
                         {
