@@ -91,8 +91,8 @@ namespace ObveVan.DALROTO.DSP_Converters.D2Audio.Filters
           // dB drifts by 0.1; a bandwidth of 10 comes back as 0.1.
           double x = 2 / Math.Log(2) * Math.Log(s + Math.Sqrt(s * s + 1));
 
-          // With three values, active is true only when q is exactly zero.
-          return new object[] { frequency, Math.Round(q, 1), Math.Round(x, 1), q == 0 };
+          // With three values, active defaults to true.
+          return new object[] { frequency, Math.Round(q, 1), Math.Round(x, 1), true };
         }
       }
       else if (args.Length == 4
