@@ -525,24 +525,29 @@ namespace ObveVan.DALROTO.Modules.Dante
             // finished.
             Device.RegistryObject.ObservableProperties["UpdatingVariables"].Value = true;
 
+            try
+            {
             if (Device.GetRelatedObject(typeof(ManagedDanteLib.Device)) != null)
             {
                 EndStation es = (Device.GetRelatedObject(typeof(ManagedDanteLib.Device)).Data as ManagedDanteLib.Device).DeviceEndStation;
 
                 foreach (var key in es.Controls.Keys)
                 {
-                    // Assumes every end station control has a device attribute with a related
-                    // control; a missing one throws and leaves UpdatingVariables true.
+                    // A control whose attribute has no related control object is skipped.
                     lock (Device.Attributes[key].RegistryObject)
                     {
                         var control = Device.Attributes[key].RegistryObject.GetRelatedObject(typeof(AVDECC_UDP.Control));
+                        if (control == null) continue;
                         (control.Data as AVDECC_UDP.Control).Get();
                         object value = control.ObservableProperties["ValuesString"].Value;
                     }
                 }
             }
-
-            Device.RegistryObject.ObservableProperties["UpdatingVariables"].Value = false;
+            }
+            finally
+            {
+                Device.RegistryObject.ObservableProperties["UpdatingVariables"].Value = false;
+            }
         }
 
         #endregion
