@@ -144,10 +144,10 @@ namespace ObveVan.DALROTO.Modules.Dante
             {
                 if (_dante_device.DeviceEndStation.Controls.ContainsKey("WINK"))
                 {
-                    if (_dante_device.DeviceEndStation.Controls["WINK"].NumValues == (int)1)
+                    if (_dante_device.DeviceEndStation.Controls["WINK"].NumValues == (int)1 && _dante_device.DeviceEndStation.FirmwareVersion.Length >= 8)
                     {
-                        // A firmware string shorter than 8 characters throws here. That exception
-                        // is not caught, since it is raised before the try block below.
+                        // Both slices need at least 8 characters; a shorter firmware string skips
+                        // the flush check instead of throwing outside the try block below.
                         string after_date = _dante_device.DeviceEndStation.FirmwareVersion.Substring(_dante_device.DeviceEndStation.FirmwareVersion.Length - 5);
                         string before_version = _dante_device.DeviceEndStation.FirmwareVersion.Substring(1, 7);
                         // Flush only applies to firmware whose last five characters compare above
