@@ -11,10 +11,10 @@ namespace ObveVan.DALROTO.Framework.Wpf.Controls
     public class AppBar : Control
     {
         /// <summary>
-        /// The property is registered under the name "ContentProperty", and that name is what
+        /// The property is registered under the name "Content", and that name is what
         /// property-name lookups must use.
         /// </summary>
-        public static readonly DependencyProperty ContentProperty = DependencyProperty.Register("ContentProperty", typeof(object), typeof(AppBar), new PropertyMetadata(null));
+        public static readonly DependencyProperty ContentProperty = DependencyProperty.Register("Content", typeof(object), typeof(AppBar), new PropertyMetadata(null));
 
         public object Content
         {
