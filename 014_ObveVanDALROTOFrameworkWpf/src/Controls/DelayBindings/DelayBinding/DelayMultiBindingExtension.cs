@@ -49,7 +49,7 @@ namespace ObveVan.DALROTO.Framework.Wpf.Controls.DelayBindings.DelayBinding
 
             if (DesignerProperties.GetIsInDesignMode(targetObject))
             {
-                return BindingMode.OneWay;
+                return base.ProvideValue(serviceProvider);
             }
 
             // Registers the delay controller before the value is read, so the property keeps its
