@@ -312,7 +312,8 @@ namespace ObveVan.DALROTO.Framework.Wpf.Controls
             NumericTextBox numericTextBox = (NumericTextBox)obj;
             double max = (double)args.NewValue;
 
-            numericTextBox.Maximum = max;
+            if (max <= numericTextBox.Minimum) { numericTextBox.SetCurrentValue(MaximumProperty, args.OldValue); return; }
+            numericTextBox.Value = Math.Min(numericTextBox.Value, max);
         }
 
         public double Maximum
@@ -335,7 +336,8 @@ namespace ObveVan.DALROTO.Framework.Wpf.Controls
             NumericTextBox numericTextBox = (NumericTextBox)obj;
             double min = (double)args.NewValue;
 
-            numericTextBox.Minimum = min;
+            if (min >= numericTextBox.Maximum) { numericTextBox.SetCurrentValue(MinimumProperty, args.OldValue); return; }
+            numericTextBox.Value = Math.Max(numericTextBox.Value, min);
         }
 
         public double Minimum
