@@ -16,6 +16,7 @@ namespace ObveVan.DALROTO.Framework.Wpf.Controls
         private UIElement _adorningElement;
         private AdornerLayer _layer;
         private static FrameworkElement _Button_CloseApplication = null;
+        private FrameworkElement _disabledElement;
 
         /// <summary>
         /// When used in a using() block, overlays the given UIElement with a visual
@@ -53,7 +54,8 @@ namespace ObveVan.DALROTO.Framework.Wpf.Controls
             }
 
             Focusable = true;
-            _Button_CloseApplication.IsEnabled = false;
+            _disabledElement = _Button_CloseApplication;
+            _disabledElement.IsEnabled = false;
         }
 
         protected override int VisualChildrenCount
@@ -96,7 +98,7 @@ namespace ObveVan.DALROTO.Framework.Wpf.Controls
         {
             DisposeChildren(this);
             _layer.Remove(this);
-            _Button_CloseApplication.IsEnabled = true;
+            _disabledElement.IsEnabled = true;
         }
 
         /// <summary>
