@@ -51,7 +51,7 @@ namespace ObveVan.DALROTO.Framework.Wpf
             {
                 // The event is raised later on the application dispatcher, so listeners run on the
                 // UI thread even when the call comes from another thread.
-                Application.Current.Dispatcher.BeginInvoke(new Action(() => CanExecuteChanged(this, EventArgs.Empty)));
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => CanExecuteChanged?.Invoke(this, EventArgs.Empty)));
             }
         }
     }
