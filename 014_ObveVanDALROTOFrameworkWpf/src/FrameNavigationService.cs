@@ -48,6 +48,9 @@ namespace ObveVan.DALROTO.Framework.Wpf
             {
                 if (view.GetType().Equals(binder.View))
                 {
+                    if (removeCurrent)
+                        _frame.NavigationService.Navigated += new NavigatedEventHandler(OnFrameNavigated);
+
                     _frame.NavigationService.Navigate(view);
                     return;
                 }
