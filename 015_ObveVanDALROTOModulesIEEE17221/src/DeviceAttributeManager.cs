@@ -366,11 +366,13 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 
                 foreach (string name in end_station.Controls.Keys)
                 {
-                    // Assumes every control name already has an attribute with a related control
-                    // object.
-                    lock (Device.Attributes[name].RegistryObject)
+                    // Control names without an attribute or a related control object are skipped.
+                    Objects.Device.Attribute attribute = Device.Attributes[name];
+                    if (attribute == null) continue;
+                    lock (attribute.RegistryObject)
                     {
-                        Objects.RegistryObject control_registry_object = Device.Attributes[name].RegistryObject.GetRelatedObject(typeof(AVDECCControl));
+                        Objects.RegistryObject control_registry_object = attribute.RegistryObject.GetRelatedObject(typeof(AVDECCControl));
+                        if (control_registry_object == null) continue;
                         object o = control_registry_object.ObservableProperties["ValueAsString"].Value;
                     } // lock
                 } // foreach
@@ -385,7 +387,9 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
         {
             get
             {
-                EndStation end_station = Device.GetRelatedObject(typeof(EndStation)).Data as EndStation;
+                Objects.RegistryObject end_station_object = Device.GetRelatedObject(typeof(EndStation));
+                if (end_station_object == null) return false;
+                EndStation end_station = end_station_object.Data as EndStation;
                 // Reports false until attribute creation or a refresh has completed.
                 if (!_initialized) return false;
                 return end_station.Controls.Keys.Count > 0;
