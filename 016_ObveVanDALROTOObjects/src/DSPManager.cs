@@ -16,7 +16,11 @@ namespace ObveVan.DALROTO.Objects
 
 		public Device Device
 		{
-			get { return GetRelatedObject(typeof(Device), 0).Data as Device; }
+			get
+			{
+				var related = GetRelatedObject(typeof(Device), 0);
+				return related == null ? null : related.Data as Device;
+			}
 		}
 
 		public Device.Attribute.Storage VariableAttributes
