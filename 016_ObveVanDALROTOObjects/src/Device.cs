@@ -221,10 +221,10 @@ namespace ObveVan.DALROTO.Objects
                     {
                         // Content
                         Message.Format.Content content = value.TxContents[content_index++];
-                        if (Attributes[content.Name] == null)
+                        if (Attributes[content.Name].Value == null)
                             data.AddRange((byte[])DeviceMessageManager.RegistryObject.ObservableProperties[content.Name].Value);
                         else
-                            data.AddRange(Attributes[content.Name].Value.Cast<byte>());
+                            data.AddRange(Attributes[content.Name].ValueBytes);
                     }
                 }
                 DeviceMessageManager.SendMessage(data.ToArray(), value.IsMulticast, value.IsAsynchronous);
@@ -1447,7 +1447,7 @@ namespace ObveVan.DALROTO.Objects
                             RegistryObject.ObservableProperties["IsActive"].Value = true;
                         }
 
-                        foreach (RegistryObject group_object in this.RelatedObjects[typeof(Configuration)])
+                        foreach (RegistryObject group_object in configuration.RelatedObjects[typeof(Configuration)].Cast<RegistryObject>().ToList())
                         {
                             group_object.UnrelateObject(configuration.RegistryObject);
                             group_object.RelateObject(CurrentConfiguration.RegistryObject);
@@ -2977,7 +2977,7 @@ namespace ObveVan.DALROTO.Objects
                             // A single device source lowers this gain to the source's live gain if
                             // this one is higher. Device groups add their gain, and arrays copy
                             // it.
-                            if (Convert.ToDouble(Attributes[keyName].Value, CultureInfo.CurrentCulture) > Convert.ToDouble(fromConfiguration.Device.Attributes[keyName].Value, CultureInfo.CurrentCulture))
+                            if (Convert.ToDouble(Attributes[keyName].Value, CultureInfo.CurrentCulture) > Convert.ToDouble((fromConfiguration.Device != null ? fromConfiguration.Device.Attributes : fromConfiguration.Attributes)[keyName].Value, CultureInfo.CurrentCulture))
                             {
                                 Attributes[keyName].Value = fromConfiguration.Attributes[keyName].Value;
                             }
@@ -2998,7 +2998,7 @@ namespace ObveVan.DALROTO.Objects
                     {
                         if (!fromConfiguration.ConfigurationType.Contains("Group"))
                         {
-                            if (Convert.ToDouble(Attributes[keyName].Value) > Convert.ToDouble(fromConfiguration.Device.Attributes[keyName].Value))
+                            if (Convert.ToDouble(Attributes[keyName].Value) > Convert.ToDouble((fromConfiguration.Device != null ? fromConfiguration.Device.Attributes : fromConfiguration.Attributes)[keyName].Value))
                             {
                                 Attributes[keyName].Value = fromConfiguration.Attributes[keyName].Value;
                             }
@@ -3341,10 +3341,10 @@ namespace ObveVan.DALROTO.Objects
                             {
                                 // Content
                                 Format.Content content = value.TxContents[content_index++];
-                                if (_device.Attributes[content.Name] == null)
+                                if (_device.Attributes[content.Name].Value == null)
                                     data.AddRange((byte[])_device.DeviceMessageManager.RegistryObject.ObservableProperties[content.Name].Value);
                                 else
-                                    data.AddRange(_device.Attributes[content.Name].Value.Cast<byte>());
+                                    data.AddRange(_device.Attributes[content.Name].ValueBytes);
                             }
 
                         }
@@ -3638,6 +3638,7 @@ namespace ObveVan.DALROTO.Objects
                                     else
                                     {
                                         data.ContentValues[content.Name] = Content.GetValue(bytes, i, value_in_bytes_or_words.Value);
+                                        length_in_bytes = value_in_bytes_or_words.Value;
                                     }
                                 }
                             }
@@ -3652,7 +3653,8 @@ namespace ObveVan.DALROTO.Objects
                             }
                             // The for loop adds one more byte, so i ends up on the first byte
                             // after this content.
-                            i += (length_in_bytes.Value - 1);
+                            if (length_in_bytes != null)
+                                i += (length_in_bytes.Value - 1);
                         }
                         else if (RxFormat[canthalIndex] != bytes[i])
                         {
@@ -3815,6 +3817,7 @@ namespace ObveVan.DALROTO.Objects
                                     else
                                     {
                                         data.ContentValues[content.Name] = Content.GetValue(bytes, i, value_in_bytes_or_words.Value);
+                                        length_in_bytes = value_in_bytes_or_words.Value;
                                     }
                                 }
                             }
@@ -3827,7 +3830,8 @@ namespace ObveVan.DALROTO.Objects
                                 if ((content.BitOffset + content.Length.Value) % 8 > 0)
                                     i--;
                             }
-                            i += (length_in_bytes.Value - 1);
+                            if (length_in_bytes != null)
+                                i += (length_in_bytes.Value - 1);
                         }
                         else if (TxFormat[canthalIndex] != bytes[i])
                         {
