@@ -53,9 +53,9 @@ namespace ObveVan.DALROTO.Objects
                 set
                 {
                     // Level and polarity share one variable, so the current level is resent with
-                    // the opposite of the current polarity. The assigned value itself is not used.
+                    // the assigned polarity.
                     notify = false;
-                    ((ManagementInterface)GainObject.GetRelatedObject("ObveVan.DALROTO.Objects.Device").RelatedObjects.GetSubRegistryOf(typeof(ManagementInterface)).Values.ElementAt(0)[0].Data).SetVariable(GainObject, ((object[])gainConverter.ConvertBack(new object[] { Value, !PolarityInverted }, null, null, null))[0].ToString());
+                    ((ManagementInterface)GainObject.GetRelatedObject("ObveVan.DALROTO.Objects.Device").RelatedObjects.GetSubRegistryOf(typeof(ManagementInterface)).Values.ElementAt(0)[0].Data).SetVariable(GainObject, ((object[])gainConverter.ConvertBack(new object[] { Value, value }, null, null, null))[0].ToString());
                     notify = true;
                 }
             }
