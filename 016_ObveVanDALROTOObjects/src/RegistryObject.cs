@@ -73,12 +73,13 @@ namespace ObveVan.DALROTO.Objects
             foreach (ObservableProperty _observable_property in this.LatestStorageObject.ObservableProperties)
             {
                 
-                if (this.ObservableProperties[_observable_property.Name].Value != _observable_property.Value)
+                if (!object.Equals(this.ObservableProperties[_observable_property.Name].Value, _observable_property.Value))
                     return false;
             }
             if (this.Data is IConfigurable)
             {
-                (this.Data as IConfigurable).CheckStorageObject(this.LatestStorageObject.Data as RegistryObject.StorageObject);
+                if (!(this.Data as IConfigurable).CheckStorageObject(this.LatestStorageObject.Data as RegistryObject.StorageObject))
+                    return false;
             }
             return true;
         }
@@ -304,7 +305,8 @@ namespace ObveVan.DALROTO.Objects
         }
         public void Dispose()
         {
-            _Registry.RemoveObject(this);
+            if (_Registry != null)
+                _Registry.RemoveObject(this);
 
             if (this.RelatedObjects != null)
             {
@@ -319,7 +321,7 @@ namespace ObveVan.DALROTO.Objects
             }
             // Once this is null, UnrelateObject on this object skips its own side.
             this.RelatedObjects = null;
-            var _data_type = _Data.GetType().ToString();
+            var _data_type = _Data == null ? "" : _Data.GetType().ToString();
             // Data whose type name starts with "CalriLix" is not disposed here, even when it is
             // IDisposable.
             if (_Data is IDisposable && !(_Data.GetType().ToString().StartsWith("CalriLix")))
@@ -527,7 +529,7 @@ namespace ObveVan.DALROTO.Objects
                         _xml_text_writer.WriteStartElement(_observable_property.Name);
                         if (_observable_property.Value != null)
                         {
-                            if(_observable_property.Value.ToString()=="NaN")
+                            if(_observable_property.Value.ToString()=="NaN" && _related_object.Data is Device.Attribute)
                             {
                                 var _attributes = (_related_object.Data as Device.Attribute).DeviceConfiguration.Attributes;
                             }
@@ -644,7 +646,7 @@ namespace ObveVan.DALROTO.Objects
                     {
                         if (_observable_property.Value != null)
                         {
-                            if (_observable_property.Value.ToString() == "NaN")
+                            if (_observable_property.Value.ToString() == "NaN" && _related_object.Data is Device.Attribute)
                             {
                                 var _attributes = (_related_object.Data as Device.Attribute).DeviceConfiguration.Attributes;
                             }
@@ -832,7 +834,7 @@ namespace ObveVan.DALROTO.Objects
             {
                 this._RegistryObject = registry_object;
                 this._Name = name;
-                this._Value = registry_object.GetObservableValue(this._Name);
+                this._Value = registry_object != null ? registry_object.GetObservableValue(this._Name) : null;
             }
             public string Alias
             {
@@ -898,7 +900,7 @@ namespace ObveVan.DALROTO.Objects
                 {
                     // A snapshot's values are frozen at construction and are never reread from
                     // Data.
-                    if (_RegistryObject is RegistryObject.StorageObject)
+                    if (_RegistryObject == null || _RegistryObject is RegistryObject.StorageObject)
                         return this._Value;
                     // Reading Value can raise PropertyChanged and push to bound properties when
                     // Data has changed behind this property.
@@ -912,7 +914,7 @@ namespace ObveVan.DALROTO.Objects
                 set
                 {
                     // A snapshot only caches the value, and Data is left untouched.
-                    if (_RegistryObject is RegistryObject.StorageObject)
+                    if (_RegistryObject == null || _RegistryObject is RegistryObject.StorageObject)
                     {
                         this._Value = value;
                         return;
