@@ -95,16 +95,22 @@ namespace ObveVan.DALROTO.Objects
                         _action = null;
                     }
 
-                    // The counts are read without locks, so this decision may use slightly stale
-                    // values.
-                    if (_ActiveActionsCount + ActionQueue.Count < ThreadList.Count && _timeout > 5)
+                    // Decided under the ActionQueue lock, as AddAction decides on a new worker, so a
+                    // job queued meanwhile is never left without one.
+                    bool _exit = false;
+                    lock (ActionQueue)
                     {
-                        // The thread removes itself before exiting, so ThreadList reflects live
-                        // workers.
-                        lock (ThreadList)
-                            ThreadList.Remove(Thread.CurrentThread);
-                        break;
+                        if (_ActiveActionsCount + ActionQueue.Count < ThreadList.Count && _timeout > 5)
+                        {
+                            // The thread removes itself before exiting, so ThreadList reflects live
+                            // workers.
+                            lock (ThreadList)
+                                ThreadList.Remove(Thread.CurrentThread);
+                            _exit = true;
+                        }
                     }
+                    if (_exit)
+                        break;
 
                     Thread.Sleep(5);
                     _timeout++;
@@ -200,12 +206,12 @@ namespace ObveVan.DALROTO.Objects
                 lock (ActionQueue)
                 {
                     ActionQueue.Enqueue(_action);
-                }
-                // Adds a worker when queued plus running jobs exceed the workers. For example,
-                // with 2 running, 1 queued and 2 threads, one more thread is started.
-                if (_ActiveActionsCount + ActionQueue.Count > ThreadList.Count)
-                {
-                    AddThread(_priority, ThreadName);
+                    // Adds a worker when queued plus running jobs exceed the workers. For example,
+                    // with 2 running, 1 queued and 2 threads, one more thread is started.
+                    if (_ActiveActionsCount + ActionQueue.Count > ThreadList.Count)
+                    {
+                        AddThread(_priority, ThreadName);
+                    }
                 }
             }
 
@@ -220,11 +226,11 @@ namespace ObveVan.DALROTO.Objects
             lock (ActionQueue)
             {
                 ActionQueue.Enqueue(new ActionWithParameter(_action, _parameter));
-            }
 
-            if (_ActiveActionsCount + ActionQueue.Count > ThreadList.Count)
-            {
-                AddThread(_priority, ThreadName);
+                if (_ActiveActionsCount + ActionQueue.Count > ThreadList.Count)
+                {
+                    AddThread(_priority, ThreadName);
+                }
             }
         }
 
