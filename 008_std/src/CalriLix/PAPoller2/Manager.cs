@@ -105,6 +105,7 @@ namespace CalriLix.PAPoller2
 			if (snmp_manager != null)
 			{
 				SnmpNative.DeleteManager(snmp_manager, 1u);
+				snmp_manager = null;
 			}
 		}
 
