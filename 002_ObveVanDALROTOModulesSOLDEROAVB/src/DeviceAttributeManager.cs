@@ -97,6 +97,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
     #region Priority Variables
     private Dictionary<object, RegistryObject> _HighPriorityVariables = new Dictionary<object, RegistryObject>();
     private Dictionary<object, RegistryObject> _HighestPriorityVariables = new Dictionary<object, RegistryObject>();
+    private HashSet<object> _PollingPriorityVariables = new HashSet<object>();
 
     private static string[] _HighestPriorityVariableNames = 
   {
@@ -116,10 +117,6 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
       // Meters go to their own set, so each set has its own polling loop.
       Dictionary<object, RegistryObject> priority_variables = System.Linq.Enumerable.Contains(_HighestPriorityVariableNames, _device_attribute.Name) ? _HighestPriorityVariables : _HighPriorityVariables;
       
-
-      // This count is taken before changes so that only the call that fills an empty set starts a
-      // poller.
-      bool _priority_variables_were_empty = priority_variables.Count == 0;
 
       bool _is_priority_variable = false;
       SigmaStudioDSPObject _sigmastudiodsp_object = SystemDictionaries.SigmaStudioDSP.SystemDictionary[_device_attribute.Name] as SigmaStudioDSPObject;//SigmaStudioDSPObject
@@ -180,7 +177,11 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
       // Only one loop runs per set. It polls every listed attribute without pause and ends once
       // the set has emptied; a later promotion then starts a new loop.
-      if (_priority_variables_were_empty && priority_variables.Count > 0 && _is_priority_variable)
+      bool _start_poller;
+      lock (priority_variables)
+        lock (_PollingPriorityVariables)
+          _start_poller = priority_variables.Count > 0 && _is_priority_variable && _PollingPriorityVariables.Add(priority_variables);
+      if (_start_poller)
       {
         ThreadManager.Instance.AddAction(delegate 
         {
@@ -191,6 +192,8 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
             {
               if (priority_variables.Count == 0)
               {
+                lock (_PollingPriorityVariables)
+                  _PollingPriorityVariables.Remove(priority_variables);
                 return;
               }
               else

@@ -26,6 +26,7 @@ namespace ObveVan.DALROTO.Modules.Dante
 
         private Dictionary<object, RegistryObject> _HighPriorityVariables = new Dictionary<object, RegistryObject>();
         private Dictionary<object, RegistryObject> _HighestPriorityVariables = new Dictionary<object, RegistryObject>();
+        private HashSet<object> _PollingPriorityVariables = new HashSet<object>();
 
         private bool _initialized = false;
 
@@ -232,10 +233,9 @@ namespace ObveVan.DALROTO.Modules.Dante
             // Determine which priority dictionary we will be marking device attribute in, whether low (HighPriorityVariables) or highest (HighestPriorityVariables). //
             Dictionary<object, RegistryObject> priority_variables = (_HighestPriorityVariableNames.Contains(_device_attribute.Name) ? _HighestPriorityVariables : _HighPriorityVariables);
 
-            // These values are required to start the polling function below if device attribute is added to collection. //
-            bool started_list = (priority_variables.Count == 0);
-            // The polling loop is started only when this call moved the chosen dictionary from
-            // empty to non-empty and related at least one control.
+            // The polling loop is started only when none runs for the chosen dictionary, it is
+            // non-empty and this call related at least one control.
+            bool started_list = false;
             bool found_variable = false;
 
             // Store information we will need for binding device attribute to priority variables. //
@@ -332,7 +332,10 @@ namespace ObveVan.DALROTO.Modules.Dante
 
             // If the list is starting, and we've passed some variables in, //
             // set it off in a thread that iterates the variables while bool is false. //
-            if ((started_list && (priority_variables.Count > 0)) && found_variable)
+            lock (priority_variables)
+                lock (_PollingPriorityVariables)
+                    started_list = priority_variables.Count > 0 && found_variable && _PollingPriorityVariables.Add(priority_variables);
+            if (started_list)
             {
                 DALROTO.Objects.ThreadManager.Instance.AddAction(new Action(() =>
                 {
@@ -349,6 +352,8 @@ namespace ObveVan.DALROTO.Modules.Dante
                             {
                                 if (priority_variables.Count == 0)
                                 {
+                                    lock (_PollingPriorityVariables)
+                                        _PollingPriorityVariables.Remove(priority_variables);
                                     return;
                                 }
                                 // A snapshot is taken under the lock, so the lists can change

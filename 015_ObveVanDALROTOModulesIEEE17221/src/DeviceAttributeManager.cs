@@ -20,6 +20,7 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 
         private Dictionary<object, Objects.RegistryObject> _HighPriorityVariables = new Dictionary<object, Objects.RegistryObject>();
         private Dictionary<object, Objects.RegistryObject> _HighestPriorityVariables = new Dictionary<object, Objects.RegistryObject>();
+        private HashSet<object> _PollingPriorityVariables = new HashSet<object>();
         private bool _initialized = false;
 
         public override void CreateDeviceAttribute(Objects.Device.Attribute _device_attribute)
@@ -189,9 +190,9 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
                 Enumerable.Contains(_HighestPriorityVariableNames, _device_attribute.Name) ?
                 _HighestPriorityVariables : _HighPriorityVariables;
 
-            // Records whether the set was empty before this call; only then is a new polling loop
-            // started, so each set has at most one loop.
-            bool b1 = priority_variables.Count == 0;
+            // A new polling loop is started only when none runs for the set, so each set has at
+            // most one loop.
+            bool b1 = false;
             bool registry_object_found = false;
             Objects.RegistryObject registry_object = null;
             object registry_object_id = null;
@@ -253,7 +254,10 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
                 } // foreach
             } // if
 
-            if (b1 && (priority_variables.Count > 0) && registry_object_found)
+            lock (priority_variables)
+                lock (_PollingPriorityVariables)
+                    b1 = priority_variables.Count > 0 && registry_object_found && _PollingPriorityVariables.Add(priority_variables);
+            if (b1)
             {
                 ThreadManager.Instance.AddAction(
                     () =>
@@ -265,7 +269,13 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
                             int i = 0;
                             while (Device == null)
                             {
-                                if (++i > 50) return;
+                                if (++i > 50)
+                                {
+                                    lock (priority_variables)
+                                        lock (_PollingPriorityVariables)
+                                            _PollingPriorityVariables.Remove(priority_variables);
+                                    return;
+                                }
                                 Thread.Sleep(100);
                             }
 
@@ -275,7 +285,12 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 
                                 lock (priority_variables)
                                 {
-                                    if (priority_variables.Count == 0) return;
+                                    if (priority_variables.Count == 0)
+                                    {
+                                        lock (_PollingPriorityVariables)
+                                            _PollingPriorityVariables.Remove(priority_variables);
+                                        return;
+                                    }
                                     registry_objects = priority_variables.Values.ToList();
                                 }
 
