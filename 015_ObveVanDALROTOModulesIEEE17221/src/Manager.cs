@@ -84,11 +84,10 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 
 					// Only runs in engineering mode and for units whose WINK control has exactly
 					// one value.
-					if (engineering && endstation.Controls["WINK"].NumValues == 1) // DSP2 (wink handled differently on DSP1).
+					if (engineering && endstation.Controls["WINK"].NumValues == 1 && endstation.FirmwareVersion.Length >= 8) // DSP2 (wink handled differently on DSP1).
 					{
-						// Both slices assume FirmwareVersion has at least eight characters; a
-						// shorter string throws here, outside the try block, and aborts the whole
-						// discovery pass.
+						// Both slices need at least eight characters; a shorter FirmwareVersion
+						// skips the flush check instead of throwing outside the try block below.
 						string versionPart = endstation.FirmwareVersion.Substring((int)endstation.FirmwareVersion.Length - 5);
 						string releasePart = endstation.FirmwareVersion.Substring(1, 7);
 						// Ordinal string comparison: a five-character build suffix above "17296",
