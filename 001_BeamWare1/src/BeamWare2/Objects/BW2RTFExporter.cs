@@ -839,10 +839,14 @@ namespace BeamWare2.Objects
 				}
 
 				// IC-Repräsentation zeichnen
-				g.FillRectangle( new SolidBrush( RHProject.ColorOffline ), layoutPositionPixel.X - pArray.LayoutIcon.Width / 2, layoutPositionPixel.Y - pArray.LayoutIcon.Height / 2, pArray.LayoutIcon.Width, pArray.LayoutIcon.Height );
-				// The icon rectangle is centred on the array position by shifting half its width
-				// and height.
-				g.DrawRectangle( Pens.Black, layoutPositionPixel.X - pArray.LayoutIcon.Width / 2, layoutPositionPixel.Y - pArray.LayoutIcon.Height / 2, pArray.LayoutIcon.Width, pArray.LayoutIcon.Height );
+				// Types without slots have no icon.
+				if( pArray.LayoutIcon != null )
+				{
+					g.FillRectangle( new SolidBrush( RHProject.ColorOffline ), layoutPositionPixel.X - pArray.LayoutIcon.Width / 2, layoutPositionPixel.Y - pArray.LayoutIcon.Height / 2, pArray.LayoutIcon.Width, pArray.LayoutIcon.Height );
+					// The icon rectangle is centred on the array position by shifting half its width
+					// and height.
+					g.DrawRectangle( Pens.Black, layoutPositionPixel.X - pArray.LayoutIcon.Width / 2, layoutPositionPixel.Y - pArray.LayoutIcon.Height / 2, pArray.LayoutIcon.Width, pArray.LayoutIcon.Height );
+				}
 
 				//Label HNummer
 				GraphicsContainer containerB = g.BeginContainer();
