@@ -201,6 +201,101 @@ namespace ObveVan.Tests.AVB
             Assert.Empty(manager.ReceiveUDPMessages());
             Assert.Equal(0, group_socket.Available);
             Assert.Equal(units, SystemRegistry.Instance[typeof(ObveVan.DALROTO.Modules.SOLDERO.AVB.Device)].Count);
+
+            // The unknown bytes are dropped, so a discovery frame after them is still read.
+            SendToGroup(Manager.MulticastGroup, DiscoveryFrame(0x04, "Balcony", new byte[] { 10, 0, 0, 9 }, new byte[] { 0x00, 0x80 }));
+            var found = new List<Device>();
+            deadline = DateTime.Now.AddSeconds(5);
+            while (found.Count == 0 && DateTime.Now < deadline) { Thread.Sleep(20); found = manager.ReceiveUDPMessages(); }
+            Assert.Single(found);
+            Assert.Equal("001122334404", found[0].MAC);
+            Assert.Equal(units + 1, SystemRegistry.Instance[typeof(ObveVan.DALROTO.Modules.SOLDERO.AVB.Device)].Count);
+        }
+
+        [Fact]
+        public void A_DSP_send_connects_again_after_a_failed_connect()
+        {
+            Device device = Discover(0x05, "Fill", new byte[] { 127, 0, 0, 1 }, new byte[] { 0xFF, 0xDF });
+            Join(device);
+            byte[] read = { 0x05, 0x14, 0x00, 0x12, 0x01 };
+            // Nothing listens on port 2010 yet, so the first connect is refused.
+            Assert.ThrowsAny<SocketException>(() => device.DeviceMessageManager.SendMessage(read, false, true));
+
+            var listener = new TcpListener(IPAddress.Loopback, 2010);
+            listener.Start();
+            Task peer = Task.Run(() =>
+            {
+                using (TcpClient client = listener.AcceptTcpClient())
+                {
+                    NetworkStream stream = client.GetStream();
+                    stream.Read(new byte[256], 0, 256);
+                    byte[] reply = { 0xDE, 0xAD, 0xBE, 0xEF, 0x00, 0x03, 0x06, 0x71, 0x08, 0x70, 0x00, 0x12, 0x00, 0x00, 0x00, 0x2A, 0x01, 0x02, 0x03, 0x04 };
+                    stream.Write(reply, 0, reply.Length);
+                }
+            });
+            try
+            {
+                int sent = 0;
+                Assert.True(Task.Run(() => sent = device.DeviceMessageManager.SendMessage(read, false, true)).Wait(5000));
+                Assert.Equal(5, sent);
+                Assert.True(peer.Wait(5000));
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void Priority_polling_goes_on_after_a_reply_it_cannot_read()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 2010);
+            listener.Start();
+            int requests = 0;
+            Task peer = Task.Run(() =>
+            {
+                using (TcpClient client = listener.AcceptTcpClient())
+                {
+                    // The peer answers until the unit has been quiet for a second.
+                    client.ReceiveTimeout = 1000;
+                    NetworkStream stream = client.GetStream();
+                    var buffer = new byte[256];
+                    try
+                    {
+                        while (stream.Read(buffer, 0, buffer.Length) > 0)
+                        {
+                            // The second request is answered with the bare header, too short to read.
+                            byte[] reply = Interlocked.Increment(ref requests) == 2 ? new byte[] { 0xDE, 0xAD, 0xBE, 0xEF }
+                                : new byte[] { 0xDE, 0xAD, 0xBE, 0xEF, 0x00, 0x03, 0x06, 0x71, 0x08, 0x70, buffer[10], buffer[11], 0x00, 0x00, 0x00, 0x2A, 0x01, 0x02, 0x03, 0x04 };
+                            stream.Write(reply, 0, reply.Length);
+                        }
+                    }
+                    catch (System.IO.IOException) { }
+                }
+            });
+            try
+            {
+                Device device = Discover(0x06, "Delay Line", new byte[] { 127, 0, 0, 1 }, new byte[] { 0xFF, 0xDF });
+                Join(device);
+                SigmaStudioDSP.SystemDictionary["Level.Delay"] = new SigmaStudioDSPObject { ParameterAddress = "0013", ParameterSize = 1 };
+
+                Device.Attribute delay = null;
+                Assert.True(Task.Run(() => delay = device.Attributes["Level.Delay"]).Wait(10000));
+                Assert.Equal(1, requests);
+                device.DSPManager.PrioritizeDeviceAttribute(delay, true);
+                DateTime deadline = DateTime.Now.AddSeconds(5);
+                while (requests < 5 && DateTime.Now < deadline) Thread.Sleep(20);
+                int seen = requests;
+                // Demoted before the peer goes quiet, so no poll is left waiting on it.
+                device.DSPManager.PrioritizeDeviceAttribute(delay, false);
+                Assert.True(seen >= 5, "requests seen: " + seen);
+                Assert.True(peer.Wait(5000));
+            }
+            finally
+            {
+                SigmaStudioDSP.SystemDictionary.Remove("Level.Delay");
+                listener.Stop();
+            }
         }
     }
 }

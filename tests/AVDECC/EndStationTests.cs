@@ -105,6 +105,21 @@ namespace ObveVan.Tests.AVDECC
         }
 
         [Fact]
+        public void Set_with_a_value_that_does_not_parse_is_refused_and_the_device_keeps_its_values()
+        {
+            using (var peer = NewPeer())
+            {
+                var es = Enumerated(peer);
+                peer.Controls[1].Values[0] = 1;
+
+                Within(10000, () => Assert.False(es.Controls["WINK"].Set("abc")));
+                Within(10000, () => Assert.False(es.Controls["GAIN"].Set("x 2")));
+                Assert.Equal(new double[] { 1 }, peer.Controls[1].Values);
+                Assert.Equal(new[] { -6.5, 0 }, peer.Controls[0].Values);
+            }
+        }
+
+        [Fact]
         public void Set_name_and_group_rename_the_entity_when_the_device_answers()
         {
             using (var peer = NewPeer())

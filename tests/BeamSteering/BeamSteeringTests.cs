@@ -341,5 +341,26 @@ namespace ObveVan.Tests.BeamSteering
                 Assert.True(string.IsNullOrEmpty(device.Attributes["Microcontroller.Column 00.Beamsteering Focal Point Data"].Value));
             }
         }
+
+        [Fact]
+        public void A_read_from_a_Mini_unit_that_stopped_answering_ends_once_the_network_error_is_flagged()
+        {
+            var unit = new SimulatedUnit(12);
+            using (var peer = Peer(unit, MiniModelId))
+            {
+                Device device = Join("001bde000905");
+                Assert.IsType<ADAUManager>(device.BeamSteeringManager);
+                peer.Silent = true;
+                device.Attributes["Column Index"].Value = "00";
+
+                Task read = Task.Run(() => device.BeamSteeringManager.GetFromDevice("FF"));
+                Assert.False(read.Wait(2000));
+                device.IsNetworkError = true;
+                Assert.True(read.Wait(10000));
+
+                Assert.False((bool)device.RegistryObject.ObservableProperties["IsBusy"].Value);
+                Assert.True(string.IsNullOrEmpty(device.Attributes["Microcontroller.Column 00.Beamsteering Lobe Data"].Value));
+            }
+        }
     }
 }

@@ -77,6 +77,17 @@ namespace ObveVan.Tests.BeamWare
         }
 
         [Fact]
+        public void A_front_height_further_from_the_rear_than_the_area_is_long_is_not_taken()
+        {
+            RequireDataBesideRunner();
+            var area = new AudienceArea(new BW1Project(), "floor", 0, 0, 3, 0, 0);
+            area.Front_Y = 5;
+
+            Assert.False(float.IsNaN(area.P2.X));
+            Assert.Equal(3, area.Length, 3);
+        }
+
+        [Fact]
         public void RHSetup_save_and_load_round_trip()
         {
             var setup = new RHSetup { ic = 2, x = 1.5f, y = 2.25f, mechanicalAngle = -4, lobes = 3 };

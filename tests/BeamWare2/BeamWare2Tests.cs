@@ -119,6 +119,29 @@ namespace ObveVan.Tests.BeamWare2
             Assert.Equal("Balcony left", q.getValue("Szene.ProjectComment", ""));
             Assert.Equal(12f, q.getValue("Szene.LineArrays[0].PreEQ[30]", 0f));
             Assert.Equal(2, q.getValue("Szene.LineArrays[0].PreEQAreas[1]", 0));
+
+            // A comment of more than 51 UTF-8 bytes is cut to whole characters that fit its slot.
+            string umlauts = "Bühne links, Empore über dem Saal, Höhe zwölf Meter, äußerer Rang";
+            p.setValue("Szene.ProjectComment", umlauts);
+            extra = array.EncodeExtra(true);
+            other.UpdateFromHardwareExtraData(extra);
+            Assert.Equal(256, extra.Length);
+            Assert.Equal(12f, q.getValue("Szene.LineArrays[0].PreEQ[30]", 0f));
+            string comment = q.getValue("Szene.ProjectComment", "");
+            Assert.True(comment.Length > 40 && umlauts.StartsWith(comment, StringComparison.Ordinal), comment);
+        }
+
+        [Fact]
+        public void An_array_of_a_type_without_a_fixed_icon_size_draws_its_icon_and_shows_X_in_the_X_column()
+        {
+            BeamWare1Tests.RequireDataBesideRunner();
+            RHArray array = new RHArray(new RHProject(), RHArrayType.ICSquared40);
+            Assert.NotNull(array.LayoutIcon);
+
+            string preEQ = array.ListOfArrayItem.SubItems[4].Text;
+            array.X = 2.5f;
+            Assert.Equal(string.Format("{0:F1}", 2.5f), array.ListOfArrayItem.SubItems[5].Text);
+            Assert.Equal(preEQ, array.ListOfArrayItem.SubItems[4].Text);
         }
 
         [Fact]

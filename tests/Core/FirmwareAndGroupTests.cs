@@ -89,5 +89,20 @@ namespace ObveVan.Tests.DALROTOCore
                 member.Group = "";
             }
         }
+
+        [Fact]
+        public void A_unit_takes_the_parameters_of_a_configuration_with_no_unit_behind_it()
+        {
+            Device.Configuration member = InitializedCobraNetUnit().CurrentConfiguration;
+            // As MoveDeviceView passes a configuration that no discovered unit stands behind.
+            var offline = new Device.Configuration("Device", "offline");
+            offline.Attributes["User Delay"].Value = "0";
+            member.Attributes["User Delay"].Value = "3";
+
+            member.AddGroupParametersFrom(offline, false);
+
+            // A single device source lowers the delay to its own.
+            Assert.Equal("0", member.Attributes["User Delay"].Value);
+        }
     }
 }

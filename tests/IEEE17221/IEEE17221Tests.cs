@@ -114,5 +114,37 @@ namespace ObveVan.Tests.IEEE17221
                 Assert.Equal("500", device.Attributes["DELAY"].Value);
             }
         }
+
+        [Fact]
+        public void Updating_variables_skips_an_attribute_made_before_the_manager_joined_and_clears_the_flag()
+        {
+            using (NewPeer())
+            {
+                Device device = Discover("001bde000004");
+                // Made while the unit has no manager, so it has no related control.
+                new Device.Attribute(device, "GAIN");
+                device.DSPManager = new DeviceAttributeManager();
+                device.RelateObject(device.DSPManager);
+
+                device.DSPManager.UpdateVariables();
+                Assert.False(device.UpdatingVariables);
+            }
+        }
+
+        [Fact]
+        public void Discovery_in_engineering_mode_registers_a_unit_whose_firmware_string_is_short()
+        {
+            using (var peer = NewPeer())
+            {
+                peer.Firmware = "v1.2";
+                peer.Controls.Add(new AecpPeer.Control { Name = "WINK", ValueType = 1, Min = 0, Max = 1, Step = 1, Values = new double[] { 0 } });
+                // Units of earlier tests, which hold no WINK control, are first seen to leave.
+                Until(30000, () => TheManager.DiscoverDevices() != null && SystemRegistry.Instance[typeof(AVDECCInterface)]
+                    .SelectMany(r => ((AVDECCInterface)r.Data).EndStations).All(e => !e.Connected));
+                Core.Instance.Engineering = true;
+                try { Assert.Equal("v1.2", Discover("001bde000005").FirmwareVersion); }
+                finally { Core.Instance.Engineering = false; }
+            }
+        }
     }
 }
