@@ -46,9 +46,9 @@ namespace BeamWare1
             SizeF xlabelmax = new SizeF(0,0);
             int loX = 0;
             int upX = 0;
-            for (int attenuator = 0; attenuator < zerobase.Length; attenuator++)
+            for (int stepIndexX = 0; stepIndexX < zerobase.Length; stepIndexX++)
             {
-                distX = (float)zerobase[attenuator] * zeroXbase;
+                distX = (float)zerobase[stepIndexX] * zeroXbase;
 
                 if (distX >= 1)
                 {
@@ -66,9 +66,9 @@ namespace BeamWare1
                 for (int i = loX; i <= upX; i++)
                 {
                     float m = i * distX;
-                    SizeF parts = g.MeasureString(String.Format("{0:F" + digitsX + "}", m), myFont);
-                    xlabelmax.Width = (float)Math.Max(parts.Width, xlabelmax.Width);
-                    xlabelmax.Height = (float)Math.Max(parts.Height, xlabelmax.Height);
+                    SizeF labelSize = g.MeasureString(String.Format("{0:F" + digitsX + "}", m), myFont);
+                    xlabelmax.Width = (float)Math.Max(labelSize.Width, xlabelmax.Width);
+                    xlabelmax.Height = (float)Math.Max(labelSize.Height, xlabelmax.Height);
                 }
                 xlabelheight = (int)xlabelmax.Height + 5;
                 // Accepts the step once the widest label, widened by marginX, is narrower than one
@@ -83,9 +83,9 @@ namespace BeamWare1
             SizeF ylabelmax = new SizeF(0, 0);
             int loY = 0;
             int upY = 0;
-            for (int attenuator2 = 0; attenuator2 < zerobase.Length; attenuator2++)
+            for (int stepIndexY = 0; stepIndexY < zerobase.Length; stepIndexY++)
             {
-                distY = (float)zerobase[attenuator2] * zeroYbase;
+                distY = (float)zerobase[stepIndexY] * zeroYbase;
                 if (distY >= 1)
                 {
                     digitsY = 0;
@@ -104,9 +104,9 @@ namespace BeamWare1
                     {
                         s += " " + unitY;
                     }
-                    SizeF parts = g.MeasureString(s, myFont);
-                    ylabelmax.Width = (float) Math.Max(parts.Width, ylabelmax.Width);
-                    ylabelmax.Height = (float) Math.Max(parts.Height, ylabelmax.Height);
+                    SizeF labelSize = g.MeasureString(s, myFont);
+                    ylabelmax.Width = (float) Math.Max(labelSize.Width, ylabelmax.Width);
+                    ylabelmax.Height = (float) Math.Max(labelSize.Height, ylabelmax.Height);
                 }
                 // The width is kept from the last step tried, which is the one chosen.
                 ylabelwidth = (int)ylabelmax.Width + 5;  
