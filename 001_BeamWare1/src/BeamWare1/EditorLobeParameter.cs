@@ -136,12 +136,12 @@ namespace BeamWare1
 
 		  // This is true when there is no LineArrayApplication ancestor or when its
 		  // EngineeringMode is false. It selects the "HF" labels for SQUARE fixings.
-		  bool engineeringMode = true;
+		  bool hfNumberAsInteger = true;
 		  Control nav = this; 
 		  while(nav != null && !(nav is LineArrayApplication))
 			  nav = nav.Parent; 
 		  if(nav is LineArrayApplication)
-			  engineeringMode = !((LineArrayApplication)nav).EngineeringMode;
+			  hfNumberAsInteger = !((LineArrayApplication)nav).EngineeringMode;
 
 			int[] theBeamPlan = mySingleLobeParameter.getAllCenters();
 			trackBarCenter.Minimum = 0;
@@ -152,7 +152,7 @@ namespace BeamWare1
 			{
 				int Center =  theBeamPlan[j]+1;
 
-				if(mySingleLobeParameter.Array.FixingObject.Key.Contains("SQUARE") && engineeringMode)
+				if(mySingleLobeParameter.Array.FixingObject.Key.Contains("SQUARE") && hfNumberAsInteger)
 				{
 					// Center is 1-based and n = ceil(Center/2). Centers 5 and 6 both show "HF3".
 					comboBoxCenter.Items.Add("HF"+((Center%2 == 0)?(Center/2):(Center+1)/2).ToString());
@@ -205,7 +205,7 @@ namespace BeamWare1
 			comboBoxLobeSize.SelectedIndex = mySingleLobeParameter.LobeSizeIndex;
 
 			int Id = mySingleLobeParameter.BeamCenter+1;
-			comboBoxCenter.SelectedItem = ((mySingleLobeParameter.Array.FixingObject.Key.Contains("SQUARE") && engineeringMode)?("HF"+((Id%2 == 0)?(Id/2):(Id+1)/2).ToString()):(Id.ToString()));
+			comboBoxCenter.SelectedItem = ((mySingleLobeParameter.Array.FixingObject.Key.Contains("SQUARE") && hfNumberAsInteger)?("HF"+((Id%2 == 0)?(Id/2):(Id+1)/2).ToString()):(Id.ToString()));
 			
 			// Skipped while the user drags the track bar so the refresh does not move it under the
 			// cursor.
@@ -648,14 +648,14 @@ namespace BeamWare1
 				{
 					trackBarCenter.Value = comboBoxCenter.Items.Count-1-comboBoxCenter.SelectedIndex;
 
-					bool engineeringMode = true;
+					bool hfNumberAsInteger = true;
 					Control nav = this; 
 					while(nav != null && !(nav is LineArrayApplication))
 						nav = nav.Parent; 
 					if(nav is LineArrayApplication)
-						engineeringMode = !((LineArrayApplication)nav).EngineeringMode;
+						hfNumberAsInteger = !((LineArrayApplication)nav).EngineeringMode;
 
-					if(mySingleLobeParameter.Array.FixingObject.Key.Contains("SQUARE") && engineeringMode)
+					if(mySingleLobeParameter.Array.FixingObject.Key.Contains("SQUARE") && hfNumberAsInteger)
 					{
 						int p = int.Parse(comboBoxCenter.SelectedItem.ToString().Substring(2));
 						mySingleLobeParameter.BeamCenter = ((p%2 == 0)?(p*2):(p*2-1))-1;
@@ -677,14 +677,14 @@ namespace BeamWare1
 					// Same reversed mapping between track bar and list as at line 192.
 					comboBoxCenter.SelectedIndex = trackBarCenter.Maximum-trackBarCenter.Value;
 
-					bool engineeringMode = true;
+					bool hfNumberAsInteger = true;
 					Control nav = this; 
 					while(nav != null && !(nav is LineArrayApplication))
 						nav = nav.Parent; 
 					if(nav is LineArrayApplication)
-						engineeringMode = !((LineArrayApplication)nav).EngineeringMode;
+						hfNumberAsInteger = !((LineArrayApplication)nav).EngineeringMode;
 
-					if(mySingleLobeParameter.Array.FixingObject.Key.Contains("SQUARE") && engineeringMode)
+					if(mySingleLobeParameter.Array.FixingObject.Key.Contains("SQUARE") && hfNumberAsInteger)
 					{
 						// Skips the "HF" prefix and maps the label back to a 0-based center as at
 						// line 206.
