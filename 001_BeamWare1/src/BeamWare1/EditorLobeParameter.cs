@@ -143,14 +143,14 @@ namespace BeamWare1
 		  if(nav is LineArrayApplication)
 			  hfNumberAsInteger = !((LineArrayApplication)nav).EngineeringMode;
 
-			int[] theBeamPlan = mySingleLobeParameter.getAllCenters();
+			int[] centers = mySingleLobeParameter.getAllCenters();
 			trackBarCenter.Minimum = 0;
-			trackBarCenter.Maximum = theBeamPlan.Length-1;
+			trackBarCenter.Maximum = centers.Length-1;
 			// Fills the list in reverse order so the top of the vertical track bar matches the
 			// first list item.
-			for(int j = theBeamPlan.Length-1; j >= 0; j--)
+			for(int j = centers.Length-1; j >= 0; j--)
 			{
-				int Center =  theBeamPlan[j]+1;
+				int Center =  centers[j]+1;
 
 				if(mySingleLobeParameter.Array.FixingObject.Key.Contains("SQUARE") && hfNumberAsInteger)
 				{
