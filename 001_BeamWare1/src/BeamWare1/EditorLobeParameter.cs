@@ -51,7 +51,7 @@ namespace BeamWare1
 			comboBoxRelativeLevel.Items.Clear();
 			const int factDB = 2;
 			// Builds 241 entries in 0.5 dB steps, 0.0 down to -120.0, so item index i stands for
-			// -0.5*i dB; line 214 and the level handler rely on this mapping.
+			// -0.5*i dB; OnSingleLobeParameterChanged and the level handler rely on this mapping.
 			for(int relLevel = 0; relLevel <= 120*factDB; relLevel++)
 			{
 			  comboBoxRelativeLevel.Items.Add(String.Format("{0:F1}",(-0.5*relLevel)));
@@ -192,7 +192,7 @@ namespace BeamWare1
 					string ss = (mySingleLobeParameter.LobeSizes[i]).ToString();
 					string p = mySingleLobeParameter.Array.FixingObject.Label;
 					// A "U" prefix is added for these fixing labels or for a size of 0. The
-					// equality test at 160 compares against the raw numbers, so these lists are
+					// equality test above compares against the raw numbers, so these lists are
 					// rebuilt on every refresh.
 					if((p.StartsWith("ICC") || p.StartsWith("ICLive X") || p.StartsWith("ICLive LX")) || mySingleLobeParameter.LobeSizes[i] == 0)
 					{
@@ -674,7 +674,7 @@ namespace BeamWare1
 			{
 				if(trackBarCenter.Focused)
 				{
-					// Same reversed mapping between track bar and list as at line 192.
+					// Same reversed mapping between track bar and list as in OnSingleLobeParameterChanged.
 					comboBoxCenter.SelectedIndex = trackBarCenter.Maximum-trackBarCenter.Value;
 
 					bool hfNumberAsInteger = true;
@@ -686,8 +686,8 @@ namespace BeamWare1
 
 					if(mySingleLobeParameter.Array.FixingObject.Key.Contains("SQUARE") && hfNumberAsInteger)
 					{
-						// Skips the "HF" prefix and maps the label back to a 0-based center as at
-						// line 206.
+						// Skips the "HF" prefix and maps the label back to a 0-based center as in
+						// OnSingleLobeParameterChanged.
 						int p = int.Parse(comboBoxCenter.SelectedItem.ToString().Substring(2));
 						mySingleLobeParameter.BeamCenter = ((p%2 == 0)?(p*2):(p*2-1))-1;
 					}
