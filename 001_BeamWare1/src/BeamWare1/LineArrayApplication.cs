@@ -2152,17 +2152,17 @@ namespace BeamWare1
                 y2[i] = area.P2.Y + area.EarHeight;
             }
             
-            BwBase.BeamWare1.Point3D[] out_focalPoints = new BwBase.BeamWare1.Point3D[ project.Array.LobeParameter.LobeCount ];
-            for( int i = 0; i < out_focalPoints.Length; ++i )
+            BwBase.BeamWare1.Point3D[] acousticCenters = new BwBase.BeamWare1.Point3D[ project.Array.LobeParameter.LobeCount ];
+            for( int i = 0; i < acousticCenters.Length; ++i )
             {
-                out_focalPoints[ i ] = new BwBase.BeamWare1.Point3D(
+                acousticCenters[ i ] = new BwBase.BeamWare1.Point3D(
                     project.Array.LobeParameter.Lobes[i].AudioCenter.X,
                     project.Array.LobeParameter.Lobes[i].AudioCenter.Y - project.Array.Position.Z,
                     0.0 );
             }
 
             double[] angles = 
-                BwBase.AutoSplayHelper.GetOptimizedBeamAngles( project.Array.Position, project.Array.CradleAngle, out_focalPoints,
+                BwBase.AutoSplayHelper.GetOptimizedBeamAngles( project.Array.Position, project.Array.CradleAngle, acousticCenters,
                                                                x1, y1, x2, y2 );
             for( int i = 0; i < project.Array.LobeParameter.LobeCount; ++i ) 
             {
