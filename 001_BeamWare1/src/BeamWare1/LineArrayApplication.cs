@@ -2642,34 +2642,34 @@ namespace BeamWare1
             if(proj.AreaPressureCalculator.HasResult)
             {
                 List<AudienceArea> all = new List<AudienceArea>();
-                List<AudienceArea> aeras = new List<AudienceArea>();
+                List<AudienceArea> preEqAreas = new List<AudienceArea>();
                 for (int i = 0; i < proj.AudienceAreaCount; i++)
                 {
                     all.Add(proj.GetAudienceArea(i));
                     if (proj.Array.PreEQAreas.Contains(i))
                     {
-                        aeras.Add(proj.GetAudienceArea(i));
+                        preEqAreas.Add(proj.GetAudienceArea(i));
                     }
                 }
 
                 // These four columns are the averages without and with PreEQ, over all areas and
                 // over the PreEQ areas only.
-                float[] some = getAverage(proj.AreaPressureCalculator.GetEarheightLevels(all,false));
-                float[] someEQ = getAverage(proj.AreaPressureCalculator.GetEarheightLevels(all,true));
-                float[] aerasome = getAverage(proj.AreaPressureCalculator.GetEarheightLevels(aeras, false));
-                float[] aerasomeEQ = getAverage(proj.AreaPressureCalculator.GetEarheightLevels(aeras, true));
+                float[] allAverage = getAverage(proj.AreaPressureCalculator.GetEarheightLevels(all,false));
+                float[] allAverageEq = getAverage(proj.AreaPressureCalculator.GetEarheightLevels(all,true));
+                float[] preEqAverage = getAverage(proj.AreaPressureCalculator.GetEarheightLevels(preEqAreas, false));
+                float[] preEqAverageEq = getAverage(proj.AreaPressureCalculator.GetEarheightLevels(preEqAreas, true));
 
-                List<string> SSsss = new List<string>();
-                SSsss.Add("(Averages with or without PreEQ. Av. over all Areas and Areas selected for PreEQ only.)"+Environment.NewLine);
-                SSsss.Add(string.Format("{0,20}{1,20}{2,15}{3,15}{4,15}", "Frequency", "All/-EQ", "All/+EQ", "Sel/-EQ", "Sel/+EQ"));
+                List<string> lines = new List<string>();
+                lines.Add("(Averages with or without PreEQ. Av. over all Areas and Areas selected for PreEQ only.)"+Environment.NewLine);
+                lines.Add(string.Format("{0,20}{1,20}{2,15}{3,15}{4,15}", "Frequency", "All/-EQ", "All/+EQ", "Sel/-EQ", "Sel/+EQ"));
                 for (int i = 0; i < 31; i++) 
                 {
                     // Only bands from firstFrequency up to, but not including, index 28 are
                     // listed. The average arrays start at firstFrequency, hence the offset.
                     if (i >= Box.firstFrequency && i < 28)
-                        SSsss.Add(string.Format("{0,18:F1}Hz{1,20:F1}{2,20:F1}{3,20:F1}{4,20:F1}", BwBase.Acoustics.Acoustics.FilterFrequency[i], some[i-Box.firstFrequency], someEQ[i - Box.firstFrequency], aerasome[i - Box.firstFrequency], aerasomeEQ[i - Box.firstFrequency]));
+                        lines.Add(string.Format("{0,18:F1}Hz{1,20:F1}{2,20:F1}{3,20:F1}{4,20:F1}", BwBase.Acoustics.Acoustics.FilterFrequency[i], allAverage[i-Box.firstFrequency], allAverageEq[i - Box.firstFrequency], preEqAverage[i - Box.firstFrequency], preEqAverageEq[i - Box.firstFrequency]));
                 }
-                MessageBox.Show(this, string.Join(Environment.NewLine, SSsss.ToArray()), "DEBUG WINDOWS: Estimates for PreEQ");
+                MessageBox.Show(this, string.Join(Environment.NewLine, lines.ToArray()), "DEBUG WINDOWS: Estimates for PreEQ");
             }
         }
 
