@@ -208,12 +208,12 @@ namespace BeamWare1
                 }
                 
                 List<string> samples = new List<string>();
-                Hashtable[] dict = new Hashtable[DCCReader.DCCCount];
-                Hashtable[] dictForSources = new Hashtable[DCCReader.DCCCount];
+                Hashtable[] lobeSizesWithFilters = new Hashtable[DCCReader.DCCCount];
+                Hashtable[] candidateLobeSizes = new Hashtable[DCCReader.DCCCount];
                 for (int i = 0; i < DCCReader.DCCCount; ++i) 
-                    dict[i] = new Hashtable();
+                    lobeSizesWithFilters[i] = new Hashtable();
                 for (int i = 0; i < DCCReader.DCCCount; ++i) 
-                    dictForSources[i] = new Hashtable();
+                    candidateLobeSizes[i] = new Hashtable();
 
                 LobeParameter.FilterFilenames = new List<string>();
                 for (int filterIndex = 0; filterIndex < files.Length; ++filterIndex)
@@ -231,8 +231,8 @@ namespace BeamWare1
                                 if (filterfilename.StartsWith(DCCReader.DCCFilterStart[dccIndex] + "_"))
                                 {
                                     int startindex = DCCReader.DCCFilterStart[dccIndex].Length;
-                                    int index = int.Parse(filterfilename.Substring(startindex + 1, 2));
-                                    dictForSources[dccIndex][index] = 1;
+                                    int lobeSize = int.Parse(filterfilename.Substring(startindex + 1, 2));
+                                    candidateLobeSizes[dccIndex][lobeSize] = 1;
                                     samples.Add(filterfilename);
                                     LobeParameter.FilterFilenames.Add(filterfilename);
                                     break;
@@ -245,9 +245,9 @@ namespace BeamWare1
                 
                 for (int dccIndex = 0; dccIndex < DCCReader.DCCCount; ++dccIndex)
                 {
-                    dict[dccIndex].Clear();
+                    lobeSizesWithFilters[dccIndex].Clear();
 
-                    foreach (int index in dictForSources[dccIndex].Keys)
+                    foreach (int lobeSize in candidateLobeSizes[dccIndex].Keys)
                     {
                         int foundCounter = 0;
                         // A lobe size is kept only if at least one source file for it exists, with
@@ -255,19 +255,19 @@ namespace BeamWare1
                         for (int i = 1; i <= DCCReader.DCCSources[dccIndex]; ++i)
                         {
                             // For example, prefix P, size 8 and source 3 give "P_08_03.bin".
-                            if (samples.Contains(string.Format("{0}_{1:00}_{2:00}.bin", DCCReader.DCCFilterStart[dccIndex], index, i))) 
+                            if (samples.Contains(string.Format("{0}_{1:00}_{2:00}.bin", DCCReader.DCCFilterStart[dccIndex], lobeSize, i))) 
                                 ++foundCounter;
                         }
                         if (foundCounter < 1) 
                             continue;
-                        dict[dccIndex][index] = 1;
+                        lobeSizesWithFilters[dccIndex][lobeSize] = 1;
                     }
                     
-                    int[] indices = new int[dict[dccIndex].Keys.Count];
+                    int[] indices = new int[lobeSizesWithFilters[dccIndex].Keys.Count];
                     int m = 0;
-                    foreach (int index in dict[dccIndex].Keys)
+                    foreach (int lobeSize in lobeSizesWithFilters[dccIndex].Keys)
                     {
-                        indices[m] = index;
+                        indices[m] = lobeSize;
                         m++;
                     }
                     Array.Sort(indices);
