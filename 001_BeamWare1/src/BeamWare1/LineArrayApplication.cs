@@ -1687,9 +1687,9 @@ namespace BeamWare1
                     array.RealR = props.getValue("Szene.LineArrays[0].Real.R", 0.0f);
 
                     array.PreEQ = null;
-                    int prvec = props.getValue("Szene.LineArrays[0].PreEQ.Count", 0);
+                    int preEqCount = props.getValue("Szene.LineArrays[0].PreEQ.Count", 0);
                     // A PreEQ count other than 31 leaves PreEQ at null.
-                    if( prvec == 31 )
+                    if( preEqCount == 31 )
                     {
                         array.PreEQ = new float[31];
                         for( int i = 0; i < 31; ++i ) 
@@ -1698,9 +1698,9 @@ namespace BeamWare1
                         }
                     }
 
-                    int arAreas = props.getValue("Szene.LineArrays[0].PreEQAreas.Count", 0);
+                    int preEqAreaCount = props.getValue("Szene.LineArrays[0].PreEQAreas.Count", 0);
                     array.PreEQAreas.Clear();
-                    for( int i = 0; i < arAreas; ++i ) 
+                    for( int i = 0; i < preEqAreaCount; ++i ) 
                     {
                         array.PreEQAreas.Add( props.getValue( "Szene.LineArrays[0].PreEQAreas[" + i + "]", 0 ) );
                     }
