@@ -1325,32 +1325,32 @@ namespace BeamWare1
             // Area names are 1-based, while the index passed to the area is 0-based.
             string name = "Audience Area " + ( project.AudienceAreaCount + 1 );
 
-            AudienceArea first = project.GetAudienceArea(project.AudienceAreaCount - 1);
+            AudienceArea lastArea = project.GetAudienceArea(project.AudienceAreaCount - 1);
             // A new area starts 1 m right of and 1 m above the end of the last area, and is 9 m
             // long with a 1 m rise. With no areas the start point is 0,-1, which puts the first
             // area at 1,0 to 10,1.
-            SBPointF p2 = ( first == null ? new SBPointF( 0f, -1f ) : first.P2 );
-            AudienceArea v = new AudienceArea( project, name,
+            SBPointF p2 = ( lastArea == null ? new SBPointF( 0f, -1f ) : lastArea.P2 );
+            AudienceArea area = new AudienceArea( project, name,
                 p2.X + 1, p2.Y + 1, p2.X + 10, p2.Y + 2, project.AudienceAreaCount);
             
 
-            v.SBPropertyChangedEvent +=new SBPropertyChangedEventHandler(OnAudienceAreaPropertyChanged);
+            area.SBPropertyChangedEvent +=new SBPropertyChangedEventHandler(OnAudienceAreaPropertyChanged);
 
-            project.AddAudienceArea(v);
+            project.AddAudienceArea(area);
             
             // This subscription is added once per new area. Removing areas does not take it away.
             SBTools.FrequencyChangedEvent +=new SelectedFrequenzChangedEventHandler(panelMainView.SideView.OnPressureCalculatorEvent);
-            panelPropertiesAudienceAreas.Controls.Add(v.MyPropertiesGroupBox);
-            v.MyPropertiesGroupBox.BringToFront();
+            panelPropertiesAudienceAreas.Controls.Add(area.MyPropertiesGroupBox);
+            area.MyPropertiesGroupBox.BringToFront();
 
 
-            ContentAudienceAreaPegel pegel = new ContentAudienceAreaPegel(_dockingManager, v.LevelView);
+            ContentAudienceAreaPegel pegel = new ContentAudienceAreaPegel(_dockingManager, area.LevelView);
             pegel.HideButton = false;
             
             contentsAudienceAreaLevelView.Add(pegel);
             _dockingManager.Contents.Add(pegel);
             
-            v.LevelView.SBPropertyChangedEvent += new SBPropertyChangedEventHandler(OnSBPropertyChangedEvent);
+            area.LevelView.SBPropertyChangedEvent += new SBPropertyChangedEventHandler(OnSBPropertyChangedEvent);
              
             if (contentCombinedLevelView != null)
             {
@@ -1369,7 +1369,7 @@ namespace BeamWare1
             {
                 contentCombinedLevelView.Control.Refresh();
                 // The combined view rescales whenever this area changes.
-                v.SBPropertyChangedEvent += new SBPropertyChangedEventHandler(((BeamWare1.LocationLevelView)contentCombinedLevelView.Control).OnScalingChangedEvent);
+                area.SBPropertyChangedEvent += new SBPropertyChangedEventHandler(((BeamWare1.LocationLevelView)contentCombinedLevelView.Control).OnScalingChangedEvent);
             }
             panelMainView.Invalidate();
         }
