@@ -433,7 +433,6 @@ namespace BeamWare1
                                 float x = float.Parse(textBoxPickX.Text);
                                 float y = float.Parse(textBoxPickY.Text);
 
-                                int profileCount = LineArrayApplication.ProjectStatic.AudienceAreaCount;
                                 Point3D sourcePosition = myLineArray.GetSourcePosition(8);
                                 PointF firstPoint;
                                 PointF lastPoint;

@@ -299,7 +299,6 @@ namespace BeamWare1
             // before panelMappingSettings registers the side view.
             InitializeComponent();
 
-            ResourceManager rm = new ResourceManager(typeof(LineArrayApplication));
             
 
             panelPropertiesAudienceAreas = new EditorAudienceAreas();
@@ -371,7 +370,7 @@ namespace BeamWare1
 
             // The steering description is added to the audience-area window and then docked at the
             // top with its own state. The returned window is not used further.
-            WindowContent wcBottom = _dockingManager.AddContentWithState(contentProject, State.DockTop);
+            _dockingManager.AddContentWithState(contentProject, State.DockTop);
             
             panelRealCoordinates = new EditorRealCoordinates();
             contentRealCoordinates = new Content(_dockingManager, panelRealCoordinates, "Position and Angles");
@@ -1284,7 +1283,6 @@ namespace BeamWare1
                         }
                         catch ( Exception ex)
                         {
-                         string message = ex.Message;
                          continue;
                         }
                         break;
@@ -1560,7 +1558,6 @@ namespace BeamWare1
                 float newFocalPointX = props.getValue("Szene.LineArrays[0].LobeParameter.Lobes[" + counter + "].FocalPoint.X", 10f);
                 float newFocalPointY = props.getValue("Szene.LineArrays[0].LobeParameter.Lobes[" + counter + "].FocalPoint.Y", 0f);
                 array.LobeParameter.Lobes[counter].setFocalPointAndDegree(newFocalPointX, newFocalPointY, props.getValue("Szene.LineArrays[0].LobeParameter.Lobes[" + counter + "].Degrees", 0f));
-                PointF fp = array.LobeParameter.Lobes[counter].FocalPoint;
             }
             // Filters are reloaded once, after all lobes have their sizes and centres.
             array.LobeParameter.loadFilter();

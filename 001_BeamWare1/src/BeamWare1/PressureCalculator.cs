@@ -324,7 +324,6 @@ namespace BeamWare1
           theBox = this.myProject.Array.GetBox();
           normingScale = PressureCalculator.getNormingScaleForMaxFIR(this.myProject.Array);
           theBox.AddBoxWithFilter(this.myProject.Array, array2D, normingScale);
-          double deltaX = this.realArea.Width / this.bitmapwidth;
         }
         // Progressive refinement: the levels use intervall 13, 4 and 1, and each pass fills one
         // sample for each (2*intervall+1)-pixel square.
