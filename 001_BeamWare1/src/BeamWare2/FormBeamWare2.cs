@@ -45,7 +45,7 @@ namespace BeamWare2
 
         public FormBeamWare2()
         {
-            SB.Externals.FormState state = new SB.Externals.FormState(this, "Software\\ObveVan\\RH BeamWare II");
+            new SB.Externals.FormState(this, "Software\\ObveVan\\RH BeamWare II");
             // The splash is shown first, and DoEvents lets it paint before the slow setup below.
             BeamWare2.FormBeamWare2.splash = new FormSplash();
             BeamWare2.FormBeamWare2.splash.Show();
