@@ -1036,24 +1036,24 @@ namespace BeamWare2.Objects
             // multiple of 128, is ignored and the property set stays as it was.
             if (_data.Length % 128 != 0 || _data.Length == 0) return;
             byte areas = _data[0];
-            bool x = true;
+            bool isCurrentLayout = true;
 
             // Offset 61 tells the two layouts apart. In the layout EncodeExtra writes, byte 61
             // starts the line-array Position.Y float. In the older layout it falls inside the
             // comment text. A finite value within ±1000 that is either exactly zero or at least
             // 0.001 in size is taken to mean the current layout.
-            float h = BitConverter.ToSingle(_data, 61);
-            if ((h >= -1000.0f) && (h <= 1000.0f) &&
-                ((h == 0.0) || (h >= 0.001|| h <= -0.001)) &&
-                    (!float.IsNaN(h)) && (!float.IsInfinity((h))))
+            float lineArrayYAtOffset61 = BitConverter.ToSingle(_data, 61);
+            if ((lineArrayYAtOffset61 >= -1000.0f) && (lineArrayYAtOffset61 <= 1000.0f) &&
+                ((lineArrayYAtOffset61 == 0.0) || (lineArrayYAtOffset61 >= 0.001|| lineArrayYAtOffset61 <= -0.001)) &&
+                    (!float.IsNaN(lineArrayYAtOffset61)) && (!float.IsInfinity((lineArrayYAtOffset61))))
             {
 
             }
             else
             {
-                x = false;
+                isCurrentLayout = false;
             }
-            if (x)
+            if (isCurrentLayout)
             {
                 // BeamWare aus BeamWare2 (aber keine aktuelle Version)
 
