@@ -1605,14 +1605,14 @@ namespace BeamWare2.Objects
                 float p1y = BeamWare1Properties.getValue("Szene.AudienceArea[" + i + "].P1.Y", 0f);
                 float p2x = BeamWare1Properties.getValue("Szene.AudienceArea[" + i + "].P2.X", 0f);
                 float p2y = BeamWare1Properties.getValue("Szene.AudienceArea[" + i + "].P2.Y", 0f);
-                float heAud = BeamWare1Properties.getValue("Szene.AudienceArea[" + i + "].EarHeight", 1.7f);
+                float earHeight = BeamWare1Properties.getValue("Szene.AudienceArea[" + i + "].EarHeight", 1.7f);
                 // Floats are written in BitConverter's native byte order, the same order the
                 // decoder reads.
                 data.AddRange(BitConverter.GetBytes(p1x));
                 data.AddRange(BitConverter.GetBytes(p1y));
                 data.AddRange(BitConverter.GetBytes(p2x));
                 data.AddRange(BitConverter.GetBytes(p2y));
-                data.AddRange(BitConverter.GetBytes(heAud));
+                data.AddRange(BitConverter.GetBytes(earHeight));
             }
 
             // Pads the area block with 255 to 61 bytes: one count byte plus three 20-byte slots.
@@ -1623,12 +1623,12 @@ namespace BeamWare2.Objects
                 data.Add(255);
             }
 
-            float heLines = BeamWare1Properties.getValue("Szene.LineArrays[0].Position.Y", 1.23f);
-            float hoLines = BeamWare1Properties.getValue("Szene.LineArrays[0].Position.Z", 1.23f);
-            float angLines = BeamWare1Properties.getValue("Szene.LineArrays[0].CradleAngle", 0f);
-            data.AddRange(BitConverter.GetBytes(heLines));
-            data.AddRange(BitConverter.GetBytes(hoLines));
-            data.AddRange(BitConverter.GetBytes(angLines));
+            float lineArrayY = BeamWare1Properties.getValue("Szene.LineArrays[0].Position.Y", 1.23f);
+            float lineArrayZ = BeamWare1Properties.getValue("Szene.LineArrays[0].Position.Z", 1.23f);
+            float lineArrayAngle = BeamWare1Properties.getValue("Szene.LineArrays[0].CradleAngle", 0f);
+            data.AddRange(BitConverter.GetBytes(lineArrayY));
+            data.AddRange(BitConverter.GetBytes(lineArrayZ));
+            data.AddRange(BitConverter.GetBytes(lineArrayAngle));
 
             string comment = BeamWare1Properties.getValue("Szene.ProjectComment", "");
             // Cut until the UTF-8 bytes fit offsets 73 to 123.
