@@ -1305,11 +1305,11 @@ namespace BeamWare2.Objects
                     {
                         // The top slot shows the highest position, in the same order as
                         // MyImageKey.
-                        int bwiNumber = columns.Length - i - 1;
+                        int slotIndex = columns.Length - i - 1;
                         Brush slotColor = new SolidBrush(RHProject.ColorOffline);
-                        if (columns[bwiNumber] != null && columns[bwiNumber].IsOnline)
+                        if (columns[slotIndex] != null && columns[slotIndex].IsOnline)
                         {
-                            if (columns[bwiNumber].IsUpToDate)
+                            if (columns[slotIndex].IsUpToDate)
                             {
                                 slotColor = new SolidBrush(RHProject.ColorSynchonized);
                             }
@@ -1322,7 +1322,7 @@ namespace BeamWare2.Objects
                         g.FillRectangle(slotColor, rec);
                         // An unassigned slot gets a white center inset by 2 px, leaving an
                         // offline-colored border.
-                        if (columns[bwiNumber] == null)
+                        if (columns[slotIndex] == null)
                         {
                             rec.Width -= 4;
                             rec.X += 2;
