@@ -812,10 +812,10 @@ namespace BeamWare2.Objects
 
 					// The distance from array to focal point in pixels becomes the radius of the
 					// opening-angle wedge.
-					int rad = (int)Math.Sqrt( relativeFocalpoint.X * relativeFocalpoint.X + relativeFocalpoint.Y * relativeFocalpoint.Y );
+					int radius = (int)Math.Sqrt( relativeFocalpoint.X * relativeFocalpoint.X + relativeFocalpoint.Y * relativeFocalpoint.Y );
 					// The angle is converted from radians to degrees because FillPie and
 					// RotateTransform take degrees.
-					float focalrad = (float)( Geometry2D.GetAngleRadiant( relativeFocalpoint.X, relativeFocalpoint.Y ) * 180.0 / Math.PI );
+					float focalAngleDegrees = (float)( Geometry2D.GetAngleRadiant( relativeFocalpoint.X, relativeFocalpoint.Y ) * 180.0 / Math.PI );
 
 					// The container keeps the translation and rotations below local, so later
 					// arrays and labels are drawn with the untransformed coordinate system.
@@ -827,7 +827,7 @@ namespace BeamWare2.Objects
 					// The sweep starts at half the opening angle past the focal direction and runs
 					// back by the full opening angle, so the wedge is centred on the focal
 					// direction.
-					g.FillPie( focalPathBrush, -rad, -rad, 2 * rad, 2 * rad, focalrad + 0.5f * pArray.OpeningAngle, -pArray.OpeningAngle );
+					g.FillPie( focalPathBrush, -radius, -radius, 2 * radius, 2 * radius, focalAngleDegrees + 0.5f * pArray.OpeningAngle, -pArray.OpeningAngle );
 					// The two rotations place the edge lines at minus and plus half the opening
 					// angle around the focal direction; the second rotation is the full angle
 					// because it adds to the first.
