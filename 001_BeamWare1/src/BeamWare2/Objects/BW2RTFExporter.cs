@@ -792,7 +792,6 @@ namespace BeamWare2.Objects
 			{
 				RHArray pArray = project.getArray( array );
 
-				PointF layoutPosition = pArray.PosInBitmap;
 
 
 
@@ -800,7 +799,7 @@ namespace BeamWare2.Objects
 
 				// The setting defaults to 1, so opening angles are drawn unless it is set to
 				// another value.
-				if( 1 == (int)Program.Settings.getValue( "ShowHorizontalOpeningAngle", 1 ) )
+				if( 1 == Program.Settings.getValue( "ShowHorizontalOpeningAngle", 1 ) )
 				{
 					// Blickwinkel anzeigen
 					PointF focalpointreal = new PointF( pArray.PosInBitmap.X + pArray.FocusPointInBitmap.X, pArray.PosInBitmap.Y + pArray.FocusPointInBitmap.Y );
@@ -875,8 +874,7 @@ namespace BeamWare2.Objects
 			transformation.TransformPoints( transformedCoordinates );
 			// Rounding, rather than truncating, keeps points within half a pixel of their exact
 			// place.
-			Point pixelCoord = new Point( (int)Math.Round( transformedCoordinates[0].X ), (int)Math.Round( transformedCoordinates[0].Y ) );
-			return pixelCoord;
+			return new Point( (int)Math.Round( transformedCoordinates[0].X ), (int)Math.Round( transformedCoordinates[0].Y ) );
 		}
 	}
 }
