@@ -107,7 +107,7 @@ namespace BeamWare1
 			rc = RcgParaFlags(doc, RCG_CENTER);
 			rc = RcgInsertText(doc, "Array: " + aProject.ArrayLabel + Environment.NewLine + Environment.NewLine);
 			// project comment
-			int leftColWidth = 2268;
+			int leftColWidth = 4*CM_TWIPS;
 			rc = RcgParaFlags(doc, RCG_LEFT);
 			rc = RcgBeginTableRow(doc, 0, 0, 0, 0, 0);
 				// The label cell uses BackColor 14737632 (0xE0E0E0) and the value cell uses

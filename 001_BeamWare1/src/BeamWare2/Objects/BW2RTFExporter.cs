@@ -166,8 +166,8 @@ namespace BeamWare2.Objects
 			retVal = BW2RTFExporter.RcgBeginTableRow( docid, 0, 0, 0, 0, 0 ); // indent, height [unit=1/4 twips], 0=left/1=center/2 just, bool: Row`s a header Row (retry of) , CellMargin
 			// The footer splits into the report path and a right cell 1701 wide, about 3 cm, for
 			// the page number; the top border draws a line above the footer.
-			retVal = BW2RTFExporter.RcgNextCellInfo( docid, gesamtbreite - 1701, 0, 0, 0x00ffffff, 0, 0, 1, 0, 0 ); // Width[unit= 1/4 twps=0.11 mm], Valign, shading (dummy), BackColor (we can assume bmFFFFFF=white), LeftWidth, RightWidth, TopWidth, BottomWidth, MergedFlags
-			retVal = BW2RTFExporter.RcgNextCellInfo( docid, 1701, 0, 0, 0x00ffffff, 0, 0, 1, 0, 0 );
+			retVal = BW2RTFExporter.RcgNextCellInfo( docid, gesamtbreite - 3 * CM_TWIPS, 0, 0, 0x00ffffff, 0, 0, 1, 0, 0 ); // Width[unit= 1/4 twps=0.11 mm], Valign, shading (dummy), BackColor (we can assume bmFFFFFF=white), LeftWidth, RightWidth, TopWidth, BottomWidth, MergedFlags
+			retVal = BW2RTFExporter.RcgNextCellInfo( docid, 3 * CM_TWIPS, 0, 0, 0x00ffffff, 0, 0, 1, 0, 0 );
 			retVal = BW2RTFExporter.RcgBeginCellText( docid );
 			retVal = BW2RTFExporter.RcgTextFont( docid, "Times New Roman", 9, 0, 1 );
 			retVal = BW2RTFExporter.RcgTextColor( docid, 0, 0 );
@@ -647,11 +647,11 @@ namespace BeamWare2.Objects
 
 
 			int breite1 = 396;
-			int breite3 = 1701;
+			int breite3 = 3 * CM_TWIPS;
 			int breite4 = 850;
 			int breite5 = 850;
-			int breite6 = 1701;
-			int breite7 = 1701;
+			int breite6 = 3 * CM_TWIPS;
+			int breite7 = 3 * CM_TWIPS;
 			// The last column takes what the fixed columns leave: 9412 - 396 - 1701 - 850 - 850 -
 			// 1701 - 1701 = 2213 twips for comments.
 			int breite8 = gesamtbreite - breite1 - breite3 - breite4 - breite5 - breite6 - breite7;
