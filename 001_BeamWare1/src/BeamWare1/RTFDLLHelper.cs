@@ -40,7 +40,6 @@ namespace BeamWare1
 		/// </summary>
 		public static void SaveProjectAsRTF(string filename, BW1Project aProject, SideView aSideView, ExtendedSideView aExtendedSideView, LineArrayApplication MAIN )
 		{
-			LineArray array = aProject.Array;
 			// 16 * 567 + 340 = 9412 twips, which is about 16.6 cm. Every table row and picture is
 			// sized from this width.
 			const int textWidth = 16*CM_TWIPS+340; // text width of 16.6 cm
@@ -56,8 +55,8 @@ namespace BeamWare1
 				rc = RcgBeginTableRow(doc, 0, 0, 0, 0, 0);
 					// Two equal cells of 9412 / 2 = 4706 twips each. BackColor 16777215 is
 					// 0xFFFFFF.
-					rc = RcgNextCellInfo(doc, (int)(textWidth/2), 0, 0, 16777215, 0, 0, 0, 1, 0);
-					rc = RcgNextCellInfo(doc, (int)(textWidth/2), 0, 0, 16777215, 0, 0, 0, 1, 0);
+					rc = RcgNextCellInfo(doc, textWidth/2, 0, 0, 16777215, 0, 0, 0, 1, 0);
+					rc = RcgNextCellInfo(doc, textWidth/2, 0, 0, 16777215, 0, 0, 0, 1, 0);
 					rc = RcgBeginCellText(doc);
 						rc = RcgTextFont(doc, "Times New Roman", 9, 0, 1);
 						rc = RcgTextColor(doc, 0, 0);
@@ -80,8 +79,8 @@ namespace BeamWare1
 				rc = RcgBeginTableRow(doc, 0, 0, 0, 0, 0);
 					// The filename cell gets 9412 - 3 * 567 = 7711 twips, and the page-number cell
 					// gets the remaining 1701 twips (3 cm).
-					rc = RcgNextCellInfo(doc, (int)(textWidth-3*CM_TWIPS), 0, 0, 16777215, 0, 0, 1, 0, 0);
-					rc = RcgNextCellInfo(doc, (int)(3*CM_TWIPS), 0, 0, 16777215, 0, 0, 1, 0, 0);
+					rc = RcgNextCellInfo(doc, textWidth-3*CM_TWIPS, 0, 0, 16777215, 0, 0, 1, 0, 0);
+					rc = RcgNextCellInfo(doc, 3*CM_TWIPS, 0, 0, 16777215, 0, 0, 1, 0, 0);
 					rc = RcgBeginCellText(doc);
 						rc = RcgTextFont(doc, "Times New Roman", 9, 0, 1);
 						rc = RcgTextColor(doc, 0, 0);
@@ -186,10 +185,9 @@ namespace BeamWare1
 					rc = RcgTextColor(doc, 0, 0);
 					// Position values are converted to the user's length unit and shown with two
 					// decimals. The unit string is appended after each value.
-					string sx, sy, sz;
-					(sx = string.Format( "{0:F2}", SBTools.ConvertLength( (float)aProject.Array.RealX ))).Trim();
-					(sy = string.Format( "{0:F2}", SBTools.ConvertLength( (float)aProject.Array.RealY ))).Trim();
-					(sz = string.Format( "{0:F2}", SBTools.ConvertLength( (float)aProject.Array.RealZ ))).Trim();
+					string sx = string.Format( "{0:F2}", SBTools.ConvertLength( aProject.Array.RealX ));
+					string sy = string.Format( "{0:F2}", SBTools.ConvertLength( aProject.Array.RealY ));
+					string sz = string.Format( "{0:F2}", SBTools.ConvertLength( aProject.Array.RealZ ));
 					rc = RcgInsertText(doc, "X=" + sx + " " + SBTools.GetUnitOfLength() + Environment.NewLine +
 						"Y=" + sy + " " + SBTools.GetUnitOfLength() + Environment.NewLine + 
 						"Z=" + sz + " " + SBTools.GetUnitOfLength());
