@@ -45,9 +45,8 @@ namespace BeamWare1
 
             // Frames must be built before the boxes, because the box loop picks its frame by the
             // same index i.
-            int cnt2 = DCCReader.DCCCount;
             // erst Frames erzeugen und merken:
-            for (int i = 0; i < cnt2; i++)
+            for (int i = 0; i < DCCReader.DCCCount; i++)
             {
                 FixingObjectType fixingObjectType = new FixingObjectType("frame" + DCCReader.DCCLabels[i]);
                 fixingObjectType.Label = DCCReader.DCCDisplayLabels[i];
@@ -57,8 +56,7 @@ namespace BeamWare1
                 dictFixingObjectTypes.Add(fixingObjectType.Key, fixingObjectType);
             }
 
-            int cnt3 = DCCReader.DCCCount;
-            for (int i = 0; i < cnt3; i++)
+            for (int i = 0; i < DCCReader.DCCCount; i++)
             {                
                 // Created without a project object. It is used here only to link the frame and to
                 // supply NumberOfSources.
@@ -162,9 +160,7 @@ namespace BeamWare1
         /// </summary>
         public static Box CreateBox(int typeIndex)
         {
-            BoxType myBoxType = (BoxType)boxTypes[typeIndex];
-            Box myBox = new Box(myBoxType);
-            return myBox;
+            return new Box(boxTypes[typeIndex]);
         }
 
         /// <summary>
@@ -200,7 +196,7 @@ namespace BeamWare1
         {
             try
             {
-                return (FixingObjectType)fixingObjectTypes[index];
+                return fixingObjectTypes[index];
             }
             catch
             {
