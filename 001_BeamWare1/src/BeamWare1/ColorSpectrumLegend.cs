@@ -106,8 +106,8 @@ namespace BeamWare1
                     SizeF msize = g.MeasureString(string.Format("{0:F" + Decimals + "}", Value), font);
                     // The widest label is kept across every candidate measured, rejected ones
                     // included.
-                    boxsize.Width = (float)Math.Max(msize.Width, boxsize.Width);
-                    boxsize.Height = (float)Math.Max(msize.Height, boxsize.Height);
+                    boxsize.Width = Math.Max(msize.Width, boxsize.Width);
+                    boxsize.Height = Math.Max(msize.Height, boxsize.Height);
                 }
                 if (boxsize.Height * treshold < (knoten_abstand * (legendBottom - legendTop) / (this.spectrum.MaxValue - this.spectrum.MinValue)))
                 {

@@ -67,8 +67,8 @@ namespace BeamWare1
                 {
                     float m = i * distX;
                     SizeF labelSize = g.MeasureString(String.Format("{0:F" + digitsX + "}", m), myFont);
-                    xlabelmax.Width = (float)Math.Max(labelSize.Width, xlabelmax.Width);
-                    xlabelmax.Height = (float)Math.Max(labelSize.Height, xlabelmax.Height);
+                    xlabelmax.Width = Math.Max(labelSize.Width, xlabelmax.Width);
+                    xlabelmax.Height = Math.Max(labelSize.Height, xlabelmax.Height);
                 }
                 xlabelheight = (int)xlabelmax.Height + 5;
                 // Accepts the step once the widest label, widened by marginX, is narrower than one
@@ -105,8 +105,8 @@ namespace BeamWare1
                         s += " " + unitY;
                     }
                     SizeF labelSize = g.MeasureString(s, myFont);
-                    ylabelmax.Width = (float) Math.Max(labelSize.Width, ylabelmax.Width);
-                    ylabelmax.Height = (float) Math.Max(labelSize.Height, ylabelmax.Height);
+                    ylabelmax.Width = Math.Max(labelSize.Width, ylabelmax.Width);
+                    ylabelmax.Height = Math.Max(labelSize.Height, ylabelmax.Height);
                 }
                 // The width is kept from the last step tried, which is the one chosen.
                 ylabelwidth = (int)ylabelmax.Width + 5;  
