@@ -421,8 +421,8 @@ namespace BeamWare1
                     }
                 }
             }
-            Focus.X = (float)SelectedPoint.X;
-            Focus.Y = (float)SelectedPoint.Y;
+            Focus.X = SelectedPoint.X;
+            Focus.Y = SelectedPoint.Y;
             // If no candidate was found, the point stays empty and the fallback (10, Center.Y) is
             // used. A genuine result at (0, 0) also counts as empty and takes this fallback.
             if (Focus.IsEmpty)
