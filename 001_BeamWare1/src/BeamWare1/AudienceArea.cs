@@ -317,7 +317,7 @@ namespace BeamWare1
 
                     // ensure that p1.x <= p2.x
                     if (p2.X < p1.X)
-                        MoveToY2Z2InPoint1Y1Z1(p1, p2);
+                        SwapPoints(p1, p2);
 
                     this.RaiseSBPropertyChangedEvent("P2.X", value);
                     RaiseTriggerAutoSplayEvent("P2.X");
@@ -478,7 +478,7 @@ namespace BeamWare1
                     // carries the value as passed in, even if it was swapped into P1.
                     if (p1.X > p2.X)
                     {
-                        MoveToY2Z2InPoint1Y1Z1(p1, p2);
+                        SwapPoints(p1, p2);
                     }
 
                     this.RaiseSBPropertyChangedEvent("P2", value); //sets the halo
@@ -497,7 +497,7 @@ namespace BeamWare1
         /// </summary>
         /// <param name="p1"></param>
         /// <param name="p2"></param>
-        private static void MoveToY2Z2InPoint1Y1Z1(SBPointF p1, SBPointF p2)
+        private static void SwapPoints(SBPointF p1, SBPointF p2)
         {
             float h;
             h = p1.X; p1.X = p2.X; p2.X = h;
