@@ -585,20 +585,20 @@ namespace BeamWare1
                         // values spread over the length give n-1 segments.
                         for (int levelPartIndex = 1; levelPartIndex < levelsForAudiencePart.Length; levelPartIndex++)
                         {
-                            float absLefttPos = (float)(Length * (levelPartIndex - 1) / (levelsForAudiencePart.Length - 1));
+                            float absLeftPos = (float)(Length * (levelPartIndex - 1) / (levelsForAudiencePart.Length - 1));
                             float absRightPos = (float)(Length * levelPartIndex / (levelsForAudiencePart.Length - 1));
 
-                            float recttLeftHeight = ((levelsForAudiencePart[levelPartIndex - 1] - absMinLevel) / (absMaxLevel - absMinLevel)) * maxMaxDrawHeight + ((float)blueAreaSize / (float)scale);
+                            float rectLeftHeight = ((levelsForAudiencePart[levelPartIndex - 1] - absMinLevel) / (absMaxLevel - absMinLevel)) * maxMaxDrawHeight + ((float)blueAreaSize / (float)scale);
                             float rectRightHeight = ((levelsForAudiencePart[levelPartIndex] - absMinLevel) / (absMaxLevel - absMinLevel)) * maxMaxDrawHeight + ((float)blueAreaSize / (float)scale);
 
                             // Only the left height is checked; a NaN right height still reaches
                             // DrawLine.
-                            if (float.IsNaN(recttLeftHeight) || float.IsNegativeInfinity(recttLeftHeight) || float.IsPositiveInfinity(recttLeftHeight))
+                            if (float.IsNaN(rectLeftHeight) || float.IsNegativeInfinity(rectLeftHeight) || float.IsPositiveInfinity(rectLeftHeight))
                             {
                                 continue;
                             }
                             
-                            canvas.DrawLine(new Pen(Color.Black, 1.0f / scale), absLefttPos, recttLeftHeight, absRightPos, rectRightHeight);
+                            canvas.DrawLine(new Pen(Color.Black, 1.0f / scale), absLeftPos, rectLeftHeight, absRightPos, rectRightHeight);
                             
                         }
                     }
