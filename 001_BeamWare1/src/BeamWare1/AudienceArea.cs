@@ -203,9 +203,7 @@ namespace BeamWare1
         {
             get
             {
-                double winkel = AngleRadiant * 180 / Math.PI;
-
-                return winkel;
+                return AngleRadiant * 180 / Math.PI;
             }
             set
             {
@@ -237,9 +235,7 @@ namespace BeamWare1
         {
             get
             {
-                double value = Math.Sqrt((p2.Y - p1.Y) * (p2.Y - p1.Y) + (p2.X - p1.X) * (p2.X - p1.X));
-
-                return value;
+                return Math.Sqrt((p2.Y - p1.Y) * (p2.Y - p1.Y) + (p2.X - p1.X) * (p2.X - p1.X));
             }
             set
             {
@@ -579,7 +575,7 @@ namespace BeamWare1
                     {
                         // Sizes in pixels are divided by the scale to get meters, so the curve
                         // band stays 20 pixels high at any zoom.
-                        float maxMaxDrawHeight = ((float)blueAreaDistance / (float)scale);
+                        float maxMaxDrawHeight = ((float)blueAreaDistance / scale);
 
                         // Starts at 1 because each segment joins a value to the one before it; n
                         // values spread over the length give n-1 segments.
@@ -588,8 +584,8 @@ namespace BeamWare1
                             float absLeftPos = (float)(Length * (levelPartIndex - 1) / (levelsForAudiencePart.Length - 1));
                             float absRightPos = (float)(Length * levelPartIndex / (levelsForAudiencePart.Length - 1));
 
-                            float rectLeftHeight = ((levelsForAudiencePart[levelPartIndex - 1] - absMinLevel) / (absMaxLevel - absMinLevel)) * maxMaxDrawHeight + ((float)blueAreaSize / (float)scale);
-                            float rectRightHeight = ((levelsForAudiencePart[levelPartIndex] - absMinLevel) / (absMaxLevel - absMinLevel)) * maxMaxDrawHeight + ((float)blueAreaSize / (float)scale);
+                            float rectLeftHeight = ((levelsForAudiencePart[levelPartIndex - 1] - absMinLevel) / (absMaxLevel - absMinLevel)) * maxMaxDrawHeight + ((float)blueAreaSize / scale);
+                            float rectRightHeight = ((levelsForAudiencePart[levelPartIndex] - absMinLevel) / (absMaxLevel - absMinLevel)) * maxMaxDrawHeight + ((float)blueAreaSize / scale);
 
                             // Only the left height is checked; a NaN right height still reaches
                             // DrawLine.
@@ -607,7 +603,7 @@ namespace BeamWare1
             }
 
             // The bar is at least one pixel thick, so it stays visible when zoomed far out.
-            float drawH = (float)Math.Max(drawHeight, 1 / scale);
+            float drawH = Math.Max(drawHeight, 1 / scale);
 
             canvas.FillRectangle(blackBrush, 0.0f, -drawH,
                    (float)Length, drawH);
