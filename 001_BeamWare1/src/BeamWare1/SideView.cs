@@ -468,7 +468,7 @@ namespace BeamWare1
 			if (scale_width < scale_height)
 			{
 				screen_to_remove_y = (int)((float)drawAreaReal.Height * scale_width/scale_height) - drawAreaReal.Height;
-				area_to_remove_y = (float)scale_height/(float)scale_width * realArea.Height - realArea.Height;
+				area_to_remove_y = scale_height/scale_width * realArea.Height - realArea.Height;
 				scale = scale_width;
 
 			}
@@ -478,7 +478,7 @@ namespace BeamWare1
 				// The longer pixel side gets extra world units so the aspect ratio matches. For
 				// example, drawAreaReal 400x200 and realArea 10x10 give factors 40 and 20; 10
 				// extra units are added, Width becomes 20 and the scale is 20.
-				area_to_remove_x = (float)scale_width/(float)scale_height * realArea.Width - realArea.Width;
+				area_to_remove_x = scale_width/scale_height * realArea.Width - realArea.Width;
 				scale = scale_height;
 			}
 
@@ -630,13 +630,13 @@ namespace BeamWare1
 			if( scale_widthValue < scale_heightValue )
 			{
 				screen_to_remove_yValue = (int)( (float)drawAreaRealValue.Height * scale_widthValue / scale_heightValue ) - drawAreaRealValue.Height;
-				area_to_remove_yValue = (float)scale_heightValue / (float)scale_widthValue * realAreaValue.Height - realAreaValue.Height;
+				area_to_remove_yValue = scale_heightValue / scale_widthValue * realAreaValue.Height - realAreaValue.Height;
 				scaleValue = scale_widthValue;
 			}
 			else
 			{
 				screen_to_remove_xValue = (int)( (float)drawAreaRealValue.Width * scale_heightValue / scale_widthValue ) - drawAreaRealValue.Width;
-				area_to_remove_xValue = (float)scale_widthValue / (float)scale_heightValue * realAreaValue.Width - realAreaValue.Width;
+				area_to_remove_xValue = scale_widthValue / scale_heightValue * realAreaValue.Width - realAreaValue.Width;
 				scaleValue = scale_heightValue;
 			}
 			
@@ -871,7 +871,6 @@ namespace BeamWare1
 				Font fChart = new Font("Microsoft Sans Serif", 15, GraphicsUnit.Pixel);
 				SizeF areaLabel = g.MeasureString(myProject.ArrayLabel, fChart); 
 
-				int w = (int)areaLabel.Width;
 				g.DrawString(myProject.ArrayLabel, fChart, System.Drawing.Brushes.Black, 0, (int)(areaLabel.Height/2)+13, sfUnit);
 				g.EndContainer(state);
 			}
