@@ -46,12 +46,12 @@ namespace BeamWare1
                         {
                             // A non-tabbed parent or an empty tab makes this throw, and the empty
                             // catch below ends the handler silently.
-                            WindowContentTabbed dum =(WindowContentTabbed)_parentWindowContent;
-                            Type AudienceAreaLevelType = dum.CurrentContent.GetType();
+                            WindowContentTabbed tabbedParent =(WindowContentTabbed)_parentWindowContent;
+                            Type activeContentType = tabbedParent.CurrentContent.GetType();
                             Type testtype= typeof(ContentLocationLevelView);
                             // Exact type match, so a location view in the active tab keeps this
                             // panel behind; subclasses of ContentLocationLevelView do not count.
-                            if (AudienceAreaLevelType != testtype)
+                            if (activeContentType != testtype)
                             {
                                 BringToFront();
                             }
