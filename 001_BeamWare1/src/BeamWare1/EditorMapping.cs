@@ -325,12 +325,12 @@ namespace BeamWare1
         }
         public void updateData()
         {
-            int zero = 0;
+            int averagingIndexOffset = 0;
             // Simple mode lists averaging entries from index 1, so the stored index is shifted
             // down by one for the combo.
-            if (!SBTools.ShowThirds) zero = 1;
+            if (!SBTools.ShowThirds) averagingIndexOffset = 1;
 
-            comboBoxAveraging.SelectedIndex = SBTools.SelectedMappingAveragingIndex - zero;
+            comboBoxAveraging.SelectedIndex = SBTools.SelectedMappingAveragingIndex - averagingIndexOffset;
             
             comboBoxFrequency.Enabled = SBTools.SelectedMappingAveragingIndex != 3;
             // With averaging index 3 no single frequency applies; the combo switches to an
