@@ -157,8 +157,8 @@ namespace BeamWare1
                 {
                     // Phases follow the levels, at 254..469 in the same example, so that file
                     // holds 470 doubles, or 3760 bytes.
-                    double db = dccdata[3 + punkte * 2 + 2 * quellen + frequenzen * 5 + frequenzen * 72 + frequenz * 72 + punkt];
-                    result[frequenz, punkt] = (float)db;
+                    double phase = dccdata[3 + punkte * 2 + 2 * quellen + frequenzen * 5 + frequenzen * 72 + frequenz * 72 + punkt];
+                    result[frequenz, punkt] = (float)phase;
                 }
             }
             return result;
