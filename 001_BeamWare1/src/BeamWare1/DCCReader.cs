@@ -97,7 +97,6 @@ namespace BeamWare1
         {
             double[] dccdata = dccs[dccindex];
             int punkte = Convert.ToInt32(dccdata[0]);
-            int quellen = Convert.ToInt32(dccdata[1 + punkte * 2]);
             // Sources follow the S count stored after the last point. Example with P = 2: points
             // at 1..4, S at 5, source 0 at 6 and 7.
             double x = dccdata[2 + punkte * 2 + 2 * sourceindex];
