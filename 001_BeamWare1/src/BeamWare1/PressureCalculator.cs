@@ -171,8 +171,7 @@ namespace BeamWare1
         reflexhornLobes.Add(lobe);
       }
 
-      double scaleFactor = RHCommunicationBase.getMaxFIRScaling(reflexhornLobes, Katalog.GetIndexOf(array.FixingObject.FixingObjectType), preeq);
-      return scaleFactor;
+      return RHCommunicationBase.getMaxFIRScaling(reflexhornLobes, Katalog.GetIndexOf(array.FixingObject.FixingObjectType), preeq);
     }
     internal static double getNormingScaleForMaxFIR(LineArray array)
     {
