@@ -2663,7 +2663,7 @@ namespace BeamWare1
                 {
                     // Only bands from firstFrequency up to, but not including, index 28 are
                     // listed. The average arrays start at firstFrequency, hence the offset.
-                    if (i >= Box.firstFrequency && i < 28)
+                    if (i >= Box.firstFrequency && i < Box.firstFrequency + Box.nFrequencies)
                         lines.Add(string.Format("{0,18:F1}Hz{1,20:F1}{2,20:F1}{3,20:F1}{4,20:F1}", BwBase.Acoustics.Acoustics.FilterFrequency[i], allAverage[i-Box.firstFrequency], allAverageEq[i - Box.firstFrequency], preEqAverage[i - Box.firstFrequency], preEqAverageEq[i - Box.firstFrequency]));
                 }
                 MessageBox.Show(this, string.Join(Environment.NewLine, lines.ToArray()), "DEBUG WINDOWS: Estimates for PreEQ");

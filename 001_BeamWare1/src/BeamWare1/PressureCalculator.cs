@@ -245,7 +245,7 @@ namespace BeamWare1
     private float getExtrapolatedAverage(float[] averages, int index)
     {
       if (index < Box.firstFrequency) return averages[0];
-      if (index >= 28) return averages[20];
+      if (index >= Box.firstFrequency + Box.nFrequencies) return averages[Box.nFrequencies - 1];
       return averages[index - Box.firstFrequency];
     }
 
@@ -927,16 +927,16 @@ namespace BeamWare1
         int start = 0;
         // Ear-height levels are averaged over frequency indices 0 to 20, and the window is clipped
         // to that range.
-        int end = 20;
+        int end = Box.nFrequencies - 1;
         if (Averaging < SBTools.MappingAveraging.Length)
         {
           start = Math.Max(0, FrequencyIndex - SBTools.MappingAveragingCount[Averaging]);
-          end = Math.Min(20, FrequencyIndex + SBTools.MappingAveragingCount[Averaging]);
+          end = Math.Min(Box.nFrequencies - 1, FrequencyIndex + SBTools.MappingAveragingCount[Averaging]);
         }
         else
         {
           start = Math.Max(0, FrequencyIndex);
-          end = Math.Min(20, FrequencyIndex + Averaging - SBTools.MappingAveraging.Length + 1);
+          end = Math.Min(Box.nFrequencies - 1, FrequencyIndex + Averaging - SBTools.MappingAveraging.Length + 1);
         }
         for (int j = 0; j < retvals.Length; j++)
         {
