@@ -112,13 +112,13 @@ namespace BeamWare2.Communication
             if (main == 1 && sub == 0)
             {
                 //version 1.0
-                byte nullsel = fromHardware[127];
+                byte zeroEscape = fromHardware[127];
                 // Version 1.0 frames have one escape byte in position 127; every byte equal to it
                 // stands for 0x00, so it is restored before the checksum is checked. The buffer
                 // passed in is changed in place.
                 for (int i = 0; i < 127; i++)
                 {
-                    if (fromHardware[i] == nullsel)
+                    if (fromHardware[i] == zeroEscape)
                         fromHardware[i] = 0x00;
                 }
                 checksumPos = 119;
@@ -127,15 +127,15 @@ namespace BeamWare2.Communication
                 main > 1)
             {
                 //version 1.1, 1.2, 2.0...
-                byte selector1 = fromHardware[126];
-                byte selector13 = fromHardware[127];
+                byte zeroEscape = fromHardware[126];
+                byte crEscape = fromHardware[127];
                 // From version 1.1 on, byte 126 escapes 0x00 and byte 127 escapes 13, so neither
                 // value appears in the first 126 bytes as sent.
                 for (int i = 0; i < 126; i++)
                 {
-                    if (fromHardware[i] == selector1)
+                    if (fromHardware[i] == zeroEscape)
                         fromHardware[i] = 0x00;
-                    else if (fromHardware[i] == selector13)
+                    else if (fromHardware[i] == crEscape)
                         fromHardware[i] = 13; // 0x0d = 13
                 }
                 checksumPos = 118;
