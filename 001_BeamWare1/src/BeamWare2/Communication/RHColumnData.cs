@@ -660,8 +660,7 @@ namespace BeamWare2.Communication
         /// </summary>
         private long GetChecksum()
         {
-            byte[] tempEncoded = Encode(false);
-            byte[] csum = getChecksum(tempEncoded, 0, 118);
+            byte[] csum = getChecksum(Encode(false), 0, 118);
             return ((csum[0] * 256 + csum[1]) * 256 + csum[2]) * 256L + csum[3];
         }
 
