@@ -151,8 +151,6 @@ namespace BeamWare2.Communication
         /// </summary>
         public uint GetCodedData()
         {
-            uint ret = 0;
-
             // Limits attenuation to 240 half-dB steps (120 dB), e.g. -6 dB becomes 12.
             uint lvl = (uint) Math.Min(240, Math.Abs(2 * RelativeLevel));
 
@@ -172,8 +170,7 @@ namespace BeamWare2.Communication
             uint degree = (uint) Math.Round((90 + Degrees)*10);
             degree = degree << 19;
 
-            ret = lvl + ctr +lobesize + degree;
-            return ret;
+            return lvl + ctr + lobesize + degree;
         }
 
         /// <summary>
