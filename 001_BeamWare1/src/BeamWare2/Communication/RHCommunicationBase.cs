@@ -116,7 +116,6 @@ namespace BeamWare2.Communication
 
         double offset = GetMaxLevelOffsetFromFIR(firdata);
         firdata = RHFilterDLLHelper.getImpResponse(ilobes, DCCCenter, points, fdc, arrayTypeBW1index, offset);
-        double offsetCheck = GetMaxLevelOffsetFromFIR(firdata);
 
         return firdata;
       }
@@ -179,7 +178,6 @@ namespace BeamWare2.Communication
 
       double offset = GetMaxLevelOffsetFromFIR(firdata);
       firdata = RHFilterDLLHelper.getImpResponse(ilobes, DCCCenter, points, fdc, arrayTypeBW1index, offset);
-      double offsetCheck = GetMaxLevelOffsetFromFIR(firdata);
 
       return firdata;
       }
@@ -271,8 +269,7 @@ namespace BeamWare2.Communication
       // lobe set's peak to 0.99. Unlike getImpResponse, this method does not take calcLock.
       float[,] firdata = RHFilterDLLHelper.getImpResponse(ilobes, DCCCenter, points, fdc, arrayTypeBW1index, 0);
 
-      double offset = GetMaxLevelOffsetFromFIR(firdata);
-      return offset;
+      return GetMaxLevelOffsetFromFIR(firdata);
 
     }
 
