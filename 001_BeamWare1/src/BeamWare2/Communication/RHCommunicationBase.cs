@@ -509,7 +509,7 @@ namespace BeamWare2.Communication
     {
       string result = (iDSP < 4) ? "B2" : "B4";
 
-      int position = 0x40600 + ((iDSP % 4) * 501);
+      int position = 0x40600 + ((iDSP % 4) * RHFilterDLLHelper.FIRLength);
       return result + new tribyte(position + iFIR).ToString();
     }
 
