@@ -55,7 +55,7 @@ namespace BeamWare2.NetworkControl
 				// indices of list items refer to this order.
 				imageListColumnStatus.Images.Clear();
 				Color[] colors = new Color[] { RHProject.ColorOffline, RHProject.ColorOutdated,
-					RHProject.ColorSynchonized, RHProject.ColorNotInitialized };
+					RHProject.ColorSynchronized, RHProject.ColorNotInitialized };
 				for (int i = 0; i < colors.Length; i++)
 				{
 					// Each image is 16x16 with a transparent outer pixel and a 14x14 fill outlined

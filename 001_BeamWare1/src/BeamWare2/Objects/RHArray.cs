@@ -1311,7 +1311,7 @@ namespace BeamWare2.Objects
                         {
                             if (columns[slotIndex].IsUpToDate)
                             {
-                                slotColor = new SolidBrush(RHProject.ColorSynchonized);
+                                slotColor = new SolidBrush(RHProject.ColorSynchronized);
                             }
                             else
                             {

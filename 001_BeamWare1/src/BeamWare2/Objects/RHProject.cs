@@ -19,7 +19,7 @@ namespace BeamWare2.Objects
     {
         public static Color ColorOffline = Color.LightGray;
         public static Color ColorOutdated = Color.Orange;
-        public static Color ColorSynchonized = Color.LimeGreen;
+        public static Color ColorSynchronized = Color.LimeGreen;
         public static Color ColorNotInitialized = Color.Yellow;
 
         public const string DefaultFilename = "New Project.bw2";
