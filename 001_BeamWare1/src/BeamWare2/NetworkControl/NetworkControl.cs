@@ -573,7 +573,7 @@ namespace BeamWare2.NetworkControl
 		{
 			// MultiSelect is off, so SelectedItems[0] is the dragged item. The RHColumn is the
 			// payload that DragOver reads back by type.
-			this.DoDragDrop((object)(RHColumn)ListViewColumns.SelectedItems[0].Tag,DragDropEffects.Move);
+			this.DoDragDrop((RHColumn)ListViewColumns.SelectedItems[0].Tag,DragDropEffects.Move);
 		}
 
 		// start of drag'n'drop from the networkinterface in direction of networkinterface
