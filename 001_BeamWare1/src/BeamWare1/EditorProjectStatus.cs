@@ -16,7 +16,7 @@ namespace BeamWare1
         private System.Windows.Forms.Label label3;
         public System.Windows.Forms.TextBox textBoxComments;
         private System.Windows.Forms.Label label2;
-        private System.Windows.Forms.Label textBoxProject;
+        private System.Windows.Forms.Label labelArrayName;
         public System.Windows.Forms.Label textBoxModel;
         private bool dataChanged = false;
         private BW1Project myProject = null;
@@ -50,7 +50,7 @@ namespace BeamWare1
         {
             if (myProject == null)
                 return;
-            textBoxProject.Text = myProject.ArrayLabel;
+            labelArrayName.Text = myProject.ArrayLabel;
             textBoxComments.Text = myProject.ProjectComment;
         }
 
@@ -63,7 +63,7 @@ namespace BeamWare1
             // the project.
             if (!dataChanged) return;
             
-            myProject.ArrayLabel = textBoxProject.Text;
+            myProject.ArrayLabel = labelArrayName.Text;
             myProject.ProjectComment = textBoxComments.Text;
             dataChanged = false;
         }
@@ -91,7 +91,7 @@ namespace BeamWare1
             this.label3 = new System.Windows.Forms.Label();
             this.textBoxComments = new System.Windows.Forms.TextBox();
             this.label2 = new System.Windows.Forms.Label();
-            this.textBoxProject = new System.Windows.Forms.Label();
+            this.labelArrayName = new System.Windows.Forms.Label();
             this.textBoxModel = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 
@@ -140,14 +140,14 @@ namespace BeamWare1
             this.label2.Text = "Array Model:";
             this.label2.TextAlign = ContentAlignment.MiddleLeft;
             // 
-            // textBoxProject
+            // labelArrayName
             // 
-            this.textBoxProject.ImeMode = ImeMode.NoControl;
-            this.textBoxProject.Location = new System.Drawing.Point(75, 3);
-            this.textBoxProject.Name = "textBoxProject";
-            this.textBoxProject.Size = new System.Drawing.Size(370, 20);
-            this.textBoxProject.TabIndex = 8;
-            this.textBoxProject.TextAlign = ContentAlignment.MiddleLeft;
+            this.labelArrayName.ImeMode = ImeMode.NoControl;
+            this.labelArrayName.Location = new System.Drawing.Point(75, 3);
+            this.labelArrayName.Name = "labelArrayName";
+            this.labelArrayName.Size = new System.Drawing.Size(370, 20);
+            this.labelArrayName.TabIndex = 8;
+            this.labelArrayName.TextAlign = ContentAlignment.MiddleLeft;
             // 
             // textBoxModel
             // 
@@ -163,7 +163,7 @@ namespace BeamWare1
             this.AutoScroll = true;
             this.AutoScrollMinSize = new System.Drawing.Size(448, 80);
             this.Controls.Add(this.textBoxModel);
-            this.Controls.Add(this.textBoxProject);
+            this.Controls.Add(this.labelArrayName);
             this.Controls.Add(this.label2);
             this.Controls.Add(this.textBoxComments);
             this.Controls.Add(this.label3);
@@ -196,9 +196,9 @@ namespace BeamWare1
             if (myProject == null)
                 return;
 
-            if (sender.Equals(textBoxProject))
+            if (sender.Equals(labelArrayName))
             {
-                string s = textBoxProject.Text;
+                string s = labelArrayName.Text;
                 // Labels longer than 70 characters are cut to 67 plus "...", so the stored label
                 // is at most 70 characters.
                 if (s.Length > 70)
