@@ -40,17 +40,17 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 			// next call.
 			for(uint i = avdecc.Interfaces, ii = 0; ii < i; ii++)
 			{
-				AVDECCInterface ethernetaInterface = avdecc.interface_at(ii);
+				AVDECCInterface avdeccInterface = avdecc.interface_at(ii);
 				// Interfaces without an IP are skipped, because the IP is their registry key.
-				if(!String.IsNullOrEmpty(ethernetaInterface.ip))
+				if(!String.IsNullOrEmpty(avdeccInterface.ip))
 				{
-					RegistryObject registryObject = SystemRegistry.Instance[typeof(AVDECCInterface)][ethernetaInterface.ip];
+					RegistryObject registryObject = SystemRegistry.Instance[typeof(AVDECCInterface)][avdeccInterface.ip];
 					// Each interface is started only the first time its IP is registered.
 					if(registryObject == null)
 					{
-						ethernetaInterface.Start();
-						registryObject = new RegistryObject(ethernetaInterface, "ip");
-						registryObject.RelateObject(SystemRegistry.Instance[typeof(NetworkAdapter)][ethernetaInterface.ip]);
+						avdeccInterface.Start();
+						registryObject = new RegistryObject(avdeccInterface, "ip");
+						registryObject.RelateObject(SystemRegistry.Instance[typeof(NetworkAdapter)][avdeccInterface.ip]);
 					}
 				}
 			}
