@@ -43,9 +43,9 @@ namespace ObveVan.DALROTO.Modules.Dante
         {
             // Every interface is stopped before the manager itself, matching the Start calls made
             // in UpdateAdapters.
-            for (uint i = dante.Interfaces, ii = 0; ii < i; ii++)
+            for (uint count = dante.Interfaces, index = 0; index < count; index++)
             {
-                DanteInterface adapter = dante[ii];
+                DanteInterface adapter = dante[index];
                 adapter.Stop();
             }
             dante.Stop();
@@ -54,9 +54,9 @@ namespace ObveVan.DALROTO.Modules.Dante
 
         public void UpdateAdapters()
         {
-            for (uint i = dante.Interfaces, ii = 0; ii < i; ii++)
+            for (uint count = dante.Interfaces, index = 0; index < count; index++)
             {
-                DanteInterface adapter = dante[ii];
+                DanteInterface adapter = dante[index];
                 RegistryObject ro_dante_adapter;
                 ro_dante_adapter = SystemRegistry.Instance[typeof(DanteInterface)][(object)adapter.ip];
                 // Only interfaces not yet registered by IP are started and registered, so repeated

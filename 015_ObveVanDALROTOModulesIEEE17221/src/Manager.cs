@@ -38,9 +38,9 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 		{
 			// Interfaces is read once, so interfaces added during the loop are picked up on the
 			// next call.
-			for(uint i = avdecc.Interfaces, ii = 0; ii < i; ii++)
+			for(uint count = avdecc.Interfaces, index = 0; index < count; index++)
 			{
-				AVDECCInterface avdeccInterface = avdecc.interface_at(ii);
+				AVDECCInterface avdeccInterface = avdecc.interface_at(index);
 				// Interfaces without an IP are skipped, because the IP is their registry key.
 				if(!String.IsNullOrEmpty(avdeccInterface.ip))
 				{
