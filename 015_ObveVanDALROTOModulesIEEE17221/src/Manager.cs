@@ -140,11 +140,11 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 							// same id listed under two models, dictionary key order decides.
 							foreach (string deviceKey in deviceKeys)
 							{
-								var r = SystemDictionaries.DeviceModels.SystemDictionary["Series.All.Model.Device." + deviceKey + ".ModelId"];
-								if (r != null)
+								var modelIdEntry = SystemDictionaries.DeviceModels.SystemDictionary["Series.All.Model.Device." + deviceKey + ".ModelId"];
+								if (modelIdEntry != null)
 								{
 									//Split up value at wildcards (e.g. ModelId.0i may have values 0x00e7, 0x00e8, 0x00e9 which would be listed as 0x00e7::0x00e8::0x00e9
-									string[] modelIds = r.Value.Split("::".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+									string[] modelIds = modelIdEntry.Value.Split("::".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 									foreach (string id in modelIds)
 									{
 										if (id == modelId)
@@ -152,19 +152,19 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 											deviceEntry.Model = deviceKey;
 
 											//Columns
-											var r_nc = SystemDictionaries.DeviceModels.SystemDictionary["Series.All.Model.Device." + deviceKey + ".Columns"];
-											if (r_nc != null)
-												deviceEntry.Attributes["Total Columns"].Value = r_nc.Value;
+											var columnsEntry = SystemDictionaries.DeviceModels.SystemDictionary["Series.All.Model.Device." + deviceKey + ".Columns"];
+											if (columnsEntry != null)
+												deviceEntry.Attributes["Total Columns"].Value = columnsEntry.Value;
 
 											//Reorder
-											var r_ro = SystemDictionaries.DeviceModels.SystemDictionary["Series.All.Model.Device." + deviceKey + ".Reorder"];
-											if (r_ro != null)
-												deviceEntry.Attributes["Reorder"].Value = r_ro.Value;
+											var reorderEntry = SystemDictionaries.DeviceModels.SystemDictionary["Series.All.Model.Device." + deviceKey + ".Reorder"];
+											if (reorderEntry != null)
+												deviceEntry.Attributes["Reorder"].Value = reorderEntry.Value;
 
 											//Coil Test
-											var r_ct = SystemDictionaries.DeviceModels.SystemDictionary["Series.All.Model.Device." + deviceKey + ".CoilTest"];
-											if (r_ct != null)
-												deviceEntry.Attributes["Manual Open Coil"].Value = r_ct.Value;
+											var coilTestEntry = SystemDictionaries.DeviceModels.SystemDictionary["Series.All.Model.Device." + deviceKey + ".CoilTest"];
+											if (coilTestEntry != null)
+												deviceEntry.Attributes["Manual Open Coil"].Value = coilTestEntry.Value;
 
 											break;
 										}
@@ -231,13 +231,13 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 									device.CurrentConfiguration.RegistryObject.ObservableProperties["IsCurrentConfiguration"].Value = false;
 								}
 							}
-							object thing = endStationObject.GetRelatedObject(typeof(Objects.Device), 0).ObservableProperties["IsOnline"].Value;
+							object isOnline = endStationObject.GetRelatedObject(typeof(Objects.Device), 0).ObservableProperties["IsOnline"].Value;
 
-							thing = (endStationObject.GetRelatedObject(typeof(Objects.Device), 0).Data as Objects.Device).CurrentConfiguration.RegistryObject.ObservableProperties["IsOnline"].Value;
+							isOnline = (endStationObject.GetRelatedObject(typeof(Objects.Device), 0).Data as Objects.Device).CurrentConfiguration.RegistryObject.ObservableProperties["IsOnline"].Value;
 							// Grouped configurations take their online state from the first
 							// related configuration.
 							if ((deviceObject.Data as Objects.Device).CurrentConfiguration.IsGrouped)
-								thing = (deviceObject.Data as Objects.Device).CurrentConfiguration.GetRelatedObject(typeof(Objects.Device.Configuration), 0).ObservableProperties["IsOnline"].Value;
+								isOnline = (deviceObject.Data as Objects.Device).CurrentConfiguration.GetRelatedObject(typeof(Objects.Device.Configuration), 0).ObservableProperties["IsOnline"].Value;
 						}
 					}
 				}
