@@ -102,7 +102,7 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
                             for (int j = 0; j < 3; j++)
                             {
                                 int count = end_station.Controls.Keys.Count;
-                                int count2 = 0;
+                                int boundCount = 0;
                                 for (int k = 0; k < count; k++)
                                 {
                                     try
@@ -128,7 +128,7 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
                                             CreateDeviceAttribute(attribute);
                                         }
                                         else
-                                            count2++;
+                                            boundCount++;
                                         attribute.Convert();
                                     }
 
@@ -139,7 +139,7 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 
                                 // Stops early only when the key count did not change and every
                                 // control was already bound in this pass.
-                                if (count == end_station.Controls.Keys.Count && count == count2) break;
+                                if (count == end_station.Controls.Keys.Count && count == boundCount) break;
                             }
                         } // lock (Device.Attributes)
 
@@ -192,7 +192,7 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 
             // A new polling loop is started only when none runs for the set, so each set has at
             // most one loop.
-            bool b1 = false;
+            bool startPoller = false;
             bool registry_object_found = false;
             Objects.RegistryObject registry_object = null;
             object registry_object_id = null;
@@ -256,8 +256,8 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 
             lock (priority_variables)
                 lock (_PollingPriorityVariables)
-                    b1 = priority_variables.Count > 0 && registry_object_found && _PollingPriorityVariables.Add(priority_variables);
-            if (b1)
+                    startPoller = priority_variables.Count > 0 && registry_object_found && _PollingPriorityVariables.Add(priority_variables);
+            if (startPoller)
             {
                 ThreadManager.Instance.AddAction(
                     () =>
@@ -297,7 +297,7 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
                                 object b2 = Device.RegistryObject.ObservableProperties["HasDSP"].Value;
                                 // Highest-priority values are polled with a 5 ms pause, the rest
                                 // with 200 ms plus 20 ms between controls.
-                                int j = (priority_variables == _HighestPriorityVariables) ? 5 : 200;
+                                int sleepTime = (priority_variables == _HighestPriorityVariables) ? 5 : 200;
 
                                 foreach (Objects.RegistryObject registry_object2 in registry_objects)
                                 {
@@ -328,11 +328,11 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
                                     } // if
                                     else
                                     {
-                                        Thread.Sleep(j);
+                                        Thread.Sleep(sleepTime);
                                     }
                                 } // foreach
 
-                                Thread.Sleep(j);
+                                Thread.Sleep(sleepTime);
                             }
                             else
                             {
