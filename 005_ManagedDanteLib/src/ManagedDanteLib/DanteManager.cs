@@ -177,7 +177,7 @@ namespace ManagedDanteLib
         }
         //Dispose
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] Boolean A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] Boolean disposing)
         {
             // True comes from Dispose() and false from the finalizer; both paths run the same
             // cleanup.
@@ -186,7 +186,7 @@ namespace ManagedDanteLib
                 return;
             }
             disposed = true;
-            if (A_0)
+            if (disposing)
             {
                 OnDispose();
             }
