@@ -946,7 +946,7 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Hands a unit's message to the Device of that unit, found in DanteManager.TheDictionary by
+	/// Hands a unit's message to the Device of that unit, found in DanteManager.DevicesByMac by
 	/// the MAC in the head's instance id.
 	/// </summary>
 	internal static unsafe void ClientMessageCallback(conmon_client* client, conmon_message_head* head, conmon_message_body_t* body)
@@ -954,7 +954,7 @@ internal partial class Module1
 		dante_instance_id instance;
 		conmon_message_head_get_instance_id(head, &instance);
 		Device device;
-		if (DanteManager.TheDictionary.TryGetValue(DanteManager.Mac(&instance), out device))
+		if (DanteManager.DevicesByMac.TryGetValue(DanteManager.Mac(&instance), out device))
 		{
 			device.ConMonMessage(head, body);
 		}

@@ -132,7 +132,7 @@ namespace ManagedDanteLib
                         {
                             devices.Add(device);
                         }
-                        DanteManager.TheDictionary[mac] = device;
+                        DanteManager.DevicesByMac[mac] = device;
                     }
                     device.Update(browsed, name, routing);
                     seen.Add(device);

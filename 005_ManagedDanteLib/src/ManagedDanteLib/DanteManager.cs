@@ -26,7 +26,7 @@ namespace ManagedDanteLib
         private Boolean   MainLoop_DAPI_Running;
         private Boolean   disposed;
 
-        public static Dictionary<string, Device> TheDictionary = new Dictionary<string, Device>();
+        public static Dictionary<string, Device> DevicesByMac = new Dictionary<string, Device>();
 
         // The vendor id that the conmon_audinate_ messages are sent and received under.
         internal static readonly byte[] AudinateVendorId = Encoding.ASCII.GetBytes("Audinate");
