@@ -198,9 +198,8 @@ namespace ManagedDanteLib
         //Start
         public void Start()
         {
-            Thread T1 = new Thread(new ThreadStart(MainLoop_DAPI));
-            this.Thread_DAPI = T1;  
-            T1.Start();
+            this.Thread_DAPI = new Thread(new ThreadStart(MainLoop_DAPI));
+            Thread_DAPI.Start();
             // Start returns only once the loop thread reports alive.
             if (!Thread_DAPI.IsAlive)
             {
@@ -221,11 +220,10 @@ namespace ManagedDanteLib
                 MainLoop_DAPI_Running = false;
                 if ((Thread_DAPI != null) && (Thread_DAPI.IsAlive))
                 {
-                    TimeSpan S1 = new TimeSpan(0, 0, 1);
                     // Join waits at most one second; a loop thread still running after that is
                     // aborted. TheMutex stays held the whole time, so the loop cannot start
                     // another dapi_utils_step while Stop runs.
-                    if (Thread_DAPI.Join(S1) != true)
+                    if (Thread_DAPI.Join(new TimeSpan(0, 0, 1)) != true)
                     {
                         Thread_DAPI.Abort();
                     }
