@@ -172,22 +172,22 @@ internal partial class Module1
 			{
 				_invalid_parameter_noinfo_noreturn();
 			}
-			uint num = *(uint*)((byte*)_Ptr - 4);
-			if (num >= (uint)_Ptr)
+			uint rawBlock = *(uint*)((byte*)_Ptr - 4);
+			if (rawBlock >= (uint)_Ptr)
 			{
 				_invalid_parameter_noinfo_noreturn();
 			}
-			uint num2 = (uint)_Ptr - num;
-			if (4u > num2)
+			uint gap = (uint)_Ptr - rawBlock;
+			if (4u > gap)
 			{
 				_invalid_parameter_noinfo_noreturn();
 			}
-			if (num2 > 35u)
+			if (gap > 35u)
 			{
 				_invalid_parameter_noinfo_noreturn();
 			}
 			// Frees the raw block returned by @new, not the aligned address handed to the caller.
-			_Ptr = (void*)num;
+			_Ptr = (void*)rawBlock;
 		}
 		delete(_Ptr);
 	}
@@ -783,21 +783,21 @@ internal partial class Module1
 		int* atUsec = (int*)((byte*)at + 4);
 		int* subSec = (int*)sub;
 		int* subUsec = (int*)((byte*)sub + 4);
-		int num;
-		int num2;
+		int seconds;
+		int microseconds;
 		int tv_usec = *atUsec;
 		if (tv_usec < *subUsec)
 		{
-			num2 = tv_usec;
-			num = *atSec;
+			microseconds = tv_usec;
+			seconds = *atSec;
 			do
 			{
-				num2 += 1000000;
-				*atUsec = num2;
-				num--;
-				*atSec = num;
+				microseconds += 1000000;
+				*atUsec = microseconds;
+				seconds--;
+				*atSec = seconds;
 			}
-			while (num2 < *subUsec);
+			while (microseconds < *subUsec);
 		}
 		*atUsec -= *subUsec;
 		*atSec -= *subSec;
@@ -1064,15 +1064,15 @@ internal partial class Module1
 
 	/// <summary>
 	/// Grows capacity by half, but never to less than _Count. Example: capacity 10 with _Count 11
-	/// gives 15. If 1.5x would pass 357913941, the maximum 12-byte element count, num3 is 0 and
+	/// gives 15. If 1.5x would pass 357913941, the maximum 12-byte element count, grown is 0 and
 	/// _Count is used as is.
 	/// </summary>
 	internal static unsafe uint CalculateGrowth(std.dg* self, uint _Count)
 	{
-		uint num = (uint)((*(int*)((byte*)self + 8) - *(int*)self) / 12);
-		uint num2 = num >> 1;
-		uint num3 = ((357913941u - num2 >= num) ? (num + num2) : 0u);
-		return (num3 >= _Count) ? num3 : _Count;
+		uint capacity = (uint)((*(int*)((byte*)self + 8) - *(int*)self) / 12);
+		uint half = capacity >> 1;
+		uint grown = ((357913941u - half >= capacity) ? (capacity + half) : 0u);
+		return (grown >= _Count) ? grown : _Count;
 	}
 
 	internal static unsafe void DestroyRange(std.dg* self, change_t* _First, change_t* _Last)
