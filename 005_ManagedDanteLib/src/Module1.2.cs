@@ -456,8 +456,7 @@ internal partial class Module1
 	internal static unsafe uint ClampCount(std.cb* self, uint _Off, uint _Size)
 	{
 		uint num = *(uint*)((byte*)self + 16) - _Off;
-		uint result = ((_Size <= num) ? _Size : num);
-		return result;
+		return (_Size <= num) ? _Size : num;
 	}
 
 	internal static unsafe std.em* GetSecond(std.ei* self)
@@ -503,8 +502,7 @@ internal partial class Module1
 	internal static unsafe uint ClampCount(std.cp* self, uint _Off, uint _Size)
 	{
 		uint num = *(uint*)((byte*)self + 16) - _Off;
-		uint result = ((_Size <= num) ? _Size : num);
-		return result;
+		return (_Size <= num) ? _Size : num;
 	}
 
 	internal static unsafe uint MaxSize(std.cp* self)
