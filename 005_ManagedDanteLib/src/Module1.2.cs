@@ -876,7 +876,7 @@ internal partial class Module1
 	{
 		if (((peak - 1) & 0xFF) <= 252)
 		{
-			return (float)(-((float)(peak - 1) * 0.5f));
+			return -((float)(peak - 1) * 0.5f);
 		}
 		return 0f;
 	}
