@@ -1872,7 +1872,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
             int samples = 251;
 
             float[] frequency = new float[samples];
-            double[] intensity = new double[samples], phase = new double[samples];
+            double[] re = new double[samples], im = new double[samples];
             float deltaF = 24000f / (samples - 1);
 
             for (int j = 0; j < inputs; j++)
@@ -1926,25 +1926,25 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 
                     for (int scan = 0; scan < samples; scan++)
                     {
-                        intensity[scan] = 0;
-                        phase[scan] = 0;
+                        re[scan] = 0;
+                        im[scan] = 0;
                         frequency[scan] = scan * deltaF;
                         for (int k = 0; k < 501; k++)
                         {
                             // Direct DFT of the 501-tap response at bin scan. The cosine sum is
                             // the real part and the sine sum is the imaginary part.
-                            intensity[scan] += impResponse[(_element * inputs) + j, k] * Math.Cos(2 * Math.PI * scan * k / 501);
-                            phase[scan] += impResponse[(_element * inputs) + j, k] * Math.Sin(2 * Math.PI * scan * k / 501);
+                            re[scan] += impResponse[(_element * inputs) + j, k] * Math.Cos(2 * Math.PI * scan * k / 501);
+                            im[scan] += impResponse[(_element * inputs) + j, k] * Math.Sin(2 * Math.PI * scan * k / 501);
                         }
                         // Change the sign of the imaginary part for correct phase
-                        phase[scan] = -phase[scan];
+                        im[scan] = -im[scan];
 
                         // The .etx line uses default number formatting, while the XGLC sample uses
                         // en-US with fixed decimals. On a comma-decimal culture, the two files
                         // therefore differ in format.
-                        swFIR.WriteLine(frequency[scan] + "\t" + intensity[scan] + "\t" + phase[scan]);
+                        swFIR.WriteLine(frequency[scan] + "\t" + re[scan] + "\t" + im[scan]);
 
-                        StreamWriter_XGLC.WriteLine("\t\t\t\t\t\t\t\t\t\t\"Sample\", " + frequency[scan].ToString("F2", new CultureInfo("en-US")) + ", " + intensity[scan].ToString("F9", new CultureInfo("en-US")) + ", " + phase[scan].ToString("F9", new CultureInfo("en-US")));
+                        StreamWriter_XGLC.WriteLine("\t\t\t\t\t\t\t\t\t\t\"Sample\", " + frequency[scan].ToString("F2", new CultureInfo("en-US")) + ", " + re[scan].ToString("F9", new CultureInfo("en-US")) + ", " + im[scan].ToString("F9", new CultureInfo("en-US")));
                     }
                     swFIR.Close();
                 }
@@ -1992,7 +1992,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                 channels = 8;
 
             float[] frequency = new float[251];
-            double[] intensity = new double[251], phase = new double[251];
+            double[] re = new double[251], im = new double[251];
 
             float deltaF = 24000f / (samples - 1);
 
@@ -2079,20 +2079,20 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 
                         for (int scan = 0; scan < samples; scan++)
                         {
-                            intensity[scan] = 0;
-                            phase[scan] = 0;
+                            re[scan] = 0;
+                            im[scan] = 0;
                             frequency[scan] = scan * deltaF;
                             for (int trie = 0; trie < 501; trie++)
                             {
-                                intensity[scan] += impResponse[k, trie] * Math.Cos(2 * Math.PI * scan * trie / 501);
-                                phase[scan] += impResponse[k, trie] * Math.Sin(2 * Math.PI * scan * trie / 501);
+                                re[scan] += impResponse[k, trie] * Math.Cos(2 * Math.PI * scan * trie / 501);
+                                im[scan] += impResponse[k, trie] * Math.Sin(2 * Math.PI * scan * trie / 501);
                             }
                             // Change the sign of the imaginary part for correct phase
-                            phase[scan] = -phase[scan];
+                            im[scan] = -im[scan];
 
-                            swFIR.WriteLine(frequency[scan] + "\t" + intensity[scan] + "\t" + phase[scan]);
+                            swFIR.WriteLine(frequency[scan] + "\t" + re[scan] + "\t" + im[scan]);
 
-                            GSW.WriteLine("\t\t\t\t\t\t\t\t\t\"Sample\", " + frequency[scan].ToString("F2", new CultureInfo("en-US")) + ", " + intensity[scan].ToString("F9", new CultureInfo("en-US")) + ", " + phase[scan].ToString("F9", new CultureInfo("en-US")));
+                            GSW.WriteLine("\t\t\t\t\t\t\t\t\t\"Sample\", " + frequency[scan].ToString("F2", new CultureInfo("en-US")) + ", " + re[scan].ToString("F9", new CultureInfo("en-US")) + ", " + im[scan].ToString("F9", new CultureInfo("en-US")));
                         }
                         swFIR.Close();
                     }
