@@ -991,14 +991,14 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                                     if ((++count) % 50 == 0)
                                         while (!Device.SendMessage("Beamsteering.Check Written") && !Device.IsNetworkError) ;
                                 }
-                                string time_str = Device.Attributes["Beamsteering.FIR Data Written"].Value;
+                                string written_flags = Device.Attributes["Beamsteering.FIR Data Written"].Value;
                                 // The written-flags reply holds 12 hex characters per group of 8
                                 // channels, counted from the end. After the first group (z = 7),
                                 // the last 12 characters are checked. After the second (z = 15),
                                 // the 12 characters starting 24 from the end are checked.
-                                if (time_str != null)
-                                    time_str = time_str.Substring(time_str.Length - (z + 1) / 8 * 12, 12);
-                                if ("FFFFFFFFFFFF".Equals(time_str))
+                                if (written_flags != null)
+                                    written_flags = written_flags.Substring(written_flags.Length - (z + 1) / 8 * 12, 12);
+                                if ("FFFFFFFFFFFF".Equals(written_flags))
                                 {
                                     Device.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Verifying FIR data for " + DeviceProperName(DeviceConfiguration.Attributes["Column Index"].Value) + " - Done!";
                                     break;
