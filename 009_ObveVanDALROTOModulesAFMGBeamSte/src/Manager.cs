@@ -901,7 +901,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
             // to (n-1)*8+7.
             myResp = RHCommunicationBase.getImpResponse(column.OfflineData.lobes, column.Array.ArrayTypeBeamWare1Index, column.Array.PreEQ);
 
-            for (int w = 0; w < 3; w++)
+            for (int attempt = 0; attempt < 3; attempt++)
             {
                 string lastComponent = "";
                 Device.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Sending FIR data to " + DeviceProperName(DeviceConfiguration.Attributes["Column Index"].Value);
@@ -909,10 +909,10 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                 System.Collections.Generic.List<byte> fir = new System.Collections.Generic.List<byte>();
                 int ctn = 0;
                 int j = 0;
-                // j2 is the channel count per column, computed as the array type's centre count
+                // channel_count is the channel count per column, computed as the array type's centre count
                 // divided by Total Columns. Each channel has ii = 501 taps, which is 1503 bytes,
                 // or about 6 blocks.
-                for (int j2 = BeamWare1.DCCReader.DCCCenters[column.Array.ArrayTypeBeamWare1Index] / Convert.ToInt32(DeviceConfiguration.Attributes["Total Columns"].Value, 10), ii = 501, z = 0; z < j2; z++)
+                for (int channel_count = BeamWare1.DCCReader.DCCCenters[column.Array.ArrayTypeBeamWare1Index] / Convert.ToInt32(DeviceConfiguration.Attributes["Total Columns"].Value, 10), ii = 501, z = 0; z < channel_count; z++)
                 {
                     for (int x = 0; x < ii; x++)
                     {
@@ -963,7 +963,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 
                                 if (Device.Attributes["Microcontroller.Beamsteering FIR Data Read"].Value != lastComponent)
                                 {
-                                    z = j2;
+                                    z = channel_count;
                                     x = 501;
                                     break;
                                 }
@@ -1285,7 +1285,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
             
             myResp = RHCommunicationBase.getImpResponse(column.OfflineData.lobes, column.Array.ArrayTypeBeamWare1Index, column.Array.PreEQ);
 
-            for (int w = 0; w < 3; w++)
+            for (int attempt = 0; attempt < 3; attempt++)
             {
                 string lastComponent = "";
                 columnConfiguration.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Sending FIR data to " + DeviceProperName(columnConfiguration.Attributes["Column Index"].Value);
@@ -1295,7 +1295,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                 int j = 0;
                 // Always 8 channels here, so exactly one group. The last block is flushed at z =
                 // 7, and verification runs once after all blocks.
-                for (int j2 = 8, ii = 501, z = 0; z < j2; z++)
+                for (int channel_count = 8, ii = 501, z = 0; z < channel_count; z++)
                 {
                     for (int x = 0; x < ii; x++)
                     {
@@ -1307,7 +1307,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                         fir.Add(f2.b3);
                         columnConfiguration.Attributes["Microcontroller.Beamsteering FIR Data"].ValueBytes[j++] = f2.b3;
 
-                        if (j % 252 == 0 || (x == ii - 1 && z == j2 - 1))
+                        if (j % 252 == 0 || (x == ii - 1 && z == channel_count - 1))
                         {
                             columnConfiguration.Attributes["Microcontroller.Beamsteering FIR Data"].Value = ObveVan.DALROTO.Objects.Device.Message.Format.Content.AsString(columnConfiguration.Attributes["Microcontroller.Beamsteering FIR Data"].ValueBytes, "{0:X2}");
                             lastComponent = columnConfiguration.Attributes["Microcontroller.Beamsteering FIR Data"].Value;
@@ -2007,55 +2007,55 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                 Directory.CreateDirectory(_directory);
             }
 
-            using (StreamWriter GSW = new StreamWriter(_directory + "ObveVan_IC_Live-X_(v1,0)_" + typeLobe + ".xglc"))
+            using (StreamWriter glcWriter = new StreamWriter(_directory + "ObveVan_IC_Live-X_(v1,0)_" + typeLobe + ".xglc"))
             {
 
-                GSW.WriteLine("\"GLC\"");
-                GSW.WriteLine("\"Format\", \"GLL Configuration\"");
-                GSW.WriteLine("\"FormatVersion\", \"1.0\"");
-                GSW.WriteLine("");
-                GSW.WriteLine("\"Configuration\"");
-                GSW.WriteLine("\t\"Used System\", \"IC Live-X\", \"keyArrayLine\", \"LA\", 1.00, \"ObveVan\"");
-                GSW.WriteLine("\t\"Frame\", \"keyFrame\"");
-                GSW.WriteLine("\t\"Pinpoint Used\", \"No\"");
-                GSW.WriteLine("\t\"Pinpoint\", 0");
-                GSW.WriteLine("\t\"Angle\", 0.00");
-                GSW.WriteLine("\t\"Elements\", " + 1);
+                glcWriter.WriteLine("\"GLC\"");
+                glcWriter.WriteLine("\"Format\", \"GLL Configuration\"");
+                glcWriter.WriteLine("\"FormatVersion\", \"1.0\"");
+                glcWriter.WriteLine("");
+                glcWriter.WriteLine("\"Configuration\"");
+                glcWriter.WriteLine("\t\"Used System\", \"IC Live-X\", \"keyArrayLine\", \"LA\", 1.00, \"ObveVan\"");
+                glcWriter.WriteLine("\t\"Frame\", \"keyFrame\"");
+                glcWriter.WriteLine("\t\"Pinpoint Used\", \"No\"");
+                glcWriter.WriteLine("\t\"Pinpoint\", 0");
+                glcWriter.WriteLine("\t\"Angle\", 0.00");
+                glcWriter.WriteLine("\t\"Elements\", " + 1);
 
-                GSW.WriteLine("\t\t\"Element\"");
-                GSW.WriteLine("\t\t\"Box Type\", \"keyICL-X\"");
-                GSW.WriteLine("\t\t\"Connecting Angle\", 0.00");
-                GSW.WriteLine("\t\t\"Gain\", 0.00");
-                GSW.WriteLine("\t\t\"Input Config\", \"InputConfig\"");
-                GSW.WriteLine("\t\t\t\"Inputs\", " + channels);
+                glcWriter.WriteLine("\t\t\"Element\"");
+                glcWriter.WriteLine("\t\t\"Box Type\", \"keyICL-X\"");
+                glcWriter.WriteLine("\t\t\"Connecting Angle\", 0.00");
+                glcWriter.WriteLine("\t\t\"Gain\", 0.00");
+                glcWriter.WriteLine("\t\t\"Input Config\", \"InputConfig\"");
+                glcWriter.WriteLine("\t\t\t\"Inputs\", " + channels);
 
 
                 for (int k = 0; k < channels; k++)
                 {
 
-                    GSW.WriteLine("\t\t\t\t\"Input\"");
-                    GSW.WriteLine("\t\t\t\t\t\"Internal Filter\", \"keyFilterDef1\"");
-                    GSW.WriteLine("\t\t\t\t\t\"External Filter\"");
-                    GSW.WriteLine("\t\t\t\t\t\t\"GFB\"");
-                    GSW.WriteLine("\t\t\t\t\t\t\"Format\", \"General Lspk\"");
-                    GSW.WriteLine("\t\t\t\t\t\t\"FormatVersion\", \"1.0\"");
-                    GSW.WriteLine("");
-                    GSW.WriteLine("\t\t\t\t\t\t\"Bypass\", \"No\"");
-                    GSW.WriteLine("\t\t\t\t\t\t\"Gain\", 0.00");
-                    GSW.WriteLine("\t\t\t\t\t\t\"Delay\", 0.00");
-                    GSW.WriteLine("\t\t\t\t\t\t\"Invert Polarity\", \"No\"");
-                    GSW.WriteLine("");
-                    GSW.WriteLine("\t\t\t\t\t\t\"Filters\", 1");
+                    glcWriter.WriteLine("\t\t\t\t\"Input\"");
+                    glcWriter.WriteLine("\t\t\t\t\t\"Internal Filter\", \"keyFilterDef1\"");
+                    glcWriter.WriteLine("\t\t\t\t\t\"External Filter\"");
+                    glcWriter.WriteLine("\t\t\t\t\t\t\"GFB\"");
+                    glcWriter.WriteLine("\t\t\t\t\t\t\"Format\", \"General Lspk\"");
+                    glcWriter.WriteLine("\t\t\t\t\t\t\"FormatVersion\", \"1.0\"");
+                    glcWriter.WriteLine("");
+                    glcWriter.WriteLine("\t\t\t\t\t\t\"Bypass\", \"No\"");
+                    glcWriter.WriteLine("\t\t\t\t\t\t\"Gain\", 0.00");
+                    glcWriter.WriteLine("\t\t\t\t\t\t\"Delay\", 0.00");
+                    glcWriter.WriteLine("\t\t\t\t\t\t\"Invert Polarity\", \"No\"");
+                    glcWriter.WriteLine("");
+                    glcWriter.WriteLine("\t\t\t\t\t\t\"Filters\", 1");
                     string aFIR = "FIR ch " + (k + 1) + ".etx";
-                    GSW.WriteLine("\t\t\t\t\t\t\t\"Filter\", \"" + aFIR + "\", \"\"");
+                    glcWriter.WriteLine("\t\t\t\t\t\t\t\"Filter\", \"" + aFIR + "\", \"\"");
 
-                    GSW.WriteLine("\t\t\t\t\t\t\t\t\"Kind of Filter\", \"FIR Filter\"");
-                    GSW.WriteLine("\t\t\t\t\t\t\t\t\"Bypass\", \"No\"");
-                    GSW.WriteLine("\t\t\t\t\t\t\t\t\"Gain\", 0.00");
-                    GSW.WriteLine("\t\t\t\t\t\t\t\t\"Delay\", 0.00");
-                    GSW.WriteLine("\t\t\t\t\t\t\t\t\"Frequency Samples\", " + samples);
-                    GSW.WriteLine("\t\t\t\t\t\t\t\t\"Time Samples\", 500");
-                    GSW.WriteLine("\t\t\t\t\t\t\t\t\"Sample Rate\", " + (sampleRate * 2) + ".00");
+                    glcWriter.WriteLine("\t\t\t\t\t\t\t\t\"Kind of Filter\", \"FIR Filter\"");
+                    glcWriter.WriteLine("\t\t\t\t\t\t\t\t\"Bypass\", \"No\"");
+                    glcWriter.WriteLine("\t\t\t\t\t\t\t\t\"Gain\", 0.00");
+                    glcWriter.WriteLine("\t\t\t\t\t\t\t\t\"Delay\", 0.00");
+                    glcWriter.WriteLine("\t\t\t\t\t\t\t\t\"Frequency Samples\", " + samples);
+                    glcWriter.WriteLine("\t\t\t\t\t\t\t\t\"Time Samples\", 500");
+                    glcWriter.WriteLine("\t\t\t\t\t\t\t\t\"Sample Rate\", " + (sampleRate * 2) + ".00");
 
                     using (StreamWriter swFIR = new StreamWriter(_directory + aFIR))
                     {
@@ -2082,26 +2082,26 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                             re[scan] = 0;
                             im[scan] = 0;
                             frequency[scan] = scan * deltaF;
-                            for (int trie = 0; trie < 501; trie++)
+                            for (int tap = 0; tap < 501; tap++)
                             {
-                                re[scan] += impResponse[k, trie] * Math.Cos(2 * Math.PI * scan * trie / 501);
-                                im[scan] += impResponse[k, trie] * Math.Sin(2 * Math.PI * scan * trie / 501);
+                                re[scan] += impResponse[k, tap] * Math.Cos(2 * Math.PI * scan * tap / 501);
+                                im[scan] += impResponse[k, tap] * Math.Sin(2 * Math.PI * scan * tap / 501);
                             }
                             // Change the sign of the imaginary part for correct phase
                             im[scan] = -im[scan];
 
                             swFIR.WriteLine(frequency[scan] + "\t" + re[scan] + "\t" + im[scan]);
 
-                            GSW.WriteLine("\t\t\t\t\t\t\t\t\t\"Sample\", " + frequency[scan].ToString("F2", new CultureInfo("en-US")) + ", " + re[scan].ToString("F9", new CultureInfo("en-US")) + ", " + im[scan].ToString("F9", new CultureInfo("en-US")));
+                            glcWriter.WriteLine("\t\t\t\t\t\t\t\t\t\"Sample\", " + frequency[scan].ToString("F2", new CultureInfo("en-US")) + ", " + re[scan].ToString("F9", new CultureInfo("en-US")) + ", " + im[scan].ToString("F9", new CultureInfo("en-US")));
                         }
                         swFIR.Close();
                     }
-                    GSW.WriteLine("");
-                    GSW.WriteLine("");
+                    glcWriter.WriteLine("");
+                    glcWriter.WriteLine("");
                 }
-                GSW.WriteLine("");
-                GSW.WriteLine("");
-                GSW.Close();
+                glcWriter.WriteLine("");
+                glcWriter.WriteLine("");
+                glcWriter.Close();
             }
 
         }
