@@ -559,7 +559,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 			// try up to three times in case of failure
 			for (int holder = 0; holder < 3; holder++)
 			{
-				string block_guid = "";
+				string last_block_hex = "";
 				Device.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Sending FIR data to " + DeviceProperName(DeviceConfiguration.Attributes["Column Index"].Value);
 				List<byte> chunks = new List<byte>();
 				int ib = 0;
@@ -622,10 +622,10 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 						if ((ib % 256 == 0) || (BIN == 0 && (row + 1) % 12 == 0))
 						{
 							Device.Attributes["Microcontroller.Beamsteering FIR Data"].Value = Objects.Device.Message.Format.Content.AsString(Device.Attributes["Microcontroller.Beamsteering FIR Data"].ValueBytes, "{0:X2}");
-							// block_guid keeps the hex text of the last block sent; the read-back
+							// last_block_hex keeps the hex text of the last block sent; the read-back
 							// check compares against it, so it must be set before the buffer is
 							// cleared.
-							block_guid = Device.Attributes["Microcontroller.Beamsteering FIR Data"].Value;
+							last_block_hex = Device.Attributes["Microcontroller.Beamsteering FIR Data"].Value;
 							// The block counter is written as two hex digits and increases across
 							// the whole column pass; it starts from zero again on every retry.
 							Device.Attributes["Block"].Value = string.Format("{0:X2}", ifir++);
@@ -647,7 +647,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 									for (int counter = 0; counter < 100 && Device.Attributes["Microcontroller.Beamsteering FIR Data Read"].Value == null; ++counter)
 										Thread.Sleep(10);
 								}
-								if (Device.Attributes["Microcontroller.Beamsteering FIR Data Read"].Value != block_guid)
+								if (Device.Attributes["Microcontroller.Beamsteering FIR Data Read"].Value != last_block_hex)
 								{
 									row = iADAU;
 									BIN = itimesample;
@@ -717,7 +717,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 								// On other transports a write is confirmed only when the block
 								// read back matches the last block sent. The check gives up after
 								// 10 seconds.
-								if (Device.Attributes["Microcontroller.Beamsteering FIR Data Read"].Value == block_guid)
+								if (Device.Attributes["Microcontroller.Beamsteering FIR Data Read"].Value == last_block_hex)
 								{
 									Device.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Verifying FIR data for " + DeviceProperName(DeviceConfiguration.Attributes["Column Index"].Value) + " - Done!";
 									break;
@@ -1000,7 +1000,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 			// try up to three times in case of failure
 			for (int holder = 0; holder < 3; holder++)
 			{
-				string block_guid = "";
+				string last_block_hex = "";
 				columnConfiguration.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Sending FIR data to " + DeviceProperName(columnConfiguration.Attributes["Column Index"].Value);
 				List<byte> chunks = new List<byte>();
 				int ifir = 0;
@@ -1047,7 +1047,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 						if ((ib % 256 == 0) || (BIN == 0 && (row + 1) % 12 == 0))
 						{
 							columnConfiguration.Attributes["Microcontroller.Beamsteering FIR Data"].Value = Objects.Device.Message.Format.Content.AsString(columnConfiguration.Attributes["Microcontroller.Beamsteering FIR Data"].ValueBytes, "{0:X2}");
-							block_guid = columnConfiguration.Attributes["Microcontroller.Beamsteering FIR Data"].Value;
+							last_block_hex = columnConfiguration.Attributes["Microcontroller.Beamsteering FIR Data"].Value;
 							columnConfiguration.Attributes["Block"].Value = string.Format("{0:X2}", ifir++);
 							columnConfiguration.SendMessage("Beamsteering.Send FIR Data", Objects.Device.Message.FormatType.Binary);
 							if (columnConfiguration.IsCobraNet) Thread.Sleep(column_digit != "0" ? 300 : 200);
@@ -1108,7 +1108,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 						{
 							Thread.Sleep(100);
 						}
-						if (columnConfiguration.Attributes["Microcontroller.Beamsteering FIR Data Read"].Value == block_guid)
+						if (columnConfiguration.Attributes["Microcontroller.Beamsteering FIR Data Read"].Value == last_block_hex)
 						{
 							columnConfiguration.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Verifying FIR data for " + DeviceProperName(columnConfiguration.Attributes["Column Index"].Value) + " - Done!";
 							break;
