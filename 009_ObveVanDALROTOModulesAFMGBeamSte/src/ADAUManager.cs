@@ -373,20 +373,20 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 		{
 			DeviceConfiguration.Attributes["IsBeamSteeringReady"].RegistryObject.ObservableProperties["Value"].Value = false.ToString();
 			DeviceConfiguration.Attributes["WritingBeamSteering"].RegistryObject.ObservableProperties["Value"].Value = true.ToString();
-			string rstr = "";
+			string report = "";
 
 			int total_columns = Convert.ToInt32(DeviceConfiguration.Attributes["Total Columns"].Value, 10);
 			for (int column_index = 0; column_index < total_columns; column_index++)
 			{
 				if (column_index > 0)
-					rstr += Environment.NewLine;
+					report += Environment.NewLine;
 				DeviceConfiguration.Attributes["Column Index"].Value = "0" + column_index.ToString();
 
 				// SaveToColumn reads Column Index and the shared buffers, so the configuration is
 				// locked for each column.
 				lock (DeviceConfiguration.RegistryObject)
 				{
-					rstr += SaveToColumn();
+					report += SaveToColumn();
 				}
 				// The first column gets an extra pause before the aux columns are written.
 				if (column_index == 0 && total_columns > 1)
@@ -397,7 +397,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 			DeviceConfiguration.Attributes["IsBeamSteeringReady"].RegistryObject.ObservableProperties["Value"].Value = true.ToString();
 
 			Device.RegistryObject.ObservableProperties["IsBusy"].Value = false;
-			return rstr;
+			return report;
 		}
 
 		/// <summary>
@@ -445,7 +445,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 		/// </summary>
 		protected override string SaveToColumn()
 		{
-			string rstr = "";
+			string report = "";
 			// The 256-byte FIR buffer must exist before the upload loop writes into it by index.
 			DeviceConfiguration.Attributes["Microcontroller.Beamsteering FIR Data"].ValueBytes = new byte[256];
 			RHProject project = DeviceConfiguration.GetRelatedObject(typeof(RHProject), 0).Data as RHProject;
@@ -456,7 +456,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 			// Column Index is stored as "0" plus a digit, so the second character is the digit,
 			// e.g. "03" gives "3". This only holds for indices under 10.
 			string columnIndex = DeviceConfiguration.Attributes["Column Index"].Value.Substring(1, 1);
-			rstr = DeviceProperName(columnIndex) + ":" + Environment.NewLine;
+			report = DeviceProperName(columnIndex) + ":" + Environment.NewLine;
 
 			// Column Position is zero-based in the configuration, while PosInArray is one-based.
 			column.PosInArray = Convert.ToInt32(DeviceConfiguration.Attributes["Column Position " + columnIndex].Value, 10) + 1;
@@ -475,7 +475,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 
 			// send metadata
 			// try up to three times
-			for (int tcounter = 0; tcounter < 3; tcounter++)
+			for (int attempt = 0; attempt < 3; attempt++)
 			{
 				// Preset "FF" addresses working memory, so the metadata always lands there rather
 				// than in a preset.
@@ -552,12 +552,12 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 					break;
 				}
 			}
-			rstr += "Metadata " + ((Device.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value as string).Contains("Done") ? "OK" : "Failed") + Environment.NewLine;
+			report += "Metadata " + ((Device.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value as string).Contains("Done") ? "OK" : "Failed") + Environment.NewLine;
 
 			// write fir for column transposed
 			// send data one point bit for bit for all ADAUs, concat all data into a packet, send blocks which are formated / signed correctly, repeat for remaining data in packet, incr block number
 			// try up to three times in case of failure
-			for (int holder = 0; holder < 3; holder++)
+			for (int attempt = 0; attempt < 3; attempt++)
 			{
 				string last_block_hex = "";
 				Device.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Sending FIR data to " + DeviceProperName(DeviceConfiguration.Attributes["Column Index"].Value);
@@ -741,9 +741,9 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 					break;
 				}
 			}
-			rstr += "FIR Data " + ((Device.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value as string).Contains("Done") ? "OK" : "Failed") + Environment.NewLine;
+			report += "FIR Data " + ((Device.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value as string).Contains("Done") ? "OK" : "Failed") + Environment.NewLine;
 
-			return rstr;
+			return report;
 		}
 
 		public override string[] SaveToArray()
@@ -895,7 +895,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 		private string SaveToArrayColumn(Objects.Device.Configuration columnConfiguration, string columnIndex, int posInArray)
 		{
 			var ColumnDevice = columnConfiguration.Device;
-			string rstr = columnConfiguration.DeviceName + ":" + Environment.NewLine;
+			string report = columnConfiguration.DeviceName + ":" + Environment.NewLine;
 
 			columnConfiguration.Attributes["Microcontroller.Beamsteering FIR Data"].ValueBytes = new byte[256];
 			RHProject project = DeviceConfiguration.GetRelatedObject(typeof(RHProject), 0).Data as RHProject;
@@ -924,7 +924,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 
 			// send metadata
 			// try up to three times
-			for (int tcounter = 0; tcounter < 3; tcounter++)
+			for (int attempt = 0; attempt < 3; attempt++)
 			{
 				columnConfiguration.Attributes["Preset"].Value = "FF";
 				columnConfiguration.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Sending metadata to " + DeviceProperName(columnConfiguration.Attributes["Column Index"].Value);
@@ -990,7 +990,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 					break;
 				}
 			}
-			rstr += "Metadata " + ((columnConfiguration.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value as string).Contains("Done") ? "OK" : "Failed") + Environment.NewLine;
+			report += "Metadata " + ((columnConfiguration.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value as string).Contains("Done") ? "OK" : "Failed") + Environment.NewLine;
 
 			// The impulse responses are computed once, after the metadata step, and are reused by
 			// every FIR retry.
@@ -998,7 +998,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 
 			// write fir for column transposed
 			// try up to three times in case of failure
-			for (int holder = 0; holder < 3; holder++)
+			for (int attempt = 0; attempt < 3; attempt++)
 			{
 				string last_block_hex = "";
 				columnConfiguration.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Sending FIR data to " + DeviceProperName(columnConfiguration.Attributes["Column Index"].Value);
@@ -1127,9 +1127,9 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 					break;
 				}
 			}
-			rstr += "FIR Data " + ((columnConfiguration.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value as string).Contains("Done") ? "OK" : "Failed") + Environment.NewLine;
+			report += "FIR Data " + ((columnConfiguration.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value as string).Contains("Done") ? "OK" : "Failed") + Environment.NewLine;
 
-			return rstr;
+			return report;
 		}
 
 		/// <summary>
@@ -1142,18 +1142,18 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 			{
 				DeviceConfiguration.Attributes["IsBeamSteeringReady"].RegistryObject.ObservableProperties["Value"].Value = false.ToString();
 				DeviceConfiguration.Attributes["WritingBeamSteering"].RegistryObject.ObservableProperties["Value"].Value = true.ToString();
-				string rstr = "";
+				string report = "";
 
 				int total_columns = Convert.ToInt32(DeviceConfiguration.Attributes["Total Columns"].Value, 10);
 				for (int column_index = 0; column_index < total_columns; column_index++)
 				{
 					if (column_index > 0)
-						rstr += Environment.NewLine;
+						report += Environment.NewLine;
 					DeviceConfiguration.Attributes["Column Index"].Value = "0" + column_index.ToString();
 
 					lock (DeviceConfiguration.RegistryObject)
 					{
-						rstr += SaveMetadataToColumnPreset();
+						report += SaveMetadataToColumnPreset();
 					}
 					if (column_index == 0 && total_columns > 1)
 						Thread.Sleep(50);
@@ -1163,7 +1163,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 				DeviceConfiguration.Attributes["IsBeamSteeringReady"].RegistryObject.ObservableProperties["Value"].Value = true.ToString();
 
 
-				return rstr;
+				return report;
 			}
 			return "";
 		}
@@ -1174,12 +1174,12 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 		/// </summary>
 		protected override string SaveMetadataToColumnPreset()
 		{
-			string rstr = "";
+			string report = "";
 			RHColumnData column_data = new RHColumnData(DeviceConfiguration.Attributes["Microcontroller.Column " + DeviceConfiguration.Attributes["Column Index"].Value + ".Beamsteering Lobe Data"].ValueBytes);
 			Device.Attributes["Microcontroller.Beamsteering FIR Data"].ValueBytes = new byte[256];
 
 			string columnIndex = DeviceConfiguration.Attributes["Column Index"].Value.Substring(1, 1);
-			rstr = DeviceProperName(columnIndex) + ":" + Environment.NewLine;
+			report = DeviceProperName(columnIndex) + ":" + Environment.NewLine;
 
 			column_data.PosInArray = Convert.ToInt32(DeviceConfiguration.Attributes["Column Position " + columnIndex].Value, 10) + 1;
 			column_data.HardwareID = Convert.ToInt32(DeviceConfiguration.Attributes["Column Index"].Value, 10);
@@ -1216,7 +1216,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 
 			// send metadata
 			// try up to three times
-			for (int tcounter = 0; tcounter < 3; tcounter++)
+			for (int attempt = 0; attempt < 3; attempt++)
 			{
 				Device.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value = "Saving order to " + DeviceProperName(DeviceConfiguration.Attributes["Column Index"].Value);
 				Device.SendMessage("Beamsteering.Send Lobe Data", Objects.Device.Message.FormatType.Binary);
@@ -1279,9 +1279,9 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 				}
 			}
 
-			rstr += "Metadata " + ((Device.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value as string).Contains("Done") ? "OK" : "Failed") + Environment.NewLine;
+			report += "Metadata " + ((Device.Attributes["Microcontroller.Beamsteering Status"].RegistryObject.ObservableProperties["Value"].Value as string).Contains("Done") ? "OK" : "Failed") + Environment.NewLine;
 
-			return rstr;
+			return report;
 		}
 
 		/// <summary>
