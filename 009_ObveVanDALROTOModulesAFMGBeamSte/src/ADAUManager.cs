@@ -419,7 +419,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 		/// </summary>
 		private float[,] ReadFIRDataFromFile()
 		{
-			float[,] fir_data = new float[24, 501];
+			float[,] fir_data = new float[24, MagicLibrary.RHFilterDLLHelper.FIRLength];
 			using (StreamReader sr = new StreamReader("1kFIRtestLowPass.csv"))
 			{
 				string csv_data = sr.ReadToEnd();
@@ -428,7 +428,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 				for (int col = 0; col < 24; col++)
 				{
 					int index = 0;
-					while (index < 501)
+					while (index < MagicLibrary.RHFilterDLLHelper.FIRLength)
 					{
 						fir_data[col, index] = Convert.ToSingle(data[index]);
 						index += 1;
@@ -566,7 +566,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 				int ifir = 0;
 				// The number of rows per column is the array type's DCC center count divided by
 				// the column count.
-				for (int iADAU = BeamWare1.DCCReader.DCCCenters[(int)column.Array.ArrayTypeBeamWare1Index] / Convert.ToInt32(DeviceConfiguration.Attributes["Total Columns"].Value, 10), itimesample = 501, row = 0; row < iADAU; row++)
+				for (int iADAU = BeamWare1.DCCReader.DCCCenters[(int)column.Array.ArrayTypeBeamWare1Index] / Convert.ToInt32(DeviceConfiguration.Attributes["Total Columns"].Value, 10), itimesample = MagicLibrary.RHFilterDLLHelper.FIRLength, row = 0; row < iADAU; row++)
 				{
 					// Samples are sent from the last time index down to the first, so the device
 					// receives each row reversed.
@@ -1007,7 +1007,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 				int ib = 0;
 				// Each device column always has 12 rows here, unlike SaveToColumn, which derives
 				// the row count from the array type.
-				for (int iADAU = 12, itimesample = 501, row = 0; row < iADAU; row++)
+				for (int iADAU = 12, itimesample = MagicLibrary.RHFilterDLLHelper.FIRLength, row = 0; row < iADAU; row++)
 				{
 					for (int BIN = itimesample - 1; BIN >= 0; BIN--)
 					{
@@ -1475,12 +1475,12 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 					}
 					for (int k = 0; k < iFreq; k++)
 					{
-						for (int l = 0; l < 501; l++)
+						for (int l = 0; l < MagicLibrary.RHFilterDLLHelper.FIRLength; l++)
 						{
 							// A direct DFT over the 501 taps; the imaginary part is negated
 							// afterwards, which gives the usual e^(-jωn) sign.
-							Re[k] += fir_data[_element * iADAU + i, l] * Math.Cos((2 * Math.PI) * k * l / 501);
-							Im[k] += fir_data[_element * iADAU + i, l] * Math.Sin((2 * Math.PI) * k * l / 501);
+							Re[k] += fir_data[_element * iADAU + i, l] * Math.Cos((2 * Math.PI) * k * l / MagicLibrary.RHFilterDLLHelper.FIRLength);
+							Im[k] += fir_data[_element * iADAU + i, l] * Math.Sin((2 * Math.PI) * k * l / MagicLibrary.RHFilterDLLHelper.FIRLength);
 						}
 						Im[k] = -Im[k];
 						sr.WriteLine(FreqValues[k] + "\t" + Re[k] + "\t" + Im[k]);
@@ -1510,7 +1510,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 				using (StreamWriter sr = new StreamWriter(_directory + FilterName))
 				{
 					sr.WriteLine("Time [s] \tReal Value\tImag Value");
-					for (int l = 0; l < 501; l++)
+					for (int l = 0; l < MagicLibrary.RHFilterDLLHelper.FIRLength; l++)
 					{
 						sr.WriteLine((l * timestep).ToString() + " \t" + fir_data[_element * 12 + i, l].ToString() + " \t" + "0");
 					}
@@ -1624,10 +1624,10 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 							Re[k] = 0.0;
 							Im[k] = 0.0;
 							FreqValues[k] = k * deltaF;
-							for (int l = 0; l < 501; l++)
+							for (int l = 0; l < MagicLibrary.RHFilterDLLHelper.FIRLength; l++)
 							{
-								Re[k] += fir_data[ch, l] * Math.Cos((2 * Math.PI) * k * l / 501);
-								Im[k] += fir_data[ch, l] * Math.Sin((2 * Math.PI) * k * l / 501);
+								Re[k] += fir_data[ch, l] * Math.Cos((2 * Math.PI) * k * l / MagicLibrary.RHFilterDLLHelper.FIRLength);
+								Im[k] += fir_data[ch, l] * Math.Sin((2 * Math.PI) * k * l / MagicLibrary.RHFilterDLLHelper.FIRLength);
 							}
 							Im[k] = -Im[k];
 							sr.WriteLine(FreqValues[k] + "\t" + Re[k] + "\t" + Im[k]);

@@ -912,7 +912,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                 // channel_count is the channel count per column, computed as the array type's centre count
                 // divided by Total Columns. Each channel has ii = 501 taps, which is 1503 bytes,
                 // or about 6 blocks.
-                for (int channel_count = BeamWare1.DCCReader.DCCCenters[column.Array.ArrayTypeBeamWare1Index] / Convert.ToInt32(DeviceConfiguration.Attributes["Total Columns"].Value, 10), ii = 501, z = 0; z < channel_count; z++)
+                for (int channel_count = BeamWare1.DCCReader.DCCCenters[column.Array.ArrayTypeBeamWare1Index] / Convert.ToInt32(DeviceConfiguration.Attributes["Total Columns"].Value, 10), ii = MagicLibrary.RHFilterDLLHelper.FIRLength, z = 0; z < channel_count; z++)
                 {
                     for (int x = 0; x < ii; x++)
                     {
@@ -964,7 +964,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                                 if (Device.Attributes["Microcontroller.Beamsteering FIR Data Read"].Value != lastComponent)
                                 {
                                     z = channel_count;
-                                    x = 501;
+                                    x = MagicLibrary.RHFilterDLLHelper.FIRLength;
                                     break;
                                 }
                             }
@@ -1295,7 +1295,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                 int j = 0;
                 // Always 8 channels here, so exactly one group. The last block is flushed at z =
                 // 7, and verification runs once after all blocks.
-                for (int channel_count = 8, ii = 501, z = 0; z < channel_count; z++)
+                for (int channel_count = 8, ii = MagicLibrary.RHFilterDLLHelper.FIRLength, z = 0; z < channel_count; z++)
                 {
                     for (int x = 0; x < ii; x++)
                     {
@@ -1438,8 +1438,8 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                 // reuse base addresses 0x40600 + (i % 4) × 501, so the prefix alone tells them
                 // apart.
                 a = (i < 4) ? "B2" : "B4";
-                int b = (0x40600 + (i % 4) * 501);
-                for (int w = 0; w < 501; w++)
+                int b = (0x40600 + (i % 4) * MagicLibrary.RHFilterDLLHelper.FIRLength);
+                for (int w = 0; w < MagicLibrary.RHFilterDLLHelper.FIRLength; w++)
                 {
                     var c2 = new tribyte(b + w);
                     a2 = a + c2.ToString();
@@ -1929,12 +1929,12 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                         re[scan] = 0;
                         im[scan] = 0;
                         frequency[scan] = scan * deltaF;
-                        for (int k = 0; k < 501; k++)
+                        for (int k = 0; k < MagicLibrary.RHFilterDLLHelper.FIRLength; k++)
                         {
                             // Direct DFT of the 501-tap response at bin scan. The cosine sum is
                             // the real part and the sine sum is the imaginary part.
-                            re[scan] += impResponse[(_element * inputs) + j, k] * Math.Cos(2 * Math.PI * scan * k / 501);
-                            im[scan] += impResponse[(_element * inputs) + j, k] * Math.Sin(2 * Math.PI * scan * k / 501);
+                            re[scan] += impResponse[(_element * inputs) + j, k] * Math.Cos(2 * Math.PI * scan * k / MagicLibrary.RHFilterDLLHelper.FIRLength);
+                            im[scan] += impResponse[(_element * inputs) + j, k] * Math.Sin(2 * Math.PI * scan * k / MagicLibrary.RHFilterDLLHelper.FIRLength);
                         }
                         // Change the sign of the imaginary part for correct phase
                         im[scan] = -im[scan];
@@ -2082,10 +2082,10 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
                             re[scan] = 0;
                             im[scan] = 0;
                             frequency[scan] = scan * deltaF;
-                            for (int tap = 0; tap < 501; tap++)
+                            for (int tap = 0; tap < MagicLibrary.RHFilterDLLHelper.FIRLength; tap++)
                             {
-                                re[scan] += impResponse[k, tap] * Math.Cos(2 * Math.PI * scan * tap / 501);
-                                im[scan] += impResponse[k, tap] * Math.Sin(2 * Math.PI * scan * tap / 501);
+                                re[scan] += impResponse[k, tap] * Math.Cos(2 * Math.PI * scan * tap / MagicLibrary.RHFilterDLLHelper.FIRLength);
+                                im[scan] += impResponse[k, tap] * Math.Sin(2 * Math.PI * scan * tap / MagicLibrary.RHFilterDLLHelper.FIRLength);
                             }
                             // Change the sign of the imaginary part for correct phase
                             im[scan] = -im[scan];
