@@ -145,7 +145,7 @@ namespace ObveVan.DALROTO.Modules.AFMG.BeamSteering
 							element.ArrayLabel = _configuration.DeviceName;
 							// Array type 0x37 is skipped, so the array is not updated from
 							// hardware for that type.
-							if (element.ArrayType != (RHArrayType)0x37)
+							if (element.ArrayType != RHArrayType.Undefined)
 							{
 								// With no stored lobe data, only the default column is pushed into
 								// the array; focal point and audience data are ignored.
