@@ -387,7 +387,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 			if (_stream is OutputStream)
 			{
-				int _number_of_taker_streams = System.Convert.ToInt32(Device.Attributes["Output Stream Count"].Value, 16);
+				int _number_of_talker_streams = System.Convert.ToInt32(Device.Attributes["Output Stream Count"].Value, 16);
 				Device.SendMessage("AVB.Remove AVB Talker Stream (one sided)", ObveVan.DALROTO.Objects.Device.Message.FormatType.Hex);
 			}
 			else
