@@ -89,12 +89,12 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 				// The peer device is found by the MAC in the record; if no such device is
 				// registered, processing stops here and the remaining streams are not read.
-				RegistryObject _listener_device_object = SystemRegistry.Instance[typeof(ObveVan.DALROTO.Objects.Device)][Device.Attributes["Stream." + i + ".MAC"].Value];
+				RegistryObject _peer_device_object = SystemRegistry.Instance[typeof(ObveVan.DALROTO.Objects.Device)][Device.Attributes["Stream." + i + ".MAC"].Value];
 
 				ObveVan.DALROTO.Objects.Device _peer_device = null;
-				if (_listener_device_object == null)
+				if (_peer_device_object == null)
 					return;
-				_peer_device = _listener_device_object.Data as ObveVan.DALROTO.Objects.Device;
+				_peer_device = _peer_device_object.Data as ObveVan.DALROTO.Objects.Device;
 
 				// The channel pair count is read into the same variable that held the stream
 				// count; the outer loop bound was already copied, so reuse does not shorten the
