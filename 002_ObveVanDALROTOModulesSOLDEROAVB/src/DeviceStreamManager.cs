@@ -297,8 +297,6 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 				{
 					if (_talker_channel_object.RelatedObjects[typeof(ObveVan.DALROTO.Objects.Device.InputChannel)][_listener_channel_object.Id] != null)
 					{
-						ObveVan.DALROTO.Objects.Device.InputChannel _listener_channel = _listener_channel_object.Data as ObveVan.DALROTO.Objects.Device.InputChannel;
-
 						Device.Attributes["New Stream.Channel Pair." + _channel_pair_count + ".Talker"].Value = string.Format("{0:X2}", _talker_channel.Index);
 						Device.Attributes["New Stream.Channel Pair." + _channel_pair_count + ".Listener"].Value = string.Format("{0:X2}", _listener_channel_object.GetObservableValue("Index"));
 						_channel_pair_count++;
@@ -355,8 +353,6 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 				{
 					if (_talker_channel_object.RelatedObjects[typeof(ObveVan.DALROTO.Objects.Device.InputChannel)][_listener_channel_object.Id] != null)
 					{
-						ObveVan.DALROTO.Objects.Device.InputChannel _listener_channel = _listener_channel_object.Data as ObveVan.DALROTO.Objects.Device.InputChannel;
-
 						Device.Attributes["New Stream.Channel Pair." + _channel_pair_count + ".Talker"].Value = string.Format("{0:X2}", _talker_channel.Index);
 						Device.Attributes["New Stream.Channel Pair." + _channel_pair_count + ".Listener"].Value = string.Format("{0:X2}", _listener_channel_object.GetObservableValue("Index"));
 						_channel_pair_count++;
