@@ -193,7 +193,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 			for (int i = 0; i < 4; i++)
 			{
-				message[_message.Length + i] = (Byte)(((UInt32)_crc << (8 * i)) >> 24);
+				message[_message.Length + i] = (Byte)((_crc << (8 * i)) >> 24);
 			}
 
 			NetworkAdapter.PhysicalAddress.GetAddressBytes().CopyTo(message, message.Length - 6);
