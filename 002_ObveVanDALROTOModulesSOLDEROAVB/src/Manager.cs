@@ -365,7 +365,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 								if (SystemRegistry.Instance[typeof(ObveVan.DALROTO.Objects.Device)][_mac] == null)
 								{
-									ObveVan.DALROTO.Objects.Device _new_device = new ObveVan.DALROTO.Objects.Device(_ip, _mac, 0);
+									new ObveVan.DALROTO.Objects.Device(_ip, _mac, 0);
 								}
 							}
 							else
@@ -459,7 +459,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 							string _new_ip = _received_format.Contents[10].GetStringValue(".", 10);
 							string _new_mac = _received_format.Contents[6].GetStringValue("", 16) + _received_format.Contents[7].GetStringValue("", 16);
 
-							ObveVan.DALROTO.Objects.Device _created_device = new ObveVan.DALROTO.Objects.Device(_new_ip, _new_mac, 0);
+							new ObveVan.DALROTO.Objects.Device(_new_ip, _new_mac, 0);
 						}
 					}
 				}
@@ -552,7 +552,6 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 			System.Threading.Thread.Sleep(200);
 
 			_request_data = new byte[] { 0xde, 0xad, 0xbe, 0xef, 0x00, 0x02, 0x06, 0x71, 0x02, (byte)0x28, 0x2a };
-			NetworkStream _network_stream = _device.TCPClient.GetStream();
 			_device.TCPClient.GetStream().Write(_request_data, 0, _request_data.Length);
 
 			while (!_device.TCPClient.GetStream().DataAvailable)
@@ -723,8 +722,6 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 				_get_module_info.Contents[0].Values = new byte[1];
 
 
-				string _mac = _device.MAC.ToUpper();
-
 				byte[] _mac_bytes = PhysicalAddress.Parse(_device.MAC.ToUpper()).GetAddressBytes();
 
 				_get_module_info.Contents[3].Values = new byte[] { _mac_bytes[0], _mac_bytes[1], _mac_bytes[2], _mac_bytes[3] };
@@ -758,8 +755,6 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 				_get_module_info.Contents[0].Values = new byte[1];
 
-
-				string _mac = _device.MAC.ToUpper();
 
 				byte[] _mac_bytes = PhysicalAddress.Parse(_device.MAC.ToUpper()).GetAddressBytes();
 
@@ -798,8 +793,6 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 				_get_talker_stream_info.Contents[0].Values = new byte[1];
 
 
-				string _mac = _device.MAC.ToUpper();
-
 				byte[] _mac_bytes = PhysicalAddress.Parse(_device.MAC.ToUpper()).GetAddressBytes();
 
 				_get_talker_stream_info.Contents[3].Values = new byte[] { _mac_bytes[0], _mac_bytes[1], _mac_bytes[2], _mac_bytes[3] };
@@ -837,8 +830,6 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 				_get_listener_stream_info.Contents[0].Values = new byte[1];
 
-
-				string _mac = _device.MAC.ToUpper();
 
 				byte[] _mac_bytes = PhysicalAddress.Parse(_device.MAC.ToUpper()).GetAddressBytes();
 
