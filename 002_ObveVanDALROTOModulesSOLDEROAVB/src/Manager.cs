@@ -738,8 +738,6 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 				lock (SentPackets) SentPackets.Add(_get_module_info);
 
-				IPEndPoint _multicast_ip = new IPEndPoint(IPAddress.Parse("224.0.0.250"), 3888);
-
 				_is_sent = true;
 			}
 		}
@@ -771,8 +769,6 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 				_get_module_info.ToByteArray.CopyTo(_get_ethernet_message, 0);
 
 				lock (SentPackets) SentPackets.Add(_get_module_info);
-
-				IPEndPoint _multicast_ip = new IPEndPoint(IPAddress.Parse("224.0.0.250"), 3888);
 			}
 		}
 
@@ -809,8 +805,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 				lock (SentPackets) SentPackets.Add(_get_talker_stream_info);
 
-				IPEndPoint _multicast_ip = new IPEndPoint(IPAddress.Parse("224.0.0.250"), 3888);
-				_UdpClient.Send(_get_ethernet_message, _get_ethernet_message.Length, _multicast_ip);
+				_UdpClient.Send(_get_ethernet_message, _get_ethernet_message.Length, _MulticastIPEndPoint);
 			}
 		}
 
@@ -847,8 +842,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 				lock (SentPackets) SentPackets.Add(_get_listener_stream_info);
 
-				IPEndPoint _multicast_ip = new IPEndPoint(IPAddress.Parse("224.0.0.250"), 3888);
-				_UdpClient.Send(_get_ethernet_message, _get_ethernet_message.Length, _multicast_ip);
+				_UdpClient.Send(_get_ethernet_message, _get_ethernet_message.Length, _MulticastIPEndPoint);
 			}
 		}
 
@@ -868,8 +862,6 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 			_get_ethernet_packet.ToByteArray.CopyTo(_get_ethernet_bytes, 0);
 
 			lock (SentPackets) SentPackets.Add(_get_ethernet_packet);
-
-			IPEndPoint _multicast_ip = new IPEndPoint(IPAddress.Parse("224.0.0.250"), 3888);
 		}
 		#endregion
 	}
