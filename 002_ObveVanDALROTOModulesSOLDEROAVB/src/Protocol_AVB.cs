@@ -876,8 +876,7 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
                                 _values[_value_index] = _format.Contents[_index].Values[_value_index];
                             }
                         }
-                        Content _con = new Content(_format.Contents[_index].Name, _format.Contents[_index].BitLength, _values);
-                        _contents[_index] = _con;
+                        _contents[_index] = new Content(_format.Contents[_index].Name, _format.Contents[_index].BitLength, _values);
                     }
                     return new Format(_format.Name, _contents, null);
                 }
