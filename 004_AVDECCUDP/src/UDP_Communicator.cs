@@ -62,7 +62,7 @@ namespace AVDECC_UDP
 
 
 
-        UdpClient u;
+        UdpClient udpClient;
 
         /// <summary>
         /// Sets up _agent socket
@@ -73,18 +73,18 @@ namespace AVDECC_UDP
             // IPAddress.Parse throws on a malformed or null IP.
             agent = new IPEndPoint(IPAddress.Parse(IP), 17221);
 
-            if(u==null)
+            if(udpClient==null)
             {
-                u = new UdpClient();
+                udpClient = new UdpClient();
             }
             else
             {
-                u.Close();
-                u = new UdpClient();
+                udpClient.Close();
+                udpClient = new UdpClient();
             }
             // Connect lets Send omit the endpoint and makes the client accept datagrams only from
             // that address.
-            u.Connect(agent);
+            udpClient.Connect(agent);
 
             ReceiveResponseAsync();            
         }
@@ -121,9 +121,9 @@ namespace AVDECC_UDP
             {
                 int nb = 0;
                 // Serializes sends with resends from the timer thread.
-                lock (u)
+                lock (udpClient)
                 { 
-                    nb = u.Send(command, command.Length);
+                    nb = udpClient.Send(command, command.Length);
                     if (async)
                     {
                         // Sleeping inside the lock spaces async sends at least sendWait ms apart
@@ -168,9 +168,9 @@ namespace AVDECC_UDP
             try
             {
                 int nb = 0;
-                lock (u)
+                lock (udpClient)
                 {
-                    nb = u.Send(command, command.Length);
+                    nb = udpClient.Send(command, command.Length);
                 }
 
                 return seq_id;
@@ -197,7 +197,7 @@ namespace AVDECC_UDP
                     SetUpAgent();
                 }
 
-                u.BeginReceive(ReceiveCallback, null);
+                udpClient.BeginReceive(ReceiveCallback, null);
 
             }
             catch (Exception ex)
@@ -218,7 +218,7 @@ namespace AVDECC_UDP
                 // EndReceive overwrites agent with the sender's endpoint, so the IP checks in the
                 // send paths compare against whichever address last replied, and a mismatch
                 // rebuilds the client.
-                var buff = u.EndReceive(ar, ref agent);
+                var buff = udpClient.EndReceive(ar, ref agent);
 
                 if (buff.Length > 0)
                 {
