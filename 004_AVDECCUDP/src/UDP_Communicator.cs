@@ -98,7 +98,6 @@ namespace AVDECC_UDP
         /// <param name="async"></param> do the socket send async?
         public uint SendCommand(byte[] command, uint seq_id, bool async = false)
         {            
-            var sendTime = DateTime.Now;
             // IP must be set before the first send, because agent is created only in SetUpAgent.
             if (agent.Address.ToString() != IP)
             {
@@ -137,8 +136,6 @@ namespace AVDECC_UDP
                 // command.
                 if (!async && nb > 0)
                 {
-                    var timeSent = DateTime.Now;
-               
                     lock (sentCommands)
                     { //we don't care if the command couldn't be sent - it will time out and retry.
                         sentCommands.Add(seq_id, new inflight_command(command));
@@ -167,10 +164,9 @@ namespace AVDECC_UDP
             
             try
             {
-                int nb = 0;
                 lock (udpClient)
                 {
-                    nb = udpClient.Send(command, command.Length);
+                    udpClient.Send(command, command.Length);
                 }
 
                 return seq_id;
@@ -311,7 +307,6 @@ namespace AVDECC_UDP
                 for(int i=0; i < sentCommands.Count;i++)
                 {
                     var kvp = sentCommands.ElementAt(i);
-                    var elapsed = checkTime - kvp.Value.sentTime;
 
                     if((checkTime - kvp.Value.sentTime).TotalMilliseconds > rxTimeout )
                     {
