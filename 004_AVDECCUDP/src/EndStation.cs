@@ -285,22 +285,22 @@ namespace AVDECC_UDP
                                 // arrives, then re-keyed by its name.
                                 case (ushort)AEMCommands.jdksavdecc_aem_descriptor_type.CONTROL:
                                     {
-                                        UInt16 ConfigIndex = currentEntityIndex;
-                                        UInt16 DescrIndex = AEMCommands.jdksavdecc_aem_command_read_descriptor_get_configuration_index(response, 4);
-                                        if (entities[ConfigIndex].Configurations.Count > DescrIndex)
+                                        UInt16 entityIndex = currentEntityIndex;
+                                        UInt16 configurationIndex = AEMCommands.jdksavdecc_aem_command_read_descriptor_get_configuration_index(response, 4);
+                                        if (entities[entityIndex].Configurations.Count > configurationIndex)
                                         {
                                             UInt16 index = AEMCommands.jdksavdecc_aem_command_read_descriptor_get_descriptor_index(response, 4);
-                                            if (entities[ConfigIndex].Configurations[DescrIndex].Controls.ContainsKey(index.ToString()))
+                                            if (entities[entityIndex].Configurations[configurationIndex].Controls.ContainsKey(index.ToString()))
                                             {
-                                                Control control = entities[ConfigIndex].Configurations[DescrIndex].Controls[index.ToString()];
+                                                Control control = entities[entityIndex].Configurations[configurationIndex].Controls[index.ToString()];
                                                 // A control whose name another control already uses
                                                 // stays keyed by its index.
                                                 if (control.StoreDescriptor(response) &&
-                                                    !entities[ConfigIndex].Configurations[DescrIndex].Controls.ContainsKey(control.Name))
+                                                    !entities[entityIndex].Configurations[configurationIndex].Controls.ContainsKey(control.Name))
                                                 {
                                                     // Control name is now known so we reference that instead of index
-                                                    entities[ConfigIndex].Configurations[DescrIndex].Controls.Remove(index.ToString());
-                                                    entities[ConfigIndex].Configurations[DescrIndex].Controls.Add(control.Name, control);
+                                                    entities[entityIndex].Configurations[configurationIndex].Controls.Remove(index.ToString());
+                                                    entities[entityIndex].Configurations[configurationIndex].Controls.Add(control.Name, control);
                                                 }
                                             }
                                         }
@@ -316,13 +316,13 @@ namespace AVDECC_UDP
                         case (ushort)AEMCommands.jdksavdecc_aem_command.AEM_COMMAND_GET_CONTROL:
                         case (ushort)AEMCommands.jdksavdecc_aem_command.AEM_COMMAND_SET_CONTROL:
                             {
-                                UInt16 ConfigIndex = currentEntityIndex;
-                                UInt16 DescrIndex = currentConfigurationIndex;
+                                UInt16 entityIndex = currentEntityIndex;
+                                UInt16 configurationIndex = currentConfigurationIndex;
                                 UInt16 index = ControlCommands.jdksavdecc_aem_command_get_control_get_descriptor_index(response, 4);
-                                if (entities[ConfigIndex].Configurations[DescrIndex].Controls.Keys.Count > index)
+                                if (entities[entityIndex].Configurations[configurationIndex].Controls.Keys.Count > index)
                                 {
-                                    string key = entities[ConfigIndex].Configurations[DescrIndex].Controls.Keys.ElementAt<string>(index);
-                                    entities[ConfigIndex].Configurations[DescrIndex].Controls[key].ProcessResponse(response);
+                                    string key = entities[entityIndex].Configurations[configurationIndex].Controls.Keys.ElementAt<string>(index);
+                                    entities[entityIndex].Configurations[configurationIndex].Controls[key].ProcessResponse(response);
                                 }
                             }
                             break;
