@@ -396,8 +396,6 @@ namespace AVDECC_UDP
         private void ProcessVUResponse(byte[] response, out byte[] message)
         {
             message = null;
-            uint status = AEMCommands.jdksavdecc_common_control_header_get_status(response, 4);
-            UInt16 sequenceId = VUCommands.jdksavdecc_aecpdu_vendor_get_sequence_id(response, 4);
             jdksavdecc_aecpdu_aem aem = new jdksavdecc_aecpdu_aem();
             AEMCommands.jdksavdecc_aecpdu_aem_read(ref aem, response, 4, (uint)response.Length);
             if (aem.aecpdu_header.header.message_type != (ushort)AEMCommands.jdksavdecc_aecp_message_type.VENDOR_RESPONSE)
@@ -412,7 +410,6 @@ namespace AVDECC_UDP
             // On any rejection message stays null and nothing is queued.
             if (payloadLength > 508 || 32u + payloadLength > (uint)response.Length)
                 return;
-            ulong nativeProtocolId = Utilities.jdksavdecc_eui48_convert_to_uint64(protocolId);
             message = new byte[payloadLength];
             for (uint i = 0; i < payloadLength; i++)
             {
