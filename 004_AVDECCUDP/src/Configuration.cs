@@ -23,7 +23,7 @@ namespace AVDECC_UDP
             configurationIndex = index;
             // Descriptor type 1 is set here so DescriptorType is valid before any descriptor has
             // been read.
-            conf_desc.descriptor_type = 1;
+            conf_desc.descriptor_type = (ushort)AEMCommands.jdksavdecc_aem_descriptor_type.CONFIGURATION;
             conf_desc.descriptor_index = index;
         }
 

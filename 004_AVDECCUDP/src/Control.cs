@@ -30,7 +30,7 @@ namespace AVDECC_UDP
         {
             configurationIndex = _configuration_index;
 
-            control_desc.descriptor_type = 0x001A;
+            control_desc.descriptor_type = JDKSAVDECC_DESCRIPTOR_CONTROL;
             control_desc.descriptor_index = _descriptor_index;
             value_details = new List<object>();
         }
