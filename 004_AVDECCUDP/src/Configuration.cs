@@ -127,7 +127,7 @@ namespace AVDECC_UDP
                         // 16-bit count. Types are read at stride 4 starting at adder 0, and counts
                         // at stride 4 starting at adder 2. The offset is relative to the
                         // descriptor start, which is 4 + 28 = 32 bytes into the buffer.
-                        descriptorTypes.Add(Utilities.jdksavdecc_uint16_get(descriptor, descriptor_counts_offset + 4 + 28 + adder));
+                        descriptorTypes.Add(Utilities.jdksavdecc_uint16_get(descriptor, descriptor_counts_offset + AEMCommandConstants.EXTENDED_SEQ_NUM_SIZE + 28 + adder));
 
                         adder += 4;
                     }
@@ -138,7 +138,7 @@ namespace AVDECC_UDP
                     adder = 2;
                     for (uint ii = 0; ii < descriptor_counts_count; ii++)
                     {
-                        descriptorCounts.Add(Utilities.jdksavdecc_uint16_get(descriptor, descriptor_counts_offset + 4 + 28 + adder));
+                        descriptorCounts.Add(Utilities.jdksavdecc_uint16_get(descriptor, descriptor_counts_offset + AEMCommandConstants.EXTENDED_SEQ_NUM_SIZE + 28 + adder));
 
                         adder += 4;
                     }

@@ -61,9 +61,9 @@ namespace AVDECC_UDP
         {
             byte[] cmd = aem_command(AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_READ_DESCRIPTOR, AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_READ_DESCRIPTOR_COMMAND_LEN);
             ushort configuration = DescriptorType > (ushort)AEMCommands.jdksavdecc_aem_descriptor_type.CONFIGURATION ? configurationIndex : (ushort)0;
-            Utilities.jdksavdecc_uint16_set(configuration, ref cmd, 4 + AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_READ_DESCRIPTOR_COMMAND_OFFSET_CONFIGURATION_INDEX);
-            Utilities.jdksavdecc_uint16_set(DescriptorType, ref cmd, 4 + AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_READ_DESCRIPTOR_COMMAND_OFFSET_DESCRIPTOR_TYPE);
-            Utilities.jdksavdecc_uint16_set(DescriptorIndex, ref cmd, 4 + AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_READ_DESCRIPTOR_COMMAND_OFFSET_DESCRIPTOR_INDEX);
+            Utilities.jdksavdecc_uint16_set(configuration, ref cmd, AEMCommandConstants.EXTENDED_SEQ_NUM_SIZE + AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_READ_DESCRIPTOR_COMMAND_OFFSET_CONFIGURATION_INDEX);
+            Utilities.jdksavdecc_uint16_set(DescriptorType, ref cmd, AEMCommandConstants.EXTENDED_SEQ_NUM_SIZE + AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_READ_DESCRIPTOR_COMMAND_OFFSET_DESCRIPTOR_TYPE);
+            Utilities.jdksavdecc_uint16_set(DescriptorIndex, ref cmd, AEMCommandConstants.EXTENDED_SEQ_NUM_SIZE + AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_READ_DESCRIPTOR_COMMAND_OFFSET_DESCRIPTOR_INDEX);
             return SendCommand(cmd);
         }
 
@@ -74,11 +74,11 @@ namespace AVDECC_UDP
         public uint SetName(string name, ushort nameIdx, ushort cfg)
         {
             byte[] cmd = aem_command(AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_SET_NAME, AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_SET_NAME_COMMAND_LEN);
-            Utilities.jdksavdecc_uint16_set(DescriptorType, ref cmd, 4 + AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_SET_NAME_COMMAND_OFFSET_DESCRIPTOR_TYPE);
-            Utilities.jdksavdecc_uint16_set(DescriptorIndex, ref cmd, 4 + AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_SET_NAME_COMMAND_OFFSET_DESCRIPTOR_INDEX);
-            Utilities.jdksavdecc_uint16_set(nameIdx, ref cmd, 4 + AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_SET_NAME_COMMAND_OFFSET_NAME_INDEX);
-            Utilities.jdksavdecc_uint16_set(cfg, ref cmd, 4 + AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_SET_NAME_COMMAND_OFFSET_CONFIGURATION_INDEX);
-            Utilities.jdksavdecc_string_set(name, ref cmd, 4 + AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_SET_NAME_COMMAND_OFFSET_NAME);
+            Utilities.jdksavdecc_uint16_set(DescriptorType, ref cmd, AEMCommandConstants.EXTENDED_SEQ_NUM_SIZE + AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_SET_NAME_COMMAND_OFFSET_DESCRIPTOR_TYPE);
+            Utilities.jdksavdecc_uint16_set(DescriptorIndex, ref cmd, AEMCommandConstants.EXTENDED_SEQ_NUM_SIZE + AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_SET_NAME_COMMAND_OFFSET_DESCRIPTOR_INDEX);
+            Utilities.jdksavdecc_uint16_set(nameIdx, ref cmd, AEMCommandConstants.EXTENDED_SEQ_NUM_SIZE + AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_SET_NAME_COMMAND_OFFSET_NAME_INDEX);
+            Utilities.jdksavdecc_uint16_set(cfg, ref cmd, AEMCommandConstants.EXTENDED_SEQ_NUM_SIZE + AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_SET_NAME_COMMAND_OFFSET_CONFIGURATION_INDEX);
+            Utilities.jdksavdecc_string_set(name, ref cmd, AEMCommandConstants.EXTENDED_SEQ_NUM_SIZE + AEMCommandConstants.JDKSAVDECC_AEM_COMMAND_SET_NAME_COMMAND_OFFSET_NAME);
             return SendCommand(cmd);
         }
 
