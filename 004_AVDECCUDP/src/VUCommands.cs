@@ -11,7 +11,7 @@ namespace AVDECC_UDP
         /// </summary>
         public static int jdksavdecc_aecpdu_vendor_write(jdksavdecc_aecpdu_vendor p, ref byte[] buf, uint pos, uint len)
         {
-            int r = Utilities.jdksavdecc_validate_range((int)pos, len, 28);
+            int r = Utilities.jdksavdecc_validate_range((int)pos, len, AEMCommandConstants.JDKSAVDECC_AECP_VENDOR_LEN);
             if (r >= 0)
             {
                 {
@@ -24,17 +24,17 @@ namespace AVDECC_UDP
 
         public static UInt16 jdksavdecc_aecpdu_vendor_get_sequence_id(byte[] buf, int pos)
         {
-            return Utilities.jdksavdecc_uint16_get(buf, pos + 20);
+            return Utilities.jdksavdecc_uint16_get(buf, pos + AEMCommandConstants.JDKSAVDECC_AECP_VENDOR_OFFSET_SEQUENCE_ID);
         }
 
         public static jdksavdecc_eui48 jdksavdecc_aecpdu_vendor_get_protocol_id(byte[] buf, int pos)
         {
-            return Utilities.jdksavdecc_eui48_get(buf, pos + 22);
+            return Utilities.jdksavdecc_eui48_get(buf, pos + AEMCommandConstants.JDKSAVDECC_AECP_VENDOR_OFFSET_PROTOCOL_ID);
         }
 
         static void jdksavdecc_aecpdu_vendor_set_protocol_id(jdksavdecc_eui48 v, ref byte[] buf, int pos)
         {
-            Utilities.jdksavdecc_eui48_set(v, ref buf, pos + 22);
+            Utilities.jdksavdecc_eui48_set(v, ref buf, pos + AEMCommandConstants.JDKSAVDECC_AECP_VENDOR_OFFSET_PROTOCOL_ID);
         }
     }
 }
