@@ -334,7 +334,6 @@ namespace AVDECC_UDP
 
         public bool Get()
         {
-            ushort index = 0;
             byte[] cmd = new byte[32];
             jdksavdecc_aem_command_get_control get_conf_cmd = new jdksavdecc_aem_command_get_control();
 
@@ -355,7 +354,7 @@ namespace AVDECC_UDP
             // 16 is the control data length for a GET_CONTROL with no values: the 12 bytes counted
             // from the controller id onward plus 4 bytes of descriptor type and index, within a
             // 32-byte frame that starts with a 4-byte prefix.
-            AEMCommands.common_hdr_init(index, ref cmd, TargetEntityID, 16);
+            AEMCommands.common_hdr_init(AEMCommandConstants.JDKSAVDECC_AECP_MESSAGE_TYPE_AEM_COMMAND, ref cmd, TargetEntityID, 16);
             try
             {
                 // Returning true means only that the command was sent and is no longer in flight.
@@ -380,8 +379,6 @@ namespace AVDECC_UDP
             // Comparison is on the formatted text, so rounding can hide a small change in a float
             // value. Pass skipCompare to force sending in that case.
             if (ValuesString == newvalues && !skipCompare) return true;
-
-            ushort index = 0;
 
             jdksavdecc_aem_command_set_control set_conf_cmd = new jdksavdecc_aem_command_set_control();
 
@@ -447,7 +444,7 @@ namespace AVDECC_UDP
 
             // The control data length is the 28 bytes after the prefix, minus the 12 bytes before
             // the controller id, plus the values. For example, 3 float values give 16 + 12 = 28.
-            AEMCommands.common_hdr_init(index, ref cmd, TargetEntityID, (ushort)(28 + valueByteLen - 12));
+            AEMCommands.common_hdr_init(AEMCommandConstants.JDKSAVDECC_AECP_MESSAGE_TYPE_AEM_COMMAND, ref cmd, TargetEntityID, (ushort)(28 + valueByteLen - 12));
 
             // The values are copied after the header is written, so they go into bytes 32 onward,
             // which the header writes do not touch.
