@@ -71,7 +71,7 @@ namespace ObveVan.DALROTO.ObjectsViewModel
                     }
                     if (DataContext as RegistryObject == null) return;
 
-                    System.Windows.Data.Binding binding1 = this.binding1 = new System.Windows.Data.Binding();
+                    System.Windows.Data.Binding valueBinding = this.valueBinding = new System.Windows.Data.Binding();
                     if ((DataContext as RegistryObject).Data is Device.Configuration)
                     {
                         _DeviceConfiguration = (DataContext as RegistryObject).Data as Device.Configuration;
@@ -104,18 +104,18 @@ namespace ObveVan.DALROTO.ObjectsViewModel
                                 // changes.
                                 device.DSPManager.PrioritizeDeviceAttribute(device_configuration.Attributes[_DeviceAttributeName], true);
                             }
-                            binding1.Path = new System.Windows.PropertyPath("Data.Attributes[" + _DeviceAttributeName + "].RegistryObject.ObservableProperties[Value].Value");
+                            valueBinding.Path = new System.Windows.PropertyPath("Data.Attributes[" + _DeviceAttributeName + "].RegistryObject.ObservableProperties[Value].Value");
                             // Read-only attributes get a one-way binding so the screen never
                             // writes them back.
                             if (device_configuration.Attributes[_DeviceAttributeName].IsReadOnly)
-                                binding1.Mode = System.Windows.Data.BindingMode.OneWay;
+                                valueBinding.Mode = System.Windows.Data.BindingMode.OneWay;
                             else
-                                binding1.Mode = System.Windows.Data.BindingMode.TwoWay;
+                                valueBinding.Mode = System.Windows.Data.BindingMode.TwoWay;
                             // SetBinding must run on the control's own thread, so it is handed to
                             // the Dispatcher at DataBind priority.
                             this.Dispatcher.BeginInvoke(DispatcherPriority.DataBind, new Action(delegate() 
                             {
-                                this.SetBinding(DeviceAttributeControl.ValueProperty, binding1);
+                                this.SetBinding(DeviceAttributeControl.ValueProperty, valueBinding);
                             }));
                         }, _DeviceConfiguration);
                     }
@@ -142,14 +142,14 @@ namespace ObveVan.DALROTO.ObjectsViewModel
                                 Thread.Sleep(50);
                             }
                             device.DSPManager.PrioritizeDeviceAttribute(device.Attributes[_DeviceAttributeName], true);
-                            binding1.Path = new System.Windows.PropertyPath("Data.Attributes[" + _DeviceAttributeName + "].RegistryObject.ObservableProperties[Value].Value");
+                            valueBinding.Path = new System.Windows.PropertyPath("Data.Attributes[" + _DeviceAttributeName + "].RegistryObject.ObservableProperties[Value].Value");
                             if (device.Attributes[_DeviceAttributeName].IsReadOnly)
-                                binding1.Mode = System.Windows.Data.BindingMode.OneWay;
+                                valueBinding.Mode = System.Windows.Data.BindingMode.OneWay;
                             else
-                                binding1.Mode = System.Windows.Data.BindingMode.TwoWay;
+                                valueBinding.Mode = System.Windows.Data.BindingMode.TwoWay;
                             this.Dispatcher.BeginInvoke(DispatcherPriority.DataBind, new Action(delegate()
                             {
-                                this.SetBinding(DeviceAttributeControl.ValueProperty, binding1);
+                                this.SetBinding(DeviceAttributeControl.ValueProperty, valueBinding);
                             }));
 
                         }, _Device);
@@ -157,7 +157,7 @@ namespace ObveVan.DALROTO.ObjectsViewModel
 
                 };
         }
-        private System.Windows.Data.Binding binding1 = new System.Windows.Data.Binding();
+        private System.Windows.Data.Binding valueBinding = new System.Windows.Data.Binding();
         private Device.Configuration _DeviceConfiguration = null;
         private Device _Device = null;
 
