@@ -69,7 +69,6 @@ namespace ObveVan.DALROTO.ObjectsViewModel
                 {
                     if (string.IsNullOrEmpty(TypeName))
                     {
-                        Type t = _DataContext.GetType();
                         // A dictionary entry keyed by type, as a grouped registry yields it, uses
                         // its typed collection value.
                         if (_DataContext.GetType() == typeof(KeyValuePair<Type, TypedRegistryObjectCollection>))
@@ -136,7 +135,6 @@ namespace ObveVan.DALROTO.ObjectsViewModel
                 {
                     if (string.IsNullOrEmpty(TypeName))
                     {
-                        Type t = _DataContext.GetType();
                         if (_DataContext.GetType() == typeof(KeyValuePair<Type, TypedRegistryObjectCollection>))
                         {
                             _RegistryObjects = ((KeyValuePair<Type, TypedRegistryObjectCollection>)_DataContext).Value;
