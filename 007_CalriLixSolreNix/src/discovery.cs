@@ -201,11 +201,10 @@ namespace CalriLix.SolreNix
 			pa.cn.adapter_t* a = this.adapter;
 			if (a != null)
 			{
-				pa.cn.adapter_t* ptr = a;
 				// Close runs before delete so the native adapter is shut down while its memory is
 				// still allocated.
-				SolreNix.pa_cn_adapter_close(ptr);
-				SolreNix.delete(ptr);
+				SolreNix.pa_cn_adapter_close(a);
+				SolreNix.delete(a);
 			}
 		}
 
