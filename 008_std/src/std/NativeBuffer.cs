@@ -9,10 +9,10 @@ namespace std
 	{
 		
 		[SpecialName]
-		public static unsafe void Copy(NativeBuffer* c, NativeBuffer* d)
+		public static unsafe void Copy(NativeBuffer* target, NativeBuffer* source)
 		{
-			// Copies d's contents into c through the native routine.
-			SnmpNative.BufferCopy(c, d);
+			// Copies source's contents into target through the native routine.
+			SnmpNative.BufferCopy(target, source);
 		}
 	}
 }

@@ -9,10 +9,10 @@ namespace std
 	{
 		
 		[SpecialName]
-		public static unsafe void CopyFrom(NativeDescriptor* c, NativeDescriptor* d)
+		public static unsafe void CopyFrom(NativeDescriptor* target, NativeDescriptor* source)
 		{
-			// Copies d's contents into c through the native routine.
-			SnmpNative.DescriptorCopyFrom(c, d);
+			// Copies source's contents into target through the native routine.
+			SnmpNative.DescriptorCopyFrom(target, source);
 		}
 	}
 }

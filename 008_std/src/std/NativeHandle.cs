@@ -9,10 +9,10 @@ namespace std
 	{
 		
 		[SpecialName]
-		public static unsafe void Assign(NativeHandle* c, NativeHandle* d)
+		public static unsafe void Assign(NativeHandle* target, NativeHandle* source)
 		{
-			// Assigns d's contents to c through the native routine.
-			SnmpNative.HandleAssign(c, d);
+			// Assigns source's contents to target through the native routine.
+			SnmpNative.HandleAssign(target, source);
 		}
 	}
 }

@@ -13,10 +13,10 @@ namespace std
 	{
 		
 		[SpecialName]
-		public static unsafe void CopyFrom(NativeRecord* c, NativeRecord* d)
+		public static unsafe void CopyFrom(NativeRecord* target, NativeRecord* source)
 		{
-			// c is the record that receives the copy and d is the source.
-			SnmpNative.RecordCopyFrom(c, d);
+			// target is the record that receives the copy and source is the source.
+			SnmpNative.RecordCopyFrom(target, source);
 		}
 
 		
