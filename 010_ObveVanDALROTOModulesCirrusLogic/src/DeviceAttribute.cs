@@ -295,7 +295,7 @@ namespace ObveVan.DALROTO.Modules.CirrusLogic.CobraNet
                 // Links the SNMP variable's "value" to this attribute's "Value", so changes polled
                 // from the device flow into the attribute.
                 this.RegistryObject.BindToObservableProperty(
-                    (this.GetRelatedObject(typeof(SNMPVariable)) as RegistryObject).ObservableProperties["value"],
+                    this.GetRelatedObject(typeof(SNMPVariable)).ObservableProperties["value"],
                     this.RegistryObject.ObservableProperties["Value"]);
             }
         }
