@@ -379,7 +379,6 @@ namespace ObveVan.DALROTO.Modules.Dante
                                     lock (priority.GetRelatedObject(typeof(DALROTO.Objects.Device.Attribute)))
                                     {
                                         var control = priority.Data as Control;
-                                        string sValue = control.ValuesString;
                                         control.Get();
 
                                         object Value = priority.ObservableProperties["ValuesString"].Value;
@@ -571,8 +570,6 @@ namespace ObveVan.DALROTO.Modules.Dante
                 // Any failure, such as no related Dante device, counts as having no DSP.
                 try
                 {
-                    DALROTO.Objects.Device d = Device;
-
                     var es = (Device.GetRelatedObject(typeof(ManagedDanteLib.Device)).Data as ManagedDanteLib.Device).DeviceEndStation;
 
                     return es.Controls.Keys.Count > 0;

@@ -108,8 +108,6 @@ namespace ObveVan.DALROTO.Modules.Dante
                     continue;
                 }
 
-                NetworkAdapter    net_adapter = SystemRegistry.Instance[typeof(NetworkAdapter)][(object)dante_if.ip].Data as NetworkAdapter;
-
                 foreach (ManagedDanteLib.Device dante_dev in dante_if.Devices)
                 {
                     ProcessDanteDevice(dante_dev, is_eng, ref new_devices, dante_if);
