@@ -75,7 +75,6 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 				if (SystemRegistry.Instance[typeof(NetworkAdapter)][entry.ip] == null)
 					continue;
 
-				NetworkAdapter adapter = (SystemRegistry.Instance[typeof(NetworkAdapter)][entry.ip] as RegistryObject).Data as NetworkAdapter;
 				EndStation[] endstations = entry.EndStations;
 				foreach (EndStation endstation in endstations)
 				{
