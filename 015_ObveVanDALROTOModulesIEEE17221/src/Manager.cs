@@ -87,7 +87,7 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
 					{
 						// Both slices need at least eight characters; a shorter FirmwareVersion
 						// skips the flush check instead of throwing outside the try block below.
-						string versionPart = endstation.FirmwareVersion.Substring((int)endstation.FirmwareVersion.Length - 5);
+						string versionPart = endstation.FirmwareVersion.Substring(endstation.FirmwareVersion.Length - 5);
 						string releasePart = endstation.FirmwareVersion.Substring(1, 7);
 						// Ordinal string comparison: a five-character build suffix above "17296",
 						// or a "v"-prefixed release at or after "1.02.12", counts as firmware that
