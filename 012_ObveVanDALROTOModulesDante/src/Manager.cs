@@ -142,7 +142,7 @@ namespace ObveVan.DALROTO.Modules.Dante
             {
                 if (_dante_device.DeviceEndStation.Controls.ContainsKey("WINK"))
                 {
-                    if (_dante_device.DeviceEndStation.Controls["WINK"].NumValues == (int)1 && _dante_device.DeviceEndStation.FirmwareVersion.Length >= 8)
+                    if (_dante_device.DeviceEndStation.Controls["WINK"].NumValues == 1 && _dante_device.DeviceEndStation.FirmwareVersion.Length >= 8)
                     {
                         // Both slices need at least 8 characters; a shorter firmware string skips
                         // the flush check instead of throwing outside the try block below.
@@ -153,7 +153,7 @@ namespace ObveVan.DALROTO.Modules.Dante
                         // above "1.02.12". These are ordinal string comparisons, so the fields
                         // must be fixed-width and zero-padded. A device that already exposes a
                         // "DSP FLUSH" control is left alone.
-                        if ((String.Compare("17296", after_date) < (int)0 || (_dante_device.DeviceEndStation.FirmwareVersion.StartsWith("v") && String.Compare("1.02.12", before_version) <= (int)0)) && !_dante_device.DeviceEndStation.Controls.Keys.Contains("DSP FLUSH"))
+                        if ((String.Compare("17296", after_date) < 0 || (_dante_device.DeviceEndStation.FirmwareVersion.StartsWith("v") && String.Compare("1.02.12", before_version) <= 0)) && !_dante_device.DeviceEndStation.Controls.Keys.Contains("DSP FLUSH"))
                         {
                             byte[] dsp_flush_message = new byte[] { 0x52, 0x48, 0x00, 0x00, 0x02, 0x70, 0x31, 0x99, 0x39 };
                             _dante_device.DeviceEndStation.SendVUMessage(dsp_flush_message, true);
