@@ -114,8 +114,7 @@ namespace ObveVan.DALROTO.Modules.Dante
                 // when it is writable.
                 if (!control.ReadOnly && (_device_attribute.Name != "CURRENT PRESET"))
                 {
-                    string value = _device_attribute.Value;
-                    control.Set(value);
+                    control.Set(_device_attribute.Value);
 
                     // Filter attributes are converted again after the write, so their related
                     // attributes follow the new value.

@@ -331,8 +331,7 @@ namespace ObveVan.DALROTO.Modules.Dante
 
         public string DDM_GetStatus()
         {
-            string status = dante.DDM_GetStatus();
-            return status;
+            return dante.DDM_GetStatus();
         }
 
         public void DDM_LogIn()
