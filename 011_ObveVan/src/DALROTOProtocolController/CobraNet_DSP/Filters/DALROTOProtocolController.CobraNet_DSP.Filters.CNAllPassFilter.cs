@@ -79,7 +79,7 @@ namespace DALROTOProtocolController.CobraNet_DSP.Filters
         {
             double qVal, sinTheta, tanPhi, freqNorm;
 
-            double ePIose = 2.0 * Math.PI;
+            double twoPi = 2.0 * Math.PI;
 
             double a = (double)aVal; a /= Math.Pow(2, 31);
             double b = (double)bVal; b /= Math.Pow(2, 31);
@@ -95,7 +95,7 @@ namespace DALROTOProtocolController.CobraNet_DSP.Filters
             // at 48000 Hz freq = 12000.
             freqNorm = Math.Acos((double)b);
 
-            int freq = Convert.ToInt32((double)freqNorm * sampleRate / ePIose);
+            int freq = Convert.ToInt32((double)freqNorm * sampleRate / twoPi);
 
             sinTheta = thetaVal / freqNorm;
 
