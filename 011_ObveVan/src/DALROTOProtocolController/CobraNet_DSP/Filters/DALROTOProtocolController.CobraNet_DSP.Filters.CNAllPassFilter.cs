@@ -72,7 +72,7 @@ namespace DALROTOProtocolController.CobraNet_DSP.Filters
             // b is cos(w0) in 1.31 form, e.g. w0 of pi/2 gives cos 0 and b = 0.
             int b = Convert.ToInt32(cos_w0 * Math.Pow(2.0, 31.0));
 
-            return new object[] { (int)a, (int)b };
+            return new object[] { a, b };
         }
 
         private static object[] DecodeCalc(int aVal, int bVal, int sampleRate)
@@ -88,20 +88,20 @@ namespace DALROTOProtocolController.CobraNet_DSP.Filters
             // 2^31 would divide by zero.
             qVal = (1.0 + a) / (1.0 - a);
 
-            double thetaVal = -Math.Asin(b * qVal / (Math.Sqrt(Math.Pow((double)qVal, 2) + 1)))
-                + Math.Atan((double)qVal);
+            double thetaVal = -Math.Asin(b * qVal / (Math.Sqrt(Math.Pow(qVal, 2) + 1)))
+                + Math.Atan(qVal);
 
             // Frequency comes straight from b, since b was cos(w0); e.g. b = 0 gives w0 = pi/2, so
             // at 48000 Hz freq = 12000.
-            freqNorm = Math.Acos((double)b);
+            freqNorm = Math.Acos(b);
 
-            int freq = Convert.ToInt32((double)freqNorm * sampleRate / twoPi);
+            int freq = Convert.ToInt32(freqNorm * sampleRate / twoPi);
 
             sinTheta = thetaVal / freqNorm;
 
             tanPhi = sinTheta / (1.0 - Math.Pow(sinTheta, 2));
 
-            return new object[] { (int)freq, (double)tanPhi };
+            return new object[] { freq, tanPhi };
         }
 
         #endregion
