@@ -212,11 +212,11 @@ namespace ObveVan.DALROTO.Views.Devices.Beam
             
             for (int i = 0; i < numItems; i++)
             {
-                int bord = int.Parse(cfg.Attributes["Column Position "+i.ToString()].Value);
+                int position = int.Parse(cfg.Attributes["Column Position "+i.ToString()].Value);
                 // A position past the end is replaced by the column's own index, so the array
                 // stays in range.
-                if (bord >= newOrder.Length) bord = i;
-                newOrder[bord] = i.ToString();
+                if (position >= newOrder.Length) position = i;
+                newOrder[position] = i.ToString();
                 basicOrder += (i != 0 ? " " : "") + i.ToString();
             }
 
