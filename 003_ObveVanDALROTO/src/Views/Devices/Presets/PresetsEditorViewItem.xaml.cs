@@ -130,7 +130,7 @@ namespace ObveVan.DALROTO.Views.Devices.Presets {
         private void ChangeThePreset(Configuration _DeviceConfiguration, String presetNum, int columns, String newString)
         {
             List<byte> _byteData = TranslateByteString(_DeviceConfiguration.Attributes["Microcontroller.Column 00.Preset " + presetNum + ".Beamsteering Audience Data"].Value);
-            bool _2thRow = !Convert.ToBoolean(_DeviceConfiguration.Attributes["7-Segment Display Dots.On"].Value);
+            bool isTwoLineDisplay = !Convert.ToBoolean(_DeviceConfiguration.Attributes["7-Segment Display Dots.On"].Value);
             String _currentPreset = _DeviceConfiguration.Attributes["Current Preset"].Value;
             String _loadedPreset = _DeviceConfiguration.Attributes["Loaded Preset"].Value;
             // The values are compared as strings, so they must match exactly, for example "02"
@@ -201,7 +201,7 @@ namespace ObveVan.DALROTO.Views.Devices.Presets {
 
                 // The 2-line display is active when the dots are off. After half a second the
                 // preset is reloaded so the display picks up the new name.
-                if(_2thRow && _needsResend)
+                if(isTwoLineDisplay && _needsResend)
                 { //Reget 2-line display
                     Thread.Sleep(500);
                     _DeviceConfiguration.Attributes["Preset Address"].Value = presetNum;
