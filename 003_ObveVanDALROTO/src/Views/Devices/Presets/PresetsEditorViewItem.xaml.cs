@@ -63,7 +63,7 @@ namespace ObveVan.DALROTO.Views.Devices.Presets {
                     {
                         Configuration _Config = (DataContext as RegistryObject).Data as Configuration;
                         String _UnitModel = _Config.Attributes["Unit Model"].Value;
-                        ObveVan.DALROTO.Objects.Device.Attribute _amp = (ObveVan.DALROTO.Objects.Device.Attribute)Objects.SystemDictionaries.DeviceModels.SystemDictionary["Series.All.Model.Device." + _UnitModel + ".Amp"];
+                        ObveVan.DALROTO.Objects.Device.Attribute _amp = Objects.SystemDictionaries.DeviceModels.SystemDictionary["Series.All.Model.Device." + _UnitModel + ".Amp"];
 
                         // Uses only the second character of the label text, so the label must hold
                         // at least two characters. For example, "12" selects "Preset 02 Name".
