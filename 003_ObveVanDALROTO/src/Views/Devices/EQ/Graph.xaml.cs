@@ -602,11 +602,11 @@ namespace ObveVan.DALROTO.Views.Devices.EQ
                     {
                         // The value is parsed from the line name: "_300Hz" becomes 300. Renaming a
                         // grid line changes where it is drawn.
-                        double sInt = Convert.ToDouble(line.Name.Substring(1, line.Name.Length - 3)); 
+                        double lineFrequency = Convert.ToDouble(line.Name.Substring(1, line.Name.Length - 3)); 
                         // Whole decades above 10 Hz plus the log of the mantissa. Example: 300
                         // gives 1 decade plus log10(3) ≈ 0.477, about 1.48·ppd right of StartX.
-                        double xVal = StartX + PixelPerDecade * Math.Floor(Math.Log10(sInt) - 1);
-                        double tmp = sInt / Math.Pow(10, Math.Floor(Math.Log10(sInt)));
+                        double xVal = StartX + PixelPerDecade * Math.Floor(Math.Log10(lineFrequency) - 1);
+                        double tmp = lineFrequency / Math.Pow(10, Math.Floor(Math.Log10(lineFrequency)));
                         xVal += Math.Log10(tmp) * PixelPerDecade;
                         line.X1 = xVal;
                         line.Y1 = Chart.Margin.Top;
