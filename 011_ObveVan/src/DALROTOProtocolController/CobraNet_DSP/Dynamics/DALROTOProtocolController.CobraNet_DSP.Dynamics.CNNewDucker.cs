@@ -61,11 +61,11 @@ namespace DALROTOProtocolController.CobraNet_DSP.Dynamics
 
             int sampleRate = (int)args[0];
             int blockSize = (int)args[1];
-            double bVal = (double)args[2];
-            double swtVal = (double)args[3];
-            double satVal = (double)args[4];
-            double hVal = (double)args[5];
-            double rVal = (double)args[6];
+            double attackVal = (double)args[2];
+            double onVal = (double)args[3];
+            double softVal = (double)args[4];
+            double holdVal = (double)args[5];
+            double releaseVal = (double)args[6];
             double depth = (double)args[7];
 
             //Compute local display values
@@ -73,7 +73,7 @@ namespace DALROTOProtocolController.CobraNet_DSP.Dynamics
 
             // Inverts the attack coefficient to seconds, rounds to three decimals, then scales to
             // milliseconds, so results step in whole milliseconds.
-            double attack = Math.Round(-1.0 / (blockFrequency * Math.Log(1.0 - (bVal / Math.Pow(2.0, 31.0)))), 3) * 1000.0;
+            double attack = Math.Round(-1.0 / (blockFrequency * Math.Log(1.0 - (attackVal / Math.Pow(2.0, 31.0)))), 3) * 1000.0;
 
             if (attack < 1.0)
                 attack = 1.0;
@@ -81,10 +81,10 @@ namespace DALROTOProtocolController.CobraNet_DSP.Dynamics
                 attack = 1000;
 
             // Reads as on only when both the switch and soft values are exactly 1.0.
-            bool on = (swtVal == 1.0 && satVal == 1.0);
+            bool on = (onVal == 1.0 && softVal == 1.0);
 
             // Hold is a block count; e.g. 750 blocks at 750 blocks per second shows as 1000 ms.
-            double hold = Math.Round((hVal / blockFrequency), 3) * 1000.0;
+            double hold = Math.Round((holdVal / blockFrequency), 3) * 1000.0;
 
             // Clamps displayed hold to 100 to 10000 ms.
             if (hold < 100)
@@ -92,7 +92,7 @@ namespace DALROTOProtocolController.CobraNet_DSP.Dynamics
             if (hold > 10000)
                 hold = 10000;
 
-            double release = Math.Round(-1.0 / (blockFrequency * Math.Log(1.0 - (rVal / Math.Pow(2.0, 31.0)))), 3) * 1000.0;
+            double release = Math.Round(-1.0 / (blockFrequency * Math.Log(1.0 - (releaseVal / Math.Pow(2.0, 31.0)))), 3) * 1000.0;
 
             // Clamps displayed release to 10 to 30000 ms.
             if (release < 10)
