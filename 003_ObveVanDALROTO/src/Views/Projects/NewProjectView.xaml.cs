@@ -41,11 +41,11 @@ namespace ObveVan.DALROTO.Views.Projects {
         /// then navigates to it.
         /// </summary>
         private void onCreate(object obj) {
-            Views.ControlCenter.IControlCenterViewController ccvc = Container.Resolve<Views.ControlCenter.IControlCenterViewController>();
+            Views.ControlCenter.IControlCenterViewController controlCenterViewController = Container.Resolve<Views.ControlCenter.IControlCenterViewController>();
 
-            ccvc.RegistryStorage = new ObveVan.DALROTO.Objects.Registry.Storage(ProjectName);
+            controlCenterViewController.RegistryStorage = new ObveVan.DALROTO.Objects.Registry.Storage(ProjectName);
 
-            NavigationService.NavigateTo(ccvc, true);
+            NavigationService.NavigateTo(controlCenterViewController, true);
         }
     }
 
