@@ -292,7 +292,7 @@ namespace ObveVan.DALROTO.Views.BeamEditor{
                 }
                 else
                 {
-                    string msgg = "";
+                    string saveResult = "";
                     // Metadata goes to preset "00", which is then loaded and read back. The
                     // SavingToDSP and InBeamsteering flags stay "True" until that read-back
                     // finishes.
@@ -300,11 +300,11 @@ namespace ObveVan.DALROTO.Views.BeamEditor{
                     {
                         device.Attributes["Preset"].Value = "00";
 
-                        msgg = device.BeamSteeringManager.SaveMetadataToColumnsPreset();
+                        saveResult = device.BeamSteeringManager.SaveMetadataToColumnsPreset();
 
                         // This check looks for "Fail", but the message box below only looks for
                         // "Failed\r\n".
-                        if (!msgg.Contains("Fail"))
+                        if (!saveResult.Contains("Fail"))
                         {
                             device.Attributes["SavingToDSP"].RegistryObject.ObservableProperties["Value"].Value = true.ToString();
                             device.Attributes["SavingToDSP"].RegistryObject.ObservableProperties["Value"].OnPropertyChanged();
@@ -340,12 +340,12 @@ namespace ObveVan.DALROTO.Views.BeamEditor{
                     }
                     else
                     {
-                        msgg = device.BeamSteeringManager.SaveToColumns();
+                        saveResult = device.BeamSteeringManager.SaveToColumns();
                     }
 
-                    if (msgg.Contains("Failed\r\n"))
+                    if (saveResult.Contains("Failed\r\n"))
                     {
-                        MessageBox.Show(msgg, "Beam Steer Failed! " + device.Name);
+                        MessageBox.Show(saveResult, "Beam Steer Failed! " + device.Name);
                     }
                 }
 
