@@ -104,12 +104,12 @@ namespace ObveVan.DALROTO.Framework.Wpf.Controls
         /// <summary>
         /// Depth-first: each child's subtree is disposed before the child itself.
         /// </summary>
-        private void DisposeChildren(DependencyObject foo)
+        private void DisposeChildren(DependencyObject parent)
         {
-            var count = VisualTreeHelper.GetChildrenCount(foo);
+            var count = VisualTreeHelper.GetChildrenCount(parent);
             for (int i = 0; i <= count - 1; i++)
             {
-                var canvasChild = (Visual)VisualTreeHelper.GetChild(foo, i);
+                var canvasChild = (Visual)VisualTreeHelper.GetChild(parent, i);
                 var numchild = VisualTreeHelper.GetChildrenCount(canvasChild);
                 if (numchild > 0)
                 {
