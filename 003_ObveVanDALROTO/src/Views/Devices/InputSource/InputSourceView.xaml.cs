@@ -315,8 +315,8 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
                         configuration.Attributes["Input Pad"].Value = (!value).ToString();
                         configuration.Attributes["Input Pad"].RegistryObject.ObservableProperties["Value"].OnPropertyChanged();
 
-                        var chilldren = ((configuration as DALROTOObject).RelatedObjects[typeof(Configuration)] as System.Collections.ObjectModel.Collection<RegistryObject>);
-                        foreach (RegistryObject regObj in chilldren)
+                        var members = ((configuration as DALROTOObject).RelatedObjects[typeof(Configuration)] as System.Collections.ObjectModel.Collection<RegistryObject>);
+                        foreach (RegistryObject regObj in members)
                         {
                             var device = (regObj.Data as Configuration).Device;
 
@@ -388,8 +388,8 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
                                 deviceConfiguration.Attributes["SavingToDSP"].RegistryObject.ObservableProperties["Value"].Value = true.ToString();
                                 deviceConfiguration.Attributes["SavingToDSP"].RegistryObject.ObservableProperties["Value"].OnPropertyChanged();
 
-                                var chilldren = ((deviceConfiguration as DALROTOObject).RelatedObjects[typeof(Configuration)] as System.Collections.ObjectModel.Collection<RegistryObject>);
-                                foreach (RegistryObject registry_object in chilldren)
+                                var members = ((deviceConfiguration as DALROTOObject).RelatedObjects[typeof(Configuration)] as System.Collections.ObjectModel.Collection<RegistryObject>);
+                                foreach (RegistryObject registry_object in members)
                                 {
                                     // Each child is queued as a separate action, so children can
                                     // reboot and be waited on independently of one another.
