@@ -229,7 +229,6 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
             if (e.NewValue is RegistryObject)
             {
                 RegistryObject regObj = (e.NewValue as RegistryObject);
-                Configuration conf = regObj.Data as Configuration;
 
                 //Found the maximun width from items
                 IOListItem dummy = new IOListItem("Ten letters");
