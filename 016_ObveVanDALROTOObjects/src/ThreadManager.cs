@@ -11,7 +11,7 @@ namespace ObveVan.DALROTO.Objects
     /// </summary>
     public class ThreadManager
     {
-        private Thread DedicatedTread;
+        private Thread DedicatedThread;
 
         /// <summary>
         /// Static counters, shared by every instance, though only the singleton exists.
@@ -154,9 +154,9 @@ namespace ObveVan.DALROTO.Objects
 
             // Started in the constructor, so the dedicated thread exists as soon as the singleton
             // is first touched.
-            DedicatedTread = new Thread(_DedicatedThreadStart);
-            DedicatedTread.Name = "DALROTO Log Thread";
-            DedicatedTread.Start();
+            DedicatedThread = new Thread(_DedicatedThreadStart);
+            DedicatedThread.Name = "DALROTO Log Thread";
+            DedicatedThread.Start();
         }
 
         private static readonly ThreadManager _Instance = new ThreadManager();
@@ -253,7 +253,7 @@ namespace ObveVan.DALROTO.Objects
                 }
 
             // The dedicated thread is always aborted, whatever the filter.
-            DedicatedTread.Abort();
+            DedicatedThread.Abort();
         }
 
         public void AbortAllThreads()
@@ -265,7 +265,7 @@ namespace ObveVan.DALROTO.Objects
                     ThreadList.RemoveAt(0);
                 }
 
-            DedicatedTread.Abort();
+            DedicatedThread.Abort();
         }
     }
 }
