@@ -4271,7 +4271,7 @@ namespace ObveVan.DALROTO.Objects
 
         public class Attribute : DALROTOObject
         {
-            private string[] NonPropogateAttributeNames = new string[] { "Total Columns", "IsReady", "IsBeamSteeringReady", "WritingBeamSteering" };
+            private string[] NonPropagateAttributeNames = new string[] { "Total Columns", "IsReady", "IsBeamSteeringReady", "WritingBeamSteering" };
 
             public Attribute() : base()
             {
@@ -4445,7 +4445,7 @@ namespace ObveVan.DALROTO.Objects
                                     }
                                 }
                             }
-                            else if (DeviceConfiguration.ConfigurationType.Contains("Array Group") && !NonPropogateAttributeNames.Contains(Name) && !Name.StartsWith("Microcontroller.Beamsteering") && !Name.StartsWith("Microcontroller.Column") && !Name.EndsWith("Maximum") && !Name.EndsWith("Minimum"))
+                            else if (DeviceConfiguration.ConfigurationType.Contains("Array Group") && !NonPropagateAttributeNames.Contains(Name) && !Name.StartsWith("Microcontroller.Beamsteering") && !Name.StartsWith("Microcontroller.Column") && !Name.EndsWith("Maximum") && !Name.EndsWith("Minimum"))
                             {
                                 if (DeviceConfiguration.RelatedObjects[typeof(Device.Configuration)].Count > 0)
                                 {
@@ -4527,7 +4527,7 @@ namespace ObveVan.DALROTO.Objects
                     {
                         // Column-specific, non-propagating and range attributes are not passed on
                         // to members.
-                        if (NonPropogateAttributeNames.Contains(Name) || Name.StartsWith("Microcontroller.Beamsteering") || Name.StartsWith("Microcontroller.Column") || Name.EndsWith("Maximum"))
+                        if (NonPropagateAttributeNames.Contains(Name) || Name.StartsWith("Microcontroller.Beamsteering") || Name.StartsWith("Microcontroller.Column") || Name.EndsWith("Maximum"))
                         {
                             break;
                         }
