@@ -43,11 +43,11 @@ namespace ObveVan.DALROTO.DSP_Converters.D2Audio.Filters
         write += frequency.ToString() + " " + q.ToString() + " ";
 
         // gain
-        // bandwith ->octave(rho(octave))
-        double bandwith = Math.Min(10, Math.Round(Math.Sqrt(Math.Pow(2, gain)) / (Math.Pow(2, gain) - 1), 1));
+        // bandwidth ->octave(rho(octave))
+        double bandwidth = Math.Min(10, Math.Round(Math.Sqrt(Math.Pow(2, gain)) / (Math.Pow(2, gain) - 1), 1));
         // ToString uses the current culture, so the separator may be a comma; the float cast
         // limits the digits to single precision.
-        write += ((float)bandwith).ToString() + " ";
+        write += ((float)bandwidth).ToString() + " ";
 
         // active
         write += (is_active ? 255 : 0).ToString();
@@ -81,11 +81,11 @@ namespace ObveVan.DALROTO.DSP_Converters.D2Audio.Filters
           // Q
           double q = Convert.ToDouble(args[1], CultureInfo.CurrentCulture);
 
-          // bandwith -> octave
-          double bandwith = Convert.ToDouble(args[2], CultureInfo.CurrentCulture);
+          // bandwidth -> octave
+          double bandwidth = Convert.ToDouble(args[2], CultureInfo.CurrentCulture);
 
           // S        -> gain
-          double s = 1 / (2 * bandwith);
+          double s = 1 / (2 * bandwidth);
           // This is the inverse of the encoder's formula: gain = 2/ln2 * asinh(1/(2*bandwidth)).
           // Example: 0.7 gives s ≈ 0.714 and gain ≈ 1.92, returned as 1.9, so a round trip from 2
           // dB drifts by 0.1; a bandwidth of 10 comes back as 0.1.
@@ -107,13 +107,13 @@ namespace ObveVan.DALROTO.DSP_Converters.D2Audio.Filters
         // Q
         double q = Convert.ToDouble(args[1], CultureInfo.CurrentCulture);
 
-        // bandwith -> octave
-        double bandwith = Convert.ToDouble(args[2], CultureInfo.CurrentCulture);
+        // bandwidth -> octave
+        double bandwidth = Convert.ToDouble(args[2], CultureInfo.CurrentCulture);
         // Only exactly 255 counts as active; 1 or 254 are inactive.
         bool is_active = Convert.ToDouble(args[3], CultureInfo.CurrentCulture) == 255 ? true : false;
 
         // S        -> gain
-        double s = 1 / (2 * bandwith);
+        double s = 1 / (2 * bandwidth);
         double gain = 2 / Math.Log(2) * Math.Log(s + Math.Sqrt(s * s + 1));
 
         return new object[] { frequency, Math.Round(q, 1), Math.Round(gain, 1), is_active };
