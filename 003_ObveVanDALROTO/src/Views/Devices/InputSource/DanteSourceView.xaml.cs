@@ -170,7 +170,7 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
 
                                     for (int i = 0; i < NumChannels; i++)
                                     {
-                                        var eh = deviceRO.GetRelatedObject("ManagedDanteLib.Device").ObservableProperties["TxChannelName" + i.ToString()].Value;
+                                        var channelName = deviceRO.GetRelatedObject("ManagedDanteLib.Device").ObservableProperties["TxChannelName" + i.ToString()].Value;
                                     }
                                     System.Threading.Thread.Sleep(1000);
                                 }
