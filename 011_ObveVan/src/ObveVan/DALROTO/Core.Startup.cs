@@ -276,7 +276,7 @@ namespace ObveVan.DALROTO
                         // For each device found on the CobraNet Network...
                         for (int i = 0; i < deviceList.Count; i++)
                         {
-                            var theDevice = (Objects::Device)deviceList[i];
+                            var theDevice = deviceList[i];
 
                             // Only initialize the device if there aren't any IP conflicts...
                             if (!theDevice.IsIPConflict)
@@ -318,7 +318,7 @@ namespace ObveVan.DALROTO
 
                                 for (int i = 0; i < devices.Count; i++)
                                 {
-                                    var device = (Device)devices[i];
+                                    var device = devices[i];
                                     if (!device.IsIPConflict)
                                     {
                                         InitializeDanteDevice(device);
@@ -362,7 +362,7 @@ namespace ObveVan.DALROTO
 
                             for (int i = 0; i < deviceList.Count; i++)
                             {
-                                var theDevice = (Device)deviceList[i];
+                                var theDevice = deviceList[i];
                                 InitializeIEEE_1722_1Device(theDevice);
                                 hit = true;
                             }
@@ -571,7 +571,7 @@ namespace ObveVan.DALROTO
                 }
 
                 _device.Model = theModel;
-                _device.CurrentConfiguration.Model = (string)_device.Model;
+                _device.CurrentConfiguration.Model = _device.Model;
 
                 object deviceGroupPosition = _device.GroupPosition;
                 #endregion
@@ -767,9 +767,7 @@ namespace ObveVan.DALROTO
 
                     for (int i = 0; i < deviceList.Count; i++)
                     {
-                        // The cast to Device is expected to succeed for every item the manager
-                        // returns.
-                        var device = (Device)deviceList[i];
+                        var device = deviceList[i];
                         InitializeAVBDevice(device);
                     }
 
