@@ -31,7 +31,7 @@ namespace ObveVan.DALROTO.Views.Devices.EQ.Filters
                 // Values outside 20 to 20000 Hz are ignored silently, leaving the previous
                 // frequency in place.
                 if (value >= 20 && value <= 20000)
-                    _centerFrequency = (int)value;
+                    _centerFrequency = value;
             }
         }
 
