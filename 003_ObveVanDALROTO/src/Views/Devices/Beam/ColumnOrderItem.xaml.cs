@@ -35,10 +35,9 @@ namespace ObveVan.DALROTO.Views.Devices.Beam
 		/// <summary>
 		/// The default of -1 holds until the binding supplies a column position.
 		/// </summary>
-		public static readonly DependencyProperty PositionProperty = DependencyProperty.Register("Position", typeof(int), typeof(ColumnOrderItem), new PropertyMetadata((int)-1, new PropertyChangedCallback(OnPositionChanged)));
+		public static readonly DependencyProperty PositionProperty = DependencyProperty.Register("Position", typeof(int), typeof(ColumnOrderItem), new PropertyMetadata(-1, new PropertyChangedCallback(OnPositionChanged)));
 		static void OnPositionChanged( DependencyObject obj, DependencyPropertyChangedEventArgs args )
 		{
-			ColumnOrderItem sl = ( ColumnOrderItem ) obj;
 		}
 		public static readonly RoutedEvent UpClickedEvent = EventManager.RegisterRoutedEvent("UpClicked", RoutingStrategy.Bubble, typeof(RoutedEvent), typeof(ColumnOrderItem));
 		public static readonly RoutedEvent DownClickedEvent = EventManager.RegisterRoutedEvent("DownClicked", RoutingStrategy.Bubble, typeof(RoutedEvent), typeof(ColumnOrderItem));
