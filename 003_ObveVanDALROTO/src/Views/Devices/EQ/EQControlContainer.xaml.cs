@@ -176,11 +176,11 @@ namespace ObveVan.DALROTO.Views.Devices.EQ
             if (band >= 1.0 && band < 9.0)
                 return (double)20 + ((double)10 * (band - 1.0));
             else if (band < 18.0)
-                return (double)100 + ((double)100 * ((double)band - (double)9));
+                return (double)100 + ((double)100 * (band - (double)9));
             else if (band < 27.0)
-                return (double)1000 + ((double)1000 * ((double)band - (double)18));
+                return (double)1000 + ((double)1000 * (band - (double)18));
             else
-                return (double)10000 + ((double)10000 * ((double)band - 27.0));
+                return (double)10000 + ((double)10000 * (band - 27.0));
         }
     }
 }
