@@ -3141,7 +3141,7 @@ namespace ObveVan.DALROTO.Objects
 
                     i++;
 
-                    this.Device.Attributes["Micro Firmware Job Percent"].RegistryObject.ObservableProperties["Value"].Value = ((float)((float)i / (float)hex_file_lines.Length)).ToString();
+                    this.Device.Attributes["Micro Firmware Job Percent"].RegistryObject.ObservableProperties["Value"].Value = ((float)i / hex_file_lines.Length).ToString();
                 }
 
                 return true;
