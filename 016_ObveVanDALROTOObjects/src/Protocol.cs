@@ -106,7 +106,7 @@ namespace ObveVan.DALROTO.Objects
 				{
 					// 0xFC escaping is applied to every device that is not Iconyx; the protocol
 					// must be related to a Device.
-					var has_fc_escape_characters = (bool)((GetRelatedObject(typeof(Device), 0).Data as Device).IsIconyx ? false : true);
+					var has_fc_escape_characters = !(GetRelatedObject(typeof(Device), 0).Data as Device).IsIconyx;
 					var new_result = rule.GetResult(ref _data, has_fc_escape_characters);
 					if (!string.IsNullOrEmpty(new_result.Name))
 					{
