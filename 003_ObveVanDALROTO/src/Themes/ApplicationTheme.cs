@@ -58,7 +58,6 @@ namespace ObveVan.DALROTO.Themes
         {
             if (OverrideResourceDictionary != null)
             {
-                string appData = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
                 string themeXaml = String.Format(@"Themes\Override{0}", Name);
 
                 FileStream fStream = new FileStream(@themeXaml, FileMode.Create);

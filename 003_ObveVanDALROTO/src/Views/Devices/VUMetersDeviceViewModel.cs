@@ -66,7 +66,6 @@ namespace ObveVan.DALROTO.Views.Devices
         /// </summary>
         private void attachToSource()
         {
-            var random = new Random();
             // The token source is kept in a field; any earlier timer is cancelled before each call
             // to OnLoaded starts another repeating timer.
             if (_repeatCts != null)

@@ -20,8 +20,6 @@ namespace ObveVan.DALROTO.Views.Devices.EQ
         {
             this.InitializeComponent();
 
-            var values = new[] { "Bessel", "Butterworth", "Linkwitz-Riley" };
-
             this.Loaded += FilterControl_Loaded;
         }
 
@@ -113,21 +111,6 @@ namespace ObveVan.DALROTO.Views.Devices.EQ
 
         private void AdjustBinding(bool groupMode, string filterName)
         {
-            Binding headLockBinding = new Binding("Value");
-            headLockBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-            headLockBinding.Mode = BindingMode.TwoWay;
-
-            Binding toeLockBinding = new Binding("Value");
-            toeLockBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-            toeLockBinding.Mode = BindingMode.TwoWay;
-
-            Binding leftSplayBinding = null;
-            Binding leftBowBinding = null;
-            Binding leftCurveBinding = null;
-            Binding rightSplayBinding = null;
-            Binding rightBowBinding = null;
-            Binding rightCurveBinding = null;
-            Binding rightAtBinding = null;
         }
 
         private void ComboBoxItem_Selected(object sender, RoutedEventArgs e)

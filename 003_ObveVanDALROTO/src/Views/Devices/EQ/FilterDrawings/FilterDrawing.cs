@@ -212,7 +212,6 @@ namespace ObveVan.DALROTO.Views.Devices.EQ.FilterDrawings
         void ComputeBGW_DoWork(object sender, DoWorkEventArgs e)
         {
             var bgw = sender as BackgroundWorker;
-            var input = e.Argument as double[];
             double width = (e.Argument as double[])[0];
             double height = (e.Argument as double[])[1];
             double left = (e.Argument as double[])[2];
