@@ -16,7 +16,6 @@ namespace DALROTOProtocolController.CobraNet_DSP.Level
             if (!(args[0] is double) || !(args[1]is double) || !(args[2] is bool))
                 return null;
 
-            double current = (double)args[0];
             double target = (double)args[1];
             bool rampDone = (bool)args[2];
 
