@@ -147,7 +147,6 @@ namespace ObveVan.DALROTO.Framework.Wpf.Controls
 
             NumberFormatInfo numberFormatInfo = CultureInfo.CurrentCulture.NumberFormat;
             string decimalSeparator = numberFormatInfo.NumberDecimalSeparator;
-            string groupSeparator = numberFormatInfo.NumberGroupSeparator;
             string negativeSign = numberFormatInfo.NegativeSign;
 
             bool isValid = false;
