@@ -321,7 +321,6 @@ namespace ObveVan.DALROTO.Objects
             }
             // Once this is null, UnrelateObject on this object skips its own side.
             this.RelatedObjects = null;
-            var _data_type = _Data == null ? "" : _Data.GetType().ToString();
             // Data whose type name starts with "CalriLix" is not disposed here, even when it is
             // IDisposable.
             if (_Data is IDisposable && !(_Data.GetType().ToString().StartsWith("CalriLix")))
