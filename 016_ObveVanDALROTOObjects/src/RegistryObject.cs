@@ -672,7 +672,7 @@ namespace ObveVan.DALROTO.Objects
                             }
                         }
                         var _simple_device_children = this.RegistryObject.RelatedObjects[typeof(StorageObject)];
-                        foreach (RegistryObject _registry_object in this.RegistryObject.RelatedObjects[typeof(StorageObject)])
+                        foreach (RegistryObject _registry_object in _simple_device_children)
                         {
                             StorageObject _storage_object = _registry_object.Data as StorageObject;
                             if (_storage_object.Data is Zone || _storage_object.Data is Device.Configuration)
