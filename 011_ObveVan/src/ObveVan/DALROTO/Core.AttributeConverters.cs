@@ -219,8 +219,7 @@ namespace ObveVan.DALROTO
         private void ReadClipProtect(List<object> _input_values, List<object> _output_values)
         {
             // True only for the exact string "0".
-            bool clip_status = _input_values[0].ToString() == "0";
-            _output_values.Add(clip_status);
+            _output_values.Add(_input_values[0].ToString() == "0");
         }
 
         /// <summary>
