@@ -202,8 +202,7 @@ namespace ObveVan.DALROTO.Views.Devices.Status
                         {
                             // The command is the opposite of the current state, so a display that
                             // is on receives "Off".
-                            string mess = "7-Segment Display." + (flag ? "Off" : "On");
-                            device.SendMessage(mess);
+                            device.SendMessage("7-Segment Display." + (flag ? "Off" : "On"));
                         }
                         else
                         {
@@ -225,8 +224,7 @@ namespace ObveVan.DALROTO.Views.Devices.Status
                 {
                     if (device.IsCobraNet && device.IsOnline)
                     {
-                        string mess = "7-Segment Display." + (flag ? "Off" : "On");
-                        device.SendMessage(mess);
+                        device.SendMessage("7-Segment Display." + (flag ? "Off" : "On"));
                     }
                     else
                     {
