@@ -491,8 +491,7 @@ namespace ObveVan.DALROTO.Framework.Wpf.Controls
         /// </summary>
         private void ValueToText()
         {
-            double v = Value;
-            this.Text = v.ToString("F" + DecimalPlaces.ToString());
+            this.Text = Value.ToString("F" + DecimalPlaces.ToString());
         }
 
         /// <summary>
