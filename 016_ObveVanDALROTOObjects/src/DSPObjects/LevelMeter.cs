@@ -47,7 +47,7 @@ namespace ObveVan.DALROTO.Objects.DSPObjects
                    
                 }
 
-                return -100;
+                return (int)Values.Floor;
 
             }
         }
@@ -66,7 +66,7 @@ namespace ObveVan.DALROTO.Objects.DSPObjects
                     
                 }
 
-                return -100;
+                return (int)Values.Floor;
 
             }
         }
