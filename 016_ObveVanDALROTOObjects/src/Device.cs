@@ -3543,12 +3543,12 @@ namespace ObveVan.DALROTO.Objects
                     data.MessageLength = 0;
 
                     int contentIndex = 0;
-                    int canthalIndex = 0;
+                    int formatIndex = 0;
                     int i = 0;
-                    for (; i < bytes.Length && canthalIndex < RxFormat.Length; i++, canthalIndex++)
+                    for (; i < bytes.Length && formatIndex < RxFormat.Length; i++, formatIndex++)
                     {
                         int? length_in_bytes = null;
-                        if (RxFormat[canthalIndex] == null)
+                        if (RxFormat[formatIndex] == null)
                         {
                             Content content = RxContents[contentIndex++];
 
@@ -3586,7 +3586,7 @@ namespace ObveVan.DALROTO.Objects
                                         // length fails the match.
                                         int rxContentIndex = RxContents.Count - 1;
                                         int length_of_entire_message = data.MessageLength;
-                                        for (int index = RxFormat.Length - 1; index > canthalIndex; index--)
+                                        for (int index = RxFormat.Length - 1; index > formatIndex; index--)
                                         {
                                             if (RxFormat[index] == null)
                                             {
@@ -3618,7 +3618,7 @@ namespace ObveVan.DALROTO.Objects
                                         // runs up to the next literal byte in RxFormat. That byte
                                         // must exist and must appear in the data, or the match
                                         // fails.
-                                        data.ContentValues[content.Name] = Content.GetValue(bytes, i, RxFormat[canthalIndex + 1].Value);
+                                        data.ContentValues[content.Name] = Content.GetValue(bytes, i, RxFormat[formatIndex + 1].Value);
                                         if (data.ContentValues[content.Name] == null) { success = false; break; }
                                         i += data.ContentValues[content.Name].Length - 1;
                                         continue;
@@ -3656,7 +3656,7 @@ namespace ObveVan.DALROTO.Objects
                             if (length_in_bytes != null)
                                 i += (length_in_bytes.Value - 1);
                         }
-                        else if (RxFormat[canthalIndex] != bytes[i])
+                        else if (RxFormat[formatIndex] != bytes[i])
                         {
                             success = false;
                             break;
@@ -3665,7 +3665,7 @@ namespace ObveVan.DALROTO.Objects
 
                     // Running out of input before every format element was matched counts as a
                     // mismatch, even when every byte seen so far agreed.
-                    if (canthalIndex < RxFormat.Length)
+                    if (formatIndex < RxFormat.Length)
                     {
                         // If the recognized format does not contain the specified content, it's not the right format.
                         success = false;
@@ -3735,12 +3735,12 @@ namespace ObveVan.DALROTO.Objects
                     data.MessageLength = 0;
 
                     int contentIndex = 0;
-                    int canthalIndex = 0;
+                    int formatIndex = 0;
                     int i = 0;
-                    for (; i < bytes.Length && canthalIndex < TxFormat.Length; i++, canthalIndex++)
+                    for (; i < bytes.Length && formatIndex < TxFormat.Length; i++, formatIndex++)
                     {
                         int? length_in_bytes = null;
-                        if (TxFormat[canthalIndex] == null)
+                        if (TxFormat[formatIndex] == null)
                         {
                             Content content = TxContents[contentIndex++];
 
@@ -3772,7 +3772,7 @@ namespace ObveVan.DALROTO.Objects
                                         }
                                         int rxContentIndex = TxContents.Count - 1;
                                         int length_of_entire_message = data.MessageLength;
-                                        for (int index = TxFormat.Length - 1; index > canthalIndex; index--)
+                                        for (int index = TxFormat.Length - 1; index > formatIndex; index--)
                                         {
                                             if (TxFormat[index] == null)
                                             {
@@ -3800,7 +3800,7 @@ namespace ObveVan.DALROTO.Objects
                                     }
                                     else
                                     {
-                                        data.ContentValues[content.Name] = Content.GetValue(bytes, i, TxFormat[canthalIndex + 1].Value);
+                                        data.ContentValues[content.Name] = Content.GetValue(bytes, i, TxFormat[formatIndex + 1].Value);
                                         if (data.ContentValues[content.Name] == null) { success = false; break; }
                                         i += data.ContentValues[content.Name].Length - 1;
                                         continue;
@@ -3833,14 +3833,14 @@ namespace ObveVan.DALROTO.Objects
                             if (length_in_bytes != null)
                                 i += (length_in_bytes.Value - 1);
                         }
-                        else if (TxFormat[canthalIndex] != bytes[i])
+                        else if (TxFormat[formatIndex] != bytes[i])
                         {
                             success = false;
                             break;
                         }
                     }
 
-                    if (canthalIndex < TxFormat.Length)
+                    if (formatIndex < TxFormat.Length)
                     {
                         // If the recognized format does not contain the specified content, it's not the right format.
                         success = false;
