@@ -1,4 +1,4 @@
-// Stand-in for the native SNMP poller that CalriLix.PAPoller2 (part 008) wraps: the SnmpNative
+// Stand-in for the native SNMP poller that CalriLix.PAPoller2 wraps: the SnmpNative
 // functions and the snmp_manager_t, snmp_variable_t and std.NativePointerVector types. It is
 // compile-level only: nothing in the program calls PAPoller2 at run time (the CobraNet module
 // uses SnmpLibrary), so every function throws NotSupportedException.

@@ -1,5 +1,5 @@
 // Stand-in declarations for the Windows, C runtime and C++ library types that ManagedDanteLib's
-// decompiled image (005 Module1.cs, Module1.InlineHelpers.cs) names: Winsock, stdio and exception-handling
+// decompiled image (ManagedDanteLib Module1.cs, Module1.InlineHelpers.cs) names: Winsock, stdio and exception-handling
 // types, the C++ library's template classes (namespace std, obfuscated names kept), the marshal
 // buffer of msclr, and the mixed-mode module start-up classes (namespace b). They are declared
 // from their callers: pointer-only types are empty, and only what the code uses is written.

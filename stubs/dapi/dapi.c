@@ -1,5 +1,5 @@
-/* Stand-in for the native Dante SDK that ManagedDanteLib (005) calls: only the functions that its
- * managed classes call are here (declared in 005 Module1.cs and stubs/dapi/dapi_types.cs). It
+/* Stand-in for the native Dante SDK that ManagedDanteLib calls: only the functions that its
+ * managed classes call are here (declared in its Module1.cs and stubs/dapi/dapi_types.cs). It
  * serves simulated units, and a simulated domain manager (DDM), from the settings file named by
  * the environment variable DANTE_SIMULATION_FILE, read again at each runtime step and rediscovery:
  *

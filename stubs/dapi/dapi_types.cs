@@ -1,5 +1,5 @@
 // Stand-in declarations for the native Dante SDK types (families aud_, dapi, dante_, conmon_,
-// db_browse_, dr_, ddh_) that ManagedDanteLib (005) names. The original wrapper had the SDK linked
+// db_browse_, dr_, ddh_) that ManagedDanteLib names. The original wrapper had the SDK linked
 // in; here its functions come from the stand-in library libdapi.so (dapi.c beside this file).
 // Pointer-only types are empty; the few read by value carry the fields that the callers read, in
 // the layout dapi.c uses.

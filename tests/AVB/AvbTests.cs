@@ -27,7 +27,7 @@ namespace ObveVan.Tests.AVB
 
         static AvbTests()
         {
-            // The layouts Core gives these messages (011 Core.DeviceMessages.cs).
+            // The layouts Core gives these messages (ObveVan Core.DeviceMessages.cs).
             Add("AVB.Discovery", m => m.Format_AVB_UDP = "Rx:{xx}*2b,#Message Length#W!*14b,05,A0,{AVB Status}*2,{MAC Address}*6,{Group ID}*1,{Sampling Rate}*1,{IP Address}*4,{Firmware Version}*4,{Streams.Out.Max}*1,{Streams.In.Max}*1,{Streams.Out.Current}*1,{Streams.In.Current}*1,{Channels.Out.Count}*1,{Channels.In.Count}*1,{Channels.Out.Max}*1,{Channels.Out.Current}*1,{Checksum}*1,{Running Time}*4,{Name Length}*1,{Name}*20,{Group Name Length}*1,{Group Name}*15");
             Add("AVB.Talker Stream Information", m => m.Format_AVB_UDP = "Tx:00,04,05,5B,{MAC Address}*6,00,00,Rx:05,5B,05,A1,{Destination MAC Address}*8,#Message Length#W!18*2,{Error Code}*2,{Talker Stream Information}*?,{RxCRC}*4,{MAC Address}*6");
             Add("AVB.Read DSP Parameter", m => m.Format_AVB_TCP = "Tx:06,14,{DSP Data Address}*2,{Read Count}*1,Rx:#Message Length#B!4*1,70,{DSP Data Address}*2,{Read DSP Data}*?,{RxCRC}*4");

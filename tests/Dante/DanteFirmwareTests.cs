@@ -7,8 +7,8 @@ using Device = ObveVan.DALROTO.Objects.Device;
 namespace ObveVan.Tests.Dante
 {
     /// <summary>
-    /// The firmware update of the Dante unit that Core discovered, through its message manager
-    /// (012), ManagedDanteLib's upgrade control and the simulated unit, which reads the file named.
+    /// The firmware update of the Dante unit that Core discovered, through the Dante module's
+    /// message manager, ManagedDanteLib's upgrade control and the simulated unit, which reads the file named.
     /// </summary>
     [Collection("Core")]
     public class DanteFirmwareTests

@@ -29,9 +29,9 @@ namespace ObveVan.Tests.Devices
         static string[] ScreenFiles()
         {
             var folder = new DirectoryInfo(Path.GetDirectoryName(new Uri(typeof(DeviceScreenTests).Assembly.CodeBase).LocalPath));
-            while (!Directory.Exists(Path.Combine(folder.FullName, "003_ObveVanDALROTO")))
+            while (!Directory.Exists(Path.Combine(folder.FullName, "ObveVan.DALROTO")))
                 folder = folder.Parent;
-            return Directory.GetFiles(Path.Combine(folder.FullName, "003_ObveVanDALROTO"), "*.xaml", SearchOption.AllDirectories);
+            return Directory.GetFiles(Path.Combine(folder.FullName, "ObveVan.DALROTO"), "*.xaml", SearchOption.AllDirectories);
         }
 
         /// <summary>A XAML file or code-behind of the main program, by its file name.</summary>

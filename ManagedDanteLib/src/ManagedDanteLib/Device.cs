@@ -7,7 +7,7 @@ namespace ManagedDanteLib
 {
     /// <summary>
     /// One Dante unit: its identity and channels from the browse and its routing device, and its
-    /// AVDECC end station (004), reached at the unit's address, for controls and vendor messages.
+    /// AVDECC end station (AVDECC_UDP), reached at the unit's address, for controls and vendor messages.
     /// </summary>
     public unsafe class Device
     {
