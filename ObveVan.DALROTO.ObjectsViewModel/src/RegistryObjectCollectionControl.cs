@@ -114,51 +114,8 @@ namespace ObveVan.DALROTO.ObjectsViewModel
             }
             else
             {
-                if (!string.IsNullOrEmpty(PathString))
-                {
-                    // The same two path values as in OnDataContextChanged are recognised here.
-                    if (PathString == "Data.MismatchedAttributes")
-                    {
-                        _RegistryObjects = ((DataContext as RegistryObject).Data as Device.Configuration).MismatchedAttributes;
-                    }
-                    if (PathString == "SelectedZoneItems")
-                    {
-                        Binding b = new Binding();
-                        b.Source = DataContext;
-                        b.Path = new PropertyPath(PathString);
-                        b.Mode = BindingMode.OneWay;
-                        this.SetBinding(ItemsSourceProperty, b);
-                        _RegistryObjects = ItemsSource;
-                    }
-                }
-                else
-                {
-                    if (string.IsNullOrEmpty(TypeName))
-                    {
-                        if (_DataContext.GetType() == typeof(KeyValuePair<Type, TypedRegistryObjectCollection>))
-                        {
-                            _RegistryObjects = ((KeyValuePair<Type, TypedRegistryObjectCollection>)_DataContext).Value;
-                        }
-                        else
-                        {
-                            _RegistryObjects = _DataContext as RegistryObjectCollection; ;
-                        }
-                    }
-                    else
-                    {
-                        if (_DataContext is Registry)
-                        {
-                            _Registry = _DataContext as Registry;
-                        }
-                        _RegistryObjects = _Registry[TypeName];
-                    }
-                }
-                this.ItemsSource = _RegistryObjects;
-                _DefaultView = (ListCollectionView)CollectionViewSource.GetDefaultView(this.ItemsSource);
-                if (this.ItemsSource != null && this.ItemsSource.Dispatcher_CollectionChanged == null)
-                {
-                    this.ItemsSource.Dispatcher_CollectionChanged = this._DispatcherAction;
-                }
+                // A DataContext that is already set is resolved as on a change.
+                OnDataContextChanged(sender, default(DependencyPropertyChangedEventArgs));
             }
         }
 
