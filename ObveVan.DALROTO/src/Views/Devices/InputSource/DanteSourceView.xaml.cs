@@ -149,7 +149,7 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
 
 
                 int Generation = _PollGeneration;
-                bool Queued = false;
+                bool StartPolling = !_IsUpdateThreadRunning;
                 foreach (RegistryObject deviceRO in (PreferredNetwork as RegistryObject).RelatedObjects["Objects.Device"])
                 {
 
@@ -157,7 +157,7 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
                     {
                         // Loaded can fire more than once, and this flag stops a second polling
                         // action from being queued.
-                        if (!_IsUpdateThreadRunning || Queued)
+                        if (StartPolling)
                         {
                             ThreadManager.Instance.AddAction(() =>
                             {
@@ -176,7 +176,6 @@ namespace ObveVan.DALROTO.Views.Devices.InputSource
                                 }
                             });
                             _IsUpdateThreadRunning = true;
-                            Queued = true;
                         }
                         
                     }
