@@ -548,16 +548,16 @@ namespace ObveVan.DALROTO.Views.Devices.Presets {
                 _DeviceConfiguration.SendMessage("Beamsteering.Send Focal Point Data");
                 Thread.Sleep(100);
 
-                // Each round clears the reply, asks again, and waits with no limit for an answer.
-                // The loop ends when the reply ends in "07" or after 5 s, whichever comes first.
+                // Each round clears the reply, asks again, and waits for an answer. The loop ends
+                // when the reply ends in "07" or after 5 s, whichever comes first.
                 DateTime _BeginSend = DateTime.Now;
                 while (true) {
                     _DeviceConfiguration.Attributes["Beamsteering.Metadata Written"].Value = null;
                     _DeviceConfiguration.SendMessage("Beamsteering.Check Written");
-                    while (_DeviceConfiguration.Attributes["Beamsteering.Metadata Written"].Value == null) {
+                    while (_DeviceConfiguration.Attributes["Beamsteering.Metadata Written"].Value == null && (DateTime.Now - _BeginSend).TotalSeconds < 5) {
                         Thread.Sleep(10);
                     }
-                    if (_DeviceConfiguration.Attributes["Beamsteering.Metadata Written"].Value.EndsWith("07")) {
+                    if (_DeviceConfiguration.Attributes["Beamsteering.Metadata Written"].Value != null && _DeviceConfiguration.Attributes["Beamsteering.Metadata Written"].Value.EndsWith("07")) {
                         break;
                     }
                     if ((DateTime.Now - _BeginSend).TotalSeconds >= 5) {
