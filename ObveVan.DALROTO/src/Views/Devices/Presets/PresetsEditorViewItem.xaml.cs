@@ -139,10 +139,11 @@ namespace ObveVan.DALROTO.Views.Devices.Presets {
 
             List<byte> _ScratchData = new List<byte>();
             UTF8Encoding encoding = new UTF8Encoding();
+            // Cut until the UTF-8 bytes fit offsets 73 to 123.
+            while (encoding.GetByteCount(newString) > 51)
+                newString = newString.Substring(0, newString.Length - 1);
             _ScratchData.AddRange(encoding.GetBytes(newString));
-            // Pads the UTF-8 name with 0xFF up to 51 bytes. A name longer than 51 bytes is not
-            // cut, so everything after it shifts and the checksum position no longer follows the
-            // name.
+            // Pads the UTF-8 name with 0xFF up to 51 bytes.
             while (_ScratchData.Count < 51)
                 _ScratchData.Add(0xFF);
             // Replaces bytes 73 to 127 with the padded name, which fills 73 to 123. The source
