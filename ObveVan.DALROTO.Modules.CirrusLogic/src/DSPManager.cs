@@ -258,8 +258,9 @@ if (_device_attribute.Name.StartsWith("CobraNet." ) == false)
             string ip = var.ip;
             string oid = var.name;
 
-            // The write is retried without limit until the device returns a valid reply.
-            while (true)
+            // The write is retried until the device returns a valid reply, for at most three
+            // rounds of DoPollerAction's attempts.
+            for (int _round = 0; _round < 3; _round++)
               {
               SNMPVariable res = null;
               lock (this)

@@ -216,9 +216,9 @@ namespace ObveVan.DALROTO.Modules.CirrusLogic.CobraNet
                     string _oid = variable.name;
 
                     SNMPVariable variable_new;
-                    // Repeats the write until the poller returns a valid result; a device that
-                    // never accepts the value keeps this loop running, and a null result from
-                    // DoPollerAction would throw on the valid check.
+                    // Repeats the write until the poller returns a valid result, for at most three
+                    // rounds; a null result from DoPollerAction would throw on the valid check.
+                    int _round = 0;
                     do
                     {
                         variable_new = null;
@@ -257,11 +257,13 @@ namespace ObveVan.DALROTO.Modules.CirrusLogic.CobraNet
                                 }, 10);
                                 break;
                         }
-                    } while (!variable_new.valid);
+                    } while (!variable_new.valid && ++_round < 3);
                     // Replacing the related object's Data under a lock on that registry object
-                    // keeps readers that lock the same object from seeing it mid-update.
-                    lock (this.GetRelatedObject(typeof(SNMPVariable)))
-                        this.GetRelatedObject(typeof(SNMPVariable)).Data = variable_new;
+                    // keeps readers that lock the same object from seeing it mid-update. A write
+                    // the device never took leaves the variable as it was.
+                    if (variable_new.valid)
+                        lock (this.GetRelatedObject(typeof(SNMPVariable)))
+                            this.GetRelatedObject(typeof(SNMPVariable)).Data = variable_new;
                 }
             }
         }

@@ -155,6 +155,20 @@ namespace ObveVan.Tests.CobraNet
         }
 
         [Fact]
+        public void A_value_the_unit_refuses_is_given_up_after_a_few_rounds_and_the_unit_keeps_its_value()
+        {
+            Device device = _Network.Discover("001bde0000b3");
+            CobraNetNetwork.DspOf(device);
+            Device.Attribute level = device.Attributes["Test Level"];
+            string before = _Network.Agent.Value(CobraNetNetwork.Level);
+
+            // Not a number, so it goes out as a string, which the unit's integer refuses.
+            Assert.True(System.Threading.Tasks.Task.Run(() => level.Value = "loud").Wait(20000));
+
+            Assert.Equal(before, _Network.Agent.Value(CobraNetNetwork.Level));
+        }
+
+        [Fact]
         public void A_variable_value_set_on_the_device_goes_out_through_its_management_interface()
         {
             Device device = _Network.Discover("001bde0000b2");
