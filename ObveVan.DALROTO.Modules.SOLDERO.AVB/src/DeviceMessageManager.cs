@@ -85,9 +85,21 @@ namespace ObveVan.DALROTO.Modules.SOLDERO.AVB
 
 					Thread.Sleep(10);
 
-					// Polls until the reply arrives, with no timeout; the lock stays held the
-					// whole time.
-					while (!_NetworkStream.DataAvailable) { Thread.Sleep(10); }
+					// Polls until the reply arrives, for at most 5 s, with the lock held. Without a
+					// reply the connection is dropped, so the next send connects again and no late
+					// reply is read as its answer; the short count flags the network error.
+					DateTime _sent = DateTime.Now;
+					while (!_NetworkStream.DataAvailable)
+					{
+						if ((DateTime.Now - _sent).TotalSeconds >= 5)
+						{
+							_TcpClient.Close();
+							_NetworkStream = null;
+							base.Device.Attributes["ReceivedData"].ValueBytes = new byte[0];
+							return 0;
+						}
+						Thread.Sleep(10);
+					}
 
 					// Reads only what is already buffered, so a reply split across packets comes
 					// back partial.

@@ -247,6 +247,44 @@ namespace ObveVan.Tests.AVB
         }
 
         [Fact]
+        public void A_DSP_send_that_gets_no_reply_gives_up_and_the_next_send_connects_again()
+        {
+            Device device = Discover(0x07, "Silent", new byte[] { 127, 0, 0, 1 }, new byte[] { 0xFF, 0xDF });
+            Join(device);
+            byte[] read = { 0x05, 0x14, 0x00, 0x12, 0x01 };
+            var listener = new TcpListener(IPAddress.Loopback, 2010);
+            listener.Start();
+            Task peer = Task.Run(() =>
+            {
+                // The first connection is never answered; the second is.
+                using (TcpClient silent = listener.AcceptTcpClient())
+                using (TcpClient client = listener.AcceptTcpClient())
+                {
+                    NetworkStream stream = client.GetStream();
+                    stream.Read(new byte[256], 0, 256);
+                    byte[] reply = { 0xDE, 0xAD, 0xBE, 0xEF, 0x00, 0x03, 0x06, 0x71, 0x08, 0x70, 0x00, 0x12, 0x00, 0x00, 0x00, 0x2A, 0x01, 0x02, 0x03, 0x04 };
+                    stream.Write(reply, 0, reply.Length);
+                }
+            });
+            try
+            {
+                int sent = -1;
+                Assert.True(Task.Run(() => sent = device.DeviceMessageManager.SendMessage(read, false, true)).Wait(10000));
+                Assert.Equal(0, sent);
+                Assert.Empty(device.Attributes["ReceivedData"].ValueBytes);
+
+                Assert.True(Task.Run(() => sent = device.DeviceMessageManager.SendMessage(read, false, true)).Wait(10000));
+                Assert.Equal(5, sent);
+                Assert.Equal(20, device.Attributes["ReceivedData"].ValueBytes.Length);
+                Assert.True(peer.Wait(5000));
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
         public void Priority_polling_goes_on_after_a_reply_it_cannot_read()
         {
             var listener = new TcpListener(IPAddress.Loopback, 2010);
