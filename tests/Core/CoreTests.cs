@@ -200,8 +200,7 @@ namespace ObveVan.Tests.DALROTOCore
             Assert.True(File.Exists(_Fixture.Core.LogFile));
             Assert.NotNull(SystemRegistry.Instance[typeof(Group)]["Mismatched Configurations"]);
 
-            Assert.Equal("Tx:AA,09,E0,CC,Rx:AA,0A,{Microcontroller.Mute.1}*1,{Microcontroller.Mute.2}*1,{Microcontroller.Mute.3}*1,{Microcontroller.Power}*1,{Microcontroller.Pad}*1,{Microcontroller.Firmware Version}*5,{Hardware Version}*?,CC",
-                Dictionaries.DeviceMessages.SystemDictionary["Sample Rate.96kHz"].Format_NonIconyx);
+            Assert.Equal("Tx:AA,04,DC,CC", Dictionaries.DeviceMessages.SystemDictionary["Sample Rate.96kHz"].Format_NonIconyx);
             Assert.Equal("BP18", Dictionaries.DeviceModels.SystemDictionary["Series.Iconyx.Model.Device.RH-BP18.Amp"].Value);
             Assert.Equal("1", Dictionaries.DeviceModels.SystemDictionary["Model.Amp.BP18.Kv"].Value);
             Assert.Equal("0006", (Dictionaries.SigmaStudioDSP.SystemDictionary["Flags.PowerOn"] as Avb.SigmaStudioDSPObject).ParameterAddress);

@@ -276,7 +276,6 @@ namespace ObveVan.DALROTO
 					DeviceMessages.SystemDictionary[_sEntry].Format_NonIconyx = "Tx:AA,04,DB,CC";
 					_sEntry = "Sample Rate.96kHz";
 					DeviceMessages.SystemDictionary[_sEntry].Format_NonIconyx = "Tx:AA,04,DC,CC";
-					DeviceMessages.SystemDictionary[_sEntry].Format_NonIconyx = DeviceMessages.SystemDictionary["Status"].Format_NonIconyx;
 
 					_sEntry = "Beamsteering.Read Lobe Data";
 					// The length 01,03 = 259 = B6 + preset + selector + 256 data bytes. The byte
