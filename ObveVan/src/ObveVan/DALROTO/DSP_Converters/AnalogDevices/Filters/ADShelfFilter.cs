@@ -94,16 +94,16 @@ namespace ObveVan.DALROTO.DSP_Converters.AnalogDevices.Filters
 				}
 				else
 				{
-					// Pass-through coefficients: cell0 of 1 and all others 0, with the toggle flag
-					// written as 1.
+					// Pass-through coefficients: cell2 (b0) of 1 and all others 0, with the toggle
+					// flag written as 1.
 					return new object[]
 					{ 
 						ValueConverter.FromInt32To280String(channel), 
 						ValueConverter.From523To280(gain), 
 						ValueConverter.FromInt32To280String(1), 
-						ValueConverter.From523To280(1),
+						ValueConverter.From523To280(0),
 						ValueConverter.From523To280(0), 
-						ValueConverter.From523To280(0), 
+						ValueConverter.From523To280(1), 
 						ValueConverter.From523To280(0), 
 						ValueConverter.From523To280(0)
 					};
