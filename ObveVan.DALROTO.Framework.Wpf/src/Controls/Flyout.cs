@@ -89,8 +89,7 @@ namespace ObveVan.DALROTO.Framework.Wpf.Controls
         }
         /// <summary>
         /// Each call starts from a fixed edge, not from where a running slide has reached, so
-        /// toggling mid-slide jumps first. FlyoutDirection values other than the two handled leave
-        /// the transform as it is.
+        /// toggling mid-slide jumps first.
         /// </summary>
         private void updateState(bool isActive)
         {
@@ -116,8 +115,12 @@ namespace ObveVan.DALROTO.Framework.Wpf.Controls
                     transform.BeginAnimation(TranslateTransform.XProperty, animation);
                     break;
                 case FlyoutDirection.TopToBottom:
-                    start = isActive ? (-this.ActualHeight) : 0;
-                    end = isActive ? 0 : (-this.ActualHeight);
+                case FlyoutDirection.BottomToTop:
+                    // A panel sliding down starts above, at minus its height; one sliding up starts
+                    // below, at its height.
+                    double edge = this.FlyoutDirection == FlyoutDirection.TopToBottom ? -this.ActualHeight : this.ActualHeight;
+                    start = isActive ? edge : 0;
+                    end = isActive ? 0 : edge;
                     // Opens in 0.35 s and closes faster, in 0.15 s.
                     speed = isActive ? 0.35f : 0.15;
                     animation = new DoubleAnimation(start, end, new Duration(TimeSpan.FromSeconds(speed)));
