@@ -3663,9 +3663,10 @@ namespace ObveVan.DALROTO.Objects
                         }
                     }
 
-                    // Running out of input before every format element was matched counts as a
-                    // mismatch, even when every byte seen so far agreed.
-                    if (formatIndex < RxFormat.Length)
+                    // Running out of input before every format element was matched, or inside
+                    // the last content, counts as a mismatch, even when every byte seen so far
+                    // agreed.
+                    if (formatIndex < RxFormat.Length || i > bytes.Length)
                     {
                         // If the recognized format does not contain the specified content, it's not the right format.
                         success = false;
