@@ -185,11 +185,14 @@ namespace ObveVan.DALROTO.Modules.Dante
                         // If no recognized message, break. Otherwise, process first message found. //
                         if (messageFormat == null)
                         {
-                            // When nothing is recognized, the length of the latest reply is
-                            // skipped from the front of the buffer, so no unrecognized bytes loop
-                            // forever.
-                            _ReceivedData = _ReceivedData.Skip(message.Length).ToArray();
-                            break;
+                            // When nothing is recognized, the bytes of earlier replies are
+                            // dropped and the rest is tried alone, so no unrecognized bytes loop
+                            // forever; the latest reply's bytes stay to wait for the rest of
+                            // their message.
+                            if (_ReceivedData.Length <= message.Length)
+                                break;
+                            _ReceivedData = _ReceivedData.Skip(_ReceivedData.Length - message.Length).ToArray();
+                            continue;
                         }
 
                         // Find associated device attributes for each register filled out, and update the attribute's bytes to reflect it.

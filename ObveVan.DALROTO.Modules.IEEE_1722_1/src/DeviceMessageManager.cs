@@ -63,12 +63,15 @@ namespace ObveVan.DALROTO.Modules.IEEE_1722_1
                                     Objects.Device.Message.Format.Data message_format_data =
                                         Objects.SystemDictionaries.DeviceMessages.SystemDictionary.RecognizeMessage(_ReceivedData, Device.MessageFormatType);
 
-                                    // When nothing is recognized, as many bytes as the last read
-                                    // are dropped and decoding waits for more data.
+                                    // When nothing is recognized, the bytes of earlier reads are
+                                    // dropped and the rest is tried alone; the last read's bytes
+                                    // stay to wait for the rest of their message.
                                     if (message_format_data is null)
                                     {
-                                        _ReceivedData = _ReceivedData.Skip(d.Length).ToArray();
-                                        break;
+                                        if (_ReceivedData.Length <= d.Length)
+                                            break;
+                                        _ReceivedData = _ReceivedData.Skip(_ReceivedData.Length - d.Length).ToArray();
+                                        continue;
                                     }
 
                                     // Compare the message to each of the getibles and setibles of the device

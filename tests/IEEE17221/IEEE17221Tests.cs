@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Net.NetworkInformation;
+using System.Threading;
 using ManagedAVDECCLib;
 using ObveVan.DALROTO.Modules.IEEE_1722_1;
 using ObveVan.DALROTO.Objects;
@@ -112,6 +113,41 @@ namespace ObveVan.Tests.IEEE17221
                 device.Attributes["DELAY"].Value = "500";
                 Until(10000, () => peer.Controls[1].Values[0] == 500);
                 Assert.Equal("500", device.Attributes["DELAY"].Value);
+            }
+        }
+
+        [Fact]
+        public void A_reply_that_arrives_in_two_parts_is_joined_and_read()
+        {
+            using (var peer = NewPeer())
+            {
+                Device device = Discover("001bde000006");
+                // The interface joins the adapter now at 127.0.0.1, which another network's tests may have replaced.
+                RegistryObject adapter = device.GetRelatedObject(typeof(NetworkAdapter));
+                if (adapter.GetRelatedObject(typeof(AVDECCInterface)) == null)
+                    SystemRegistry.Instance[typeof(AVDECCInterface)]["127.0.0.1"].RelateObject(adapter);
+                var message = new Device.Message("Test Split Reply");
+                message.Formats[(int)device.MessageFormatType] = new Device.Message.Format("Rx:7E,7F,{Test Split Value}*4");
+                DeviceMessages.SystemDictionary.Add(message);
+                try
+                {
+                    // As Core's InitializeIEEE_1722_1Device joins it.
+                    device.DeviceMessageManager = new DeviceMessageManager(device);
+                    device.RelateObject(device.DeviceMessageManager);
+                    device.DeviceMessageManager.ReceiveMessages();
+
+                    // Each request is answered with the part of the reply that it names.
+                    peer.VendorReply = request => request[0] == 1 ? new byte[] { 0x7E, 0x7F, 0x12 } : new byte[] { 0x34, 0x56, 0x78 };
+                    device.DeviceMessageManager.SendMessage(new byte[] { 1, 0, 0, 0, 0 }, false, false);
+                    // The first part is taken from the end station before the second is asked for.
+                    Thread.Sleep(1000);
+                    device.DeviceMessageManager.SendMessage(new byte[] { 2, 0, 0, 0, 0 }, false, false);
+                    Until(10000, () => device.Attributes["Test Split Value"].Value == "12345678");
+                }
+                finally
+                {
+                    lock (DeviceMessages.SystemDictionary) DeviceMessages.SystemDictionary.Remove(message.Name);
+                }
             }
         }
 
