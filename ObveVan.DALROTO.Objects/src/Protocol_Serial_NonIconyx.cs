@@ -51,9 +51,10 @@ namespace ObveVan.DALROTO.Objects
             _Format.AddRule(new Protocol.Format.Rule("ReceiveADC.OverloadStop", new byte[] { 0xAA, 0x07 }, 1, new byte[] { 0xAE, 0xCC }));
 
             // The password and serial replies share the header 0xAA 0x09. They can only be told
-            // apart by payload length, 14 against 10 bytes.
-            _Format.AddRule(new Protocol.Format.Rule("ReceiveFetchPassword", new byte[] { 0xAA, 0x09 }, 14, new byte[] { 0xCC }));
+            // apart by payload length, 14 against 10 bytes. The shorter rule goes first: a serial
+            // reply followed by a four-byte frame would otherwise end where a password does.
             _Format.AddRule(new Protocol.Format.Rule("ReceiveFetchSerial", new byte[] { 0xAA, 0x09 }, 10, new byte[] { 0xCC }));
+            _Format.AddRule(new Protocol.Format.Rule("ReceiveFetchPassword", new byte[] { 0xAA, 0x09 }, 14, new byte[] { 0xCC }));
 
             // A status frame carries 33 payload bytes, for 36 bytes in all with the header and
             // trailer.

@@ -34,6 +34,11 @@ namespace ObveVan.Tests.Objects
             Assert.Equal(new byte[] { 0x05 }, results[1].Data);
             // The cut-off frame stays for the next read.
             Assert.Equal(new byte[] { 0xAA, 0x13, 0x00 }, received);
+
+            // A serial reply followed by a four-byte frame, whose trailer falls where a password's would.
+            received = new byte[] { 0xAA, 0x09, 0x30, 0x31, 0x32, 0x33, 0x34, 0x35, 0x36, 0x37, 0x38, 0x39, 0xCC, 0xAA, 0x11, 0xDD, 0xCC };
+            results = protocol.GetResults(ref received);
+            Assert.Equal(new[] { "ReceiveFetchSerial", "ReceiveVolUp" }, results.Select(result => result.Name));
         }
 
         [Fact]
