@@ -53,9 +53,8 @@ namespace ObveVan.DALROTO.Objects
                     return;
                 }
 
-                // Extension is read without a null check here, unlike above, so XML saving needs
-                // an extension.
-                if (_project.Extension.ToLower() == "txt")
+                // A project without an extension is saved as XML, as above.
+                if (_project.Extension != null && _project.Extension.ToLower() == "txt")
                 {
                     _project.SaveToTXT(_project.Path + _project.Name + "." + _project.Extension);
                     return;
@@ -139,8 +138,9 @@ namespace ObveVan.DALROTO.Objects
 
         public void AddType(Type type)
         {
-            // AddType and EnsureTypedCollection lock the registry itself, while AddObject and the
-            // UpdateObject methods lock _Lock, so the two groups do not exclude each other.
+            // AddType and EnsureTypedCollection lock the registry itself, and so do AddObject and
+            // the UpdateObject methods where they add a type, inside their own _Lock, so only one
+            // of them changes the dictionary at a time.
             lock (this)
             {
                 if (!this.ContainsKey(type))
@@ -201,11 +201,9 @@ namespace ObveVan.DALROTO.Objects
         {
             get
             {
-                // The first pass is unlocked, and a match there returns at once; only a miss
-                // repeats the search under the lock. The match is by substring, so "Port" matches
-                // any type whose full name contains it, and dictionary order decides among several
-                // matches.
-                foreach (KeyValuePair<Type, TypedRegistryObjectCollection> _collection in this) if (_collection.Key.FullName.Contains(_type_name)) return _collection.Value;
+                // The search holds the lock, so a type added on another thread cannot change the
+                // dictionary mid-search. The match is by substring, so "Port" matches any type
+                // whose full name contains it, and dictionary order decides among several matches.
                 lock (this)
                 {
                     foreach (KeyValuePair<Type, TypedRegistryObjectCollection> _collection in this) if (_collection.Key.FullName.Contains(_type_name)) return _collection.Value;
@@ -238,17 +236,16 @@ namespace ObveVan.DALROTO.Objects
             Type _type = registry_object.Data.GetType();
             lock (_Lock)
             {
-                if (!ContainsKey(_type))
+                lock (this) if (!ContainsKey(_type))
                     Add(_type, new TypedRegistryObjectCollection(_type, null));
 
                 for (var _index = 0; _index < this[_type].Count; _index++)
                 {
-                    // An existing entry whose Data equals the new Data gets the whole
-                    // RegistryObject as its Data; otherwise the object is wrapped in a new
-                    // RegistryObject.
+                    // An existing entry whose Data equals the new Data takes the new Data;
+                    // otherwise the object is wrapped in a new RegistryObject.
                     if (this[_type][_index].Data.Equals(registry_object.Data))
                     {
-                        this[_type][_index].Data = registry_object;
+                        this[_type][_index].Data = registry_object.Data;
                         return;
                     }
                 }
@@ -269,7 +266,7 @@ namespace ObveVan.DALROTO.Objects
                 Type _type = registry_object.Data.GetType();
                 lock (_Lock)
                 {
-                    if (!ContainsKey(_type))
+                    lock (this) if (!ContainsKey(_type))
                         Add(_type, new TypedRegistryObjectCollection(_type, null));
 
                     for (var _index = 0; _index < this[_type].Count; _index++)
@@ -293,7 +290,7 @@ namespace ObveVan.DALROTO.Objects
             Type _type = data.GetType();
             lock (_Lock)
             {
-                if (!ContainsKey(_type))
+                lock (this) if (!ContainsKey(_type))
                     Add(_type, new TypedRegistryObjectCollection(_type, null));
 
                 RegistryObject _updated = null;

@@ -54,5 +54,18 @@ namespace ObveVan.Tests.Objects
             Assert.Equal(0, related.Count);
             Assert.True(SystemRegistry.Instance[typeof(Array)]["Disposed array"] == null);
         }
+
+        [Fact]
+        public void Adding_an_object_a_registry_already_holds_keeps_its_data()
+        {
+            var registry = new Registry();
+            var array = new Array("Held array");
+            registry.UpdateObject(array.RegistryObject);
+
+            registry.AddObject(array.RegistryObject);
+
+            Assert.Equal(1, registry[typeof(Array)].Count);
+            Assert.True(array == registry[typeof(Array)][0].Data);
+        }
     }
 }

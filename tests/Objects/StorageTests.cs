@@ -55,5 +55,24 @@ namespace ObveVan.Tests.Objects
             Assert.Equal("Storage test model", restored.Model);
             Assert.Equal("-4.5", restored.Attributes["Storage Test Gain"].Value);
         }
+
+        [Fact]
+        public void A_project_without_an_extension_is_saved_as_XML()
+        {
+            var configuration = new Device.Configuration("Device", "Storage unit without extension");
+            var project = new Registry();
+            project.UpdateObject(configuration.RegistryObject);
+            string folder = Path.Combine(Path.GetTempPath(), "ObveVan.Tests." + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                project.SaveStorage(true, new Registry.Storage("Unnamed") { Path = folder + Path.DirectorySeparatorChar });
+                Assert.True(File.Exists(Path.Combine(folder, "Unnamed.")));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }
