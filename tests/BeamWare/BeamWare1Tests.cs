@@ -176,6 +176,8 @@ namespace ObveVan.Tests.BeamWare
                 Assert.Equal(new object[] { a.BeamCenter, a.LobeSize, a.Degrees, a.RelativeLevel, a.HighPassFrequencyIndex, a.FocalPointX, a.FocalPointY },
                     new object[] { b.BeamCenter, b.LobeSize, b.Degrees, b.RelativeLevel, b.HighPassFrequencyIndex, b.FocalPointX, b.FocalPointY });
             }
+            Assert.True(decoded.IsCompatible);
+            Assert.True(decoded.Clone().ValueEquals(decoded));
         }
     }
 }

@@ -93,6 +93,9 @@ namespace BeamWare2.Communication
 
         public RHColumnData(byte[] fromHardware)
         {
+            // Only the FIR test values are set here; the default constructor would also mark the
+            // column incompatible, which would keep it from being initialized.
+            FIRTestValues = new List<Int32>();
             LoadFromHardwareData(fromHardware);
         }
 
