@@ -348,11 +348,9 @@ namespace ObveVan.DALROTO.ObjectModel.Settings
             SettingItem item = config.Items.FirstOrDefault(i => i.Name == "EarHeight");
             if (item != null)
             {
-                // float.Parse uses the current culture, and ApplySettings stores the boxed float,
-                // whose text also follows the culture in use. A value therefore reads back
-                // correctly only under the same number format. For example, 1.2 saved as "1,2"
-                // under a comma-decimal culture parses as 12 under a culture that uses "," for
-                // grouping.
+                // The settings file keeps the boxed float as a number, so Value comes back as a
+                // number; its text is made and parsed here in the same culture, whatever culture
+                // it was saved under.
                 this.EarHeight = float.Parse(item.Value.ToString());
             }
             item = config.Items.FirstOrDefault(i => i.Name == "EnableEQNormalization");
