@@ -222,13 +222,10 @@ namespace AVDECC_UDP
             {
                 timedout = true;
             }
-            else
+            // A reply is stored before its id is released, so an entity whose reply did not parse
+            // is not enumerated.
+            else if (entity.DescriptorRead)
             {
-                // This wait has no time limit. It ends only when StoreDescriptor parses the reply.
-                while (!entity.DescriptorRead)
-                {
-                    Thread.Sleep(10);
-                }
                 // Enumerate loops over configurations_count from the stored descriptor, so it must
                 // follow a successful descriptor read.
                 entity.Enumerate();

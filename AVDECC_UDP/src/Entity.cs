@@ -28,8 +28,8 @@ namespace AVDECC_UDP
 
         /// <summary>
         /// Reads configurations one at a time and blocks until each read finishes or times out. A
-        /// configurations_count of 0 leaves the list empty. A configuration that times out stays in
-        /// the list without its descriptor.
+        /// configurations_count of 0 leaves the list empty. A configuration that times out, or whose
+        /// reply does not parse, stays in the list without its descriptor.
         /// </summary>
         public void Enumerate()
         {
@@ -52,14 +52,10 @@ namespace AVDECC_UDP
                 {
                     Thread.Sleep(10);
                 }
-                if (!IsTimedOutCommand(seqID))
+                // A reply is stored before its id is released, so a configuration whose reply did
+                // not parse stays without its descriptor, as one that timed out does.
+                if (!IsTimedOutCommand(seqID) && config.DescriptorRead)
                 {
-                    // No time limit. The wait ends only when the configuration stores a
-                    // descriptor.
-                    while (!config.DescriptorRead)
-                    {
-                        Thread.Sleep(10);
-                    }
                     config.Enumerate();
                 }
             }

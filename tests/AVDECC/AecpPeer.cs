@@ -36,6 +36,8 @@ namespace ObveVan.Tests.AVDECC
         public ulong LastTarget, LastProtocolId;
         /// <summary>The payload of the vendor-unique reply, made from the command's payload.</summary>
         public Func<byte[], byte[]> VendorReply = p => p.Reverse().ToArray();
+        /// <summary>Where set, the configuration descriptor is cut short, too short to read.</summary>
+        public bool ShortConfiguration;
 
         readonly UdpClient udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 17221));
         readonly Thread thread;
@@ -129,7 +131,7 @@ namespace ObveVan.Tests.AVDECC
                 Put(d, 72, 74, 2);
                 Put(d, 74, 0x001A, 2);
                 Put(d, 76, (ulong)Controls.Count, 2);
-                return d;
+                return ShortConfiguration ? d.Take(40).ToArray() : d;
             }
             Control c = Controls[index]; // CONTROL: value details at 104, one linear entry a value
             int entry = 5 * Width(c) + 4;

@@ -149,6 +149,18 @@ namespace ObveVan.Tests.AVDECC
         }
 
         [Fact]
+        public void A_configuration_reply_too_short_to_read_ends_enumeration_without_controls()
+        {
+            using (var peer = NewPeer())
+            {
+                peer.ShortConfiguration = true;
+                var es = Enumerated(peer);
+                Assert.Equal("Column 1", es.Name);
+                Assert.Empty(es.Controls);
+            }
+        }
+
+        [Fact]
         public void Silent_device_times_out_after_three_sends_and_enumeration_ends_empty()
         {
             using (var peer = NewPeer())
