@@ -252,8 +252,9 @@ namespace ObveVan.DALROTO.Objects
                     }
                 }
 
-            // The dedicated thread is always aborted, whatever the filter.
-            DedicatedThread.Abort();
+            // The dedicated thread is aborted only when its name matches the filter too.
+            if (DedicatedThread.Name.Contains(foo))
+                DedicatedThread.Abort();
         }
 
         public void AbortAllThreads()
