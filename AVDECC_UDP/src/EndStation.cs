@@ -43,6 +43,10 @@ namespace AVDECC_UDP
         {
             get { return _descriptorsRead; }
         }
+        /// <summary>
+        /// The communicator thread adds replies under a lock on this queue; take them under the
+        /// same lock.
+        /// </summary>
         public Queue<byte[]> VUResponses
         {
             get { return vuResponses; }
@@ -336,7 +340,7 @@ namespace AVDECC_UDP
                         this.ProcessVUResponse(response, out message);
                         if (message != null)
                         {
-                            this.vuResponses.Enqueue(message);
+                            lock (this.vuResponses) this.vuResponses.Enqueue(message);
                         }
                     }
                     break;

@@ -160,7 +160,7 @@ namespace ObveVan.DALROTO.Modules.Dante
                             continue;
                         }
 
-                        message = _DanteDevice.DeviceEndStation.VUResponses.Dequeue();
+                        lock (_DanteDevice.DeviceEndStation.VUResponses) message = _DanteDevice.DeviceEndStation.VUResponses.Dequeue();
 
                         // Replies shorter than 9 bytes are dropped before they reach the buffer.
                         if (message.Length < 9)

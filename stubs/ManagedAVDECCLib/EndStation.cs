@@ -83,7 +83,7 @@ namespace ManagedAVDECCLib
 
         public byte[] GetData()
         {
-            return unit.VUResponses.Dequeue();
+            lock (unit.VUResponses) return unit.VUResponses.Dequeue();
         }
 
         /// <summary>
