@@ -138,8 +138,8 @@ namespace ObveVan.DALROTO.Objects
 
         public void AddType(Type type)
         {
-            // AddType and EnsureTypedCollection lock the registry itself, and so do AddObject and
-            // the UpdateObject methods where they add a type, inside their own _Lock, so only one
+            // AddType and EnsureTypedCollection lock the registry itself, and AddObject and the
+            // UpdateObject methods add a type through AddType, inside their own _Lock, so only one
             // of them changes the dictionary at a time.
             lock (this)
             {
@@ -236,8 +236,7 @@ namespace ObveVan.DALROTO.Objects
             Type _type = registry_object.Data.GetType();
             lock (_Lock)
             {
-                lock (this) if (!ContainsKey(_type))
-                    Add(_type, new TypedRegistryObjectCollection(_type, null));
+                AddType(_type);
 
                 for (var _index = 0; _index < this[_type].Count; _index++)
                 {
@@ -266,8 +265,7 @@ namespace ObveVan.DALROTO.Objects
                 Type _type = registry_object.Data.GetType();
                 lock (_Lock)
                 {
-                    lock (this) if (!ContainsKey(_type))
-                        Add(_type, new TypedRegistryObjectCollection(_type, null));
+                    AddType(_type);
 
                     for (var _index = 0; _index < this[_type].Count; _index++)
                     {
@@ -290,8 +288,7 @@ namespace ObveVan.DALROTO.Objects
             Type _type = data.GetType();
             lock (_Lock)
             {
-                lock (this) if (!ContainsKey(_type))
-                    Add(_type, new TypedRegistryObjectCollection(_type, null));
+                AddType(_type);
 
                 RegistryObject _updated = null;
                 for (var _index = 0; _index < this[_type].Count; _index++)
