@@ -212,6 +212,15 @@ namespace ObveVan.Tests.AVB
             Assert.Equal(units + 1, SystemRegistry.Instance[typeof(ObveVan.DALROTO.Modules.SOLDERO.AVB.Device)].Count);
         }
 
+        /// <summary>The unit on port 2010 takes one request and answers a read of 0x0012 with 4 bytes.</summary>
+        static void AnswerRead(TcpClient client)
+        {
+            NetworkStream stream = client.GetStream();
+            stream.Read(new byte[256], 0, 256);
+            byte[] reply = { 0xDE, 0xAD, 0xBE, 0xEF, 0x00, 0x03, 0x06, 0x71, 0x08, 0x70, 0x00, 0x12, 0x00, 0x00, 0x00, 0x2A, 0x01, 0x02, 0x03, 0x04 };
+            stream.Write(reply, 0, reply.Length);
+        }
+
         [Fact]
         public void A_DSP_send_connects_again_after_a_failed_connect()
         {
@@ -226,12 +235,7 @@ namespace ObveVan.Tests.AVB
             Task peer = Task.Run(() =>
             {
                 using (TcpClient client = listener.AcceptTcpClient())
-                {
-                    NetworkStream stream = client.GetStream();
-                    stream.Read(new byte[256], 0, 256);
-                    byte[] reply = { 0xDE, 0xAD, 0xBE, 0xEF, 0x00, 0x03, 0x06, 0x71, 0x08, 0x70, 0x00, 0x12, 0x00, 0x00, 0x00, 0x2A, 0x01, 0x02, 0x03, 0x04 };
-                    stream.Write(reply, 0, reply.Length);
-                }
+                    AnswerRead(client);
             });
             try
             {
@@ -259,12 +263,7 @@ namespace ObveVan.Tests.AVB
                 // The first connection is never answered; the second is.
                 using (TcpClient silent = listener.AcceptTcpClient())
                 using (TcpClient client = listener.AcceptTcpClient())
-                {
-                    NetworkStream stream = client.GetStream();
-                    stream.Read(new byte[256], 0, 256);
-                    byte[] reply = { 0xDE, 0xAD, 0xBE, 0xEF, 0x00, 0x03, 0x06, 0x71, 0x08, 0x70, 0x00, 0x12, 0x00, 0x00, 0x00, 0x2A, 0x01, 0x02, 0x03, 0x04 };
-                    stream.Write(reply, 0, reply.Length);
-                }
+                    AnswerRead(client);
             });
             try
             {

@@ -1,8 +1,8 @@
 using System;
-using System.Diagnostics;
 using System.Threading;
 using ObveVan.DALROTO.Objects;
 using Xunit;
+using static ObveVan.Tests.AVDECC.EndStationTests;
 
 namespace ObveVan.Tests.Objects
 {
@@ -20,9 +20,7 @@ namespace ObveVan.Tests.Objects
 
                 bool ran = false;
                 manager.AddAction(() => ran = true, true);
-                var watch = Stopwatch.StartNew();
-                while (!ran && watch.ElapsedMilliseconds < 5000) Thread.Sleep(20);
-                Assert.True(ran);
+                Until(5000, () => ran);
             }
             finally
             {
